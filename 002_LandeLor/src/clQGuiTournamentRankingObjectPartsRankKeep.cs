@@ -1,0 +1,25 @@
+using UnityEngine;
+using LanbeTix;
+using LanbeTix.Gfx;
+using LandeLor.Game;
+
+namespace LandeLor
+{
+	/// <summary>
+	/// The rank overlay used for transition type 3 (rank kept).
+	/// </summary>
+	class clQGuiTournamentRankingObjectPartsRankKeep : clQGuiTournamentRankingObjectPartsRankBase 
+	{
+		override protected void Awake()
+		{
+			AssetBundleFileInfo info;
+			
+			info = new AssetBundleFileInfo();
+			info.bundle = "Layout_tour";
+			info.layout = "tour_sw_tour_sanka_rankkeep_layout";
+			info.anim_list.Add("tour_sw_tour_sanka_rankkeep_anim");
+			info.pack_list.Add(Singleton<TextReplace>.Instance.AddRegionName("tournament_pack"));
+			bundle_file_info_list.Add(info);
+		}
+	}
+}
