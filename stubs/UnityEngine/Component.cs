@@ -1,0 +1,44 @@
+// Stand-in for the Unity engine (UnityEngine.Component): a part attached to a GameObject.
+namespace UnityEngine
+{
+	public class Component : Object
+	{
+		internal GameObject m_gameObject;
+
+		public GameObject gameObject
+		{
+			get { return m_gameObject; }
+		}
+
+		public Transform transform
+		{
+			get { return m_gameObject.transform; }
+		}
+
+		public Renderer renderer
+		{
+			get { return m_gameObject.renderer; }
+		}
+
+		public T GetComponent<T>() where T : Component
+		{
+			return m_gameObject.GetComponent<T>();
+		}
+
+		public T[] GetComponents<T>() where T : Component
+		{
+			return m_gameObject.GetComponents<T>();
+		}
+	}
+
+	// Stand-in for the Unity engine: a component that can be enabled and disabled.
+	public class Behaviour : Component
+	{
+		public bool enabled = true;
+	}
+
+	// Stand-in for the Unity engine: the base of scripts; the frame loop (Engine) sends its messages.
+	public class MonoBehaviour : Behaviour
+	{
+	}
+}

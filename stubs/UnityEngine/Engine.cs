@@ -1,0 +1,91 @@
+// Stand-in for the Unity engine's player loop: the host calls Frame() once a frame, and the engine
+// sends the scripts' messages (Awake and OnEnable on AddComponent; Start, Update, LateUpdate and
+// OnGUI each frame) by name, whatever their visibility, as Unity does.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	public static class Engine
+	{
+		private static readonly Dictionary<string, MethodInfo> s_messages = new Dictionary<string, MethodInfo>();
+
+		private static readonly HashSet<MonoBehaviour> s_started = new HashSet<MonoBehaviour>();
+
+		internal static void Awake(Component component)
+		{
+			Send(component, "Awake");
+			Send(component, "OnEnable");
+		}
+
+		// Runs one frame: Start for scripts that have not started, then Update, LateUpdate and OnGUI.
+		// Scripts added during the frame start on the next one.
+		public static void Frame()
+		{
+			List<MonoBehaviour> scripts = new List<MonoBehaviour>();
+			foreach (GameObject go in GameObject.s_all.ToArray())
+			{
+				scripts.AddRange(go.GetComponents<MonoBehaviour>());
+			}
+			foreach (MonoBehaviour script in scripts)
+			{
+				if (script.enabled && s_started.Add(script))
+				{
+					Send(script, "Start");
+				}
+			}
+			foreach (string message in new[] { "Update", "LateUpdate", "OnGUI" })
+			{
+				foreach (MonoBehaviour script in scripts)
+				{
+					if (script.enabled)
+					{
+						Send(script, message);
+					}
+				}
+			}
+		}
+
+		// Runs frames until the limit.
+		public static void Run(int frameLimit)
+		{
+			for (int i = 0; i < frameLimit; i++)
+			{
+				Frame();
+			}
+		}
+
+		private static void Send(Component component, string message)
+		{
+			if (!(component is MonoBehaviour))
+			{
+				return;
+			}
+			Type type = component.GetType();
+			string key = type.FullName + ":" + message;
+			MethodInfo method;
+			if (!s_messages.TryGetValue(key, out method))
+			{
+				for (Type t = type; method == null && t != typeof(MonoBehaviour); t = t.BaseType)
+				{
+					method = t.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+				}
+				s_messages[key] = method;
+			}
+			if (method == null)
+			{
+				return;
+			}
+			try
+			{
+				method.Invoke(component, null);
+			}
+			catch (TargetInvocationException e)
+			{
+				// As the engine does: the exception is logged and the frame goes on.
+				Console.Error.WriteLine(e.InnerException);
+			}
+		}
+	}
+}
