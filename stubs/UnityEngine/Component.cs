@@ -1,4 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine.Component): a part attached to a GameObject.
+using System.Collections;
+
 namespace UnityEngine
 {
 	public class Component : Object
@@ -37,8 +39,39 @@ namespace UnityEngine
 		public bool enabled = true;
 	}
 
-	// Stand-in for the Unity engine: the base of scripts; the frame loop (Engine) sends its messages.
+	// Stand-in for the Unity engine: the base of scripts; the frame loop (Engine) sends its messages
+	// and runs their coroutines.
 	public class MonoBehaviour : Behaviour
 	{
+		// The first step runs at once; the later ones run in Engine.Frame, after Update.
+		public Coroutine StartCoroutine(IEnumerator routine)
+		{
+			Coroutine coroutine = new Coroutine(this, routine);
+			Engine.s_coroutines.Add(coroutine);
+			coroutine.Step();
+			return coroutine;
+		}
+
+		public void StopCoroutine(IEnumerator routine)
+		{
+			foreach (Coroutine coroutine in Engine.s_coroutines)
+			{
+				if (coroutine.m_owner == this && coroutine.m_routine == routine)
+				{
+					coroutine.m_done = true;
+				}
+			}
+		}
+
+		public void StopAllCoroutines()
+		{
+			foreach (Coroutine coroutine in Engine.s_coroutines)
+			{
+				if (coroutine.m_owner == this)
+				{
+					coroutine.m_done = true;
+				}
+			}
+		}
 	}
 }

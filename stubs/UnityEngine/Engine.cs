@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's player loop: the host calls Frame() once a frame, and the engine
 // sends the scripts' messages (Awake and OnEnable on AddComponent; Start, Update, LateUpdate and
-// OnGUI each frame) by name, whatever their visibility, as Unity does.
+// OnGUI each frame) by name, whatever their visibility, as Unity does, and runs coroutines.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -13,16 +13,22 @@ namespace UnityEngine
 
 		private static readonly HashSet<MonoBehaviour> s_started = new HashSet<MonoBehaviour>();
 
+		// Running coroutines, in start order.
+		internal static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
+
 		internal static void Awake(Component component)
 		{
 			Send(component, "Awake");
 			Send(component, "OnEnable");
 		}
 
-		// Runs one frame: Start for scripts that have not started, then Update, LateUpdate and OnGUI.
-		// Scripts added during the frame start on the next one.
+		// Runs one frame: the next queued touch and the clock, Start for scripts that have not started,
+		// then Update, the coroutines, LateUpdate and OnGUI. Scripts added during the frame start on
+		// the next one.
 		public static void Frame()
 		{
+			Input.NextFrame();
+			Time.NextFrame();
 			List<MonoBehaviour> scripts = new List<MonoBehaviour>();
 			foreach (GameObject go in GameObject.s_all.ToArray())
 			{
@@ -35,16 +41,10 @@ namespace UnityEngine
 					Send(script, "Start");
 				}
 			}
-			foreach (string message in new[] { "Update", "LateUpdate", "OnGUI" })
-			{
-				foreach (MonoBehaviour script in scripts)
-				{
-					if (script.enabled)
-					{
-						Send(script, message);
-					}
-				}
-			}
+			SendAll(scripts, "Update");
+			StepCoroutines();
+			SendAll(scripts, "LateUpdate");
+			SendAll(scripts, "OnGUI");
 		}
 
 		// Runs frames until the limit.
@@ -54,6 +54,30 @@ namespace UnityEngine
 			{
 				Frame();
 			}
+		}
+
+		private static void SendAll(List<MonoBehaviour> scripts, string message)
+		{
+			foreach (MonoBehaviour script in scripts)
+			{
+				if (script.enabled)
+				{
+					Send(script, message);
+				}
+			}
+		}
+
+		// Steps each coroutine whose wait is over; those started during this pass wait a frame.
+		private static void StepCoroutines()
+		{
+			foreach (Coroutine coroutine in s_coroutines.ToArray())
+			{
+				if (coroutine.IsReady())
+				{
+					coroutine.Step();
+				}
+			}
+			s_coroutines.RemoveAll(c => c.m_done);
 		}
 
 		private static void Send(Component component, string message)

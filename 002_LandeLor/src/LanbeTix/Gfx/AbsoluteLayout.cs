@@ -1,0 +1,229 @@
+using System.Collections.Generic;
+
+namespace LanbeTix.Gfx
+{
+	/// <summary>
+	/// A view holding views at absolute places; the root of every layout. It plays the layout's
+	/// animations by name: a name picks the animation of that name, else the first whose name
+	/// starts with it (in_, lo_, go_00_01, en_, st_...). Time runs a frame a GUI update.
+	/// </summary>
+	public class AbsoluteLayout : ViewBase
+	{
+		private List<ViewBase> m_views = new List<ViewBase>();
+
+		/// <summary>The animations of the layout by name, with their length in frames; shared by its views.</summary>
+		internal Dictionary<string, int> m_clips = new Dictionary<string, int>();
+
+		// The animation playing or held on its last frame; null when none.
+		private string m_anim;
+		private int m_frame;
+		private int m_length;
+		private bool m_loop;
+		private bool m_touchCheck;
+		private bool m_activeGameObject = true;
+
+		public int viewCount
+		{
+			get { return m_views.Count; }
+		}
+
+		public ViewBase this[int index]
+		{
+			get { return m_views[index]; }
+		}
+
+		public bool IsTouchCheck
+		{
+			get { return m_touchCheck; }
+		}
+
+		public override bool IsVisible
+		{
+			get { return m_activeGameObject && base.IsVisible; }
+		}
+
+		public void AddView(ViewBase view)
+		{
+			view.Parent = this;
+			m_views.Add(view);
+		}
+
+		/// <summary>
+		/// The first view of that id in the tree, this one included; null when none.
+		/// </summary>
+		public ViewBase FindViewById(string id)
+		{
+			return Find(v => v.ID == id);
+		}
+
+		public ViewBase FindViewByExId(string exId)
+		{
+			return Find(v => v.ExID == exId);
+		}
+
+		private ViewBase Find(System.Predicate<ViewBase> match)
+		{
+			if (match(this))
+			{
+				return this;
+			}
+			foreach (ViewBase v in m_views)
+			{
+				AbsoluteLayout group = v as AbsoluteLayout;
+				ViewBase found = (group != null) ? group.Find(match) : (match(v) ? v : null);
+				if (found != null)
+				{
+					return found;
+				}
+			}
+			return null;
+		}
+
+		public void SetActiveGameObject(bool flag)
+		{
+			m_activeGameObject = flag;
+		}
+
+		public void EnableTouchCheck(bool flag)
+		{
+			m_touchCheck = flag;
+		}
+
+		/// <summary>
+		/// The front-most visible touch view under the touch; null when none or when touch checks are off.
+		/// </summary>
+		public ViewBase TouchUpdate(TouchInfo info)
+		{
+			return (m_touchCheck && info != null) ? HitTest(info.renderPosition.x, info.renderPosition.y) : null;
+		}
+
+		private ViewBase HitTest(float x, float y)
+		{
+			if (!IsVisible)
+			{
+				return null;
+			}
+			for (int i = m_views.Count - 1; i >= 0; i--)
+			{
+				ViewBase v = m_views[i];
+				AbsoluteLayout group = v as AbsoluteLayout;
+				ViewBase hit = (group != null) ? group.HitTest(x, y) : null;
+				if (hit == null && v.IsTouch && v.IsVisible && v.LayoutHitCheck(x, y))
+				{
+					hit = v;
+				}
+				if (hit != null)
+				{
+					return hit;
+				}
+			}
+			return null;
+		}
+
+		/// <summary>Plays the animation once and holds its last frame.</summary>
+		public void StartAllAnimGoStop(string name)
+		{
+			Play(name, false);
+		}
+
+		/// <summary>Plays the frames from..to once.</summary>
+		public void StartAllAnimGoStop(int from, int to)
+		{
+			m_anim = from + "-" + to;
+			m_frame = 0;
+			m_length = to - from;
+			m_loop = false;
+		}
+
+		public void StartAllAnimLoop(string name)
+		{
+			Play(name, true);
+		}
+
+		/// <summary>Plays the animation once on the view of that extended id.</summary>
+		public void StartViewAnimGoStop(string name, string viewExId)
+		{
+			AbsoluteLayout view = FindViewByExId(viewExId) as AbsoluteLayout;
+			if (view != null)
+			{
+				view.Play(name, false);
+			}
+		}
+
+		public void StopAllAnim()
+		{
+			m_anim = null;
+			foreach (ViewBase v in m_views)
+			{
+				AbsoluteLayout group = v as AbsoluteLayout;
+				if (group != null)
+				{
+					group.StopAllAnim();
+				}
+			}
+		}
+
+		/// <summary>
+		/// True while an animation played once has frames left, here or in a view inside.
+		/// </summary>
+		public bool CheckAnimation()
+		{
+			if (m_anim != null && !m_loop && m_frame < m_length)
+			{
+				return true;
+			}
+			foreach (ViewBase v in m_views)
+			{
+				AbsoluteLayout group = v as AbsoluteLayout;
+				if (group != null && group.CheckAnimation())
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+
+		/// <summary>
+		/// Moves the animations of the tree on by one frame.
+		/// </summary>
+		public void UpdateAnimation()
+		{
+			if (m_anim != null)
+			{
+				m_frame = (m_loop && m_length > 0) ? (m_frame + 1) % m_length : System.Math.Min(m_frame + 1, m_length);
+			}
+			foreach (ViewBase v in m_views)
+			{
+				AbsoluteLayout group = v as AbsoluteLayout;
+				if (group != null)
+				{
+					group.UpdateAnimation();
+				}
+			}
+		}
+
+		private void Play(string name, bool loop)
+		{
+			string clip = null;
+			if (m_clips.ContainsKey(name))
+			{
+				clip = name;
+			}
+			else
+			{
+				foreach (string n in m_clips.Keys)
+				{
+					if (n.StartsWith(name))
+					{
+						clip = n;
+						break;
+					}
+				}
+			}
+			m_anim = clip;
+			m_frame = 0;
+			m_length = (clip == null) ? 0 : m_clips[clip];
+			m_loop = loop;
+		}
+	}
+}

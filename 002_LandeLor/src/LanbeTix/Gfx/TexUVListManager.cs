@@ -1,0 +1,49 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace LanbeTix.Gfx
+{
+	/// <summary>
+	/// The texture packs of a panel or a download, by pack name.
+	/// </summary>
+	public class TexUVListManager
+	{
+		private Dictionary<string, TexUVList> m_lists = new Dictionary<string, TexUVList>();
+
+		/// <summary>
+		/// Adds a pack from its UV list text and texture; the pack takes the texture's name.
+		/// </summary>
+		public void Initialize(byte[] uvText, Texture2D texture)
+		{
+			m_lists[texture.name] = new TexUVList(texture.name, uvText, texture);
+		}
+
+		public TexUVList GetTexUVList(string packName)
+		{
+			TexUVList list;
+			m_lists.TryGetValue(packName, out list);
+			return list;
+		}
+
+		/// <summary>
+		/// The sprite of that name in any of the packs; null when none has it.
+		/// </summary>
+		public TexUVData GetUVData(string uvName)
+		{
+			foreach (TexUVList list in m_lists.Values)
+			{
+				TexUVData uv = list.GetUVData(uvName);
+				if (uv != null)
+				{
+					return uv;
+				}
+			}
+			return null;
+		}
+
+		public void Clear()
+		{
+			m_lists.Clear();
+		}
+	}
+}

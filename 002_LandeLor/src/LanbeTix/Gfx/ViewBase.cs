@@ -1,0 +1,62 @@
+namespace LanbeTix.Gfx
+{
+	/// <summary>
+	/// A view of a layout: its ids, place and size (relative to its parent) and visibility.
+	/// </summary>
+	public class ViewBase
+	{
+		/// <summary>Id given in the layout.</summary>
+		public string ID;
+
+		/// <summary>Extended id: the name of the part that holds the view, '_', then its id.</summary>
+		public string ExID;
+
+		/// <summary>The view that holds this one; for a panel's root, the anchor view in its parent panel.</summary>
+		public ViewBase Parent;
+
+		public float X;
+		public float Y;
+		public float Width;
+		public float Height;
+		public float MoveX;
+		public float MoveY;
+
+		public bool enabled = true;
+		public bool Show = true;
+
+		/// <summary>Whether a touch on the view is reported (set in the layout).</summary>
+		public bool IsTouch;
+
+		public bool IsOutScreenUpdate;
+		public bool IsOverSizeDraw;
+		public int DrawLayer;
+
+		public float AbsoluteX
+		{
+			get { return (Parent == null ? 0f : Parent.AbsoluteX) + X + MoveX; }
+		}
+
+		public float AbsoluteY
+		{
+			get { return (Parent == null ? 0f : Parent.AbsoluteY) + Y + MoveY; }
+		}
+
+		/// <summary>
+		/// Drawn: the view and every view holding it are enabled and shown.
+		/// </summary>
+		public virtual bool IsVisible
+		{
+			get { return enabled && Show && (Parent == null || Parent.IsVisible); }
+		}
+
+		/// <summary>
+		/// Whether the render position is inside the view.
+		/// </summary>
+		public bool LayoutHitCheck(float x, float y)
+		{
+			float left = AbsoluteX;
+			float top = AbsoluteY;
+			return x >= left && x < left + Width && y >= top && y < top + Height;
+		}
+	}
+}

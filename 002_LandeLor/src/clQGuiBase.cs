@@ -1,0 +1,487 @@
+using System.Collections.Generic;
+using LanbeTix.Gfx;
+using UnityEngine;
+
+namespace LandeLor
+{
+	/// <summary>
+	/// A GUI panel: a layout with its animations and texture packs, loaded from asset bundles (or
+	/// from Resources), with child panels placed at anchor views. The constructor runs Awake, which
+	/// lists what to load; Load starts loading; once the layout and every child are in, Initialize
+	/// and InitializeChild run once and IsReady turns true. The GUI manager then runs DoUpdate, the
+	/// phase machine, every frame: In plays "in_" and ends in ON_00 with the "lo_" loop, Go(n)
+	/// plays "go_AA_BB" and ends in ON_00+n, Out plays "en_" and ends in Off.
+	/// </summary>
+	public class clQGuiBase
+	{
+		public class AssetBundleFileInfo
+		{
+			public string bundle;
+			public string layout;
+			public List<string> anim_list = new List<string>();
+			public List<string> pack_list = new List<string>();
+		}
+
+		/// <summary>
+		/// ON_00 is 9 and the ON_ phases run on in order; the animating phases are 31 to 55.
+		/// </summary>
+		public enum emPhase
+		{
+			OFF_00 = 0,
+			ON_00 = 9,
+			ON_00_START = ON_00,
+			ON_01, ON_02, ON_03, ON_04, ON_05, ON_06, ON_07, ON_08, ON_09, ON_10,
+			ON_11, ON_12, ON_13, ON_14, ON_15, ON_16, ON_17, ON_18, ON_19, ON_20,
+			ANIM_IN = 31,
+			ANIM_EN,
+			ANIM_ST,
+			ANIM_GO,
+			ANIM_TOUCH,
+			ANIM_00, ANIM_01, ANIM_02, ANIM_03, ANIM_04, ANIM_05, ANIM_06, ANIM_07, ANIM_08, ANIM_09,
+			ANIM_GO_00, ANIM_GO_01, ANIM_GO_02, ANIM_GO_03, ANIM_GO_04, ANIM_GO_05, ANIM_GO_06, ANIM_GO_07, ANIM_GO_08, ANIM_GO_09,
+		}
+
+		public enum BUTTON_STAT
+		{
+			eNone,
+			eOnEdge,
+			eHold,
+			eOffEdge,
+			eRelease,
+		}
+
+		/// <summary>Name of the idle loop animation.</summary>
+		protected const string HEAD_LOOP = "lo_";
+
+		protected Layout layout;
+		protected TexUVListManager uvMan = new TexUVListManager();
+		protected emPhase m_phase = emPhase.OFF_00;
+		protected int m_go_target;
+		protected PostRenderManager.emGuiLayer m_layer;
+		protected BUTTON_STAT m_stat = BUTTON_STAT.eNone;
+		protected List<AssetBundleFileInfo> bundle_file_info_list = new List<AssetBundleFileInfo>();
+		protected List<clQGuiBase> child_list = new List<clQGuiBase>();
+		protected bool beChild;
+
+		/// <summary>Left out of In and updates while set.</summary>
+		public bool nouse;
+
+		/// <summary>The older way: paths of the layout, animations and packs under Resources.</summary>
+		public string resLayoutName;
+		public List<string> resAnimNameList = new List<string>();
+		public List<string> resTextureNameList = new List<string>();
+
+		/// <summary>Whether the GUI manager's DeleteAll may delete the panel.</summary>
+		public bool ManagerCanDestroy = true;
+
+		public bool LayoutDraw;
+
+		private List<string> m_anchor_list = new List<string>();
+		private List<clQGuiBase> m_attached = new List<clQGuiBase>();
+		private AssetBundleRequests m_requests;
+		private Dictionary<string, AssetObjects> m_bundles = new Dictionary<string, AssetObjects>();
+		private bool m_loading;
+		private bool m_error;
+		private bool m_initialized;
+
+		public clQGuiBase() : this(PostRenderManager.emGuiLayer.DEFAULT)
+		{
+		}
+
+		public clQGuiBase(PostRenderManager.emGuiLayer layer)
+		{
+			m_layer = layer;
+			Awake();
+		}
+
+		public PostRenderManager.emGuiLayer Layer
+		{
+			get { return m_layer; }
+			set { m_layer = value; }
+		}
+
+		protected virtual void Awake()
+		{
+		}
+
+		/// <summary>Runs once, right after the layout data and the children have loaded.</summary>
+		protected virtual void Initialize()
+		{
+		}
+
+		protected virtual void InitializeChild()
+		{
+		}
+
+		protected virtual void DoOnGUI()
+		{
+		}
+
+		protected virtual void DoUpdate()
+		{
+			switch (m_phase)
+			{
+			case emPhase.ANIM_IN:
+				if (!layout.Root.CheckAnimation())
+				{
+					layout.Root.StartAllAnimLoop(HEAD_LOOP);
+					EnableTouchCheck(true, true);
+					m_phase = emPhase.ON_00;
+				}
+				break;
+			case emPhase.ANIM_GO:
+				if (!layout.Root.CheckAnimation())
+				{
+					layout.Root.StartAllAnimLoop(HEAD_LOOP + m_go_target.ToString("D02"));
+					m_phase = emPhase.ON_00 + m_go_target;
+				}
+				break;
+			case emPhase.ANIM_ST:
+			case emPhase.ANIM_EN:
+				if (!layout.Root.CheckAnimation())
+				{
+					EnableTouchCheck(false, true);
+					Off();
+				}
+				break;
+			case emPhase.OFF_00:
+				layout.Root.enabled = false;
+				break;
+			}
+		}
+
+		public void AddBundleFileInfo(AssetBundleFileInfo info)
+		{
+			bundle_file_info_list.Add(info);
+		}
+
+		/// <summary>
+		/// Adds a child whose layout is placed at the view of that id; several may share one anchor.
+		/// </summary>
+		public void AddChild(string anchorViewId, clQGuiBase child)
+		{
+			child.beChild = true;
+			child_list.Add(child);
+			m_anchor_list.Add(anchorViewId);
+			if (m_loading)
+			{
+				child.Load();
+			}
+		}
+
+		/// <summary>
+		/// Starts loading the panel and its children; a top panel joins the GUI manager.
+		/// </summary>
+		public void Load()
+		{
+			if (m_loading)
+			{
+				return;
+			}
+			m_loading = true;
+			if (!beChild)
+			{
+				LandeLor.Game.GameManager.Instance.QguiManager.Add(this);
+			}
+			m_requests = new AssetBundleRequests(bundle_file_info_list.Count);
+			foreach (AssetBundleFileInfo info in bundle_file_info_list)
+			{
+				if (!m_bundles.ContainsKey(info.bundle))
+				{
+					m_bundles[info.bundle] = null;
+					m_requests.Request(info.bundle + ".xab", rq => {
+						m_error |= rq.HasError();
+						m_bundles[info.bundle] = rq.Response.Objects;
+					}, true);
+				}
+			}
+			foreach (clQGuiBase child in child_list)
+			{
+				child.Load();
+			}
+		}
+
+		/// <summary>
+		/// True once the layout and every child have loaded; a panel whose data is missing never is.
+		/// </summary>
+		public bool IsReady()
+		{
+			if (m_initialized)
+			{
+				AttachChildren();
+				return true;
+			}
+			if (!m_loading || m_requests.IsTrying() || m_error)
+			{
+				return false;
+			}
+			if (layout == null && !Build())
+			{
+				m_error = true;
+				return false;
+			}
+			foreach (clQGuiBase child in child_list)
+			{
+				if (!child.IsReady())
+				{
+					return false;
+				}
+			}
+			AttachChildren();
+			layout.Root.enabled = false;
+			m_initialized = true;
+			Initialize();
+			InitializeChild();
+			return true;
+		}
+
+		private bool Build()
+		{
+			foreach (AssetBundleFileInfo info in bundle_file_info_list)
+			{
+				AssetObjects objects = m_bundles[info.bundle];
+				if (info.layout != null)
+				{
+					TextAsset text = objects.Find<TextAsset>(info.layout);
+					if (text == null)
+					{
+						Debug.LogError(info.bundle + " holds no layout " + info.layout);
+						return false;
+					}
+					layout = layout ?? new Layout(text.text);
+				}
+				foreach (string anim in info.anim_list)
+				{
+					AddAnimation(objects.Find<TextAsset>(anim), anim);
+				}
+				foreach (string pack in info.pack_list)
+				{
+					AddPack(objects.Find<TextAsset>(pack), objects.Find<Texture2D>(pack), pack);
+				}
+			}
+			if (resLayoutName != null)
+			{
+				TextAsset text = Resources.Load(resLayoutName, typeof(TextAsset)) as TextAsset;
+				if (text == null)
+				{
+					Debug.LogError("No layout " + resLayoutName + " in Resources");
+					return false;
+				}
+				layout = new Layout(text.text);
+			}
+			foreach (string anim in resAnimNameList)
+			{
+				AddAnimation(Resources.Load(anim, typeof(TextAsset)) as TextAsset, anim);
+			}
+			foreach (string pack in resTextureNameList)
+			{
+				AddPack(Resources.Load(pack, typeof(TextAsset)) as TextAsset, Resources.Load(pack, typeof(Texture2D)) as Texture2D, pack);
+			}
+			return layout != null;
+		}
+
+		private void AddAnimation(TextAsset text, string name)
+		{
+			if (text == null)
+			{
+				Debug.LogWarning("No animation " + name);
+				return;
+			}
+			layout.AddAnimation(text.text);
+		}
+
+		private void AddPack(TextAsset uvList, Texture2D texture, string name)
+		{
+			if (uvList == null || texture == null)
+			{
+				Debug.LogWarning("No texture pack " + name);
+				return;
+			}
+			uvMan.Initialize(uvList.bytes, texture);
+		}
+
+		// Places the layouts of the children that are ready at their anchors.
+		private void AttachChildren()
+		{
+			for (int i = 0; i < child_list.Count; i++)
+			{
+				clQGuiBase child = child_list[i];
+				if (!m_attached.Contains(child) && child.IsReady())
+				{
+					child.layout.Root.Parent = layout.Root.FindViewById(m_anchor_list[i]) ?? layout.Root;
+					m_attached.Add(child);
+				}
+			}
+		}
+
+		/// <summary>
+		/// One frame: the phase machine (unless unused), the children, then the animations.
+		/// </summary>
+		internal void UpdateFrame()
+		{
+			if (!IsReady())
+			{
+				return;
+			}
+			if (!nouse)
+			{
+				DoUpdate();
+			}
+			foreach (clQGuiBase child in m_attached.ToArray())
+			{
+				child.UpdateFrame();
+			}
+			layout.Root.UpdateAnimation();
+		}
+
+		internal void OnGUIFrame()
+		{
+			if (m_initialized && !nouse)
+			{
+				DoOnGUI();
+				foreach (clQGuiBase child in m_attached.ToArray())
+				{
+					child.OnGUIFrame();
+				}
+			}
+		}
+
+		public virtual void In()
+		{
+			if (m_phase != emPhase.OFF_00 || nouse)
+			{
+				return;
+			}
+			layout.Root.enabled = true;
+			layout.Root.StartAllAnimGoStop("in_");
+			foreach (clQGuiBase child in child_list)
+			{
+				child.In();
+			}
+			layout.Root.SetActiveGameObject(true);
+			LayoutDraw = true;
+			m_phase = emPhase.ANIM_IN;
+		}
+
+		public virtual void Out()
+		{
+			layout.Root.StartAllAnimGoStop("en_");
+			foreach (clQGuiBase child in child_list)
+			{
+				child.Out();
+			}
+			m_phase = emPhase.ANIM_EN;
+		}
+
+		/// <summary>Hides the panel and its children at once.</summary>
+		public virtual void Off()
+		{
+			layout.Root.enabled = false;
+			foreach (clQGuiBase child in child_list)
+			{
+				child.Off();
+			}
+			LayoutDraw = false;
+			m_phase = emPhase.OFF_00;
+		}
+
+		/// <summary>Plays "st_" once, then goes off.</summary>
+		public virtual void OneShot()
+		{
+			layout.Root.enabled = true;
+			layout.Root.StartAllAnimGoStop("st_");
+			LayoutDraw = true;
+			m_phase = emPhase.ANIM_ST;
+		}
+
+		/// <summary>Plays the move from the current ON_ state to the target one.</summary>
+		public virtual bool Go(int target)
+		{
+			m_go_target = target;
+			layout.Root.enabled = true;
+			int go = (int)m_phase - (int)emPhase.ON_00;
+			layout.Root.StartAllAnimGoStop("go_" + go.ToString("D02") + "_" + target.ToString("D02"));
+			LayoutDraw = true;
+			m_phase = emPhase.ANIM_GO;
+			return true;
+		}
+
+		public virtual bool IsAnim()
+		{
+			return (int)m_phase > 30 && (int)m_phase < 56;
+		}
+
+		public bool IsOff()
+		{
+			return m_phase == emPhase.OFF_00;
+		}
+
+		public virtual void EnableTouchCheck(bool flag, bool child = true)
+		{
+			layout.Root.EnableTouchCheck(flag);
+			if (child)
+			{
+				foreach (clQGuiBase c in child_list)
+				{
+					c.EnableTouchCheck(flag, child);
+				}
+			}
+		}
+
+		public virtual bool GetOnEdge()
+		{
+			return m_stat == BUTTON_STAT.eOnEdge;
+		}
+
+		public virtual bool GetOffEdge()
+		{
+			return m_stat == BUTTON_STAT.eOffEdge;
+		}
+
+		public virtual bool IsHold()
+		{
+			return m_stat == BUTTON_STAT.eHold;
+		}
+
+		public virtual bool IsRelease()
+		{
+			return m_stat == BUTTON_STAT.eRelease;
+		}
+
+		public virtual bool IsNone()
+		{
+			return m_stat == BUTTON_STAT.eNone;
+		}
+
+		/// <summary>Sets the text of the text view of that extended id.</summary>
+		public void SetText(string viewExId, string text)
+		{
+			TextView view = layout.Root.FindViewByExId(viewExId) as TextView;
+			if (view != null)
+			{
+				view.Text = text;
+			}
+		}
+
+		/// <summary>Sets the text of the text view of that extended id from a message bank.</summary>
+		public void SetText(string viewExId, string bank, string key)
+		{
+			SetText(viewExId, LanbeTix.MessageManager.Instance.GetMessage(bank, key));
+		}
+
+		/// <summary>
+		/// Frees the panel: its children, and for a top panel its place in the GUI manager.
+		/// </summary>
+		public virtual void Delete()
+		{
+			foreach (clQGuiBase child in child_list)
+			{
+				child.Delete();
+			}
+			if (!beChild)
+			{
+				LandeLor.Game.GameManager.Instance.QguiManager.Remove(this);
+			}
+		}
+	}
+}

@@ -1,0 +1,19 @@
+// Stand-in for the Unity engine (UnityEngine.AudioSource and AudioClip): holds what it is asked to
+// play and plays nothing.
+namespace UnityEngine
+{
+	public class AudioClip : Object
+	{
+	}
+
+	public class AudioSource : Behaviour
+	{
+		public AudioClip clip;
+
+		public bool loop;
+
+		public void Play()
+		{
+		}
+	}
+}
