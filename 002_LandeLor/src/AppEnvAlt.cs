@@ -8,6 +8,9 @@ public static class AppEnvAlt
 {
 	public static string ServerUri = "http://127.0.0.1:" + (Environment.GetEnvironmentVariable("LANDELOR_SERVER_PORT") ?? "8080") + "/";
 
+	/// <summary>The region of the build: its texts are English.</summary>
+	public static string Region = "EN";
+
 	/// <summary>Asset bundles are fetched from here by file name.</summary>
 	public static string AssetDataBaseUri = ServerUri + "bundles/";
 }

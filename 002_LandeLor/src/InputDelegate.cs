@@ -20,6 +20,11 @@ namespace LandeLor
 			return false;
 		}
 
+		public virtual bool OnEdgeFunc(params object[] p)
+		{
+			return false;
+		}
+
 		public virtual bool AnimeEndFunc(params object[] p)
 		{
 			return false;

@@ -76,6 +76,9 @@ namespace LandeLor
 
 		public bool LayoutDraw;
 
+		/// <summary>Whether the panel, as a child, takes its parent's layer.</summary>
+		public bool UseParentLayer = true;
+
 		private List<string> m_anchor_list = new List<string>();
 		private List<clQGuiBase> m_attached = new List<clQGuiBase>();
 		private AssetBundleRequests m_requests;
@@ -161,6 +164,10 @@ namespace LandeLor
 		public void AddChild(string anchorViewId, clQGuiBase child)
 		{
 			child.beChild = true;
+			if (child.UseParentLayer)
+			{
+				child.m_layer = m_layer;
+			}
 			child_list.Add(child);
 			m_anchor_list.Add(anchorViewId);
 			if (m_loading)
@@ -463,10 +470,45 @@ namespace LandeLor
 			}
 		}
 
+		/// <summary>Sets the text and whether it wraps and may draw past the view's box.</summary>
+		public void SetText(string viewExId, string text, bool wordWrap, bool overSize)
+		{
+			SetText(viewExId, text);
+			TextView view = layout.Root.FindViewByExId(viewExId) as TextView;
+			if (view != null)
+			{
+				view.WordWrap = wordWrap;
+				view.IsOverSizeDraw = overSize;
+			}
+		}
+
 		/// <summary>Sets the text of the text view of that extended id from a message bank.</summary>
 		public void SetText(string viewExId, string bank, string key)
 		{
 			SetText(viewExId, LanbeTix.MessageManager.Instance.GetMessage(bank, key));
+		}
+
+		public void SetText(string viewExId, string bank, string key, bool wordWrap, bool overSize)
+		{
+			SetText(viewExId, LanbeTix.MessageManager.Instance.GetMessage(bank, key), wordWrap, overSize);
+		}
+
+		/// <summary>Puts the sprite of that pack on the image view of that id.</summary>
+		public void ChengeTexture(string viewId, string pack, string uvName)
+		{
+			ImageView view = layout.Root.FindViewById(viewId) as ImageView;
+			TexUVList list = uvMan.GetTexUVList(pack);
+			if (view != null && list != null)
+			{
+				view.SetTexture(list, list.GetUVData(uvName));
+			}
+		}
+
+		/// <summary>The place of the view of that id on the canvas.</summary>
+		public Vector2 GetViewPos(string viewId)
+		{
+			ViewBase view = layout.Root.FindViewById(viewId);
+			return new Vector2(view.AbsoluteX, view.AbsoluteY);
 		}
 
 		/// <summary>

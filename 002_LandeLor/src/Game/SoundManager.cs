@@ -12,6 +12,7 @@ namespace LandeLor.Game
 		{
 			SE_ENTER,
 			SE_CANCEL,
+			SE_HEAL,
 		}
 
 		private AudioSource m_se;

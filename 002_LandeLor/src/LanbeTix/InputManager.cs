@@ -14,6 +14,9 @@ namespace LanbeTix
 		/// </summary>
 		public bool TouchCutOff { get; set; }
 
+		/// <summary>Whether the back key is taken.</summary>
+		public bool BackKeyAble { get; set; }
+
 		/// <summary>
 		/// Called once a frame before the GUI updates.
 		/// </summary>

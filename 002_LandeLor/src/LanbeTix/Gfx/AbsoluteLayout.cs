@@ -20,6 +20,8 @@ namespace LanbeTix.Gfx
 		private int m_length;
 		private bool m_loop;
 		private bool m_touchCheck;
+		private bool m_inLayout = true;
+		private bool m_animeLayout = true;
 		private bool m_activeGameObject = true;
 
 		public int viewCount
@@ -135,6 +137,25 @@ namespace LanbeTix.Gfx
 			m_loop = false;
 		}
 
+		/// <summary>Plays once from the first animation through the ones after it, up to the second.</summary>
+		public void StartAllAnimGoStop(string from, string to)
+		{
+			Play(from, false);
+			bool after = false;
+			foreach (KeyValuePair<string, int> clip in m_clips)
+			{
+				if (clip.Key == to)
+				{
+					break;
+				}
+				if (after)
+				{
+					m_length += clip.Value;
+				}
+				after |= clip.Key == m_anim;
+			}
+		}
+
 		public void StartAllAnimLoop(string name)
 		{
 			Play(name, true);
@@ -183,11 +204,39 @@ namespace LanbeTix.Gfx
 			return false;
 		}
 
+		/// <summary>Whether the tree takes part in the layout's updates; its animations stand still while not.</summary>
+		public void DoInLayout(bool flag)
+		{
+			m_inLayout = flag;
+		}
+
+		/// <summary>Whether the tree's animations run; they stand still while not.</summary>
+		public void DoAnimeLayout(bool flag)
+		{
+			m_animeLayout = flag;
+		}
+
+		/// <summary>Shows or hides the tree, animated views included.</summary>
+		public void SetShowAllAnimation(bool flag)
+		{
+			Show = flag;
+		}
+
+		/// <summary>The frame of the animation playing here; 0 when none.</summary>
+		internal int AnimationFrame
+		{
+			get { return (m_anim == null) ? 0 : m_frame; }
+		}
+
 		/// <summary>
 		/// Moves the animations of the tree on by one frame.
 		/// </summary>
 		public void UpdateAnimation()
 		{
+			if (!m_inLayout || !m_animeLayout)
+			{
+				return;
+			}
 			if (m_anim != null)
 			{
 				m_frame = (m_loop && m_length > 0) ? (m_frame + 1) % m_length : System.Math.Min(m_frame + 1, m_length);

@@ -6,5 +6,8 @@ namespace LanbeTix.Gfx
 	public class TextView : ViewBase
 	{
 		public string Text = "";
+
+		/// <summary>Whether the text wraps at the view's width.</summary>
+		public bool WordWrap = true;
 	}
 }

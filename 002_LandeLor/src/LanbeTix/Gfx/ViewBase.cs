@@ -31,6 +31,22 @@ namespace LanbeTix.Gfx
 		public bool IsOverSizeDraw;
 		public int DrawLayer;
 
+		/// <summary>The progress of the animation that moves the view.</summary>
+		public ViewFrameAnimation FrameAnimation
+		{
+			get
+			{
+				ViewBase v = this;
+				while (v != null && !(v is AbsoluteLayout))
+				{
+					v = v.Parent;
+				}
+				ViewFrameAnimation anim = new ViewFrameAnimation();
+				anim.AnimCount = (v == null) ? 0 : ((AbsoluteLayout)v).AnimationFrame;
+				return anim;
+			}
+		}
+
 		public float AbsoluteX
 		{
 			get { return (Parent == null ? 0f : Parent.AbsoluteX) + X + MoveX; }
