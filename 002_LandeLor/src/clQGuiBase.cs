@@ -71,9 +71,6 @@ namespace LandeLor
 		public List<string> resAnimNameList = new List<string>();
 		public List<string> resTextureNameList = new List<string>();
 
-		/// <summary>Whether the GUI manager's DeleteAll may delete the panel.</summary>
-		public bool ManagerCanDestroy = true;
-
 		public bool LayoutDraw;
 
 		/// <summary>Whether the panel, as a child, takes its parent's layer.</summary>

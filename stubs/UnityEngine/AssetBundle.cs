@@ -54,12 +54,7 @@ namespace UnityEngine
 			return new AssetBundle(assets);
 		}
 
-		// By asset name (the file name without its last extension); null when absent.
-		public Object Load(string name)
-		{
-			return Load(name, typeof(Object));
-		}
-
+		// By asset name (the file name without its last extension) and type; null when absent.
 		public Object Load(string name, Type type)
 		{
 			foreach (Object asset in m_assets)
@@ -75,16 +70,6 @@ namespace UnityEngine
 		public Object[] LoadAll()
 		{
 			return m_assets.ToArray();
-		}
-
-		public Object[] LoadAll(Type type)
-		{
-			return m_assets.FindAll(type.IsInstanceOfType).ToArray();
-		}
-
-		public bool Contains(string name)
-		{
-			return Load(name) != null;
 		}
 
 		// Nothing is drawn, so loaded assets stay usable either way; the bundle loads nothing after.

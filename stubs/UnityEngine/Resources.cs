@@ -45,11 +45,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		// Nothing is held apart from what the scripts hold, so there is nothing to unload.
-		public static void UnloadUnusedAssets()
-		{
-		}
-
 		// The folder holding 002_LandeLor/Assets, walking up from the current directory, then from
 		// the program's own; null when neither leads to one.
 		private static string FindRepoRoot()

@@ -4,7 +4,6 @@ namespace UnityEngine
 {
 	public class Texture2D : Texture
 	{
-		private static Texture2D s_white;
 
 		private readonly int m_width;
 
@@ -26,17 +25,5 @@ namespace UnityEngine
 			get { return m_height; }
 		}
 
-		// 4 x 4 as in the engine, made once.
-		public static Texture2D whiteTexture
-		{
-			get
-			{
-				if (s_white == null)
-				{
-					s_white = new Texture2D(4, 4);
-				}
-				return s_white;
-			}
-		}
 	}
 }

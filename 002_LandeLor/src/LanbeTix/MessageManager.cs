@@ -17,20 +17,13 @@ namespace LanbeTix
 			m_banks[name] = new MessageBank(data);
 		}
 
-		public MessageBank GetBank(string name)
-		{
-			MessageBank bank;
-			m_banks.TryGetValue(name, out bank);
-			return bank;
-		}
-
 		/// <summary>
 		/// Null when the bank or the key is missing.
 		/// </summary>
 		public string GetMessage(string bank, string key)
 		{
-			MessageBank b = GetBank(bank);
-			return (b == null) ? null : b.GetMessage(key);
+			MessageBank b;
+			return m_banks.TryGetValue(bank, out b) ? b.GetMessage(key) : null;
 		}
 	}
 }

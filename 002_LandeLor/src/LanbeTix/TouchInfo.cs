@@ -22,10 +22,5 @@ namespace LanbeTix
 		public bool used;
 
 		public Vector2 renderPosition;
-
-		public bool IsEnded
-		{
-			get { return state == TouchState.ENDED; }
-		}
 	}
 }

@@ -24,21 +24,6 @@ namespace LanbeTix.Gfx
 		private bool m_animeLayout = true;
 		private bool m_activeGameObject = true;
 
-		public int viewCount
-		{
-			get { return m_views.Count; }
-		}
-
-		public ViewBase this[int index]
-		{
-			get { return m_views[index]; }
-		}
-
-		public bool IsTouchCheck
-		{
-			get { return m_touchCheck; }
-		}
-
 		public override bool IsVisible
 		{
 			get { return m_activeGameObject && base.IsVisible; }
@@ -159,16 +144,6 @@ namespace LanbeTix.Gfx
 		public void StartAllAnimLoop(string name)
 		{
 			Play(name, true);
-		}
-
-		/// <summary>Plays the animation once on the view of that extended id.</summary>
-		public void StartViewAnimGoStop(string name, string viewExId)
-		{
-			AbsoluteLayout view = FindViewByExId(viewExId) as AbsoluteLayout;
-			if (view != null)
-			{
-				view.Play(name, false);
-			}
 		}
 
 		public void StopAllAnim()

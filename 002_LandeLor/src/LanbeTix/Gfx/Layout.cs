@@ -5,7 +5,7 @@ namespace LanbeTix.Gfx
 {
 	/// <summary>
 	/// A layout read from its XML: the root element is the root view, each element a view of the
-	/// class of its name (AbsoluteLayout, ImageView, TextView, ScrollView) with the attributes id,
+	/// class of its name (AbsoluteLayout, ImageView, TextView) with the attributes id,
 	/// x, y, w, h, touch, enabled, text, exid and part. A view's extended id is its exid, else the
 	/// part of the nearest element above it that names one, '_', and its id. Anim elements, here or
 	/// in an animation file, name an animation and its length in frames.
@@ -61,9 +61,6 @@ namespace LanbeTix.Gfx
 			case "TextView":
 				view = new TextView();
 				((TextView)view).Text = (string)e.Attribute("text") ?? "";
-				break;
-			case "ScrollView":
-				view = new ScrollView();
 				break;
 			default:
 				return null;

@@ -1,7 +1,7 @@
 namespace LanbeTix.Gfx
 {
 	/// <summary>
-	/// One sprite of a texture pack: its rectangle in pixels and as fractions of the texture.
+	/// One sprite of a texture pack: its rectangle as fractions of the texture.
 	/// </summary>
 	public class TexUVData
 	{
@@ -10,9 +10,5 @@ namespace LanbeTix.Gfx
 		public float y;
 		public float width;
 		public float height;
-		public int pixelX;
-		public int pixelY;
-		public int pixelWidth;
-		public int pixelHeight;
 	}
 }

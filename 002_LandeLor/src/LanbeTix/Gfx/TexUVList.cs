@@ -13,16 +13,12 @@ namespace LanbeTix.Gfx
 	{
 		public string name;
 		public Texture2D texture;
-		public int width;
-		public int height;
 		private Dictionary<string, TexUVData> m_uvs = new Dictionary<string, TexUVData>();
 
 		public TexUVList(string name, Texture2D texture)
 		{
 			this.name = name;
 			this.texture = texture;
-			width = texture.width;
-			height = texture.height;
 		}
 
 		public TexUVList(string name, byte[] uvText, Texture2D texture) : this(name, texture)
@@ -43,14 +39,10 @@ namespace LanbeTix.Gfx
 		{
 			TexUVData uv = new TexUVData();
 			uv.name = uvName;
-			uv.pixelX = x;
-			uv.pixelY = y;
-			uv.pixelWidth = w;
-			uv.pixelHeight = h;
-			uv.x = (float)x / width;
-			uv.y = (float)y / height;
-			uv.width = (float)w / width;
-			uv.height = (float)h / height;
+			uv.x = (float)x / texture.width;
+			uv.y = (float)y / texture.height;
+			uv.width = (float)w / texture.width;
+			uv.height = (float)h / texture.height;
 			m_uvs[uvName] = uv;
 		}
 

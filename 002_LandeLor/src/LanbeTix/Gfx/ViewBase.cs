@@ -18,8 +18,6 @@ namespace LanbeTix.Gfx
 		public float Y;
 		public float Width;
 		public float Height;
-		public float MoveX;
-		public float MoveY;
 
 		public bool enabled = true;
 		public bool Show = true;
@@ -27,9 +25,8 @@ namespace LanbeTix.Gfx
 		/// <summary>Whether a touch on the view is reported (set in the layout).</summary>
 		public bool IsTouch;
 
-		public bool IsOutScreenUpdate;
+		/// <summary>Whether the view may draw past its box.</summary>
 		public bool IsOverSizeDraw;
-		public int DrawLayer;
 
 		/// <summary>The progress of the animation that moves the view.</summary>
 		public ViewFrameAnimation FrameAnimation
@@ -49,12 +46,12 @@ namespace LanbeTix.Gfx
 
 		public float AbsoluteX
 		{
-			get { return (Parent == null ? 0f : Parent.AbsoluteX) + X + MoveX; }
+			get { return (Parent == null ? 0f : Parent.AbsoluteX) + X; }
 		}
 
 		public float AbsoluteY
 		{
-			get { return (Parent == null ? 0f : Parent.AbsoluteY) + Y + MoveY; }
+			get { return (Parent == null ? 0f : Parent.AbsoluteY) + Y; }
 		}
 
 		/// <summary>
