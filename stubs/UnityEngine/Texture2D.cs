@@ -4,7 +4,6 @@ namespace UnityEngine
 {
 	public class Texture2D : Texture
 	{
-
 		private readonly int m_width;
 
 		private readonly int m_height;
@@ -24,6 +23,5 @@ namespace UnityEngine
 		{
 			get { return m_height; }
 		}
-
 	}
 }
