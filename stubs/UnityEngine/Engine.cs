@@ -47,10 +47,10 @@ namespace UnityEngine
 			SendAll(scripts, "OnGUI");
 		}
 
-		// Runs frames until the limit.
+		// Runs frames until Application.Quit or the limit.
 		public static void Run(int frameLimit)
 		{
-			for (int i = 0; i < frameLimit; i++)
+			for (int i = 0; i < frameLimit && !Application.s_quit; i++)
 			{
 				Frame();
 			}
