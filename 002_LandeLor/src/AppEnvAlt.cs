@@ -13,4 +13,16 @@ public static class AppEnvAlt
 
 	/// <summary>Asset bundles are fetched from here by file name.</summary>
 	public static string AssetDataBaseUri = ServerUri + "bundles/";
+
+	/// <summary>The push sender id (made up: the push service is the device stand-in's).</summary>
+	public static string AndroidProjectNo = "100000000001";
+
+	/// <summary>The push service's API key (made up, as the sender id).</summary>
+	public static string AndroidApiKey = "LandeLorPushApiKey01";
+
+	/// <summary>The app's key for the Tapjoy SDK (made up: the SDK stand-in connects to nothing).</summary>
+	public static string Tapjoy_SdkKey = "LandeLorTapjoySdkKey01";
+
+	/// <summary>The offer-wall placement that TapjoyManager requests.</summary>
+	public static string Tapjoy_Placement_Name = "OfferWall";
 }

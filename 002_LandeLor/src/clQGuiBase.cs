@@ -174,6 +174,38 @@ namespace LandeLor
 		}
 
 		/// <summary>
+		/// Adds a child whose layout goes under the last one in the scroll view of that id.
+		/// </summary>
+		public void AddInScrollViewY(string scrollViewId, clQGuiBase item)
+		{
+			AddChild(scrollViewId, item);
+		}
+
+		/// <summary>
+		/// Takes the child out of the scroll view of that id; with the flag set it is deleted too.
+		/// </summary>
+		public void RemoveFromScrollView(string scrollViewId, clQGuiBase item, bool delete)
+		{
+			int index = child_list.IndexOf(item);
+			if (index < 0)
+			{
+				return;
+			}
+			ScrollView view = layout.Root.FindViewById(scrollViewId) as ScrollView;
+			if (view != null && item.layout != null)
+			{
+				view.RemoveViewInContents(item.layout.Root);
+			}
+			child_list.RemoveAt(index);
+			m_anchor_list.RemoveAt(index);
+			m_attached.Remove(item);
+			if (delete)
+			{
+				item.Delete();
+			}
+		}
+
+		/// <summary>
 		/// Starts loading the panel and its children; a top panel joins the GUI manager.
 		/// </summary>
 		public void Load()
@@ -312,7 +344,15 @@ namespace LandeLor
 				clQGuiBase child = child_list[i];
 				if (!m_attached.Contains(child) && child.IsReady())
 				{
-					child.layout.Root.Parent = layout.Root.FindViewById(m_anchor_list[i]) ?? layout.Root;
+					ViewBase anchor = layout.Root.FindViewById(m_anchor_list[i]) ?? layout.Root;
+					if (anchor is ScrollView)
+					{
+						((ScrollView)anchor).AddViewInContentsY(child.layout.Root);
+					}
+					else
+					{
+						child.layout.Root.Parent = anchor;
+					}
 					m_attached.Add(child);
 				}
 			}
@@ -327,6 +367,7 @@ namespace LandeLor
 			{
 				return;
 			}
+			layout.Root.UpdateScroll(LanbeTix.InputManager.Instance.GetTouchInfo(0));
 			if (!nouse)
 			{
 				DoUpdate();

@@ -16,6 +16,13 @@ namespace LandeLor
 		/// </summary>
 		const int STATE_NUM = 2;
 
+		/// <summary>The states SetToggleState takes.</summary>
+		public static class TOGGLE_STATE
+		{
+			public const int OFF = 0;
+			public const int ON = 1;
+		}
+
 		/// <summary>
 		/// 0 means the base look is showing and 1 means it was toggled by touch. Entry resets this
 		/// to 0.

@@ -217,11 +217,9 @@ namespace LandeLor
         /// </summary>
         public void SetToggleDaily(bool is_selected)
         {
-            // The state constants come from the LeftTall and RightTall toggle types even though
-            // the fields are the Large variants.
             this.m_DailyRank.SetToggleState(is_selected
-                ? clQGuiEventPartsToggleButtonLeftTall.TOGGLE_STATE.ON
-                : clQGuiEventPartsToggleButtonLeftTall.TOGGLE_STATE.OFF);
+                ? clQGuiEventPartsToggleButtonLeftLarge.TOGGLE_STATE.ON
+                : clQGuiEventPartsToggleButtonLeftLarge.TOGGLE_STATE.OFF);
         }
         
         /// <summary>
@@ -246,8 +244,8 @@ namespace LandeLor
         public void SetToggleAllTime(bool is_selected)
         {
             this.m_AllTimeRank.SetToggleState(is_selected
-                ? clQGuiEventPartsToggleButtonRightTall.TOGGLE_STATE.ON
-                : clQGuiEventPartsToggleButtonRightTall.TOGGLE_STATE.OFF);
+                ? clQGuiEventPartsToggleButtonRightLarge.TOGGLE_STATE.ON
+                : clQGuiEventPartsToggleButtonRightLarge.TOGGLE_STATE.OFF);
         }
         
         /// <summary>

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine.GameObject): an object of the scene holding components.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -35,6 +36,44 @@ namespace UnityEngine
 		public Renderer renderer
 		{
 			get { return GetComponent<Renderer>(); }
+		}
+
+		// The first live object of that name, or null.
+		public static GameObject Find(string name)
+		{
+			return s_all.Find(go => go.name == name);
+		}
+
+		// As the engine does: calls the method of that name, whatever its visibility, with the value on
+		// every script of the object; an exception is logged, and so is a message with no receiver.
+		public void SendMessage(string methodName, object value)
+		{
+			bool received = false;
+			foreach (MonoBehaviour script in GetComponents<MonoBehaviour>())
+			{
+				MethodInfo method = null;
+				for (Type t = script.GetType(); method == null && t != typeof(MonoBehaviour); t = t.BaseType)
+				{
+					method = Array.Find(t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly), m => m.Name == methodName && m.GetParameters().Length == 1);
+				}
+				if (method == null)
+				{
+					continue;
+				}
+				received = true;
+				try
+				{
+					method.Invoke(script, new[] { value });
+				}
+				catch (TargetInvocationException e)
+				{
+					Console.Error.WriteLine(e.InnerException);
+				}
+			}
+			if (!received)
+			{
+				Debug.LogError("SendMessage " + methodName + " has no receiver!");
+			}
 		}
 
 		public T AddComponent<T>() where T : Component

@@ -4,5 +4,11 @@ namespace UnityEngine
 	public class Object
 	{
 		public string name { get; set; }
+
+		// As the engine does: the object goes at the end of the frame (Engine.Frame).
+		public static void Destroy(Object obj)
+		{
+			Engine.s_destroyed.Add(obj);
+		}
 	}
 }

@@ -97,6 +97,30 @@ namespace UnityEngine
 			}
 		}
 
+		// As the engine does: the UTF-8 bytes of the text, a space as '+', letters, digits and
+		// "-_.~*()" as they are, every other byte as '%' and two lower-case hex digits.
+		public static string EscapeURL(string s)
+		{
+			StringBuilder escaped = new StringBuilder();
+			foreach (byte b in Encoding.UTF8.GetBytes(s))
+			{
+				char c = (char)b;
+				if (c == ' ')
+				{
+					escaped.Append('+');
+				}
+				else if ((c >= 'a' && c <= 'z') || (c >= 'A' && c <= 'Z') || (c >= '0' && c <= '9') || "-_.~*()".IndexOf(c) >= 0)
+				{
+					escaped.Append(c);
+				}
+				else
+				{
+					escaped.Append('%').Append(b.ToString("x2"));
+				}
+			}
+			return escaped.ToString();
+		}
+
 		// Aborts the request if it still runs.
 		public void Dispose()
 		{

@@ -17,8 +17,20 @@ namespace LandeLor.Game
 
 		private AudioSource m_se;
 
+		// While muted no sound starts.
+		private bool m_mute;
+
+		public void SetMute(bool mute)
+		{
+			m_mute = mute;
+		}
+
 		public void PlaySE(eSoundID id, bool loop)
 		{
+			if (m_mute)
+			{
+				return;
+			}
 			if (m_se == null)
 			{
 				m_se = GameManager.Instance.gameObject.AddComponent<AudioSource>();

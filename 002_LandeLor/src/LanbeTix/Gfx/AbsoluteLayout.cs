@@ -107,6 +107,19 @@ namespace LanbeTix.Gfx
 			return null;
 		}
 
+		/// <summary>Lets the scroll views of the tree follow this frame's touch.</summary>
+		internal virtual void UpdateScroll(TouchInfo info)
+		{
+			foreach (ViewBase v in m_views)
+			{
+				AbsoluteLayout group = v as AbsoluteLayout;
+				if (group != null)
+				{
+					group.UpdateScroll(info);
+				}
+			}
+		}
+
 		/// <summary>Plays the animation once and holds its last frame.</summary>
 		public void StartAllAnimGoStop(string name)
 		{

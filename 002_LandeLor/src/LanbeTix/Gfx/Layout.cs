@@ -5,7 +5,7 @@ namespace LanbeTix.Gfx
 {
 	/// <summary>
 	/// A layout read from its XML: the root element is the root view, each element a view of the
-	/// class of its name (AbsoluteLayout, ImageView, TextView) with the attributes id,
+	/// class of its name (AbsoluteLayout, ImageView, TextView, ScrollView, AutoScrollView) with the attributes id,
 	/// x, y, w, h, touch, enabled, text, exid and part. A view's extended id is its exid, else the
 	/// part of the nearest element above it that names one, '_', and its id. Anim elements, here or
 	/// in an animation file, name an animation and its length in frames.
@@ -57,6 +57,12 @@ namespace LanbeTix.Gfx
 				break;
 			case "ImageView":
 				view = new ImageView();
+				break;
+			case "ScrollView":
+				view = new ScrollView();
+				break;
+			case "AutoScrollView":
+				view = new AutoScrollView();
 				break;
 			case "TextView":
 				view = new TextView();

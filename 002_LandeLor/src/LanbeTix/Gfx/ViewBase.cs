@@ -25,6 +25,9 @@ namespace LanbeTix.Gfx
 		/// <summary>Whether a touch on the view is reported (set in the layout).</summary>
 		public bool IsTouch;
 
+		/// <summary>Whether the view goes on updating while it is off the screen.</summary>
+		public bool IsOutScreenUpdate;
+
 		/// <summary>Whether the view may draw past its box.</summary>
 		public bool IsOverSizeDraw;
 

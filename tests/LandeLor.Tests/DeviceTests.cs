@@ -1,0 +1,155 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Android;
+using LanbeTix;
+using UnityEngine;
+using Xunit;
+
+namespace LandeLor.Tests
+{
+	public class DeviceTests : IDisposable
+	{
+		private Purchase m_task;
+
+		// What the purchase delegates see and answer.
+		private readonly List<PurchaseReceipt> m_sent = new List<PurchaseReceipt>();
+
+		private PurchaseReceiptResult m_result = PurchaseReceiptResult.Sending;
+
+		private bool m_isSendable = true;
+
+		// Billing as the shop starts it: the task, the four delegates, then the product list.
+		private void StartPurchase(bool receiveProductList)
+		{
+			m_task = Purchase.CreateTask();
+			Purchase.Initialize(r => m_isSendable, r => m_sent.Add(r), () => m_result, r => r == PurchaseReceiptResult.Success);
+			Assert.True(Play.Until(() => Purchase.isInitialized));
+			Purchase.RequestProductInfo(new[] { "gem_001", "gem_002" });
+			Assert.True(Play.Until(() => Purchase.state == PurchaseState.GotProductList));
+			if (receiveProductList)
+			{
+				Purchase.ReceiveProductList();
+			}
+		}
+
+		public void Dispose()
+		{
+			if (m_task != null)
+			{
+				Purchase.Release();
+				m_task.Destroy();
+				Engine.Frame();
+			}
+		}
+
+		[Fact]
+		public void PlatformReadsTheDeviceAndSetsClipboardAndNotifications()
+		{
+			PlayerActivity.Restart();
+			Platform.Create();
+			Assert.Equal(SystemConst.Language.English, Platform.GetLanguage());
+			Assert.Equal(SystemConst.Country.UnitedStates, Platform.GetCountry());
+			Assert.Equal("LandeLor Stand-in", Platform.GetDeviceName());
+			Assert.Equal("4.4.2", Platform.GetOsVersion());
+			Assert.Equal(SystemInfo.deviceUniqueIdentifier, Platform.GetDeviceUniqueId());
+
+			Platform.SetTextToClipboard("trivia", "Q-0042");
+			Assert.Equal("Q-0042", PlayerActivity.Clipboard);
+
+			// A notification whose time has passed is not set.
+			long now = Utility.GetCurrentUnixTime();
+			Platform.LocalNotify("stamina", "Stamina is full", "Come back", 60);
+			Platform.LocalNotifyByDate("event", "Event ended", "", now - 1);
+			Platform.LocalNotifyByDate("event", "Event starts", "", now + 3600);
+			Assert.Equal(new[] { "Stamina is full", "Event starts" }, PlayerActivity.Notifications.Select(n => n.main));
+			Assert.Equal(60, PlayerActivity.Notifications[0].seconds);
+
+			// The game leaves clearing to the activity, which clears them when the app starts again.
+			Platform.ClearLocalNotification();
+			Assert.Equal(2, PlayerActivity.Notifications.Count);
+			PlayerActivity.Restart();
+			Platform.Create();
+			Assert.Empty(PlayerActivity.Notifications);
+		}
+
+		[Fact]
+		public void PushIdComesInTheBackgroundAndIsAskedForAgainWhenDropped()
+		{
+			PlayerActivity.Restart();
+			Platform.Create();
+			Assert.Null(Platform.GetGcmRegisterId());
+			Engine.Frame();
+			string id = Platform.GetGcmRegisterId();
+			Assert.StartsWith("APA91b", id);
+
+			// With no id and no registration running, asking for the id registers again.
+			Platform.UnregisterInBackground();
+			Assert.Null(Platform.GetGcmRegisterId());
+			Engine.Frame();
+			Assert.Equal(id, Platform.GetGcmRegisterId());
+		}
+
+		[Fact]
+		public void PaymentEndsUnpaidAndSendsNothing()
+		{
+			StartPurchase(true);
+			Assert.Equal("$0.99", Purchase.GetProductInfo("gem_002").price);
+
+			Purchase.Payment("gem_001", "trx_1");
+			Assert.True(Play.Until(() => Purchase.state == PurchaseState.Purchasing));
+			Assert.True(Play.Until(() => Purchase.state == PurchaseState.Cancelled));
+			Assert.Equal(PurchaseErrorCode.UserCanceled, Purchase.errorCode);
+			Assert.False(Play.Until(() => m_sent.Count > 0, 10));
+			Assert.False(Purchase.IsExistUnsentReceipt());
+		}
+
+		[Fact]
+		public void PaidReceiptIsSentThenConsumedOnSuccess()
+		{
+			StartPurchase(true);
+			BillingManager.QueuePaidReceipt("gem_001");
+			Assert.True(Play.Until(() => m_sent.Count == 1));
+			Assert.Equal("gem_001", m_sent[0].productId);
+
+			// While the server has not answered, nothing more is sent and the receipt stays.
+			Assert.False(Play.Until(() => m_sent.Count > 1, 5));
+			Assert.True(Purchase.IsExistUnsentReceipt());
+
+			m_result = PurchaseReceiptResult.Success;
+			Assert.True(Play.Until(() => Purchase.state == PurchaseState.Purchased));
+			Assert.Single(m_sent);
+			Assert.Equal(PurchaseReceiptResult.Success, Purchase.receiptResult);
+			Assert.False(Purchase.IsExistUnsentReceipt());
+		}
+
+		[Fact]
+		public void ReceiptFailingIsSentAgainAndConsumedAtTheFifthError()
+		{
+			StartPurchase(true);
+			m_result = PurchaseReceiptResult.Error;
+			BillingManager.QueuePaidReceipt("gem_002");
+			Assert.True(Play.Until(() => Purchase.state == PurchaseState.Purchased));
+			Assert.Equal(Purchase.RETRY_COUNT, m_sent.Count);
+			Assert.All(m_sent, r => Assert.Same(m_sent[0], r));
+			Assert.Equal(Purchase.RETRY_COUNT, m_sent[0].errorCount);
+			Assert.False(Purchase.IsExistUnsentReceipt());
+		}
+
+		[Fact]
+		public void ReceiptWaitsForTheProductListAndTheSendChecker()
+		{
+			StartPurchase(false);
+			m_isSendable = false;
+			BillingManager.QueuePaidReceipt("gem_001");
+			Assert.False(Play.Until(() => m_sent.Count > 0, 10));
+			Assert.Equal(1, Purchase.GetUnsentReceiptCount());
+
+			Purchase.ReceiveProductList();
+			Assert.False(Play.Until(() => m_sent.Count > 0, 10));
+
+			m_isSendable = true;
+			Assert.True(Play.Until(() => m_sent.Count == 1));
+		}
+	}
+}
