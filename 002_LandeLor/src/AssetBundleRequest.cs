@@ -1,12 +1,15 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using LandeLor.Game;
 
 namespace LandeLor
 {
 	/// <summary>
 	/// One asset bundle fetched by file name from AppEnvAlt.AssetDataBaseUri; polled until done,
-	/// then its callback gets it.
+	/// then its callback gets it. With the cache flag the bundle is kept in memory, and in the
+	/// device's data cache when it is one of the data version's bundles (DataCacheControler), so
+	/// that it is not fetched again.
 	/// </summary>
 	public class AssetBundleRequest
 	{
@@ -37,6 +40,9 @@ namespace LandeLor
 		private bool m_done;
 		private Action<AssetBundleRequest> m_callback;
 
+		// The bundle's data from the device's data cache, read in place of a download.
+		private byte[] m_cached;
+
 		/// <summary>
 		/// A callback that passes the bound parameter along with the request.
 		/// </summary>
@@ -52,7 +58,11 @@ namespace LandeLor
 			m_useCache = useCache;
 			if (!useCache || !s_cache.TryGetValue(name, out Response.Objects))
 			{
-				m_www = new WWW(AppEnvAlt.AssetDataBaseUri + name);
+				m_cached = useCache ? DataCacheControler.ReadCache(name) : null;
+				if (m_cached == null)
+				{
+					m_www = new WWW(AppEnvAlt.AssetDataBaseUri + name);
+				}
 			}
 		}
 
@@ -75,7 +85,12 @@ namespace LandeLor
 			{
 				return true;
 			}
-			if (m_www != null)
+			if (m_cached != null)
+			{
+				Load(AssetBundle.CreateFromMemoryImmediate(m_cached));
+				m_cached = null;
+			}
+			else if (m_www != null)
 			{
 				if (!m_www.isDone)
 				{
@@ -84,13 +99,10 @@ namespace LandeLor
 				m_error = m_www.error;
 				if (m_error == null)
 				{
-					Response.Objects = new AssetObjects();
-					AssetBundle bundle = m_www.assetBundle;
-					Response.Objects.Objects.AddRange(bundle.LoadAll());
-					bundle.Unload(false);
-					if (m_useCache)
+					Load(m_www.assetBundle);
+					if (m_error == null && m_useCache)
 					{
-						s_cache[Request.Name] = Response.Objects;
+						DataCacheControler.WriteCache(Request.Name, m_www.bytes);
 					}
 				}
 				else
@@ -106,6 +118,57 @@ namespace LandeLor
 				m_callback(this);
 			}
 			return true;
+		}
+
+		/// <summary>
+		/// Stops the request if it is not done: it ends with an error, and its callback is not
+		/// called.
+		/// </summary>
+		public void Cancel()
+		{
+			if (m_done)
+			{
+				return;
+			}
+			if (m_www != null)
+			{
+				m_www.Dispose();
+				m_www = null;
+			}
+			m_cached = null;
+			m_error = "cancelled";
+			m_done = true;
+		}
+
+		/// <summary>
+		/// Lets go of the loaded assets, from the request and from the memory cache, so that they
+		/// can be unloaded; a later request loads the bundle again.
+		/// </summary>
+		public void Release()
+		{
+			AssetObjects cached;
+			if (Response.Objects != null && s_cache.TryGetValue(Request.Name, out cached) && cached == Response.Objects)
+			{
+				s_cache.Remove(Request.Name);
+			}
+			Response.Objects = null;
+		}
+
+		private void Load(AssetBundle bundle)
+		{
+			if (bundle == null)
+			{
+				m_error = "no asset bundle";
+				Debug.LogError("AssetBundleRequest " + Request.Name + ": " + m_error);
+				return;
+			}
+			Response.Objects = new AssetObjects();
+			Response.Objects.Objects.AddRange(bundle.LoadAll());
+			bundle.Unload(false);
+			if (m_useCache)
+			{
+				s_cache[Request.Name] = Response.Objects;
+			}
 		}
 	}
 }

@@ -10,16 +10,34 @@ namespace LandeLor
 	{
 		private List<AssetBundleRequest> m_trying;
 
+		// Every request of the set, for CleanUp.
+		private List<AssetBundleRequest> m_requests;
+
 		public AssetBundleRequests(int capacity)
 		{
 			m_trying = new List<AssetBundleRequest>(capacity);
+			m_requests = new List<AssetBundleRequest>(capacity);
 		}
 
 		public AssetBundleRequest Request(string name, Action<AssetBundleRequest> callback, bool useCache)
 		{
 			AssetBundleRequest rq = new AssetBundleRequest(name, callback, useCache);
 			m_trying.Add(rq);
+			m_requests.Add(rq);
 			return rq;
+		}
+
+		/// <summary>
+		/// One request a name, each with the callback; the requests in the names' order.
+		/// </summary>
+		public List<AssetBundleRequest> Request(IEnumerable<string> names, Action<AssetBundleRequest> callback, bool useCache)
+		{
+			List<AssetBundleRequest> list = new List<AssetBundleRequest>();
+			foreach (string name in names)
+			{
+				list.Add(Request(name, callback, useCache));
+			}
+			return list;
 		}
 
 		/// <summary>
@@ -29,6 +47,32 @@ namespace LandeLor
 		{
 			m_trying.RemoveAll(rq => rq.Update());
 			return m_trying.Count > 0;
+		}
+
+		/// <summary>
+		/// Stops the requests that are not done; their callbacks are not called.
+		/// </summary>
+		public void TryCancel()
+		{
+			foreach (AssetBundleRequest rq in m_trying)
+			{
+				rq.Cancel();
+			}
+			m_trying.Clear();
+		}
+
+		/// <summary>
+		/// Stops what is not done and lets go of every loaded bundle of the set, so that their
+		/// assets can be unloaded.
+		/// </summary>
+		public void CleanUp()
+		{
+			TryCancel();
+			foreach (AssetBundleRequest rq in m_requests)
+			{
+				rq.Release();
+			}
+			m_requests.Clear();
 		}
 	}
 }

@@ -29,5 +29,11 @@ namespace LandeLor
 		{
 			return false;
 		}
+
+		/// <summary>A button is held down.</summary>
+		public virtual bool HoldFunc(params object[] p)
+		{
+			return false;
+		}
 	}
 }

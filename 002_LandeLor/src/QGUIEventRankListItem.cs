@@ -255,9 +255,8 @@ namespace LandeLor
 		}
 		public void SetCharaElementByNum(int element)
 		{//数字から参照もできるようにしておく
-			// NONE and NUM are the bounds of the enum; values outside the open range are ignored
-			// and the element is left unchanged.
-			if (element <= (int)BelratorGlobal.emElement.NONE || element >= (int)BelratorGlobal.emElement.NUM)
+			// Values outside FIRE..NONE are ignored and the element is left unchanged.
+			if (element <= (int)BelratorGlobal.emElement.UNKONWN || element >= (int)BelratorGlobal.emElement.NUM_ELEMENT)
 			{
 				return;
 			}

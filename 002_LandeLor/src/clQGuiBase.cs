@@ -73,16 +73,37 @@ namespace LandeLor
 
 		public bool LayoutDraw;
 
+		/// <summary>Whether the layout's animations run.</summary>
+		public bool LayoutUpdate = true;
+
+		/// <summary>Whether the GUI manager's DeleteAll may delete the panel.</summary>
+		public bool ManagerCanDestroy = true;
+
+		/// <summary>While set, Delete keeps the views (subclasses decide what it does instead).</summary>
+		protected bool m_inhibite_delete;
+
+		public bool InhibiteDelete
+		{
+			get { return m_inhibite_delete; }
+			set { m_inhibite_delete = value; }
+		}
+
 		/// <summary>Whether the panel, as a child, takes its parent's layer.</summary>
 		public bool UseParentLayer = true;
 
 		private List<string> m_anchor_list = new List<string>();
+		// Set on a child that goes beside the others in a scroll view.
+		private bool m_horizontal;
 		private List<clQGuiBase> m_attached = new List<clQGuiBase>();
 		private AssetBundleRequests m_requests;
 		private Dictionary<string, AssetObjects> m_bundles = new Dictionary<string, AssetObjects>();
 		private bool m_loading;
 		private bool m_error;
 		private bool m_initialized;
+		private bool m_enableTouchCheck;
+		private float m_offsetX;
+		private float m_offsetY;
+
 
 		public clQGuiBase() : this(PostRenderManager.emGuiLayer.DEFAULT)
 		{
@@ -94,10 +115,21 @@ namespace LandeLor
 			Awake();
 		}
 
+		/// <summary>The panel's layer; children that take their parent's layer follow it.</summary>
 		public PostRenderManager.emGuiLayer Layer
 		{
 			get { return m_layer; }
-			set { m_layer = value; }
+			set
+			{
+				m_layer = value;
+				foreach (clQGuiBase child in child_list)
+				{
+					if (child.UseParentLayer)
+					{
+						child.Layer = value;
+					}
+				}
+			}
 		}
 
 		protected virtual void Awake()
@@ -160,16 +192,21 @@ namespace LandeLor
 		/// </summary>
 		public void AddChild(string anchorViewId, clQGuiBase child)
 		{
+			if (child.m_loading && !child.beChild)
+			{
+				// A panel loaded on its own leaves the GUI manager: its parent runs it now.
+				LandeLor.Game.GameManager.Instance.QguiManager.Remove(child);
+			}
 			child.beChild = true;
 			if (child.UseParentLayer)
 			{
-				child.m_layer = m_layer;
+				child.Layer = m_layer;
 			}
 			child_list.Add(child);
 			m_anchor_list.Add(anchorViewId);
 			if (m_loading)
 			{
-				child.Load();
+				child.StartLoading();
 			}
 		}
 
@@ -179,6 +216,37 @@ namespace LandeLor
 		public void AddInScrollViewY(string scrollViewId, clQGuiBase item)
 		{
 			AddChild(scrollViewId, item);
+		}
+
+		/// <summary>
+		/// Adds a child whose layout goes right of the last one in the scroll view of that id.
+		/// </summary>
+		public void AddInScrollViewX(string scrollViewId, clQGuiBase item)
+		{
+			item.m_horizontal = true;
+			AddChild(scrollViewId, item);
+		}
+
+		/// <summary>Takes the child out of the scroll view of that id, keeping it.</summary>
+		public void RemoveFromScrollView(string scrollViewId, clQGuiBase item)
+		{
+			RemoveFromScrollView(scrollViewId, item, false);
+		}
+
+		/// <summary>Takes a child off its anchor; its layout leaves the panel's.</summary>
+		public void RemoveChild(string anchorViewId, clQGuiBase child)
+		{
+			int index = child_list.IndexOf(child);
+			if (index >= 0 && m_anchor_list[index] == anchorViewId)
+			{
+				if (child.layout != null)
+				{
+					child.layout.Root.Parent = null;
+				}
+				child_list.RemoveAt(index);
+				m_anchor_list.RemoveAt(index);
+				m_attached.Remove(child);
+			}
 		}
 
 		/// <summary>
@@ -210,15 +278,20 @@ namespace LandeLor
 		/// </summary>
 		public void Load()
 		{
+			if (!beChild)
+			{
+				LandeLor.Game.GameManager.Instance.QguiManager.Add(this);
+			}
+			StartLoading();
+		}
+
+		private void StartLoading()
+		{
 			if (m_loading)
 			{
 				return;
 			}
 			m_loading = true;
-			if (!beChild)
-			{
-				LandeLor.Game.GameManager.Instance.QguiManager.Add(this);
-			}
 			m_requests = new AssetBundleRequests(bundle_file_info_list.Count);
 			foreach (AssetBundleFileInfo info in bundle_file_info_list)
 			{
@@ -233,7 +306,7 @@ namespace LandeLor
 			}
 			foreach (clQGuiBase child in child_list)
 			{
-				child.Load();
+				child.StartLoading();
 			}
 		}
 
@@ -265,6 +338,8 @@ namespace LandeLor
 			}
 			AttachChildren();
 			layout.Root.enabled = false;
+			layout.Root.X = m_offsetX;
+			layout.Root.Y = m_offsetY;
 			m_initialized = true;
 			Initialize();
 			InitializeChild();
@@ -345,9 +420,21 @@ namespace LandeLor
 				if (!m_attached.Contains(child) && child.IsReady())
 				{
 					ViewBase anchor = layout.Root.FindViewById(m_anchor_list[i]) ?? layout.Root;
-					if (anchor is ScrollView)
+					ScrollView scroll = anchor as ScrollView;
+					if (scroll != null)
 					{
-						((ScrollView)anchor).AddViewInContentsY(child.layout.Root);
+						if (child.m_horizontal)
+						{
+							scroll.AddViewInContentsX(child.layout.Root);
+						}
+						else
+						{
+							scroll.AddViewInContentsY(child.layout.Root);
+						}
+						if (child is clQGuiButton)
+						{
+							((clQGuiButton)child).m_ParentScroller = scroll;
+						}
 					}
 					else
 					{
@@ -376,7 +463,10 @@ namespace LandeLor
 			{
 				child.UpdateFrame();
 			}
-			layout.Root.UpdateAnimation();
+			if (LayoutUpdate)
+			{
+				layout.Root.UpdateAnimation();
+			}
 		}
 
 		internal void OnGUIFrame()
@@ -399,7 +489,7 @@ namespace LandeLor
 			}
 			layout.Root.enabled = true;
 			layout.Root.StartAllAnimGoStop("in_");
-			foreach (clQGuiBase child in child_list)
+			foreach (clQGuiBase child in m_attached)
 			{
 				child.In();
 			}
@@ -410,8 +500,12 @@ namespace LandeLor
 
 		public virtual void Out()
 		{
+			if (layout == null)
+			{
+				return;
+			}
 			layout.Root.StartAllAnimGoStop("en_");
-			foreach (clQGuiBase child in child_list)
+			foreach (clQGuiBase child in m_attached)
 			{
 				child.Out();
 			}
@@ -422,7 +516,7 @@ namespace LandeLor
 		public virtual void Off()
 		{
 			layout.Root.enabled = false;
-			foreach (clQGuiBase child in child_list)
+			foreach (clQGuiBase child in m_attached)
 			{
 				child.Off();
 			}
@@ -463,14 +557,81 @@ namespace LandeLor
 
 		public virtual void EnableTouchCheck(bool flag, bool child = true)
 		{
+			m_enableTouchCheck = flag;
 			layout.Root.EnableTouchCheck(flag);
 			if (child)
 			{
-				foreach (clQGuiBase c in child_list)
+				foreach (clQGuiBase c in m_attached)
 				{
 					c.EnableTouchCheck(flag, child);
 				}
 			}
+		}
+
+		/// <summary>The touch check last asked for.</summary>
+		public bool GetSettingEnableTouchCheck()
+		{
+			return m_enableTouchCheck;
+		}
+
+		/// <summary>Whether the layout checks touches now.</summary>
+		public bool GetEnableTouchCheckState()
+		{
+			return layout.Root.IsTouchCheck;
+		}
+
+		/// <summary>In one of the ON_ phases.</summary>
+		public bool IsOn()
+		{
+			return m_phase >= emPhase.ON_00 && m_phase <= emPhase.ON_20;
+		}
+
+		/// <summary>Places the panel's root at that point of its parent (or of the canvas).</summary>
+		public void SetOffsetPos(float x, float y)
+		{
+			m_offsetX = x;
+			m_offsetY = y;
+			if (layout != null)
+			{
+				layout.Root.X = x;
+				layout.Root.Y = y;
+			}
+		}
+
+		/// <summary>Whether the whole layout goes on updating while off the screen.</summary>
+		public void SetOutScreenUpdate(bool flag)
+		{
+			layout.Root.IsOutScreenUpdate = flag;
+		}
+
+		public void SetOutScreenUpdate(string viewExId, bool flag)
+		{
+			layout.Root.FindViewByExId(viewExId).IsOutScreenUpdate = flag;
+		}
+
+		public void SetOutScreenUpdateById(string viewId, bool flag)
+		{
+			layout.Root.FindViewById(viewId).IsOutScreenUpdate = flag;
+		}
+
+		/// <summary>Whether the whole layout may draw past its box.</summary>
+		public void SetIsOverSizeDraw(bool flag)
+		{
+			layout.Root.IsOverSizeDraw = flag;
+		}
+
+		public void SetIsOverSizeDraw(string viewExId, bool flag)
+		{
+			layout.Root.FindViewByExId(viewExId).IsOverSizeDraw = flag;
+		}
+
+		/// <summary>
+		/// Loads the panel's layouts ahead of its use, without showing it or joining the GUI
+		/// manager: IsReady tells when they are in, and the bundles stay in the bundle cache.
+		/// </summary>
+		public void CacheXml()
+		{
+			StartLoading();
 		}
 
 		public virtual bool GetOnEdge()

@@ -21,6 +21,9 @@ namespace LandeLor
 
 		protected bool m_bTrigger;
 
+		/// <summary>The scroll view the button sits in; no press is taken while it scrolls.</summary>
+		protected internal ScrollView m_ParentScroller;
+
 		/// <summary>A disabled button reports no touch.</summary>
 		public bool Enable { get; set; }
 
@@ -38,6 +41,10 @@ namespace LandeLor
 		{
 			BUTTON_STAT prv_stat = m_stat;
 			m_stat = BUTTON_STAT.eNone;
+			if (m_ParentScroller != null && m_ParentScroller.Movement)
+			{
+				return;
+			}
 			if (Layer != PostRenderManager.emGuiLayer.SYSTEM && GameManager.Instance.LoadingInfo)
 			{
 				return;
@@ -70,6 +77,17 @@ namespace LandeLor
 			else if (info.state == TouchState.MOVED && (prv_stat == BUTTON_STAT.eHold || prv_stat == BUTTON_STAT.eRelease))
 			{
 				m_stat = BUTTON_STAT.eRelease;
+			}
+		}
+
+		/// <summary>Puts the sprite of that pack on the image view of that extended id.</summary>
+		public void SetTexture(string viewExId, string pack, string sprite)
+		{
+			ImageView view = layout.Root.FindViewByExId(viewExId) as ImageView;
+			TexUVList list = uvMan.GetTexUVList(pack);
+			if (view != null && list != null)
+			{
+				view.SetTexture(list, list.GetUVData(sprite));
 			}
 		}
 

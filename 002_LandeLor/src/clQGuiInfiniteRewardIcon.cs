@@ -20,16 +20,8 @@ namespace LandeLor {
 		public clQGuiInfiniteRewardIcon( int rewardId, int rewardType ) : base( LanbeTix.Gfx.PostRenderManager.emGuiLayer.POPUP1 ) {
 			m_rewardId = rewardId;
 			m_rewardType = rewardType;
-		}
 
-		protected override void  Awake() {
-			// Layout情報登録
-			AssetBundleFileInfo b = new AssetBundleFileInfo();
-			b.bundle = "Layout_result";
-			b.layout = "result_sw_mugen_kakutoku_layout";
-			b.pack_list.Add( "result_pack" );
-			bundle_file_info_list.Add( b );
-
+			// The child is chosen here: Awake runs in the base constructor, before the type is set.
 			// Reward type 0 means a character; any other value is passed on as the item type, so
 			// exactly one of the two child views exists.
 			if( m_rewardType == 0 ) {
@@ -44,6 +36,15 @@ namespace LandeLor {
 
 				m_chara = null;
 			}
+		}
+
+		protected override void  Awake() {
+			// Layout情報登録
+			AssetBundleFileInfo b = new AssetBundleFileInfo();
+			b.bundle = "Layout_result";
+			b.layout = "result_sw_mugen_kakutoku_layout";
+			b.pack_list.Add( "result_pack" );
+			bundle_file_info_list.Add( b );
 
 			m_bUpdate = true;
 		}

@@ -62,6 +62,36 @@ namespace LandeLor
 			m_priorities.Add(p);
 		}
 
+		/// <summary>Sets the layer's priority in place of the one it holds.</summary>
+		public void SetTouchPriority(PostRenderManager.emGuiLayer layer, emGuiTouchPriority priority)
+		{
+			m_priorities.RemoveAll(p => p.layer == layer);
+			PushTouchPriority(layer, priority);
+		}
+
+		public void ClearTouchPriority()
+		{
+			m_priorities.Clear();
+		}
+
+		/// <summary>
+		/// Deletes every panel the manager may delete; with the flag the touch priorities go too.
+		/// </summary>
+		public void DeleteAll(bool clearTouchPriority)
+		{
+			foreach (clQGuiBase panel in m_panels.ToArray())
+			{
+				if (panel.ManagerCanDestroy)
+				{
+					panel.Delete();
+				}
+			}
+			if (clearTouchPriority)
+			{
+				ClearTouchPriority();
+			}
+		}
+
 		public void PopTouchPriority()
 		{
 			if (m_priorities.Count > 0)

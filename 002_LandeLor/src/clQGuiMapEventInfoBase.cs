@@ -4,7 +4,7 @@ using LanbeTix.Gfx;
 using LandeLor.Game;
 using LandeLor.Game.Common;
 using LandeLor.Game.Menu;
-using LandeLor.Net.QuestMap.Response;
+using static LandeLor.Net.QuestMap.Response;
 
 namespace LandeLor
 {

@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using LanbeTix;
 using LandeLor.Game;
 
 namespace LandeLor

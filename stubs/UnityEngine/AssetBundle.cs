@@ -1,6 +1,8 @@
 // Stand-in for the Unity engine (UnityEngine.AssetBundle): a bundle as the game server stand-in
 // serves it, a ZIP of the files of one folder. A ".tex" file is art, "<width> <height>", and loads
-// as a blank Texture2D of that size; any other file loads as a TextAsset.
+// as a blank Texture2D of that size; a ".prefab" file is a model or other prefab, the objects and
+// components it names (PrefabFile), and loads as a GameObject outside the scene; any other file
+// loads as a TextAsset.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -82,6 +84,10 @@ namespace UnityEngine
 		internal static Object MakeAsset(string fileName, byte[] content)
 		{
 			string name = Path.GetFileNameWithoutExtension(fileName);
+			if (string.Equals(Path.GetExtension(fileName), ".prefab", StringComparison.OrdinalIgnoreCase))
+			{
+				return PrefabFile.ReadPrefab(name, System.Text.Encoding.UTF8.GetString(content));
+			}
 			if (!string.Equals(Path.GetExtension(fileName), ".tex", StringComparison.OrdinalIgnoreCase))
 			{
 				return new TextAsset(name, content);

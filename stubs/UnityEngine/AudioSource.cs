@@ -12,7 +12,14 @@ namespace UnityEngine
 
 		public bool loop;
 
+		// 0 to 1.
+		public float volume = 1f;
+
 		public void Play()
+		{
+		}
+
+		public void Stop()
 		{
 		}
 	}

@@ -1,11 +1,16 @@
 // Stand-in for the Unity engine (UnityEngine.Component): a part attached to a GameObject.
-using System.Collections;
+using System;
+using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine
 {
 	public class Component : Object
 	{
 		internal GameObject m_gameObject;
+
+		// Awake has been sent (Engine.Awake); it is sent once, when the object is first active.
+		internal bool m_awoken;
 
 		public GameObject gameObject
 		{
@@ -22,6 +27,16 @@ namespace UnityEngine
 			get { return m_gameObject.renderer; }
 		}
 
+		public Collider collider
+		{
+			get { return m_gameObject.GetComponent<Collider>(); }
+		}
+
+		public Camera camera
+		{
+			get { return m_gameObject.GetComponent<Camera>(); }
+		}
+
 		public T GetComponent<T>() where T : Component
 		{
 			return m_gameObject.GetComponent<T>();
@@ -31,47 +46,62 @@ namespace UnityEngine
 		{
 			return m_gameObject.GetComponents<T>();
 		}
-	}
 
-	// Stand-in for the Unity engine: a component that can be enabled and disabled.
-	public class Behaviour : Component
-	{
-		public bool enabled = true;
-	}
-
-	// Stand-in for the Unity engine: the base of scripts; the frame loop (Engine) sends its messages
-	// and runs their coroutines.
-	public class MonoBehaviour : Behaviour
-	{
-		// The first step runs at once; the later ones run in Engine.Frame, after Update.
-		public Coroutine StartCoroutine(IEnumerator routine)
+		// What the engine itself does when the component turns on or off (the scripts' OnEnable and
+		// OnDisable are sent by Engine).
+		internal virtual void Enabled()
 		{
-			Coroutine coroutine = new Coroutine(this, routine);
-			Engine.s_coroutines.Add(coroutine);
-			coroutine.Step();
-			return coroutine;
 		}
 
-		public void StopCoroutine(IEnumerator routine)
+		internal virtual void Disabled()
 		{
-			foreach (Coroutine coroutine in Engine.s_coroutines)
+		}
+
+		// Instantiate: takes the source's values, as the engine copies what it serializes. An engine
+		// component copies all its fields; a script its public and [SerializeField] fields, not
+		// those marked [NonSerialized]. A reference to an object of the copied tree goes to its
+		// copy, also inside an array.
+		internal virtual void CopyFrom(Component source, Dictionary<Object, Object> copies)
+		{
+			bool engineType = GetType().Namespace == typeof(Component).Namespace;
+			for (Type t = GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
 			{
-				if (coroutine.m_owner == this && coroutine.m_routine == routine)
+				foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					coroutine.m_done = true;
+					bool serialized = field.IsPublic || field.IsDefined(typeof(SerializeField), false);
+					if (field.IsInitOnly || field.IsDefined(typeof(NonSerializedAttribute), false) || !(engineType || serialized))
+					{
+						continue;
+					}
+					field.SetValue(this, CopyValue(field.GetValue(source), copies));
 				}
+			}
+			Behaviour behaviour = this as Behaviour;
+			if (behaviour != null)
+			{
+				behaviour.m_enabled = ((Behaviour)source).m_enabled;
 			}
 		}
 
-		public void StopAllCoroutines()
+		private static object CopyValue(object value, Dictionary<Object, Object> copies)
 		{
-			foreach (Coroutine coroutine in Engine.s_coroutines)
+			Object obj = value as Object;
+			Object copy;
+			if (!ReferenceEquals(obj, null) && copies.TryGetValue(obj, out copy))
 			{
-				if (coroutine.m_owner == this)
-				{
-					coroutine.m_done = true;
-				}
+				return copy;
 			}
+			Array array = value as Array;
+			if (array != null && typeof(Object).IsAssignableFrom(array.GetType().GetElementType()))
+			{
+				Array copied = (Array)array.Clone();
+				for (int i = 0; i < copied.Length; i++)
+				{
+					copied.SetValue(CopyValue(copied.GetValue(i), copies), i);
+				}
+				return copied;
+			}
+			return value;
 		}
 	}
 }

@@ -13,6 +13,13 @@ namespace UnityEngine
 			name = contents;
 		}
 
+		// A copy with the same properties.
+		internal Material(Material source)
+		{
+			name = source.name;
+			m_colors = new Dictionary<string, Color>(source.m_colors);
+		}
+
 		public Color GetColor(string propertyName)
 		{
 			Color color;

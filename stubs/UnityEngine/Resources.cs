@@ -1,13 +1,19 @@
 // Stand-in for the Unity engine (UnityEngine.Resources): loads "<path>.<any extension>" from the
 // repo's 002_LandeLor/Assets/Resources, by the same rule as AssetBundle (".tex" is a blank
-// Texture2D, any other file a TextAsset).
+// Texture2D, ".prefab" a GameObject outside the scene, any other file a TextAsset); a path with no
+// such file gives null, as in the engine. As in the engine, loading a file again gives the same
+// asset, so a change made to a loaded prefab shows in the next load.
 using System;
+using System.Collections.Generic;
 using System.IO;
 
 namespace UnityEngine
 {
 	public static class Resources
 	{
+		// The assets loaded, by file.
+		private static readonly Dictionary<string, Object> s_loaded = new Dictionary<string, Object>();
+
 		public static Object Load(string path)
 		{
 			return Load(path, typeof(Object));
@@ -36,7 +42,12 @@ namespace UnityEngine
 				{
 					continue;
 				}
-				Object asset = AssetBundle.MakeAsset(Path.GetFileName(file), File.ReadAllBytes(file));
+				Object asset;
+				if (!s_loaded.TryGetValue(file, out asset))
+				{
+					asset = AssetBundle.MakeAsset(Path.GetFileName(file), File.ReadAllBytes(file));
+					s_loaded[file] = asset;
+				}
 				if (type.IsInstanceOfType(asset))
 				{
 					return asset;
@@ -45,9 +56,15 @@ namespace UnityEngine
 			return null;
 		}
 
+		// The loaded assets are forgotten: a later load reads the file again.
+		public static void UnloadUnusedAssets()
+		{
+			s_loaded.Clear();
+		}
+
 		// The folder holding 002_LandeLor/Assets, walking up from the current directory, then from
 		// the program's own; null when neither leads to one.
-		private static string FindRepoRoot()
+		internal static string FindRepoRoot()
 		{
 			foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
 			{

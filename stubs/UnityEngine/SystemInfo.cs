@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine (UnityEngine.SystemInfo): the device is this machine.
+// Stand-in for the Unity engine (UnityEngine.SystemInfo): the device is this machine, with the
+// memory of a mid-range phone, so a run takes the same paths on any machine.
 using System;
 using System.Security.Cryptography;
 using System.Text;
@@ -16,6 +17,12 @@ namespace UnityEngine
 				byte[] hash = MD5.HashData(Encoding.UTF8.GetBytes(Environment.MachineName + "/" + Environment.UserName));
 				return Convert.ToHexString(hash).ToLowerInvariant();
 			}
+		}
+
+		// Megabytes of memory: 2 GB.
+		public static int systemMemorySize
+		{
+			get { return 2048; }
 		}
 	}
 }

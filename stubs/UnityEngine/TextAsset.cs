@@ -23,5 +23,11 @@ namespace UnityEngine
 		{
 			get { return m_bytes; }
 		}
+
+		// As the engine gives it: the text.
+		public override string ToString()
+		{
+			return text;
+		}
 	}
 }

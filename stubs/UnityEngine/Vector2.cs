@@ -16,5 +16,10 @@ namespace UnityEngine
 		{
 			get { return new Vector2(0f, 0f); }
 		}
+
+		public override string ToString()
+		{
+			return string.Format("({0:F1}, {1:F1})", x, y);
+		}
 	}
 }

@@ -1293,8 +1293,8 @@ namespace LandeLor.Game
 				}
 
 				owner.Heal( val );
-				owner.CreateEffect( QuestDataManager.Instance.EffectPrefabTable[(int)QuestDataManager.eEffectID.HP_DRINK], 1.0f, true );
-				CreateEffect( QuestDataManager.Instance.EffectPrefabTable[(int)QuestDataManager.eEffectID.HP_ABSORB], 1.0f, true );
+				owner.CreateEffect( QuestDataManager.Instance.EffectPrefabTable[(int)QuestDataManager.eEffectID.QM_RECOVERY_S], 1.0f, true );
+				CreateEffect( QuestDataManager.Instance.EffectPrefabTable[(int)QuestDataManager.eEffectID.QM_DRAIN], 1.0f, true );
 			}
 
 			// ヒットエフェクト生成

@@ -1547,12 +1547,13 @@ namespace LandeLor.Game
 		}
 
 		/// <summary>
-		/// Effect ids for chains are consecutive from EFF_CHAIN, so index must stay within that
-		/// range. Index 0 sits on the answer button, and higher chains sit on the chain counter.
+		/// Effect ids for chains are consecutive from CHAIN_GLOW (glow, wind zone, charge), so
+		/// index must stay within 0 to 2. Index 0 sits on the answer button, and higher chains
+		/// sit on the chain counter.
 		/// </summary>
 		public EffectModel CreateChainEffect(int index)
 		{
-			QuestDataManager.eEffectID effectID = (QuestDataManager.eEffectID)((int)QuestDataManager.eEffectID.EFF_CHAIN + index);
+			QuestDataManager.eEffectID effectID = (QuestDataManager.eEffectID)((int)QuestDataManager.eEffectID.CHAIN_GLOW + index);
 			Vector2 pos;
 			if (index == 0)
 			{

@@ -11,6 +11,9 @@ namespace LanbeTix
 	{
 		private Dictionary<string, string> m_messages = new Dictionary<string, string>();
 
+		// The keys in the order of their first line.
+		private List<string> m_labels = new List<string>();
+
 		public MessageBank(byte[] data)
 		{
 			foreach (string line in Encoding.UTF8.GetString(data).Split('\n'))
@@ -21,8 +24,25 @@ namespace LanbeTix
 				{
 					continue;
 				}
-				m_messages[l.Substring(0, tab)] = l.Substring(tab + 1).Replace("\\n", "\n");
+				string key = l.Substring(0, tab);
+				if (!m_messages.ContainsKey(key))
+				{
+					m_labels.Add(key);
+				}
+				m_messages[key] = l.Substring(tab + 1).Replace("\\n", "\n");
 			}
+		}
+
+		/// <summary>How many messages the bank holds.</summary>
+		public int count
+		{
+			get { return m_labels.Count; }
+		}
+
+		/// <summary>The key of the message at that place, in the bank's order.</summary>
+		public string GetLabel(int index)
+		{
+			return m_labels[index];
 		}
 
 		public string GetMessage(string key)

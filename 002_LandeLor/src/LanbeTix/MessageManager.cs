@@ -17,6 +17,14 @@ namespace LanbeTix
 			m_banks[name] = new MessageBank(data);
 		}
 
+		/// <summary>The bank of that name; null when it is not registered.</summary>
+		public MessageBank GetBank(string name)
+		{
+			MessageBank bank;
+			m_banks.TryGetValue(name, out bank);
+			return bank;
+		}
+
 		/// <summary>
 		/// Null when the bank or the key is missing.
 		/// </summary>

@@ -2,6 +2,13 @@ using UnityEngine;
 
 namespace LanbeTix
 {
+	public enum TouchSwipeDirection
+	{
+		None,
+		Left,
+		Right,
+	}
+
 	public enum TouchState
 	{
 		BEGAN,
@@ -22,5 +29,24 @@ namespace LanbeTix
 		public bool used;
 
 		public Vector2 renderPosition;
+
+		public bool IsEnded
+		{
+			get { return state == TouchState.ENDED; }
+		}
+
+		/// <summary>Where the finger first touched.</summary>
+		public Vector2 startPosition;
+
+		/// <summary>Side the finger has moved to since it touched, once it is 40 or more away.</summary>
+		public TouchSwipeDirection GetSwipeDirection()
+		{
+			float dx = renderPosition.x - startPosition.x;
+			if (System.Math.Abs(dx) < 40f)
+			{
+				return TouchSwipeDirection.None;
+			}
+			return (dx < 0f) ? TouchSwipeDirection.Left : TouchSwipeDirection.Right;
+		}
 	}
 }

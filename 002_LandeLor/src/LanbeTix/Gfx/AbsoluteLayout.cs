@@ -24,9 +24,65 @@ namespace LanbeTix.Gfx
 		private bool m_animeLayout = true;
 		private bool m_activeGameObject = true;
 
+		public int viewCount
+		{
+			get { return m_views.Count; }
+		}
+
+		public ViewBase this[int index]
+		{
+			get { return m_views[index]; }
+		}
+
+		public bool IsTouchCheck
+		{
+			get { return m_touchCheck; }
+		}
+
+		/// <summary>Where the view lies on the canvas.</summary>
+		public UnityEngine.Rect GUIRect
+		{
+			get { return new UnityEngine.Rect(AbsoluteX, AbsoluteY, Width, Height); }
+		}
+
+		/// <summary>Puts the tree on a GUI layer.</summary>
+		public void SetDrawLayer(int layer)
+		{
+			DrawLayer = layer;
+			foreach (ViewBase v in m_views)
+			{
+				AbsoluteLayout group = v as AbsoluteLayout;
+				if (group != null)
+				{
+					group.SetDrawLayer(layer);
+				}
+				else
+				{
+					v.DrawLayer = layer;
+				}
+			}
+		}
+
+		/// <summary>Seconds the animation playing here has run.</summary>
+		public float GetProgressAnimeTime()
+		{
+			return AnimationFrame / 30f;
+		}
+
+		/// <summary>Length in seconds of the animation playing here.</summary>
+		public float GetNowAnimationTime()
+		{
+			return (m_anim == null) ? 0f : m_length / 30f;
+		}
+
 		public override bool IsVisible
 		{
 			get { return m_activeGameObject && base.IsVisible; }
+		}
+
+		internal void ClearViews()
+		{
+			m_views.Clear();
 		}
 
 		public void AddView(ViewBase view)
@@ -82,6 +138,19 @@ namespace LanbeTix.Gfx
 		public ViewBase TouchUpdate(TouchInfo info)
 		{
 			return (m_touchCheck && info != null) ? HitTest(info.renderPosition.x, info.renderPosition.y) : null;
+		}
+
+		/// <summary>
+		/// The id of the view under the touch, or empty; nothing is hit while the layout lies
+		/// wholly off the canvas, which the flag then tells.
+		/// </summary>
+		public string TouchUpdate(TouchInfo info, ref bool outScreen)
+		{
+			float x = AbsoluteX;
+			float y = AbsoluteY;
+			outScreen = x >= UnityEngine.Screen.width || y >= UnityEngine.Screen.height || x + Width <= 0f || y + Height <= 0f;
+			ViewBase hit = outScreen ? null : TouchUpdate(info);
+			return (hit == null) ? string.Empty : hit.ID;
 		}
 
 		private ViewBase HitTest(float x, float y)
@@ -151,6 +220,16 @@ namespace LanbeTix.Gfx
 					m_length += clip.Value;
 				}
 				after |= clip.Key == m_anim;
+			}
+		}
+
+		/// <summary>Plays the animation once on the view of that extended id.</summary>
+		public void StartViewAnimGoStop(string name, string viewExId)
+		{
+			AbsoluteLayout view = FindViewByExId(viewExId) as AbsoluteLayout;
+			if (view != null)
+			{
+				view.Play(name, false);
 			}
 		}
 

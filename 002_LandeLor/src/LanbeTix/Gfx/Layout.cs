@@ -28,6 +28,21 @@ namespace LanbeTix.Gfx
 			}
 		}
 
+		/// <summary>Takes the views off the screen.</summary>
+		public void RemoveGameObject()
+		{
+			Root.Parent = null;
+			Root.SetActiveGameObject(false);
+		}
+
+		/// <summary>Drops the views and animations.</summary>
+		public void Clear()
+		{
+			Root.StopAllAnim();
+			Root.m_clips.Clear();
+			Root.ClearViews();
+		}
+
 		public ViewBase FindViewById(string id)
 		{
 			return Root.FindViewById(id);

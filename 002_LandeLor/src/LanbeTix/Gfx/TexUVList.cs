@@ -15,6 +15,16 @@ namespace LanbeTix.Gfx
 		public Texture2D texture;
 		private Dictionary<string, TexUVData> m_uvs = new Dictionary<string, TexUVData>();
 
+		public int width
+		{
+			get { return texture.width; }
+		}
+
+		public int height
+		{
+			get { return texture.height; }
+		}
+
 		public TexUVList(string name, Texture2D texture)
 		{
 			this.name = name;

@@ -18,6 +18,14 @@ namespace LanbeTix.Gfx
 			m_lists[texture.name] = new TexUVList(texture.name, uvText, texture);
 		}
 
+		/// <summary>Adds a pack of one sprite, the whole texture, both named by the id.</summary>
+		public void InitializeSimpleTexture(Texture2D texture, string id)
+		{
+			TexUVList list = new TexUVList(id, texture);
+			list.Add(id, 0, 0, texture.width, texture.height);
+			m_lists[id] = list;
+		}
+
 		public TexUVList GetTexUVList(string packName)
 		{
 			TexUVList list;

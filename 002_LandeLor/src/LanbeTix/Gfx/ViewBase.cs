@@ -19,8 +19,22 @@ namespace LanbeTix.Gfx
 		public float Width;
 		public float Height;
 
+		/// <summary>Offset added to the place, as code or animation moves the view.</summary>
+		public float MoveX;
+		public float MoveY;
+
+		/// <summary>Scale of the view; a zero matrix collapses it, so it catches no touch.</summary>
+		public Matrix23 CurrentMtx = new Matrix23(1f);
+
 		public bool enabled = true;
 		public bool Show = true;
+
+		/// <summary>Whether the view is drawn at all.</summary>
+		public bool IsRender = true;
+
+		/// <summary>Drawing order: the GUI layer the view is drawn on, and its group within it.</summary>
+		public int DrawLayer;
+		public int DrawGroup;
 
 		/// <summary>Whether a touch on the view is reported (set in the layout).</summary>
 		public bool IsTouch;
@@ -49,12 +63,12 @@ namespace LanbeTix.Gfx
 
 		public float AbsoluteX
 		{
-			get { return (Parent == null ? 0f : Parent.AbsoluteX) + X; }
+			get { return (Parent == null ? 0f : Parent.AbsoluteX) + X + MoveX; }
 		}
 
 		public float AbsoluteY
 		{
-			get { return (Parent == null ? 0f : Parent.AbsoluteY) + Y; }
+			get { return (Parent == null ? 0f : Parent.AbsoluteY) + Y + MoveY; }
 		}
 
 		/// <summary>
@@ -62,7 +76,7 @@ namespace LanbeTix.Gfx
 		/// </summary>
 		public virtual bool IsVisible
 		{
-			get { return enabled && Show && (Parent == null || Parent.IsVisible); }
+			get { return enabled && Show && IsRender && (Parent == null || Parent.IsVisible); }
 		}
 
 		/// <summary>
@@ -72,7 +86,7 @@ namespace LanbeTix.Gfx
 		{
 			float left = AbsoluteX;
 			float top = AbsoluteY;
-			return x >= left && x < left + Width && y >= top && y < top + Height;
+			return x >= left && x < left + Width * CurrentMtx.m00 && y >= top && y < top + Height * CurrentMtx.m11;
 		}
 	}
 }

@@ -1,0 +1,144 @@
+using System.Collections;
+using System.Reflection;
+using UnityEngine;
+using LandeLor.Core;
+
+namespace LandeLor.Game
+{
+	/// <summary>
+	/// A sub-screen inside a top scene, kept on the scene's LocalSceneList. Only the scene on top
+	/// of the list runs: its DoUpdate steps SceneState (DoAwake in eState_Awake, then eState_Update).
+	/// A scene pushed on top makes it Sleep and popping that one makes it Resume; Leave pops it, and
+	/// its DoFinalize runs on the list's next update.
+	/// </summary>
+	public abstract class LocalSceneBase : MainSceneBase
+	{
+		public enum STATE
+		{
+			eState_Awake,
+			eState_Update,
+			/// <summary>Popped from its list; DoFinalize has run or runs on the list's next update.</summary>
+			eState_Finalize,
+		}
+
+		/// <summary>The tutorial steps the scene runs while it is on top; set by CreateTutorialParam.</summary>
+		protected IEnumerator m_tuto_func;
+
+		/// <summary>Which of the scene's tutorial steps comes next.</summary>
+		protected int m_tutorial_step;
+
+		public LocalSceneBase(LocalSceneList parent)
+		{
+			Init(parent);
+		}
+
+		/// <summary>Puts the scene (back) at its first step, in that list.</summary>
+		public void Init(LocalSceneList parent)
+		{
+			Parent = parent;
+			SceneState = STATE.eState_Awake;
+			IsAbleBack = true;
+		}
+
+		/// <summary>The list the scene is on.</summary>
+		public LocalSceneList Parent { get; private set; }
+
+		public STATE SceneState { get; set; }
+
+		/// <summary>Whether the back key may close the scene.</summary>
+		public bool IsAbleBack { get; set; }
+
+		#region Steps of the scene
+
+		/// <summary>Builds the scene's GUI; the first DoUpdate runs it.</summary>
+		public virtual void DoAwake()
+		{
+		}
+
+		public virtual void DoUpdate()
+		{
+			switch (SceneState)
+			{
+			case STATE.eState_Awake:
+				DoAwake();
+				SceneState = STATE.eState_Update;
+				break;
+			}
+		}
+
+		/// <summary>Runs in the top scene's OnGUI while the scene is on top.</summary>
+		public virtual void OnGuiUpdate()
+		{
+		}
+
+		/// <summary>Another scene has been pushed on top of this one.</summary>
+		public virtual void Sleep()
+		{
+		}
+
+		/// <summary>The scene pushed on top of this one has gone.</summary>
+		public virtual void Resume()
+		{
+		}
+
+		/// <summary>Closes the scene: lets its GUI go and pops it from its list.</summary>
+		public virtual void Leave()
+		{
+			Release();
+			Parent.PopScene();
+		}
+
+		/// <summary>Hides what the scene shows; Leave runs it before the pop.</summary>
+		public virtual void Release()
+		{
+		}
+
+		/// <summary>Deletes what Release could not, once the scene is off its list.</summary>
+		public virtual void DoFinalize()
+		{
+		}
+
+		/// <summary>
+		/// The back key, routed to the top scene: it leaves when the scene runs, allows going back
+		/// and takes touches, and no loading display is up.
+		/// </summary>
+		public virtual void PushBackKey()
+		{
+			if (SceneState == STATE.eState_Update && IsAbleBack && PermitBtnTouch() && !GameManager.Instance.LoadingInfo)
+			{
+				Leave();
+			}
+		}
+
+		/// <summary>Sets up m_tuto_func for the tutorial the scene plays, if any.</summary>
+		protected virtual void CreateTutorialParam()
+		{
+		}
+
+		#endregion
+
+		/// <summary>
+		/// Switches the scene's button touches; the top scene that owns the list hears of it
+		/// through the list's SetReturnPermitBtnTouch.
+		/// </summary>
+		public void SetPermitBtnTouch(bool flag)
+		{
+			permitBtnTouch = flag;
+			if (Parent != null && Parent.SetReturnPermitBtnTouch != null)
+			{
+				Parent.SetReturnPermitBtnTouch(flag);
+			}
+		}
+
+		/// <summary>
+		/// Pushes a new scene of that class name (in LandeLor.Game, made with the list) on top of
+		/// this one; a name of no such class pushes nothing and is logged.
+		/// </summary>
+		public void CreateLocalScene(string name)
+		{
+			Assembly assembly = Assembly.GetExecutingAssembly();
+			LocalSceneBase scene = (LocalSceneBase)assembly.CreateInstance("LandeLor.Game." + name, false, BindingFlags.CreateInstance, null, new object[] { Parent }, null, null);
+			Parent.PushScene(scene);
+		}
+	}
+}

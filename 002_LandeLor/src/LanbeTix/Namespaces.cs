@@ -1,0 +1,8 @@
+// Namespaces that scripts import while the types they use live elsewhere.
+namespace LanbeTix.Math
+{
+}
+
+namespace LanbeTix.Logic
+{
+}

@@ -1,0 +1,133 @@
+using UnityEngine;
+using LanbeTix.Gfx;
+using LandeLor.Game;
+
+namespace LandeLor
+{
+	/// <summary>
+	/// The frame of the question, with the answer time gauge. StartTimer starts the count once
+	/// the question is shown; the gauge shrinks with the time left, the frame plays its hurry
+	/// loop "lo_01" for the last HURRY_TIME seconds, and IsTimeUp turns true when it runs out.
+	/// GetAnswerTime gives the time taken when the player answered (StopTimer).
+	/// </summary>
+	public class clQGuiBattleQuestionBase : clQGuiBase
+	{
+		public const float HURRY_TIME = 3.0f;
+
+		ImageView m_gauge;
+		float m_gaugeWidth;
+
+		float m_limit;
+		float m_time;
+		bool m_run;
+		bool m_timeUp;
+		bool m_hurry;
+
+		public clQGuiBattleQuestionBase() : base( PostRenderManager.emGuiLayer.DEFAULT ) { }
+
+		protected override void Awake()
+		{
+			AssetBundleFileInfo info = new AssetBundleFileInfo();
+			info.bundle = "Layout_battle";
+			info.layout = "battle_sw_question_base_layout";
+			info.anim_list.Add( "battle_sw_question_base_anim" );
+			info.pack_list.Add( TextReplace.Instance.AddRegionName("battle_pack") );
+			AddBundleFileInfo( info );
+		}
+
+		protected override void Initialize()
+		{
+			m_gauge = layout.Root.FindViewById( "time_gauge" ) as ImageView;
+			m_gaugeWidth = m_gauge.Width;
+			UpdateGauge();
+		}
+
+		protected override void DoUpdate()
+		{
+			switch( m_phase )
+			{
+				case emPhase.ON_00:
+					if( m_run )
+					{
+						m_time += Time.deltaTime;
+						if( m_time >= m_limit )
+						{
+							m_time = m_limit;
+							m_run = false;
+							m_timeUp = true;
+						}
+						if( !m_hurry && GetRemainTime() <= HURRY_TIME )
+						{
+							m_hurry = true;
+							layout.Root.StartAllAnimLoop( "lo_01" );
+						}
+						UpdateGauge();
+					}
+					break;
+				default:
+					base.DoUpdate();
+					break;
+			}
+		}
+
+		/// <summary>
+		/// Starts the count from zero with the limit in seconds; the gauge is full.
+		/// </summary>
+		public void StartTimer( float limit )
+		{
+			m_limit = ( limit > 0f ) ? limit : 0f;
+			m_time = 0f;
+			m_timeUp = ( m_limit <= 0f );
+			m_run = !m_timeUp;
+			if( m_hurry && IsReady() )
+			{
+				layout.Root.StartAllAnimLoop( HEAD_LOOP );
+			}
+			m_hurry = false;
+			UpdateGauge();
+		}
+
+		/// <summary>Stops the count where it is (the player answered).</summary>
+		public void StopTimer()
+		{
+			m_run = false;
+		}
+
+		/// <summary>Goes on counting after StopTimer, unless the time is up.</summary>
+		public void ResumeTimer()
+		{
+			m_run = !m_timeUp && m_limit > 0f;
+		}
+
+		public bool IsTimerRun()
+		{
+			return m_run;
+		}
+
+		public bool IsTimeUp()
+		{
+			return m_timeUp;
+		}
+
+		/// <summary>Seconds counted since StartTimer.</summary>
+		public float GetAnswerTime()
+		{
+			return m_time;
+		}
+
+		public float GetRemainTime()
+		{
+			return m_limit - m_time;
+		}
+
+		void UpdateGauge()
+		{
+			if( m_gauge == null )
+			{
+				return;
+			}
+			float rate = ( m_limit > 0f ) ? GetRemainTime() / m_limit : 0f;
+			m_gauge.Width = m_gaugeWidth * Mathf.Clamp( rate, 0f, 1f );
+		}
+	}
+}
