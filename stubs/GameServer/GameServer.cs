@@ -15,10 +15,14 @@ namespace GameServer
 
 		private HttpListener m_listener;
 
+		/// <summary>The game's API, answered from Data/.</summary>
+		public readonly Api Api;
+
 		// A null root serves no bundles.
 		public GameServer(string bundleRoot)
 		{
 			m_bundleRoot = bundleRoot == null ? null : Path.GetFullPath(bundleRoot);
+			Api = new Api(Path.Combine(AppContext.BaseDirectory, "Data"));
 		}
 
 		// Listens on 127.0.0.1; port 0 picks a free port. Returns the port.
@@ -145,6 +149,13 @@ namespace GameServer
 					Reply(context, 200, "application/octet-stream", bundle);
 					return;
 				}
+			}
+			if (method == "POST" && path.StartsWith("/quiz/", StringComparison.Ordinal))
+			{
+				MemoryStream body = new MemoryStream();
+				context.Request.InputStream.CopyTo(body);
+				Reply(context, 200, "application/octet-stream", Api.Answer(path, body.ToArray()));
+				return;
 			}
 			Reply(context, 404, "text/plain", System.Text.Encoding.UTF8.GetBytes("Not Found"));
 		}
