@@ -193,14 +193,15 @@ namespace Android
 		}
 
 		// No signed licence data, and so no signature (Java null).
+		// No signed data: the refusal carries none, so both are empty.
 		public string getLvlSignedData()
 		{
-			return null;
+			return string.Empty;
 		}
 
 		public string getLvlSignature()
 		{
-			return null;
+			return string.Empty;
 		}
 
 		public bool isLvlReceived()

@@ -27,6 +27,7 @@ namespace GameServer
 		private readonly string m_dataRoot;
 		private readonly object m_lock = new object();
 		private int m_verifiedAuth;
+		private Dictionary<string, Queue<byte[]>> m_next = new Dictionary<string, Queue<byte[]>>();
 
 		/// <summary>Every request body taken, by path, in order.</summary>
 		public readonly List<KeyValuePair<string, byte[]>> Requests = new List<KeyValuePair<string, byte[]>>();
@@ -48,11 +49,29 @@ namespace GameServer
 			}
 		}
 
+		/// <summary>For tests only: the next request to the path gets this body as its answer.</summary>
+		public void AnswerNext(string path, byte[] body)
+		{
+			lock (m_lock)
+			{
+				if (!m_next.ContainsKey(path))
+				{
+					m_next[path] = new Queue<byte[]>();
+				}
+				m_next[path].Enqueue(body);
+			}
+		}
+
 		public byte[] Answer(string path, byte[] body)
 		{
 			lock (m_lock)
 			{
 				Requests.Add(new KeyValuePair<string, byte[]>(path, body));
+				Queue<byte[]> next;
+				if (m_next.TryGetValue(path, out next) && next.Count > 0)
+				{
+					return next.Dequeue();
+				}
 			}
 			int end = Array.IndexOf(body, (byte)'\n');
 			string[] sign = (end < 0) ? new string[0] : Encoding.ASCII.GetString(body, 0, end).TrimEnd('\r').Split(':');

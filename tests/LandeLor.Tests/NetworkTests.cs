@@ -3,9 +3,16 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using Konscious.Security.Cryptography;
+using System.IO;
 using LanbeTix;
+using LanbeTix.Gfx;
+using LanbeTix.Net;
+using LandeLor.Game;
 using LandeLor.Net;
+using MiniMessagePack;
+using UnityEngine;
 using Xunit;
+using static LandeLor.clQGuiBase;
 
 namespace LandeLor.Tests
 {
@@ -62,6 +69,144 @@ namespace LandeLor.Tests
 			}
 			Assert.Equal(new[] { "/quiz/item/top", "/quiz/status/rename" }, server.Api.Requests.Skip(before).Select(r => r.Key));
 			Assert.Equal(counts[0] + 1, counts[1]);
+		}
+
+		private static NetGameSession Session
+		{
+			get { return SingletonMonoBehaviour<NetGameSession>.Instance; }
+		}
+
+		// The session's error pop-up once it is up (1: OK, 2: yes/no), with its text.
+		private static string PopUpShows(int kind)
+		{
+			clQGuiBase popup = null;
+			Assert.True(Play.Until(() => (popup = Play.Field<clQGuiBase>(Session, "PopWinBtn" + kind + "_")) != null
+				&& Play.Field<emPhase>(popup, "m_phase") == emPhase.ON_00));
+			return ((TextView)Play.Field<Layout>(popup, "layout").FindViewByExId("root_pop0" + kind + "_poptxt_00")).Text;
+		}
+
+		// A tap on the pop-up (OK and yes at the right, no at the left), the pop-up centred at (270, 480).
+		private static void Tap(float x)
+		{
+			Play.Touch(TouchPhase.Began, x, 600);
+			Play.Touch(TouchPhase.Ended, x, 600);
+		}
+
+		private static byte[] CodeOnly(ResponseCode code)
+		{
+			Dictionary<object, object> reply = new Dictionary<object, object>();
+			reply[0L] = (long)code;
+			return new MiniMessagePacker().Pack(reply);
+		}
+
+		[Fact]
+		public void AuthCarriesTheRefusedLicenceAndIsRefusedAsFatal()
+		{
+			global::GameServer.GameServer server = Play.Server();
+			Platform.Create();
+			Assert.True(Session.Lvl());
+			Assert.True(Play.Until(() => Session.IsLvlReceived));
+			Assert.Equal(1, Session.LvlReason);
+			Assert.Equal(string.Empty, Session.LvlSigned);
+
+			AuthStart start = Session.CreateAuthStart("auth01", AppEnvAlt.AppVer, AppEnvAlt.DataVer, false);
+			Assert.Equal("SV_RESP_CODE_-20002", PopUpShows(1));
+			byte[] body = server.Api.Requests.Last(r => r.Key == "/quiz/auth/start").Value;
+			int end = Array.IndexOf(body, (byte)'\n');
+			Assert.StartsWith("//belrator:0::1:", Encoding.ASCII.GetString(body, 0, end));
+			// The licence block: no signed data (Base64 of nothing), "x" for no signature, then
+			// the payload encrypted with the 2048-bit key.
+			Assert.Equal("\tx\t", Encoding.ASCII.GetString(body, end + 1, 3));
+			Assert.Equal(256, body.Length - end - 4);
+
+			Tap(270);
+			Assert.True(Play.Until(() => !start.IsRun()));
+			Assert.Equal((long)ResponseCode.ERROR_AUTH_LVL_FAILED, start.GetResponseCode());
+			Assert.Same(start, Singleton<BelratorGlobal>.Instance.LastNetErrProto);
+		}
+
+		[Fact]
+		public void NegativeCodesAreJudgedByTheirClass()
+		{
+			global::GameServer.GameServer server = Play.Server();
+			LogIn(42, "sess02");
+			BelratorGlobal global = Singleton<BelratorGlobal>.Instance;
+
+			// Shown: an OK pop-up, then the command ends with its code.
+			server.Api.AnswerNext("/quiz/status/rename", CodeOnly(ResponseCode.ERROR_AUTH_NGWORD));
+			StatusRename rename = new StatusRename();
+			rename.Send();
+			Assert.Equal("SV_RESP_CODE_-80000", PopUpShows(1));
+			Tap(270);
+			Assert.True(Play.Until(() => !rename.IsRun()));
+			Assert.NotSame(rename, global.LastNetErrProto);
+
+			// Passed through: no pop-up, released as if it went well.
+			server.Api.AnswerNext("/quiz/item/top", CodeOnly(ResponseCode.ERROR_NOT_FIRST_LOGIN));
+			ItemTop through = new ItemTop();
+			through.Send();
+			Assert.True(Play.Until(() => !through.IsRun()));
+			Assert.Equal((long)ResponseCode.ERROR_NOT_FIRST_LOGIN, through.GetResponseCode());
+
+			// Fatal: the pop-up, then the error scene.
+			server.Api.AnswerNext("/quiz/item/top", CodeOnly(ResponseCode.ERROR_SESSION_TIMEOUT));
+			ItemTop fatal = new ItemTop();
+			fatal.Send();
+			PopUpShows(1);
+			Tap(270);
+			Assert.True(Play.Until(() => !fatal.IsRun()));
+			Assert.Same(fatal, global.LastNetErrProto);
+
+			// Maintenance: yes or no; no leads to the error scene.
+			server.Api.AnswerNext("/quiz/item/top", CodeOnly(ResponseCode.ERROR_SERVER_MAINTENANCE));
+			ItemTop maintenance = new ItemTop();
+			maintenance.Send();
+			Assert.Equal("SV_RESP_CODE_-10010", PopUpShows(2));
+			Tap(150);
+			Assert.True(Play.Until(() => global.LastNetErrProto == maintenance));
+
+			// A reply that cannot be read is fatal.
+			server.Api.AnswerNext("/quiz/item/top", new byte[] { 0xc1, 0x00 });
+			ItemTop unreadable = new ItemTop();
+			unreadable.Send();
+			Assert.Equal("NET_ERR_RESPONSE_NULL", PopUpShows(1));
+			Tap(270);
+			Assert.True(Play.Until(() => global.LastNetErrProto == unreadable));
+
+			// So is a request that cannot reach the server.
+			UrlRequestManager.Instance.Emulation = true;
+			ItemTop offline = new ItemTop();
+			offline.Send();
+			Assert.Equal("NET_ERR_0001", PopUpShows(1));
+			UrlRequestManager.Instance.Emulation = false;
+			Tap(270);
+			Assert.True(Play.Until(() => global.LastNetErrProto == offline));
+		}
+
+		[Fact]
+		public void AnAppUpdateOpensTheStoreAndQuits()
+		{
+			global::GameServer.GameServer server = Play.Server();
+			LogIn(42, "sess03");
+			server.Api.AnswerNext("/quiz/item/top", CodeOnly(ResponseCode.ERROR_APP_VERSION));
+			ItemTop items = new ItemTop();
+			items.Send();
+			Assert.Equal("SV_RESP_CODE_-10001", PopUpShows(1));
+			StringWriter output = new StringWriter();
+			TextWriter stdout = Console.Out;
+			Console.SetOut(output);
+			try
+			{
+				Tap(270);
+				Assert.True(Play.Until(() => output.ToString().Contains("OpenURL")));
+			}
+			finally
+			{
+				Console.SetOut(stdout);
+				// The app would end here, and the session with it.
+				UnityEngine.Object.Destroy(Session.gameObject);
+				Engine.Frame();
+			}
 		}
 	}
 }
