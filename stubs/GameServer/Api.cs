@@ -94,8 +94,8 @@ namespace GameServer
 			{
 				return Code(ERROR_REQUEST_ILLEGAL);
 			}
-			string file = Path.Combine(m_dataRoot, path.Substring("/quiz/".Length) + ".json");
-			if (!path.StartsWith("/quiz/", StringComparison.Ordinal) || !File.Exists(file))
+			string file = (m_dataRoot == null) ? null : Path.Combine(m_dataRoot, path.Substring("/quiz/".Length) + ".json");
+			if (file == null || !File.Exists(file))
 			{
 				return Code(ERROR_REQUEST_NOTFOUND);
 			}

@@ -22,7 +22,7 @@ namespace GameServer
 		public GameServer(string bundleRoot)
 		{
 			m_bundleRoot = bundleRoot == null ? null : Path.GetFullPath(bundleRoot);
-			Api = new Api(Path.Combine(AppContext.BaseDirectory, "Data"));
+			Api = new Api(FindRoot(Path.Combine("stubs", "GameServer", "Data")));
 		}
 
 		// Listens on 127.0.0.1; port 0 picks a free port. Returns the port.
@@ -66,14 +66,21 @@ namespace GameServer
 		// the program's own; null when neither leads to one.
 		public static string FindBundleRoot()
 		{
+			return FindRoot(Path.Combine("002_LandeLor", "Assets", "Bundles"));
+		}
+
+		// The folder of the repo at that relative path, walking up from the current directory,
+		// then from the program's own; null when neither leads to one.
+		private static string FindRoot(string relative)
+		{
 			foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
 			{
 				for (DirectoryInfo dir = new DirectoryInfo(start); dir != null; dir = dir.Parent)
 				{
-					string bundles = Path.Combine(dir.FullName, "002_LandeLor", "Assets", "Bundles");
-					if (Directory.Exists(bundles))
+					string path = Path.Combine(dir.FullName, relative);
+					if (Directory.Exists(path))
 					{
-						return bundles;
+						return path;
 					}
 				}
 			}
