@@ -1,0 +1,197 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using LanbeTix;
+using LanbeTix.Gfx;
+using LandeLor.Game;
+using LandeLor.Net;
+using UnityEngine;
+using Xunit;
+using static LandeLor.clQGuiBase;
+
+namespace LandeLor.Tests
+{
+	/// <summary>
+	/// A run of the game from its first scene, as the start runs it, against the in-process game
+	/// server stand-in, with its saved data in a folder of its own: the device of a fresh install.
+	/// Disposing it ends the run and leaves the process as it found it.
+	/// </summary>
+	public sealed class GameRun : IDisposable
+	{
+		// The objects the game keeps across scenes, by name (SingletonMonoBehaviour names them so).
+		private static readonly string[] s_kept = {
+			"NetGameSession", "GameManager", "DataCacheControler", "AssetBundleProgress", "WatchZaltevikScheme", "WebViewObject",
+		};
+
+		private static readonly string[] s_settings = {
+			"LANDELOR_PLAYERPREFS", "LANDELOR_KEYCHAIN_DIR", "LANDELOR_PERSISTENT_DATA",
+		};
+
+		private readonly string m_folder;
+		private readonly Dictionary<string, string> m_before = new Dictionary<string, string>();
+
+		public readonly global::GameServer.GameServer Server;
+
+		// How many requests the server had taken before the run.
+		private readonly int m_requestsBefore;
+
+		public GameRun()
+		{
+			Server = Play.Server();
+			m_requestsBefore = Server.Api.Requests.Count;
+			m_folder = Path.Combine(Path.GetTempPath(), "landelor-run-" + Guid.NewGuid().ToString("N"));
+			foreach (string setting in s_settings)
+			{
+				m_before[setting] = Environment.GetEnvironmentVariable(setting);
+				Environment.SetEnvironmentVariable(setting, Path.Combine(m_folder, setting.Substring("LANDELOR_".Length).ToLowerInvariant()));
+			}
+			Reset();
+		}
+
+		/// <summary>Opens the first scene, as the start does.</summary>
+		public void Start()
+		{
+			Application.LoadLevel("BootScene");
+			Engine.Frame();
+		}
+
+		public void Dispose()
+		{
+			Application.LoadLevel(typeof(EmptyScene).Name);
+			Engine.Frame();
+			Singleton<BelratorGlobal>.Instance.DeleteStaticLayout();
+			Singleton<BelratorGlobal>.Instance.DeleteStaticModel();
+			foreach (string name in s_kept)
+			{
+				GameObject kept = GameObject.Find(name);
+				if (kept != null)
+				{
+					UnityEngine.Object.Destroy(kept);
+				}
+			}
+			Engine.Frame();
+			Reset();
+			foreach (KeyValuePair<string, string> setting in m_before)
+			{
+				Environment.SetEnvironmentVariable(setting.Key, setting.Value);
+			}
+			try
+			{
+				Directory.Delete(m_folder, true);
+			}
+			catch (DirectoryNotFoundException)
+			{
+			}
+		}
+
+		// The game's plain singletons start over, as in a new process.
+		private static void Reset()
+		{
+			Singleton<BelratorGlobal>.Create();
+			Singleton<clSaveData>.Create();
+			Singleton<MessageManager>.Create();
+		}
+
+		/// <summary>The paths of the commands the server took during the run, in order.</summary>
+		public List<string> Commands
+		{
+			get { return Server.Api.Requests.Skip(m_requestsBefore).Select(r => r.Key).ToList(); }
+		}
+
+		public GameSceneBase Scene
+		{
+			get { return Singleton<BelratorGlobal>.Instance.CurrentScene; }
+		}
+
+		public NetGameSession Session
+		{
+			get { return SingletonMonoBehaviour<NetGameSession>.Instance; }
+		}
+
+		/// <summary>Runs frames until the scene of that name is loaded and awake.</summary>
+		public bool UntilScene(string name, int frameLimit = 300)
+		{
+			return Play.Until(() => Application.loadedLevelName == name && Scene != null && Scene.GetType().Name == name, frameLimit);
+		}
+
+		/// <summary>The text a built-in message bank gives for the key.</summary>
+		public static string InApp(string key)
+		{
+			string text = Singleton<MessageManager>.Instance.GetMessage("InApp", key);
+			Assert.NotNull(text);
+			return text;
+		}
+
+		/// <summary>Runs frames until the panel is in and still; its text in the view of that extended id.</summary>
+		public static string Shows(Func<clQGuiBase> panel, string textId, int frameLimit = 300)
+		{
+			clQGuiBase p = null;
+			Assert.True(Play.Until(() => (p = panel()) != null && p.IsReady() && Play.Field<emPhase>(p, "m_phase") == emPhase.ON_00, frameLimit));
+			return ((TextView)Play.Field<Layout>(p, "layout").FindViewByExId(textId)).Text;
+		}
+
+		/// <summary>The session's one-button error pop-up, once it is up: its text.</summary>
+		public string SessionPopUpShows()
+		{
+			return Shows(() => Play.Field<clQGuiBase>(Session, "PopWinBtn1_"), "root_pop01_poptxt_00");
+		}
+
+		/// <summary>A tap at a place of the 540x960 canvas (origin at the top left).</summary>
+		public static void Tap(float x, float y)
+		{
+			Play.Touch(TouchPhase.Began, x, y);
+			Play.Touch(TouchPhase.Ended, x, y);
+		}
+
+		/// <summary>A tap on the button of a one-button pop-up centred at (270, 480).</summary>
+		public static void TapPopUpOk()
+		{
+			Tap(270, 600);
+		}
+	}
+
+	/// <summary>A scene with nothing in it: where a run ends.</summary>
+	public class EmptyScene : MonoBehaviour
+	{
+	}
+
+	public class StartTests
+	{
+		[Fact]
+		public void TheStartIsRefusedAtTheLicenceCheckAndEndsInTheErrorScene()
+		{
+			using (GameRun run = new GameRun())
+			{
+				run.Start();
+				Assert.True(run.UntilScene("TitleScene2"));
+				TitleScene2 title = (TitleScene2)run.Scene;
+
+				// The device answers the licence check NOT_LICENSED; the title sends it in
+				// auth/start, and the server refuses it.
+				Assert.Equal(GameRun.InApp("SV_RESP_CODE_-20002"), run.SessionPopUpShows());
+				Assert.Equal(1, run.Session.LvlReason);
+				Assert.Equal(new[] { "/quiz/auth/start" }, run.Commands);
+				NetBase start = Play.Field<NetBase>(title, "req_");
+				Assert.IsType<AuthStart>(start);
+
+				GameRun.TapPopUpOk();
+				Assert.True(run.UntilScene("ErrScene"));
+				Assert.Equal(ResponseCode.ERROR_AUTH_LVL_FAILED, start.GetResponseCode());
+				Assert.Same(start, Singleton<BelratorGlobal>.Instance.LastNetErrProto);
+
+				// The error scene goes back to the title, which is refused again: the game never
+				// gets past the check.
+				ErrScene err = (ErrScene)run.Scene;
+				Assert.Equal(GameRun.InApp("ERR_SCENE_TO_TITLE"), GameRun.Shows(() => Play.Field<clQGuiBase>(err, "m_qgui_popwin"), "root_pop01_poptxt_00"));
+				GameRun.TapPopUpOk();
+				Assert.True(run.UntilScene("TitleScene2"));
+				Assert.Equal(GameRun.InApp("SV_RESP_CODE_-20002"), run.SessionPopUpShows());
+				Assert.Equal(new[] { "/quiz/auth/start", "/quiz/auth/start" }, run.Commands);
+				Assert.False(Singleton<BelratorGlobal>.Instance.IsLoadDataAfterLogin);
+				GameRun.TapPopUpOk();
+				Assert.True(run.UntilScene("ErrScene"));
+			}
+		}
+	}
+}
