@@ -56,6 +56,28 @@ namespace LandeLor.Tests
 			Engine.Frame();
 		}
 
+		/// <summary>
+		/// Opens the first scene with the server answering the first auth request as a server that
+		/// verified the licence would: the test's own call on the in-process server.
+		/// </summary>
+		public void StartBehindTheCheck()
+		{
+			Server.Api.AnswerNextAuthAsVerified();
+			Start();
+		}
+
+		/// <summary>Saved data of a player who has played before: an auth id, first boot ended, terms agreed.</summary>
+		public static void SaveReturningPlayer()
+		{
+			clSaveData save = Singleton<clSaveData>.Instance;
+			save.AuthId = "auth42";
+			save.InviteCode = "LDL4242";
+			save.AgreementVersion = 1;
+			save.SetEndFirstBoot(true);
+			save.SetReviewEnd(true);
+			save.Export();
+		}
+
 		public void Dispose()
 		{
 			Application.LoadLevel(typeof(EmptyScene).Name);
@@ -137,6 +159,47 @@ namespace LandeLor.Tests
 			return Shows(() => Play.Field<clQGuiBase>(Session, "PopWinBtn1_"), "root_pop01_poptxt_00");
 		}
 
+		/// <summary>The title scene, once it is the current scene.</summary>
+		public TitleScene2 UntilTitle()
+		{
+			Assert.True(UntilScene("TitleScene2"));
+			return (TitleScene2)Scene;
+		}
+
+		/// <summary>Runs frames until the panel is in and still.</summary>
+		public static void UntilOn(Func<clQGuiBase> panel, int frameLimit = 600)
+		{
+			clQGuiBase p = null;
+			Assert.True(Play.Until(() => (p = panel()) != null && p.IsReady() && Play.Field<emPhase>(p, "m_phase") == emPhase.ON_00, frameLimit));
+		}
+
+		/// <summary>A panel of the scene (or of a panel), by its field.</summary>
+		public static clQGuiBase Panel(object owner, string field)
+		{
+			return Play.Field<clQGuiBase>(owner, field);
+		}
+
+		/// <summary>Whether the GUI manager still runs the panel.</summary>
+		public static bool Running(clQGuiBase panel)
+		{
+			return Play.Field<List<clQGuiBase>>(GameManager.Instance.QguiManager, "m_panels").Contains(panel);
+		}
+
+		/// <summary>A tap in the middle of a button panel's layout.</summary>
+		public static void TapButton(clQGuiBase button)
+		{
+			ViewBase root = Play.Field<Layout>(button, "layout").Root;
+			Tap(root.AbsoluteX + root.Width / 2, root.AbsoluteY + root.Height / 2);
+		}
+
+		/// <summary>A reply that holds only the code.</summary>
+		public static byte[] CodeOnly(ResponseCode code)
+		{
+			Dictionary<object, object> reply = new Dictionary<object, object>();
+			reply[0L] = (long)code;
+			return new MiniMessagePack.MiniMessagePacker().Pack(reply);
+		}
+
 		/// <summary>A tap at a place of the 540x960 canvas (origin at the top left).</summary>
 		public static void Tap(float x, float y)
 		{
@@ -191,6 +254,53 @@ namespace LandeLor.Tests
 				Assert.False(Singleton<BelratorGlobal>.Instance.IsLoadDataAfterLogin);
 				GameRun.TapPopUpOk();
 				Assert.True(run.UntilScene("ErrScene"));
+			}
+		}
+
+		[Fact]
+		public void ANetworkErrorAtTheTermsStepEndsInTheErrorSceneWithTheGuiTornDown()
+		{
+			using (GameRun run = new GameRun())
+			{
+				run.StartBehindTheCheck();
+				TitleScene2 title = run.UntilTitle();
+				clQGuiBase agreement = null;
+				GameRun.UntilOn(() => agreement = GameRun.Panel(title, "m_qgui_policy_agree"));
+				clQGuiBase[] titlePanels = new[] { "m_qgui_title", "m_qgui_overlay", "m_qgui_policy_agree", "m_qgui_policy_text", "m_qgui_takeover", "m_qgui_name_regist", "m_qgui_downloading" }
+					.Select(f => GameRun.Panel(title, f)).ToArray();
+				Assert.All(titlePanels, p => Assert.True(GameRun.Running(p)));
+				Assert.NotNull(Singleton<BelratorGlobal>.Instance.PopWin1);
+
+				run.Server.Api.AnswerNext("/quiz/auth/agreement", GameRun.CodeOnly(ResponseCode.ERROR_SESSION_TIMEOUT));
+				GameRun.TapButton(GameRun.Panel(agreement, "m_agree"));
+				Assert.Equal(GameRun.InApp("SV_RESP_CODE_-40011"), run.SessionPopUpShows());
+				Assert.Equal("/quiz/auth/agreement", run.Commands.Last());
+				GameRun.TapPopUpOk();
+
+				Assert.True(run.UntilScene("ErrScene"));
+				Assert.IsType<AuthAgreement>(Singleton<BelratorGlobal>.Instance.LastNetErrProto);
+				Assert.All(titlePanels, p => Assert.False(GameRun.Running(p)));
+				Assert.Null(Singleton<BelratorGlobal>.Instance.PopWin1);
+				Assert.Null(Singleton<BelratorGlobal>.Instance.PopWin2);
+				Assert.Null(Singleton<BelratorGlobal>.Instance.Overlay);
+			}
+		}
+
+		[Fact]
+		public void AReplyThatCannotBeReadAtLoginEndsInTheErrorScene()
+		{
+			using (GameRun run = new GameRun())
+			{
+				GameRun.SaveReturningPlayer();
+				run.Server.Api.AnswerNext("/quiz/auth/login", new byte[] { 0xc1, 0x00 });
+				run.Start();
+				run.UntilTitle();
+				Assert.Equal(GameRun.InApp("NET_ERR_RESPONSE_NULL"), run.SessionPopUpShows());
+				Assert.Equal(new[] { "/quiz/auth/login" }, run.Commands);
+				GameRun.TapPopUpOk();
+				Assert.True(run.UntilScene("ErrScene"));
+				Assert.IsType<AuthLogin>(Singleton<BelratorGlobal>.Instance.LastNetErrProto);
+				Assert.False(Singleton<BelratorGlobal>.Instance.IsLoadDataAfterLogin);
 			}
 		}
 	}
