@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using LanbeTix;
 using LanbeTix.Gfx;
 using LandeLor.Game;
@@ -38,6 +39,9 @@ namespace LandeLor.Tests
 
 		public GameRun()
 		{
+			// A first boot fetches some forty bundles at once; the server stand-in answers each on a
+			// pool thread, so the pool starts with room for them rather than growing slowly.
+			System.Threading.ThreadPool.SetMinThreads(64, 64);
 			Server = Play.Server();
 			m_requestsBefore = Server.Api.Requests.Count;
 			m_folder = Path.Combine(Path.GetTempPath(), "landelor-run-" + Guid.NewGuid().ToString("N"));
@@ -107,12 +111,14 @@ namespace LandeLor.Tests
 			}
 		}
 
-		// The game's plain singletons start over, as in a new process.
+		// The game's plain singletons and the bundles kept in memory start over, as in a new process.
 		private static void Reset()
 		{
 			Singleton<BelratorGlobal>.Create();
 			Singleton<clSaveData>.Create();
 			Singleton<MessageManager>.Create();
+			((System.Collections.IDictionary)typeof(AssetBundleRequest).GetField("s_cache", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
+			typeof(DataCacheControler).GetField("s_folder", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 		}
 
 		/// <summary>The paths of the commands the server took during the run, in order.</summary>

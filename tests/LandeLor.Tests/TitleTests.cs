@@ -1,0 +1,184 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using LanbeTix;
+using LanbeTix.Gfx;
+using LandeLor.Game;
+using LandeLor.Net;
+using UnityEngine;
+using Xunit;
+
+namespace LandeLor.Tests
+{
+	/// <summary>The title behind the licence check: first boot, the terms, the name and the title menu.</summary>
+	public class TitleTests
+	{
+		private static string Text(clQGuiBase panel, string exId)
+		{
+			return ((TextView)Play.Field<Layout>(panel, "layout").FindViewByExId(exId)).Text;
+		}
+
+		private static clQGuiBase TitleButton(TitleScene2 title, int index)
+		{
+			return Play.Field<clQGuiButton[]>(GameRun.Panel(title, "m_qgui_title"), "m_buttons")[index];
+		}
+
+		// The terms prompt is up; agreeing sends the agreement and brings the title menu in.
+		private static void Agree(GameRun run, TitleScene2 title)
+		{
+			clQGuiBase agreement = null;
+			GameRun.UntilOn(() => agreement = GameRun.Panel(title, "m_qgui_policy_agree"));
+			GameRun.TapButton(GameRun.Panel(agreement, "m_agree"));
+			GameRun.UntilOn(() => GameRun.Panel(title, "m_qgui_title"));
+		}
+
+		// Types the name into the keyboard the name plate opens, then presses decide.
+		private static void EnterName(clQGuiBase register, string name)
+		{
+			GameRun.TapButton(GameRun.Panel(register, "m_name_plate"));
+			TouchScreenKeyboard.QueueText(name);
+			Play.Until(() => false, 3);
+			GameRun.TapButton(GameRun.Panel(register, "m_decide"));
+		}
+
+		private static string NextScene(GameSceneBase scene)
+		{
+			return Play.Field<string>(scene, "m_next_scene");
+		}
+
+		[Fact]
+		public void FirstBootDownloadsTheDataThenTheTermsMustBeAgreedTo()
+		{
+			using (GameRun run = new GameRun())
+			{
+				run.StartBehindTheCheck();
+				TitleScene2 title = run.UntilTitle();
+
+				// The download panel shows the share of the Lua bundles that are in, up to 100%.
+				List<string> shown = new List<string>();
+				clQGuiBase agreement = null;
+				Assert.True(Play.Until(() =>
+				{
+					clQGuiBase download = GameRun.Panel(title, "m_qgui_downloading");
+					if (download != null && download.IsReady())
+					{
+						shown.Add(Text(download, "root_dl_per"));
+					}
+					agreement = GameRun.Panel(title, "m_qgui_policy_agree");
+					return agreement != null && agreement.IsReady() && Play.Field<clQGuiBase.emPhase>(agreement, "m_phase") == clQGuiBase.emPhase.ON_00;
+				}, 600));
+				List<int> percents = shown.Where(t => t.Length > 0).Select(t => int.Parse(t.TrimEnd('%'))).ToList();
+				Assert.Equal(100, percents.Last());
+				Assert.Equal(percents.OrderBy(p => p), percents);
+				Assert.True(Singleton<BelratorGlobal>.Instance.IsLoadDataAfterLogin);
+				Assert.NotNull(Singleton<BelratorGlobal>.Instance.GetLuaScript("Lua/common.lua"));
+				Assert.Equal("Please enter a name.", Singleton<MessageManager>.Instance.GetMessage("T_Title", "User_Resist_02"));
+				// The bundles of the data version are kept in the device's cache.
+				string cache = Path.Combine(Application.persistentDataPath, "DataCache", "0100");
+				Assert.Contains(Uri.EscapeDataString("Layout_title.xab"), Directory.GetFiles(cache).Select(Path.GetFileName));
+
+				// Declining only asks again.
+				GameRun.TapButton(GameRun.Panel(agreement, "m_decline"));
+				Assert.True(Play.Until(() => Play.Field<clQGuiBase.emPhase>(agreement, "m_phase") != clQGuiBase.emPhase.ON_00));
+				GameRun.UntilOn(() => agreement);
+
+				// The terms can be read, and the reader goes back to the prompt.
+				GameRun.TapButton(GameRun.Panel(agreement, "m_policy"));
+				clQGuiBase policy = GameRun.Panel(title, "m_qgui_policy_text");
+				GameRun.UntilOn(() => policy);
+				Assert.Equal(Singleton<MessageManager>.Instance.GetMessage("T_Title", "Agreement_Detail"), Text(GameRun.Panel(title, "m_qgui_text_part"), "sw_textpart_txt"));
+				GameRun.TapButton(GameRun.Panel(policy, "m_back"));
+				GameRun.UntilOn(() => agreement);
+				Assert.Equal(new[] { "/quiz/auth/start" }, run.Commands);
+
+				// Agreeing sends the agreement and keeps the version agreed to.
+				Agree(run, title);
+				Assert.Equal(new[] { "/quiz/auth/start", "/quiz/auth/agreement" }, run.Commands);
+				Assert.Equal(1, Singleton<clSaveData>.Instance.AgreementVersion);
+				clQGuiBase menu = GameRun.Panel(title, "m_qgui_title");
+				Assert.Equal("ID: ", Text(menu, "root_title_id"));
+				Assert.Equal("APP VER: 1.00  DATA VER: 1.00", Text(menu, "root_title_ver"));
+				// No carry-over during the review: the option download button is off on first boot.
+				Assert.False(((clQGuiButton)TitleButton(title, clQGuiTitle.BTN_OPTION_DOWNLOAD)).Enable);
+			}
+		}
+
+		[Fact]
+		public void ANewPlayerRegistersANameThenTheGameLeavesForTheMap()
+		{
+			using (GameRun run = new GameRun())
+			{
+				run.StartBehindTheCheck();
+				TitleScene2 title = run.UntilTitle();
+				Agree(run, title);
+
+				// Start, then a new game rather than a carry-over from the account app.
+				GameRun.TapButton(TitleButton(title, clQGuiTitle.BTN_START));
+				clQGuiBase takeover = GameRun.Panel(title, "m_qgui_takeover");
+				GameRun.UntilOn(() => takeover);
+				GameRun.TapButton(GameRun.Panel(takeover, "m_new_game"));
+				clQGuiBase register = GameRun.Panel(title, "m_qgui_name_regist");
+				GameRun.UntilOn(() => register);
+				clQGuiBase plate = GameRun.Panel(register, "m_name_plate");
+				string offered = Text(plate, "sw_name_plate_txt");
+				Assert.Contains(offered, Enumerable.Range(1, 10).Select(i => Singleton<MessageManager>.Instance.GetMessage("Default_Name", "Default_Name_" + i)));
+				Assert.Equal(Singleton<MessageManager>.Instance.GetMessage("T_Title", "User_Resist_03"), Text(register, "root_name_foot_txt"));
+
+				// An empty name is refused with a notice, and nothing is sent.
+				EnterName(register, "  ");
+				clQGuiPopWin01 notice = Singleton<BelratorGlobal>.Instance.PopWin1;
+				Assert.Equal(Singleton<MessageManager>.Instance.GetMessage("T_Title", "User_Resist_02"), GameRun.Shows(() => notice, "root_pop01_poptxt_00"));
+				GameRun.TapPopUpOk();
+				Assert.True(Play.Until(() => !notice.IsOn() && !notice.IsAnim()));
+				Assert.DoesNotContain("/quiz/auth/regist", run.Commands);
+
+				// A name the server refuses is cleared.
+				run.Server.Api.AnswerNext("/quiz/auth/regist", GameRun.CodeOnly(ResponseCode.ERROR_AUTH_NGWORD));
+				EnterName(register, "Badword");
+				Assert.Equal(GameRun.InApp("SV_RESP_CODE_-80000"), run.SessionPopUpShows());
+				GameRun.TapPopUpOk();
+				Assert.True(Play.Until(() => Text(plate, "sw_name_plate_txt") == string.Empty));
+				Assert.False(Singleton<clSaveData>.Instance.IsEndFirstBoot());
+
+				// A name taken: first boot ends and the game leaves for the map.
+				EnterName(register, " Mia\t");
+				Assert.True(Play.Until(() => NextScene(title) != null, 600));
+				Assert.Equal("MapScene", NextScene(title));
+				Assert.Equal(new[] { "/quiz/auth/start", "/quiz/auth/agreement", "/quiz/auth/regist", "/quiz/auth/regist" }, run.Commands);
+				byte[] regist = run.Server.Api.Requests.Last(r => r.Key == "/quiz/auth/regist").Value;
+				Assert.Contains("Mia", System.Text.Encoding.UTF8.GetString(regist));
+				Assert.True(Singleton<clSaveData>.Instance.IsEndFirstBoot());
+				Assert.Equal("LDL4242", Singleton<clSaveData>.Instance.InviteCode);
+				Assert.Equal(200, Singleton<BelratorGlobal>.Instance.PlayerInfo.m_friend_gacha_price);
+			}
+		}
+
+		[Fact]
+		public void AReturningPlayerLogsInIsAskedAgainForChangedTermsAndStartsForTheMap()
+		{
+			using (GameRun run = new GameRun())
+			{
+				GameRun.SaveReturningPlayer();
+				Singleton<clSaveData>.Instance.AgreementVersion = 0;
+				Singleton<clSaveData>.Instance.Export();
+				run.StartBehindTheCheck();
+				TitleScene2 title = run.UntilTitle();
+
+				// The server's terms are version 1: the prompt comes again, without the name screens.
+				Agree(run, title);
+				Assert.Null(GameRun.Panel(title, "m_qgui_takeover"));
+				Assert.Null(GameRun.Panel(title, "m_qgui_name_regist"));
+				Assert.Equal(1, Singleton<clSaveData>.Instance.AgreementVersion);
+				Assert.Equal(42L, Singleton<BelratorGlobal>.Instance.PlayerInfo.m_user_id);
+				Assert.Equal("ID: LDL4242", Text(GameRun.Panel(title, "m_qgui_title"), "root_title_id"));
+				Assert.True(((clQGuiButton)TitleButton(title, clQGuiTitle.BTN_OPTION_DOWNLOAD)).Enable);
+
+				GameRun.TapButton(TitleButton(title, clQGuiTitle.BTN_START));
+				Assert.True(Play.Until(() => NextScene(title) != null, 600));
+				Assert.Equal("MapScene", NextScene(title));
+				Assert.Equal(new[] { "/quiz/auth/login", "/quiz/auth/agreement" }, run.Commands);
+			}
+		}
+	}
+}
