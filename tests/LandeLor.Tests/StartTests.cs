@@ -43,6 +43,9 @@ namespace LandeLor.Tests
 			// pool thread, so the pool starts with room for them rather than growing slowly.
 			System.Threading.ThreadPool.SetMinThreads(64, 64);
 			Server = Play.Server();
+			// The staging server (code 103) is the same stand-in.
+			AppEnvAlt.ActBaseUrl_Staging_na = AppEnvAlt.ActBaseUrl_product_na;
+			AppEnvAlt.AssetDataBaseUriCode103 = AppEnvAlt.AssetDataBaseUri;
 			m_requestsBefore = Server.Api.Requests.Count;
 			m_folder = Path.Combine(Path.GetTempPath(), "landelor-run-" + Guid.NewGuid().ToString("N"));
 			foreach (string setting in s_settings)
@@ -163,6 +166,16 @@ namespace LandeLor.Tests
 		public string SessionPopUpShows()
 		{
 			return Shows(() => Play.Field<clQGuiBase>(Session, "PopWinBtn1_"), "root_pop01_poptxt_00");
+		}
+
+		/// <summary>
+		/// The app installed again: its saved settings are gone, the keychain (and the data cache)
+		/// stay.
+		/// </summary>
+		public void Reinstall()
+		{
+			Environment.SetEnvironmentVariable("LANDELOR_PLAYERPREFS", Path.Combine(m_folder, "playerprefs-" + Guid.NewGuid().ToString("N")));
+			Singleton<clSaveData>.Create();
 		}
 
 		/// <summary>The title scene, once it is the current scene.</summary>

@@ -8,6 +8,7 @@ using LandeLor.Game;
 using LandeLor.Net;
 using UnityEngine;
 using Xunit;
+using static LandeLor.clQGuiBase;
 
 namespace LandeLor.Tests
 {
@@ -178,6 +179,193 @@ namespace LandeLor.Tests
 				Assert.True(Play.Until(() => NextScene(title) != null, 600));
 				Assert.Equal("MapScene", NextScene(title));
 				Assert.Equal(new[] { "/quiz/auth/login", "/quiz/auth/agreement" }, run.Commands);
+			}
+		}
+	}
+}
+
+namespace LandeLor.Tests
+{
+	/// <summary>Carry-over from the keychain copy and from the account app, and the move to staging (code 103).</summary>
+	public class CarryOverTests
+	{
+		private static string Text(clQGuiBase panel, string exId)
+		{
+			return ((TextView)Play.Field<Layout>(panel, "layout").FindViewByExId(exId)).Text;
+		}
+
+		// The carry-over pop-up of a reinstalled app: the keychain still holds a save.
+		private static clQGuiBase CarryOverPopUp(GameRun run, out TitleScene2 title)
+		{
+			GameRun.SaveReturningPlayer();
+			run.Reinstall();
+			run.StartBehindTheCheck();
+			title = run.UntilTitle();
+			TitleScene2 t = title;
+			clQGuiBase popUp = null;
+			GameRun.UntilOn(() => popUp = GameRun.Panel(t, "m_qgui_in_takeover"));
+			return GameRun.Panel(popUp, "m_pop");
+		}
+
+		[Fact]
+		public void AReinstalledAppCarriesTheKeychainSaveOverAndLogsIn()
+		{
+			using (GameRun run = new GameRun())
+			{
+				TitleScene2 title;
+				clQGuiBase choice = CarryOverPopUp(run, out title);
+				Assert.Equal(string.Empty, Singleton<clSaveData>.Instance.AuthId);
+				Assert.Equal(GameRun.InApp("Take_Over_00"), Text(choice, "sw_tit_typ2_hikitugi_txt_00"));
+				// The saved game never logged in around code 103: no carry-over from the account app is offered.
+				ImageView label = (ImageView)Play.Field<Layout>(GameRun.Panel(choice, "m_NewGame"), "layout").FindViewByExId("sw_tit_btn_d_txt");
+				Assert.Equal("tit_btn_d_txt3", label.UVData.name);
+
+				GameRun.TapButton(GameRun.Panel(choice, "m_TakeOver"));
+				GameRun.UntilOn(() => GameRun.Panel(title, "m_qgui_title"), 900);
+				Assert.Equal(new[] { "/quiz/auth/login" }, run.Commands);
+				Assert.Equal("auth42", Singleton<clSaveData>.Instance.AuthId);
+				Assert.True(Singleton<clSaveData>.Instance.IsEndFirstBoot());
+				Assert.Equal("ID: LDL4242", Text(GameRun.Panel(title, "m_qgui_title"), "root_title_id"));
+			}
+		}
+
+		[Fact]
+		public void ANewGameInPlaceOfTheCarryOverStartsAfreshAndResetsTheEarlierUser()
+		{
+			using (GameRun run = new GameRun())
+			{
+				TitleScene2 title;
+				clQGuiBase choice = CarryOverPopUp(run, out title);
+				GameRun.TapButton(GameRun.Panel(choice, "m_NewGame"));
+				GameRun.UntilOn(() => GameRun.Panel(title, "m_qgui_policy_agree"), 900);
+				Assert.Equal(new[] { "/quiz/auth/start" }, run.Commands);
+				Assert.Equal(1, Play.Field<AuthStart>(title, "AuthStart").request_.ResetMarathon);
+				// A new id, kept once the server has taken it; first boot starts again.
+				string id = Play.Field<AuthStart>(title, "AuthStart").request_.AuthId;
+				Assert.NotEqual("auth42", id);
+				Assert.NotEmpty(id);
+				Assert.Equal(id, Singleton<clSaveData>.Instance.AuthId);
+				Assert.False(Singleton<clSaveData>.Instance.IsEndFirstBoot());
+			}
+		}
+	}
+}
+
+namespace LandeLor.Tests
+{
+	public class AccountAppTests
+	{
+		// As the device does when the account page sends the player back to the app's scheme.
+		private static void OpenedWith(string url)
+		{
+			Android.UnityPlayer.UnitySendMessage("WatchZaltevikScheme", "OnOpenURL", url);
+		}
+
+		private static clQGuiBase TitleButton(TitleScene2 title, int index)
+		{
+			return Play.Field<clQGuiButton[]>(GameRun.Panel(title, "m_qgui_title"), "m_buttons")[index];
+		}
+
+		private static string Phase(TitleScene2 title)
+		{
+			return Play.Field<object>(title, "phase_").ToString();
+		}
+
+		[Fact]
+		public void AFirstBootCarriesAGameOverFromTheAccountAppAndRebuildsItsProgress()
+		{
+			using (GameRun run = new GameRun())
+			{
+				run.StartBehindTheCheck();
+				TitleScene2 title = run.UntilTitle();
+				clQGuiBase agreement = null;
+				GameRun.UntilOn(() => agreement = GameRun.Panel(title, "m_qgui_policy_agree"));
+				GameRun.TapButton(GameRun.Panel(agreement, "m_agree"));
+				GameRun.UntilOn(() => GameRun.Panel(title, "m_qgui_title"));
+				GameRun.TapButton(TitleButton(title, clQGuiTitle.BTN_START));
+				clQGuiBase takeover = GameRun.Panel(title, "m_qgui_takeover");
+				GameRun.UntilOn(() => takeover);
+
+				// The account page opens, asked for a carry-over, with the app's scheme to come back to.
+				StringWriter output = new StringWriter();
+				TextWriter stdout = Console.Out;
+				Console.SetOut(output);
+				try
+				{
+					GameRun.TapButton(GameRun.Panel(takeover, "m_take_over"));
+					Play.Until(() => output.ToString().Contains("OpenURL"), 10);
+				}
+				finally
+				{
+					Console.SetOut(stdout);
+				}
+				Assert.Contains("OpenURL " + GameRun.InApp("Zaltevik_URL") + "?type=2&state=1&redirect_uri=" + Uri.EscapeDataString("landelor://zaltevik"), output.ToString());
+
+				// Sent back without a code (the player cancelled): the choice stays.
+				OpenedWith("landelor://zaltevik?type=2");
+				List<string> phases = new List<string>();
+				Play.Until(() => { phases.Add(Phase(title)); return false; }, 30);
+				Assert.Contains("F_ZALTEVIK_TAKE_OVER_TOP", phases);
+				Assert.Equal("F_ZALTEVIK_TAKE_OVER_WAIT", phases.Last());
+				Assert.False(SingletonMonoBehaviour<WatchZaltevikScheme>.Instance.IsReceive());
+				Assert.DoesNotContain("/quiz/auth/migration", run.Commands);
+
+				// Sent back with a code: the server moves the game over, the app logs in with it
+				// and rebuilds the progress of the maps before the title comes again.
+				run.Server.Api.AnswerNextAuthAsVerified();
+				OpenedWith("landelor://zaltevik?type=2&code=mig77&redirect_uri=landelor%3A%2F%2Fzaltevik");
+				Assert.True(Play.Until(() => run.Commands.Contains("/quiz/auth/login"), 300));
+				Assert.Equal("mig77", Play.Field<AuthMigration>(title, "m_auth_migration").request_.Code);
+				Assert.True(Play.Until(() => Phase(title) == "FCP_TITLE_ACTIVE_WAIT", 900));
+				Assert.Equal(new[] { "/quiz/auth/start", "/quiz/auth/agreement", "/quiz/auth/migration", "/quiz/auth/login" }, run.Commands.Take(4));
+				Assert.Contains("/quiz/quest/map", run.Commands);
+				clSaveData save = Singleton<clSaveData>.Instance;
+				Assert.True(save.IsEndFirstBoot());
+				Assert.True(save.IsZaltevikIdRegist());
+				Assert.Equal(255u, save.GetTutorial());
+				Assert.Equal("LDL4242", save.InviteCode);
+				Assert.False(save.IsAdjustTakeOver());
+			}
+		}
+
+		[Fact]
+		public void AnAccountLinkThatComesBackBeforeTheTitleIsRegistered()
+		{
+			using (GameRun run = new GameRun())
+			{
+				GameRun.SaveReturningPlayer();
+				run.StartBehindTheCheck();
+				OpenedWith("landelor://zaltevik?type=1&code=link5&redirect_uri=landelor%3A%2F%2Fzaltevik");
+				TitleScene2 title = run.UntilTitle();
+				GameRun.UntilOn(() => GameRun.Panel(title, "m_qgui_title"), 900);
+				Assert.Equal(new[] { "/quiz/auth/login", "/quiz/auth/atid_reg" }, run.Commands);
+				Assert.True(Singleton<clSaveData>.Instance.IsZaltevikIdRegist());
+			}
+		}
+
+		[Fact]
+		public void Code103MovesTheGameToStagingAndSendsTheStartAgain()
+		{
+			using (GameRun run = new GameRun())
+			{
+				run.Server.Api.AnswerNext("/quiz/auth/start", GameRun.CodeOnly(ResponseCode.ERROR_CL_CODE_103));
+				run.StartBehindTheCheck();
+				TitleScene2 title = run.UntilTitle();
+				Assert.Equal(GameRun.InApp("SV_RESP_CODE_-103"), run.SessionPopUpShows());
+				GameRun.TapPopUpOk();
+
+				clQGuiBase agreement = null;
+				GameRun.UntilOn(() => agreement = GameRun.Panel(title, "m_qgui_policy_agree"), 900);
+				Assert.Equal(new[] { "/quiz/auth/start", "/quiz/auth/start" }, run.Commands);
+				Assert.True(Singleton<BelratorGlobal>.Instance.Code103);
+				Assert.True(Singleton<clSaveData>.Instance.IsLoginWhen103());
+
+				// A tester's first boot goes from the title straight to the name, with no carry-over.
+				GameRun.TapButton(GameRun.Panel(agreement, "m_agree"));
+				GameRun.UntilOn(() => GameRun.Panel(title, "m_qgui_title"));
+				GameRun.TapButton(TitleButton(title, clQGuiTitle.BTN_START));
+				GameRun.UntilOn(() => GameRun.Panel(title, "m_qgui_name_regist"));
+				Assert.Equal(emPhase.OFF_00, Play.Field<emPhase>(GameRun.Panel(title, "m_qgui_takeover"), "m_phase"));
 			}
 		}
 	}

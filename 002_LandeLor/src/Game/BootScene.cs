@@ -6,8 +6,9 @@ namespace LandeLor.Game
 {
 	/// <summary>
 	/// The first scene of the build: it makes what the game scenes take for granted (the platform,
-	/// the network session and the game manager, both kept across scenes), does the power-on load
-	/// (the saved data and the built-in message banks) and goes to the title.
+	/// the network session, the game manager and the watcher of the app's URL scheme, which must be
+	/// there when the device hands over the URL the app was opened with; all kept across scenes),
+	/// does the power-on load (the saved data and the built-in message banks) and goes to the title.
 	/// </summary>
 	public class BootScene : MonoBehaviour
 	{
@@ -21,6 +22,7 @@ namespace LandeLor.Game
 			Singleton<BelratorGlobal>.Instance.LoadPowerOnData();
 			DontDestroyOnLoad(SingletonMonoBehaviour<NetGameSession>.Instance.gameObject);
 			DontDestroyOnLoad(GameManager.Instance.gameObject);
+			DontDestroyOnLoad(SingletonMonoBehaviour<WatchZaltevikScheme>.Instance.gameObject);
 		}
 
 		private void Start()
