@@ -18,6 +18,12 @@ namespace LandeLor.Tests
 {
 	public class NetworkTests
 	{
+		// The pop-ups show their labels: no message bank is loaded.
+		public NetworkTests()
+		{
+			Singleton<MessageManager>.Create();
+		}
+
 		// As a login gives it: the session and user id that later signature lines carry.
 		private static void LogIn(long userId, string sessionId)
 		{

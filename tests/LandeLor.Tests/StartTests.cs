@@ -46,14 +46,14 @@ namespace LandeLor.Tests
 			// The staging server (code 103) is the same stand-in.
 			AppEnvAlt.ActBaseUrl_Staging_na = AppEnvAlt.ActBaseUrl_product_na;
 			AppEnvAlt.AssetDataBaseUriCode103 = AppEnvAlt.AssetDataBaseUri;
-			m_requestsBefore = Server.Api.Requests.Count;
 			m_folder = Path.Combine(Path.GetTempPath(), "landelor-run-" + Guid.NewGuid().ToString("N"));
 			foreach (string setting in s_settings)
 			{
 				m_before[setting] = Environment.GetEnvironmentVariable(setting);
 				Environment.SetEnvironmentVariable(setting, Path.Combine(m_folder, setting.Substring("LANDELOR_".Length).ToLowerInvariant()));
 			}
-			Reset();
+			Clear();
+			m_requestsBefore = Server.Api.Requests.Count;
 		}
 
 		/// <summary>Opens the first scene, as the start does.</summary>
@@ -87,20 +87,7 @@ namespace LandeLor.Tests
 
 		public void Dispose()
 		{
-			Application.LoadLevel(typeof(EmptyScene).Name);
-			Engine.Frame();
-			Singleton<BelratorGlobal>.Instance.DeleteStaticLayout();
-			Singleton<BelratorGlobal>.Instance.DeleteStaticModel();
-			foreach (string name in s_kept)
-			{
-				GameObject kept = GameObject.Find(name);
-				if (kept != null)
-				{
-					UnityEngine.Object.Destroy(kept);
-				}
-			}
-			Engine.Frame();
-			Reset();
+			Clear();
 			foreach (KeyValuePair<string, string> setting in m_before)
 			{
 				Environment.SetEnvironmentVariable(setting.Key, setting.Value);
@@ -114,9 +101,25 @@ namespace LandeLor.Tests
 			}
 		}
 
-		// The game's plain singletons and the bundles kept in memory start over, as in a new process.
-		private static void Reset()
+		// Nothing of the game is left, whatever ran before: the objects kept across scenes are
+		// destroyed with the scene, and the plain singletons and the bundles kept in memory start
+		// over, as in a new process.
+		private static void Clear()
 		{
+			Application.LoadLevel(typeof(EmptyScene).Name);
+			Engine.Frame();
+			Singleton<BelratorGlobal>.Instance.DeleteStaticLayout();
+			Singleton<BelratorGlobal>.Instance.DeleteStaticModel();
+			foreach (string name in s_kept)
+			{
+				GameObject kept = GameObject.Find(name);
+				if (kept != null)
+				{
+					UnityEngine.Object.Destroy(kept);
+				}
+			}
+			Engine.Frame();
+			LanbeTix.Net.UrlRequestManager.Instance.Emulation = false;
 			Singleton<BelratorGlobal>.Create();
 			Singleton<clSaveData>.Create();
 			Singleton<MessageManager>.Create();
