@@ -119,6 +119,29 @@ namespace LandeLor.Game
 			return names;
 		}
 
+		/// <summary>
+		/// Deletes the bundles kept for the version (the support menu's cache clear); they are fetched
+		/// again when asked for.
+		/// </summary>
+		public void ClearCache()
+		{
+			if (s_folder == null || !Directory.Exists(s_folder))
+			{
+				return;
+			}
+			foreach (string file in Directory.GetFiles(s_folder))
+			{
+				try
+				{
+					File.Delete(file);
+				}
+				catch (Exception e)
+				{
+					Debug.LogWarning("DataCacheControler: " + file + " stays: " + e.Message);
+				}
+			}
+		}
+
 		/// <summary>The size of a bundle once extracted, in bytes; 0 for a name not in the list.</summary>
 		public uint GetExtractLength(string name)
 		{

@@ -109,8 +109,10 @@ namespace LandeLor.Game {
                     else if( !m_async_func.MoveNext() ) {
                         SceneState = STATE.eState_Update;
                         // After the UI loads, the first page is requested with m_lastMessageId
-                        // still 0.
+                        // still 0. It counts as a pending fetch, so that RequestMore does not
+                        // start the next page before this one's buttons exist.
                         m_async_func = AsyncMessageButtonLoad();
+                        m_bIsWaitReq = true;
                     }
                     break;
 
