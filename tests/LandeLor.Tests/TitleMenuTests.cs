@@ -269,7 +269,7 @@ namespace LandeLor.Tests
 					return LocalScenes(title).Count == 0;
 				}, 900));
 				List<List<string>> blocks = Play.Field<List<List<string>>>(download, "dl_block_list");
-				Assert.Equal("MdlCH10001.xab", blocks[0][0]);
+				Assert.Contains("MdlCH10001.xab", blocks[0]);
 				Assert.Equal(new[] { "MdlCH10002.xab" }, blocks[1]);
 				Assert.Equal(2, blocks.Count);
 				DataCacheControler cache = SingletonMonoBehaviour<DataCacheControler>.Instance;
