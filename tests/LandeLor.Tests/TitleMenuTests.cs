@@ -329,24 +329,19 @@ namespace LandeLor.Tests
 		}
 
 		[Fact]
-		public void ALoginThatAsksForAQuestResetRebuildsTheProgressBeforeTheTitle()
+		public void AProgressRebuildLeftInTheSaveRunsBeforeTheTitle()
 		{
 			using (GameRun run = new GameRun())
 			{
+				// A player whose progress is to be rebuilt (a carry-over or a quest reset asked for
+				// it) and who has not passed the review part yet.
 				clSaveData save = Singleton<clSaveData>.Instance;
 				save.AuthId = "auth42";
 				save.AgreementVersion = 1;
 				save.SetEndFirstBoot(true);
+				save.SetAdjustTakeOver(true);
 				save.Export();
-				// The login reply, as the server's data has it, with the quest reset flag set.
-				Dictionary<object, object> login = new Dictionary<object, object>();
-				object[] values = { 0L, "sess42", 42L, 100L, 1L, 1L, 0L, 200L, 1L, 0L, 0L, "ldl-blake-salt-42" };
-				for (int i = 0; i < values.Length; i++)
-				{
-					login[(long)i] = values[i];
-				}
-				run.Server.Api.AnswerNext("/quiz/auth/login", new MiniMessagePacker().Pack(login));
-				run.Start();
+				run.StartBehindTheCheck();
 				TitleScene2 title = TitleMenu(run);
 
 				Assert.Equal(new[] { "/quiz/auth/login", "/quiz/quest/map", "/quiz/quest/show" }, run.Commands);
