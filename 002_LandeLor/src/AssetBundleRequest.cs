@@ -56,8 +56,11 @@ namespace LandeLor
 			Request.Name = name;
 			m_callback = callback;
 			m_useCache = useCache;
-			if (!useCache || !s_cache.TryGetValue(name, out Response.Objects))
+			// A bundle kept in memory is fetched again when the data cache lacks it, so that the
+			// cache gets it.
+			if (!useCache || !s_cache.TryGetValue(name, out Response.Objects) || DataCacheControler.IsMissing(name))
 			{
+				Response.Objects = null;
 				m_cached = useCache ? DataCacheControler.ReadCache(name) : null;
 				if (m_cached == null)
 				{

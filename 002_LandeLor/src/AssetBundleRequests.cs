@@ -4,7 +4,9 @@ using System.Collections.Generic;
 namespace LandeLor
 {
 	/// <summary>
-	/// A set of asset bundle requests, polled together.
+	/// A set of asset bundle requests, polled together. Each request is also handed to the
+	/// download progress, which moves it on every frame and counts it (the quest's loading bar),
+	/// so a set that nobody polls still loads.
 	/// </summary>
 	public class AssetBundleRequests
 	{
@@ -24,6 +26,7 @@ namespace LandeLor
 			AssetBundleRequest rq = new AssetBundleRequest(name, callback, useCache);
 			m_trying.Add(rq);
 			m_requests.Add(rq);
+			LanbeTix.SingletonMonoBehaviour<AssetBundleProgress>.Instance.Add(new List<AssetBundleRequest> { rq });
 			return rq;
 		}
 

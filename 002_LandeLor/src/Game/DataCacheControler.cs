@@ -164,6 +164,12 @@ namespace LandeLor.Game
 			return File.Exists(file) ? File.ReadAllBytes(file) : null;
 		}
 
+		/// <summary>Whether the bundle is one of the version's and not in the cache (cleared or never fetched).</summary>
+		public static bool IsMissing(string name)
+		{
+			return s_folder != null && s_sizes.ContainsKey(name) && !File.Exists(FileOf(name));
+		}
+
 		/// <summary>Keeps a fetched bundle of the version in the cache.</summary>
 		public static void WriteCache(string name, byte[] data)
 		{

@@ -268,7 +268,7 @@ namespace LandeLor.Game
 		/// released in ReleaseScene and polled in IsReady, so a screen added here needs an entry in
 		/// both.
 		/// </summary>
-		void InitializeScene()
+		public void InitializeScene()
 		{
 			m_camera = GameObject.Find("Main Camera");
 			m_cameraScript = m_camera.GetComponent<QuestSceneCamera>();

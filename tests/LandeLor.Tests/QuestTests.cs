@@ -1,0 +1,73 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using LanbeTix;
+using LanbeTix.Gfx;
+using LandeLor.Game;
+using LandeLor.Net;
+using UnityEngine;
+using Xunit;
+
+namespace LandeLor.Tests
+{
+	/// <summary>
+	/// The quest battle, begun behind the licence check by giving the session a login answer: the
+	/// quest started on the server stand-in, then the quest scene opened as the map opens it.
+	/// </summary>
+	public class QuestTests : IDisposable
+	{
+		public void Dispose()
+		{
+			Application.LoadLevel("EmptyScene");
+			Engine.Frame();
+			Engine.Frame();
+			Singleton<BelratorGlobal>.Instance.QuestData = null;
+		}
+
+		// Logged in, tables, banks and scripts loaded, quest 101 started as the server answers it.
+		private static QuestData StartQuest()
+		{
+			Play.Server();
+			AuthLogin login = new AuthLogin();
+			login.response_.ResponseCode = ResponseCode.Ok;
+			login.response_.UserId = 6006;
+			login.response_.SessionId = "sess-quest";
+			Assert.True(SingletonMonoBehaviour<NetGameSession>.Instance.SetResponse(login));
+			BelratorGlobal global = Singleton<BelratorGlobal>.Create();
+			Assert.True(global.LoadDataAfterLogin());
+			Singleton<DlMessageManager>.Instance.LoadMessageData();
+			Assert.True(Play.Until(() => global.IsReadyLuaScript() & !Singleton<DlMessageManager>.Instance.IsLoadingAssetBundleData(), 3000));
+			QuestData quest = new QuestData();
+			quest.Request(101, 1, 0, 1, -1, -1, -1);
+			Assert.True(Play.Until(() => quest.Wait() != 0, 3000));
+			global.QuestData = quest;
+			return quest;
+		}
+
+		[Fact]
+		public void AQuestLoadsWithTheLoadingPopUpCountingUp()
+		{
+			StartQuest();
+			Application.LoadLevel("QuestScene");
+			Assert.True(Play.Until(() => QuestScene.Instance != null));
+			QuestScene scene = QuestScene.Instance;
+			List<int> shown = new List<int>();
+			Assert.True(Play.Until(() =>
+			{
+				QuestLoadPercent bar = Play.Field<QuestLoadPercent>(scene, "m_load_percent");
+				clQGuiBase popup = (bar != null) ? Play.Field<clQGuiBase>(bar, "m_qgui_data_download") : null;
+				if (popup != null && popup.IsReady())
+				{
+					string text = ((TextView)Play.Field<Layout>(popup, "layout").FindViewByExId("root_dl_per")).Text;
+					if (text.Length > 0)
+					{
+						shown.Add(int.Parse(text.TrimEnd('%')));
+					}
+				}
+				return QuestDataManager.Instance.State == QuestDataManager.eState.READY;
+			}, 3000));
+			Assert.Equal(shown.OrderBy(p => p), shown);
+			Assert.True(shown.Count > 1 && shown.First() < shown.Last());
+		}
+	}
+}
