@@ -68,6 +68,13 @@ namespace LandeLor.Tests
 			}, 3000));
 			Assert.Equal(shown.OrderBy(p => p), shown);
 			Assert.True(shown.Count > 1 && shown.First() < shown.Last());
+
+			// Then the field: the stage, the party of the start reply, the first wave's enemies.
+			Assert.True(Play.Until(() => scene.StepName == "start"), scene.StepName);
+			Assert.Equal("ST002(Clone)", ((GameObject)Play.Field<LuaInterface.Lua>(scene, "m_lua")["gStage"]).name);
+			Assert.Equal(new[] { 10001, 10002, 10003, 10004, 10005 }, Enumerable.Range(0, scene.GetNumPartyMembers()).Select(i => scene.GetPartyMember(i).CardData.ID));
+			Assert.Equal(new[] { 380, 420 }, Enumerable.Range(0, scene.GetNumEnemys()).Select(i => scene.GetEnemy(i).HP));
+			Assert.True(GameRun.Running(scene.GetStartUI()));
 		}
 	}
 }
