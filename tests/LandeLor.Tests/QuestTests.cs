@@ -44,6 +44,69 @@ namespace LandeLor.Tests
 			return quest;
 		}
 
+		// The quest scene opened and run until its first question is asked.
+		private static QuestScene UntilQuestion()
+		{
+			StartQuest();
+			Application.LoadLevel("QuestScene");
+			Assert.True(Play.Until(() => QuestScene.Instance != null));
+			QuestScene scene = QuestScene.Instance;
+			Assert.True(Play.Until(() => Play.Field<LuaInterface.Lua>(scene, "m_lua") != null && scene.StepName == "answer", 3000));
+			return scene;
+		}
+
+		// Taps an answer button (0 to 3) once the buttons are in, then runs until the next question.
+		private static void Answer(QuestScene scene, int no)
+		{
+			clQGuiButton button = Play.Field<clQGuiButton[]>(scene.GetAnswerUI(), "m_btn")[no];
+			Assert.True(Play.Until(() => Play.Field<clQGuiBase.emPhase>(scene.GetAnswerUI(), "m_phase") == clQGuiBase.emPhase.ON_00));
+			GameRun.TapButton(button);
+			Assert.True(Play.Until(() => scene.StepName != "answer"));
+		}
+
+		private static int[] EnemyHp(QuestScene scene)
+		{
+			return Enumerable.Range(0, scene.GetNumEnemys()).Select(i => scene.GetEnemy(i).HP).ToArray();
+		}
+
+		private static int PartyHp(QuestScene scene)
+		{
+			return Enumerable.Range(0, scene.GetNumPartyMembers()).Sum(i => scene.GetPartyMember(i).HP);
+		}
+
+		[Fact]
+		public void ARightAnswerAttacksWithChainsAWrongOneDoesNotAndEnemiesStrikeOnTheirTurn()
+		{
+			QuestScene scene = UntilQuestion();
+			QuestDataManager.QuizData quiz = (QuestDataManager.QuizData)Play.Field<LuaInterface.Lua>(scene, "m_lua")["gQuizData"];
+			Assert.Equal(quiz.Question, scene.GetQuestionUI().GetText());
+			Assert.Equal(quiz.Answer, Enumerable.Range(0, 4).Select(i => scene.GetAnswerUI().GetAnswerText(i)));
+			int partyHp = PartyHp(scene);
+
+			// Right: the first members' blows fell the first enemy (380), the others hit the second (420).
+			Answer(scene, scene.GetCurrentQuizCorrectNo() - 1);
+			Assert.Equal(1, scene.ChainNum);
+			Assert.Equal(new[] { 58 }, EnemyHp(scene));
+
+			// Wrong: no blow, the chain is broken; the enemy's turn comes and it strikes.
+			Assert.True(Play.Until(() => scene.StepName == "answer"));
+			int right = scene.GetCurrentQuizCorrectNo() - 1;
+			Answer(scene, (right + 1) % 4);
+			Assert.Equal(0, scene.ChainNum);
+			Assert.Equal(new[] { 58 }, EnemyHp(scene));
+			Assert.True(PartyHp(scene) < partyHp);
+
+			// A time-out is a wrong answer.
+			Assert.True(Play.Until(() => scene.StepName == "answer"));
+			Assert.True(Play.Until(() => scene.StepName != "answer", 600));
+			Assert.Equal(new[] { 58 }, EnemyHp(scene));
+
+			// The wave falls: the next one comes in.
+			Assert.True(Play.Until(() => scene.StepName == "answer"));
+			Answer(scene, scene.GetCurrentQuizCorrectNo() - 1);
+			Assert.True(Play.Until(() => scene.WaveIndex == 1));
+		}
+
 		[Fact]
 		public void AQuestLoadsWithTheLoadingPopUpCountingUp()
 		{
