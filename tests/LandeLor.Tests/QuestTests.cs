@@ -55,11 +55,13 @@ namespace LandeLor.Tests
 			return scene;
 		}
 
-		// Taps an answer button (0 to 3) once the buttons are in, then runs until the next question.
+		// Taps an answer button (0 to 3, or 0 and 1 in a treasure room) once the buttons are in, then
+		// runs until the next question.
 		private static void Answer(QuestScene scene, int no)
 		{
-			clQGuiButton button = Play.Field<clQGuiButton[]>(scene.GetAnswerUI(), "m_btn")[no];
-			Assert.True(Play.Until(() => Play.Field<clQGuiBase.emPhase>(scene.GetAnswerUI(), "m_phase") == clQGuiBase.emPhase.ON_00));
+			clQGuiBase answers = (scene.GetCurrentQuizType() == 1) ? (clQGuiBase)scene.GetAnswer2UI() : scene.GetAnswerUI();
+			clQGuiButton button = Play.Field<clQGuiButton[]>(answers, "m_btn")[no];
+			Assert.True(Play.Until(() => Play.Field<clQGuiBase.emPhase>(answers, "m_phase") == clQGuiBase.emPhase.ON_00));
 			GameRun.TapButton(button);
 			Assert.True(Play.Until(() => scene.StepName != "answer"));
 		}
@@ -105,6 +107,34 @@ namespace LandeLor.Tests
 			Assert.True(Play.Until(() => scene.StepName == "answer"));
 			Answer(scene, scene.GetCurrentQuizCorrectNo() - 1);
 			Assert.True(Play.Until(() => scene.WaveIndex == 1));
+		}
+
+		[Fact]
+		public void ARightAnswerInTheTreasureRoomOpensItsChests()
+		{
+			QuestScene scene = UntilQuestion();
+			while (scene.WaveIndex == 0)
+			{
+				Answer(scene, scene.GetCurrentQuizCorrectNo() - 1);
+				Assert.True(Play.Until(() => scene.StepName == "answer" || scene.WaveIndex != 0));
+			}
+			Assert.True(Play.Until(() => scene.StepName == "answer"));
+
+			// The two-choice questions come in order; two chests stand, shut.
+			Assert.Equal(1, scene.GetCurrentQuizType());
+			Assert.Equal("A marathon is longer than 40 kilometres.", scene.GetQuestionUI().GetText());
+			LuaInterface.LuaTable chests = (LuaInterface.LuaTable)Play.Field<LuaInterface.Lua>(scene, "m_lua")["gTreasures"];
+			GameObject chest = (GameObject)chests[1];
+			Assert.Equal(2, chests.Values.Count);
+			Answer(scene, scene.GetCurrentQuizCorrectNo() - 1);
+			Assert.True(chest.animation.IsPlaying("open"));
+			QuestData.QuestResult result = QuestDataManager.Instance.QuestData.Result;
+			Assert.Equal(new[] { "1:2x3", "2:3x1" }, Enumerable.Range(0, result.NumTreasure).Select(i => result.GetTreasure(i)).Select(t => t.Treasure + ":" + t.TreasureType + "x" + t.TreasureNum));
+
+			// The chests go with the room; the boss wave's models load and it follows.
+			Assert.True(Play.Until(() => scene.WaveIndex == 2 && scene.StepName == "answer"));
+			Assert.False(chest);
+			Assert.Equal(new[] { 1500 }, EnemyHp(scene));
 		}
 
 		[Fact]
