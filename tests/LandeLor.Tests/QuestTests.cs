@@ -137,6 +137,45 @@ namespace LandeLor.Tests
 			Assert.Equal(new[] { 1500 }, EnemyHp(scene));
 		}
 
+		// The party wiped by the enemies' turn after a wrong answer: the continue is offered.
+		private static clQGuiBase Wipe(QuestScene scene)
+		{
+			for (int i = 0; i < scene.GetNumPartyMembers(); i++)
+			{
+				scene.GetPartyMember(i).HP = 0;
+			}
+			Answer(scene, scene.GetCurrentQuizCorrectNo() % 4);
+			Assert.Equal("continue", scene.StepName);
+			clQGuiBase ask = scene.GetPopupWindowContinue();
+			GameRun.UntilOn(() => ask);
+			Assert.Equal("Your party has fallen. Continue for 5 gems?", Singleton<MessageManager>.Instance.GetMessage("T_Map_Quest", "quest_continue_txt"));
+			return Play.Field<clQGuiBase>(ask, "m_popup");
+		}
+
+		[Fact]
+		public void AContinueTakenBringsThePartyBackWithFullHp()
+		{
+			QuestScene scene = UntilQuestion();
+			Singleton<BelratorGlobal>.Instance.PlayerInfo.Jems = 12;
+			GameRun.TapButton(Play.Field<clQGuiButton>(Wipe(scene), "m_btn_01"));
+			Assert.True(Play.Until(() => scene.StepName == "answer"));
+			Assert.True(Enumerable.Range(0, scene.GetNumPartyMembers()).All(i => scene.GetPartyMember(i).HP == scene.GetPartyMember(i).HPMAX));
+			Assert.Equal(7, Singleton<BelratorGlobal>.Instance.PlayerInfo.Jems);
+			Assert.Contains("/quiz/shop/continue", Play.Server().Api.Requests.Select(r => r.Key));
+		}
+
+		[Fact]
+		public void AContinueIsRefusedWhenTheGemsFallShortAndDeclinedItEndsTheQuest()
+		{
+			QuestScene scene = UntilQuestion();
+			// The server's refusal: a code above 1 (1 is a continue taken), the gems fall short.
+			Play.Server().Api.AnswerNext("/quiz/shop/continue", GameRun.CodeOnly((ResponseCode)2));
+			GameRun.TapButton(Play.Field<clQGuiButton>(Wipe(scene), "m_btn_01"));
+			Assert.True(Play.Until(() => scene.StepName == "gameover"));
+			Assert.True(GameRun.Running(scene.GetGameOverUI()));
+			Assert.Equal(0, scene.GetPartyMember(0).HP);
+		}
+
 		[Fact]
 		public void AQuestLoadsWithTheLoadingPopUpCountingUp()
 		{
@@ -163,7 +202,7 @@ namespace LandeLor.Tests
 			Assert.True(shown.Count > 1 && shown.First() < shown.Last());
 
 			// Then the field: the stage, the party of the start reply, the first wave's enemies.
-			Assert.True(Play.Until(() => scene.StepName == "start"), scene.StepName);
+			Assert.True(Play.Until(() => scene.StepName == "start"));
 			Assert.Equal("ST002(Clone)", ((GameObject)Play.Field<LuaInterface.Lua>(scene, "m_lua")["gStage"]).name);
 			Assert.Equal(new[] { 10001, 10002, 10003, 10004, 10005 }, Enumerable.Range(0, scene.GetNumPartyMembers()).Select(i => scene.GetPartyMember(i).CardData.ID));
 			Assert.Equal(new[] { 380, 420 }, Enumerable.Range(0, scene.GetNumEnemys()).Select(i => scene.GetEnemy(i).HP));
