@@ -177,6 +177,21 @@ namespace LandeLor.Tests
 		}
 
 		[Fact]
+		public void AQuestWonSendsItsResult()
+		{
+			QuestScene scene = UntilQuestion();
+			while (scene.StepName == "answer")
+			{
+				Answer(scene, scene.GetCurrentQuizCorrectNo() - 1);
+				Assert.True(Play.Until(() => scene.StepName == "answer" || scene.StepName.StartsWith("result")));
+			}
+			Assert.True(Play.Until(() => scene.StepName == "result_send"));
+			Assert.True(GameRun.Running(scene.GetVictoryUI()));
+			Assert.Contains("/quiz/quest/result", Play.Server().Api.Requests.Select(r => r.Key));
+			Assert.Equal(QuestData.eQuestStatus.SUCCESS, QuestDataManager.Instance.QuestData.Result.Status);
+		}
+
+		[Fact]
 		public void AQuestLoadsWithTheLoadingPopUpCountingUp()
 		{
 			StartQuest();
