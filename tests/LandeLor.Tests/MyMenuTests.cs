@@ -1,0 +1,97 @@
+using System.Linq;
+using LanbeTix;
+using LandeLor.Game;
+using LandeLor.Net;
+using UnityEngine;
+using Xunit;
+using static LandeLor.clQGuiBase;
+
+namespace LandeLor.Tests
+{
+	/// <summary>My Menu behind the licence check: the board, the profile and the options.</summary>
+	public class MyMenuTests
+	{
+		// A returning player logged in behind the check presses My Menu on the main menu.
+		internal static MyMenuScene OpenMyMenu(GameRun run)
+		{
+			GameRun.SaveReturningPlayer();
+			run.StartBehindTheCheck();
+			TitleScene2 title = run.UntilTitle();
+			Assert.True(Play.Until(() => Play.Field<object>(title, "phase_").ToString() == "FCP_TITLE_ACTIVE_WAIT", 900));
+			title.GetCommonFunction("MenuButtonCallback").Call(4);
+			Assert.True(run.UntilScene("MyMenuScene", 600));
+			MyMenuScene menu = (MyMenuScene)run.Scene;
+			GameRun.UntilOn(() => GameRun.Panel(menu, "m_gui"));
+			return menu;
+		}
+
+		internal static void Press(MyMenuScene menu, int button)
+		{
+			GameRun.TapButton(Play.Field<System.Collections.Generic.List<clQGuiButton>>(GameRun.Panel(menu, "m_gui"), "m_buttons")[button]);
+		}
+
+		internal static T Local<T>(MyMenuScene menu) where T : LocalSceneBase
+		{
+			T scene = null;
+			Assert.True(Play.Until(() => (scene = menu.GetLocalSceneList().Current as T) != null, 600));
+			return scene;
+		}
+
+		private static WebViewObject WebView()
+		{
+			return Play.Field<WebViewObject>(GameManager.Instance, "m_webView");
+		}
+
+		[Fact]
+		public void MyMenuOpensWithTheMessageCountAndItsButtonsReachTheirScreens()
+		{
+			using (GameRun run = new GameRun())
+			{
+				MyMenuScene menu = OpenMyMenu(run);
+				QuestMap map = Play.Field<QuestMap>(menu, "m_proto");
+				Assert.Equal("/quiz/quest/map", run.Commands.Last());
+				Assert.True(map.response_.MessageNum > 0);
+				Assert.Equal(map.response_.MessageNum, Singleton<BelratorGlobal>.Instance.m_new_official_mes_num);
+				Assert.Equal(map.response_.InformationPageNumber, Singleton<BelratorGlobal>.Instance.m_login_info_page_no);
+
+				// Support is a local scene over the board, which goes out.
+				Press(menu, clQGuiMyMenu.BTN_SUPPORT);
+				Local<SupportScene>(menu);
+				Assert.True(Play.Until(() => GameRun.Panel(menu, "m_gui").IsOff()));
+				menu.ReleaseLocalScene();
+				GameRun.UntilOn(() => GameRun.Panel(menu, "m_gui"));
+
+				// The information page opens in the web view.
+				Assert.False(GameManager.Instance.IsVisiblityWebView());
+				Press(menu, clQGuiMyMenu.BTN_INFORMATION);
+				Assert.True(Play.Until(() => GameManager.Instance.IsVisiblityWebView()));
+				Assert.Equal(0, menu.GetLocalSceneCnt());
+			}
+		}
+
+		[Theory]
+		[InlineData("EXIT", null, 0, 0)]
+		[InlineData("SHOP,0", "ShopScene", 0, 0)]
+		[InlineData("SERIAL,0", "MyMenuScene", 1, 0)]
+		[InlineData("EVENT,12", "MapScene", 3, 12)]
+		[InlineData("GACHA,7", "SummonScene", 2, 7)]
+		[InlineData("NEWS,3", null, 0, 0)]
+		public void TheInformationPagesMessagesGoWhereTheyName(string message, string next, int type, long id)
+		{
+			using (GameRun run = new GameRun())
+			{
+				MyMenuScene menu = OpenMyMenu(run);
+				Press(menu, clQGuiMyMenu.BTN_INFORMATION);
+				Assert.True(Play.Until(() => GameManager.Instance.IsVisiblityWebView()));
+				WebViewObject page = WebView();
+				page.CallFromJS(message);
+				Assert.Equal(next, Play.Field<string>(menu, "m_next_scene"));
+				Assert.Equal(type, Singleton<BelratorGlobal>.Instance.BunnerData._type);
+				Assert.Equal(id, Singleton<BelratorGlobal>.Instance.BunnerData._id);
+				// The page is closed: a fresh hidden view waits for the next one.
+				Assert.False(GameManager.Instance.IsVisiblityWebView());
+				Assert.NotSame(page, WebView());
+			}
+		}
+	}
+}
