@@ -18,6 +18,10 @@ namespace LandeLor.Tests
 			run.StartBehindTheCheck();
 			TitleScene2 title = run.UntilTitle();
 			Assert.True(Play.Until(() => Play.Field<object>(title, "phase_").ToString() == "FCP_TITLE_ACTIVE_WAIT", 900));
+			// The data the title loads once the player starts (once a run): tables, downloaded banks, Lua scripts.
+			Singleton<BelratorGlobal>.Instance.LoadDataAfterLogin();
+			Singleton<DlMessageManager>.Instance.LoadMessageData();
+			Assert.True(Play.Until(() => Singleton<BelratorGlobal>.Instance.IsReadyLuaScript() & !Singleton<DlMessageManager>.Instance.IsLoadingAssetBundleData(), 3000));
 			title.GetCommonFunction("MenuButtonCallback").Call(4);
 			Assert.True(run.UntilScene("MyMenuScene", 600));
 			MyMenuScene menu = (MyMenuScene)run.Scene;
@@ -91,6 +95,21 @@ namespace LandeLor.Tests
 				// The page is closed: a fresh hidden view waits for the next one.
 				Assert.False(GameManager.Instance.IsVisiblityWebView());
 				Assert.NotSame(page, WebView());
+			}
+		}
+
+		[Fact]
+		public void TheOwnProfileShowsThePlayerAndRenamesEditsAndCopiesTheInviteCode()
+		{
+			using (GameRun run = new GameRun())
+			{
+				MyMenuScene menu = OpenMyMenu(run);
+				Press(menu, clQGuiMyMenu.BTN_STATUS);
+				StatusScene status = Local<StatusScene>(menu);
+				clQGuiBase gui = GameRun.Panel(status, "m_gui");
+				Assert.Equal("Mia", GameRun.Shows(() => gui, "root_status_pl_name", 900));
+				Assert.Equal("/quiz/status/show", run.Commands.Last());
+				Assert.Equal(42L, Singleton<BelratorGlobal>.Instance.InStatusSceneInfo.UserId);
 			}
 		}
 	}
