@@ -1,4 +1,7 @@
+using System.Collections.Generic;
 using System.Linq;
+using Android;
+using LanbeTix.Gfx;
 using LanbeTix;
 using LandeLor.Game;
 using LandeLor.Net;
@@ -110,7 +113,44 @@ namespace LandeLor.Tests
 				Assert.Equal("Mia", GameRun.Shows(() => gui, "root_status_pl_name", 900));
 				Assert.Equal("/quiz/status/show", run.Commands.Last());
 				Assert.Equal(42L, Singleton<BelratorGlobal>.Instance.InStatusSceneInfo.UserId);
+				Assert.Equal("Lv 12", Text(gui, "root_status_pl_lv"));
+				Assert.Equal("Science and sports are my best genres!", Text(gui, "root_status_pl_msg"));
+				Assert.Equal("Lv 5", Text(gui, "root_status_ch_lv"));
+				Assert.Equal(new[] { "72%", "65%", "58%", "81%", "49%", "63%" }, Play.Field<List<clQGuiPerformancePanel>>(status, "m_panels").Select(p => Text(p, "sw_list_percent_txt")));
+
+				// Rename: an empty name is refused, then the new one is sent and shown.
+				GameRun.TapButton(GameRun.Panel(gui, "m_renameButton"));
+				clQGuiBase register = null;
+				GameRun.UntilOn(() => register = GameRun.Panel(status, "m_namePop"));
+				EnterName(register, "");
+				Assert.Equal("No name has been entered yet.", GameRun.Shows(() => Singleton<BelratorGlobal>.Instance.PopWin1, "root_pop01_poptxt_00"));
+				GameRun.TapPopUpOk();
+				Play.Until(() => false, 20);
+				EnterName(register, "Rin");
+				Assert.True(Play.Until(() => Text(gui, "root_status_pl_name") == "Rin", 600));
+				Assert.Equal("/quiz/status/rename", run.Commands.Last());
+				Assert.True(Play.Until(() => register.IsOff(), 600));
+
+				// The invite code is copied once the pop-up is answered yes.
+				GameRun.TapButton(GameRun.Panel(gui, "m_invCodeButton"));
+				Assert.Equal("Your invite code is LDL4242.\nCopy it?", GameRun.Shows(() => Singleton<BelratorGlobal>.Instance.PopWin2, "root_pop02_poptxt_00"));
+				GameRun.Tap(390, 580);
+				Assert.True(Play.Until(() => PlayerActivity.Clipboard == "LDL4242"));
 			}
+		}
+
+		private static string Text(clQGuiBase panel, string exId)
+		{
+			return ((TextView)Play.Field<Layout>(panel, "layout").FindViewByExId(exId)).Text;
+		}
+
+		// Types the name into the keyboard the name plate opens, then presses decide.
+		private static void EnterName(clQGuiBase register, string name)
+		{
+			GameRun.TapButton(GameRun.Panel(register, "m_name_plate"));
+			TouchScreenKeyboard.QueueText(name);
+			Play.Until(() => false, 3);
+			GameRun.TapButton(GameRun.Panel(register, "m_decide"));
 		}
 	}
 }
