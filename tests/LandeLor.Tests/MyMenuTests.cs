@@ -136,6 +136,17 @@ namespace LandeLor.Tests
 				Assert.Equal("Your invite code is LDL4242.\nCopy it?", GameRun.Shows(() => Singleton<BelratorGlobal>.Instance.PopWin2, "root_pop02_poptxt_00"));
 				GameRun.Tap(390, 580);
 				Assert.True(Play.Until(() => PlayerActivity.Clipboard == "LDL4242"));
+
+				// The comment typed is cut to 30 characters and sent.
+				Play.Until(() => false, 20);
+				GameRun.TapButton(GameRun.Panel(gui, "m_comButton"));
+				clQGuiBase comment = null;
+				GameRun.UntilOn(() => comment = GameRun.Panel(GameRun.Panel(status, "m_comPop"), "m_comView"));
+				TouchScreenKeyboard.QueueText("Quiz every day, all genres, morning to night!");
+				Play.Until(() => false, 5);
+				GameRun.TapButton(GameRun.Panel(comment, "m_btn"));
+				Assert.True(Play.Until(() => Text(gui, "root_status_pl_msg") == "Quiz every day, all genres, mo", 600));
+				Assert.Equal("/quiz/status/edit", run.Commands.Last());
 			}
 		}
 
