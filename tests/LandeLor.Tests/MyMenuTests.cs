@@ -109,8 +109,8 @@ namespace LandeLor.Tests
 				MyMenuScene menu = OpenMyMenu(run);
 				Press(menu, clQGuiMyMenu.BTN_STATUS);
 				StatusScene status = Local<StatusScene>(menu);
+				Assert.Equal("Mia", GameRun.Shows(() => GameRun.Panel(status, "m_gui"), "root_status_pl_name", 900));
 				clQGuiBase gui = GameRun.Panel(status, "m_gui");
-				Assert.Equal("Mia", GameRun.Shows(() => gui, "root_status_pl_name", 900));
 				Assert.Equal("/quiz/status/show", run.Commands.Last());
 				Assert.Equal(42L, Singleton<BelratorGlobal>.Instance.InStatusSceneInfo.UserId);
 				Assert.Equal("Lv 12", Text(gui, "root_status_pl_lv"));
@@ -147,6 +147,67 @@ namespace LandeLor.Tests
 				GameRun.TapButton(GameRun.Panel(comment, "m_btn"));
 				Assert.True(Play.Until(() => Text(gui, "root_status_pl_msg") == "Quiz every day, all genres, mo", 600));
 				Assert.Equal("/quiz/status/edit", run.Commands.Last());
+			}
+		}
+
+		// Presses a button of the profile and answers the pop-up that tells what was done.
+		private static string Toggle(GameRun run, clQGuiBase button)
+		{
+			// Held while the button lights up, as a finger is.
+			ViewBase root = Play.Field<Layout>(button, "layout").Root;
+			float x = root.AbsoluteX + root.Width / 2, y = root.AbsoluteY + root.Height / 2;
+			Play.Touch(TouchPhase.Began, x, y);
+			for (int i = 0; i < 8; i++)
+			{
+				Play.Touch(TouchPhase.Stationary, x, y);
+			}
+			Play.Touch(TouchPhase.Ended, x, y);
+			string said = GameRun.Shows(() => Singleton<BelratorGlobal>.Instance.PopWin1, "root_pop01_poptxt_00");
+			GameRun.TapPopUpOk();
+			Assert.True(Play.Until(() => !Singleton<BelratorGlobal>.Instance.PopWin1.IsOn() && !Singleton<BelratorGlobal>.Instance.PopWin1.IsAnim()));
+			Play.Until(() => false, 20);
+			return said + " " + run.Commands.Last();
+		}
+
+		// Another player's profile, opened over My Menu as the friend list opens it.
+		private static clQGuiBase OtherProfile(MyMenuScene menu, long userId)
+		{
+			Singleton<BelratorGlobal>.Instance.InStatusSceneInfo.UserId = userId;
+			menu.CreateLocalScene("StatusScene");
+			StatusScene status = Local<StatusScene>(menu);
+			Assert.Equal("Mia", GameRun.Shows(() => GameRun.Panel(status, "m_gui"), "root_status_pl_name", 900));
+			return GameRun.Panel(status, "m_gui");
+		}
+
+		// A status/show reply of a player whom the player follows and blocks.
+		private static byte[] FollowedAndBlocked()
+		{
+			object[] values = { 0L, "Mia", 12L, "Hi", "LDL5151", 1L, 1L, 10001L, 5L, 420L, 135L };
+			Dictionary<object, object> reply = new Dictionary<object, object>();
+			for (int i = 0; i < values.Length; i++)
+			{
+				reply[(long)i] = values[i];
+			}
+			reply[11L] = new Dictionary<object, object> { { 0L, new Dictionary<object, object> { { 0L, 72L } } } };
+			return new MiniMessagePack.MiniMessagePacker().Pack(reply);
+		}
+
+		[Fact]
+		public void AnotherPlayersProfileFollowsUnfollowsBlocksAndUnblocks()
+		{
+			using (GameRun run = new GameRun())
+			{
+				MyMenuScene menu = OpenMyMenu(run);
+				clQGuiBase gui = OtherProfile(menu, 51);
+				Assert.Equal("You now follow Mia. /quiz/friend/follow", Toggle(run, GameRun.Panel(gui, "m_followButton")));
+				Assert.Equal("You blocked Mia. /quiz/user_forum/block", Toggle(run, GameRun.Panel(gui, "m_blockButton")));
+				menu.ReleaseLocalScene();
+
+				run.Server.Api.AnswerNext("/quiz/status/show", FollowedAndBlocked());
+				gui = OtherProfile(menu, 51);
+				Assert.Equal("You no longer follow Mia. /quiz/friend/unfollow", Toggle(run, GameRun.Panel(gui, "m_followButton")));
+				Assert.Equal("You unblocked Mia. /quiz/user_forum/unblock", Toggle(run, GameRun.Panel(gui, "m_blockButton")));
+				Assert.Equal(51L, Singleton<BelratorGlobal>.Instance.InStatusSceneInfo.UserId);
 			}
 		}
 
