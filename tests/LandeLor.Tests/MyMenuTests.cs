@@ -211,6 +211,40 @@ namespace LandeLor.Tests
 			}
 		}
 
+		[Fact]
+		public void OptionsKeepAVolumeChangedWithTheArrowsAndSendThePushOptIn()
+		{
+			using (GameRun run = new GameRun())
+			{
+				MyMenuScene menu = OpenMyMenu(run);
+				Press(menu, clQGuiMyMenu.BTN_OPTION);
+				OptionScene options = Local<OptionScene>(menu);
+				clQGuiBase bgm = null;
+				Assert.Equal("1", GameRun.Shows(() => bgm = GameRun.Panel(options, "m_bgm"), "sw_list1_txt_num"));
+				clSaveData save = Singleton<clSaveData>.Instance;
+
+				GameRun.UntilOn(() => GameRun.Panel(bgm, "m_UpBtn"));
+				// Up twice, then down past zero: the volume stays within 0 to 4 and is saved.
+				GameRun.TapButton(GameRun.Panel(bgm, "m_UpBtn"));
+				Assert.True(Play.Until(() => Text(bgm, "sw_list1_txt_num") == "2"));
+				for (int i = 0; i < 4; i++)
+				{
+					GameRun.TapButton(GameRun.Panel(bgm, "m_DownBtn"));
+					Play.Until(() => false, 20);
+				}
+				Assert.Equal("Off", Text(bgm, "sw_list1_txt_num"));
+				Singleton<clSaveData>.Create().Import();
+				Assert.Equal(0, Singleton<clSaveData>.Instance.BgmVolume);
+				Assert.Equal(1, Singleton<clSaveData>.Instance.SeVolume);
+
+				// Push notifications, on by default, are switched off once the server takes it.
+				Assert.True(Singleton<clSaveData>.Instance.IsPushNotification());
+				GameRun.TapButton(GameRun.Panel(GameRun.Panel(options, "m_push"), "m_Button"));
+				Assert.True(Play.Until(() => !Singleton<clSaveData>.Instance.IsPushNotification()));
+				Assert.Equal("/quiz/auth/push_opt", run.Commands.Last());
+			}
+		}
+
 		private static string Text(clQGuiBase panel, string exId)
 		{
 			return ((TextView)Play.Field<Layout>(panel, "layout").FindViewByExId(exId)).Text;
