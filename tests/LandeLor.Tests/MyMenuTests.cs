@@ -1,0 +1,262 @@
+using System.Collections.Generic;
+using System.Linq;
+using Android;
+using LanbeTix.Gfx;
+using LanbeTix;
+using LandeLor.Game;
+using LandeLor.Net;
+using UnityEngine;
+using Xunit;
+using static LandeLor.clQGuiBase;
+
+namespace LandeLor.Tests
+{
+	/// <summary>My Menu behind the licence check: the board, the profile and the options.</summary>
+	public class MyMenuTests
+	{
+		// A returning player logged in behind the check presses My Menu on the main menu.
+		internal static MyMenuScene OpenMyMenu(GameRun run)
+		{
+			GameRun.SaveReturningPlayer();
+			run.StartBehindTheCheck();
+			TitleScene2 title = run.UntilTitle();
+			Assert.True(Play.Until(() => Play.Field<object>(title, "phase_").ToString() == "FCP_TITLE_ACTIVE_WAIT", 900));
+			// The data the title loads once the player starts (once a run): tables, downloaded banks, Lua scripts.
+			Singleton<BelratorGlobal>.Instance.LoadDataAfterLogin();
+			Singleton<DlMessageManager>.Instance.LoadMessageData();
+			Assert.True(Play.Until(() => Singleton<BelratorGlobal>.Instance.IsReadyLuaScript() & !Singleton<DlMessageManager>.Instance.IsLoadingAssetBundleData(), 3000));
+			title.GetCommonFunction("MenuButtonCallback").Call(4);
+			Assert.True(run.UntilScene("MyMenuScene", 600));
+			MyMenuScene menu = (MyMenuScene)run.Scene;
+			GameRun.UntilOn(() => GameRun.Panel(menu, "m_gui"));
+			return menu;
+		}
+
+		internal static void Press(MyMenuScene menu, int button)
+		{
+			GameRun.TapButton(Play.Field<System.Collections.Generic.List<clQGuiButton>>(GameRun.Panel(menu, "m_gui"), "m_buttons")[button]);
+		}
+
+		internal static T Local<T>(MyMenuScene menu) where T : LocalSceneBase
+		{
+			T scene = null;
+			Assert.True(Play.Until(() => (scene = menu.GetLocalSceneList().Current as T) != null, 600));
+			return scene;
+		}
+
+		private static WebViewObject WebView()
+		{
+			return Play.Field<WebViewObject>(GameManager.Instance, "m_webView");
+		}
+
+		[Fact]
+		public void MyMenuOpensWithTheMessageCountAndItsButtonsReachTheirScreens()
+		{
+			using (GameRun run = new GameRun())
+			{
+				MyMenuScene menu = OpenMyMenu(run);
+				QuestMap map = Play.Field<QuestMap>(menu, "m_proto");
+				Assert.Equal("/quiz/quest/map", run.Commands.Last());
+				Assert.True(map.response_.MessageNum > 0);
+				Assert.Equal(map.response_.MessageNum, Singleton<BelratorGlobal>.Instance.m_new_official_mes_num);
+				Assert.Equal(map.response_.InformationPageNumber, Singleton<BelratorGlobal>.Instance.m_login_info_page_no);
+
+				// Support is a local scene over the board, which goes out.
+				Press(menu, clQGuiMyMenu.BTN_SUPPORT);
+				Local<SupportScene>(menu);
+				Assert.True(Play.Until(() => GameRun.Panel(menu, "m_gui").IsOff()));
+				menu.ReleaseLocalScene();
+				GameRun.UntilOn(() => GameRun.Panel(menu, "m_gui"));
+
+				// The information page opens in the web view.
+				Assert.False(GameManager.Instance.IsVisiblityWebView());
+				Press(menu, clQGuiMyMenu.BTN_INFORMATION);
+				Assert.True(Play.Until(() => GameManager.Instance.IsVisiblityWebView()));
+				Assert.Equal(0, menu.GetLocalSceneCnt());
+			}
+		}
+
+		[Theory]
+		[InlineData("EXIT", null, 0, 0)]
+		[InlineData("SHOP,0", "ShopScene", 0, 0)]
+		[InlineData("SERIAL,0", "MyMenuScene", 1, 0)]
+		[InlineData("EVENT,12", "MapScene", 3, 12)]
+		[InlineData("GACHA,7", "SummonScene", 2, 7)]
+		[InlineData("NEWS,3", null, 0, 0)]
+		public void TheInformationPagesMessagesGoWhereTheyName(string message, string next, int type, long id)
+		{
+			using (GameRun run = new GameRun())
+			{
+				MyMenuScene menu = OpenMyMenu(run);
+				Press(menu, clQGuiMyMenu.BTN_INFORMATION);
+				Assert.True(Play.Until(() => GameManager.Instance.IsVisiblityWebView()));
+				WebViewObject page = WebView();
+				page.CallFromJS(message);
+				Assert.Equal(next, Play.Field<string>(menu, "m_next_scene"));
+				Assert.Equal(type, Singleton<BelratorGlobal>.Instance.BunnerData._type);
+				Assert.Equal(id, Singleton<BelratorGlobal>.Instance.BunnerData._id);
+				// The page is closed: a fresh hidden view waits for the next one.
+				Assert.False(GameManager.Instance.IsVisiblityWebView());
+				Assert.NotSame(page, WebView());
+			}
+		}
+
+		[Fact]
+		public void TheOwnProfileShowsThePlayerAndRenamesEditsAndCopiesTheInviteCode()
+		{
+			using (GameRun run = new GameRun())
+			{
+				MyMenuScene menu = OpenMyMenu(run);
+				Press(menu, clQGuiMyMenu.BTN_STATUS);
+				StatusScene status = Local<StatusScene>(menu);
+				Assert.Equal("Mia", GameRun.Shows(() => GameRun.Panel(status, "m_gui"), "root_status_pl_name", 900));
+				clQGuiBase gui = GameRun.Panel(status, "m_gui");
+				Assert.Equal("/quiz/status/show", run.Commands.Last());
+				Assert.Equal(42L, Singleton<BelratorGlobal>.Instance.InStatusSceneInfo.UserId);
+				Assert.Equal("Lv 12", Text(gui, "root_status_pl_lv"));
+				Assert.Equal("Science and sports are my best genres!", Text(gui, "root_status_pl_msg"));
+				Assert.Equal("Lv 5", Text(gui, "root_status_ch_lv"));
+				Assert.Equal(new[] { "72%", "65%", "58%", "81%", "49%", "63%" }, Play.Field<List<clQGuiPerformancePanel>>(status, "m_panels").Select(p => Text(p, "sw_list_percent_txt")));
+
+				// Rename: an empty name is refused, then the new one is sent and shown.
+				GameRun.TapButton(GameRun.Panel(gui, "m_renameButton"));
+				clQGuiBase register = null;
+				GameRun.UntilOn(() => register = GameRun.Panel(status, "m_namePop"));
+				EnterName(register, "");
+				Assert.Equal("No name has been entered yet.", GameRun.Shows(() => Singleton<BelratorGlobal>.Instance.PopWin1, "root_pop01_poptxt_00"));
+				GameRun.TapPopUpOk();
+				Play.Until(() => false, 20);
+				EnterName(register, "Rin");
+				Assert.True(Play.Until(() => Text(gui, "root_status_pl_name") == "Rin", 600));
+				Assert.Equal("/quiz/status/rename", run.Commands.Last());
+				Assert.True(Play.Until(() => register.IsOff(), 600));
+
+				// The invite code is copied once the pop-up is answered yes.
+				GameRun.TapButton(GameRun.Panel(gui, "m_invCodeButton"));
+				Assert.Equal("Your invite code is LDL4242.\nCopy it?", GameRun.Shows(() => Singleton<BelratorGlobal>.Instance.PopWin2, "root_pop02_poptxt_00"));
+				GameRun.Tap(390, 580);
+				Assert.True(Play.Until(() => PlayerActivity.Clipboard == "LDL4242"));
+
+				// The comment typed is cut to 30 characters and sent.
+				Play.Until(() => false, 20);
+				GameRun.TapButton(GameRun.Panel(gui, "m_comButton"));
+				clQGuiBase comment = null;
+				GameRun.UntilOn(() => comment = GameRun.Panel(GameRun.Panel(status, "m_comPop"), "m_comView"));
+				TouchScreenKeyboard.QueueText("Quiz every day, all genres, morning to night!");
+				Play.Until(() => false, 5);
+				GameRun.TapButton(GameRun.Panel(comment, "m_btn"));
+				Assert.True(Play.Until(() => Text(gui, "root_status_pl_msg") == "Quiz every day, all genres, mo", 600));
+				Assert.Equal("/quiz/status/edit", run.Commands.Last());
+			}
+		}
+
+		// Presses a button of the profile and answers the pop-up that tells what was done.
+		private static string Toggle(GameRun run, clQGuiBase button)
+		{
+			// Held while the button lights up, as a finger is.
+			ViewBase root = Play.Field<Layout>(button, "layout").Root;
+			float x = root.AbsoluteX + root.Width / 2, y = root.AbsoluteY + root.Height / 2;
+			Play.Touch(TouchPhase.Began, x, y);
+			for (int i = 0; i < 8; i++)
+			{
+				Play.Touch(TouchPhase.Stationary, x, y);
+			}
+			Play.Touch(TouchPhase.Ended, x, y);
+			string said = GameRun.Shows(() => Singleton<BelratorGlobal>.Instance.PopWin1, "root_pop01_poptxt_00");
+			GameRun.TapPopUpOk();
+			Assert.True(Play.Until(() => !Singleton<BelratorGlobal>.Instance.PopWin1.IsOn() && !Singleton<BelratorGlobal>.Instance.PopWin1.IsAnim()));
+			Play.Until(() => false, 20);
+			return said + " " + run.Commands.Last();
+		}
+
+		// Another player's profile, opened over My Menu as the friend list opens it.
+		private static clQGuiBase OtherProfile(MyMenuScene menu, long userId)
+		{
+			Singleton<BelratorGlobal>.Instance.InStatusSceneInfo.UserId = userId;
+			menu.CreateLocalScene("StatusScene");
+			StatusScene status = Local<StatusScene>(menu);
+			Assert.Equal("Mia", GameRun.Shows(() => GameRun.Panel(status, "m_gui"), "root_status_pl_name", 900));
+			return GameRun.Panel(status, "m_gui");
+		}
+
+		// A status/show reply of a player whom the player follows and blocks.
+		private static byte[] FollowedAndBlocked()
+		{
+			object[] values = { 0L, "Mia", 12L, "Hi", "LDL5151", 1L, 1L, 10001L, 5L, 420L, 135L };
+			Dictionary<object, object> reply = new Dictionary<object, object>();
+			for (int i = 0; i < values.Length; i++)
+			{
+				reply[(long)i] = values[i];
+			}
+			reply[11L] = new Dictionary<object, object> { { 0L, new Dictionary<object, object> { { 0L, 72L } } } };
+			return new MiniMessagePack.MiniMessagePacker().Pack(reply);
+		}
+
+		[Fact]
+		public void AnotherPlayersProfileFollowsUnfollowsBlocksAndUnblocks()
+		{
+			using (GameRun run = new GameRun())
+			{
+				MyMenuScene menu = OpenMyMenu(run);
+				clQGuiBase gui = OtherProfile(menu, 51);
+				Assert.Equal("You now follow Mia. /quiz/friend/follow", Toggle(run, GameRun.Panel(gui, "m_followButton")));
+				Assert.Equal("You blocked Mia. /quiz/user_forum/block", Toggle(run, GameRun.Panel(gui, "m_blockButton")));
+				menu.ReleaseLocalScene();
+
+				run.Server.Api.AnswerNext("/quiz/status/show", FollowedAndBlocked());
+				gui = OtherProfile(menu, 51);
+				Assert.Equal("You no longer follow Mia. /quiz/friend/unfollow", Toggle(run, GameRun.Panel(gui, "m_followButton")));
+				Assert.Equal("You unblocked Mia. /quiz/user_forum/unblock", Toggle(run, GameRun.Panel(gui, "m_blockButton")));
+				Assert.Equal(51L, Singleton<BelratorGlobal>.Instance.InStatusSceneInfo.UserId);
+			}
+		}
+
+		[Fact]
+		public void OptionsKeepAVolumeChangedWithTheArrowsAndSendThePushOptIn()
+		{
+			using (GameRun run = new GameRun())
+			{
+				MyMenuScene menu = OpenMyMenu(run);
+				Press(menu, clQGuiMyMenu.BTN_OPTION);
+				OptionScene options = Local<OptionScene>(menu);
+				clQGuiBase bgm = null;
+				Assert.Equal("1", GameRun.Shows(() => bgm = GameRun.Panel(options, "m_bgm"), "sw_list1_txt_num"));
+				clSaveData save = Singleton<clSaveData>.Instance;
+
+				GameRun.UntilOn(() => GameRun.Panel(bgm, "m_UpBtn"));
+				// Up twice, then down past zero: the volume stays within 0 to 4 and is saved.
+				GameRun.TapButton(GameRun.Panel(bgm, "m_UpBtn"));
+				Assert.True(Play.Until(() => Text(bgm, "sw_list1_txt_num") == "2"));
+				for (int i = 0; i < 4; i++)
+				{
+					GameRun.TapButton(GameRun.Panel(bgm, "m_DownBtn"));
+					Play.Until(() => false, 20);
+				}
+				Assert.Equal("Off", Text(bgm, "sw_list1_txt_num"));
+				Singleton<clSaveData>.Create().Import();
+				Assert.Equal(0, Singleton<clSaveData>.Instance.BgmVolume);
+				Assert.Equal(1, Singleton<clSaveData>.Instance.SeVolume);
+
+				// Push notifications, on by default, are switched off once the server takes it.
+				Assert.True(Singleton<clSaveData>.Instance.IsPushNotification());
+				GameRun.TapButton(GameRun.Panel(GameRun.Panel(options, "m_push"), "m_Button"));
+				Assert.True(Play.Until(() => !Singleton<clSaveData>.Instance.IsPushNotification()));
+				Assert.Equal("/quiz/auth/push_opt", run.Commands.Last());
+			}
+		}
+
+		private static string Text(clQGuiBase panel, string exId)
+		{
+			return ((TextView)Play.Field<Layout>(panel, "layout").FindViewByExId(exId)).Text;
+		}
+
+		// Types the name into the keyboard the name plate opens, then presses decide.
+		private static void EnterName(clQGuiBase register, string name)
+		{
+			GameRun.TapButton(GameRun.Panel(register, "m_name_plate"));
+			TouchScreenKeyboard.QueueText(name);
+			Play.Until(() => false, 3);
+			GameRun.TapButton(GameRun.Panel(register, "m_decide"));
+		}
+	}
+}
