@@ -1,0 +1,120 @@
+using System.Collections.Generic;
+using System.Linq;
+using LanbeTix;
+using LanbeTix.Gfx;
+using LandeLor.Game;
+using LandeLor.Net;
+using UnityEngine;
+using Xunit;
+using static LandeLor.clQGuiBase;
+
+namespace LandeLor.Tests
+{
+	/// <summary>The summon and shop scenes, opened from the main menu's buttons behind the licence check.</summary>
+	public class SummonShopTests
+	{
+		// A returning player at the title menu, behind the check; the main menu's button goes to the scene.
+		private static T Open<T>(GameRun run, int menuButton, System.Action atTitle = null) where T : GameSceneBase
+		{
+			GameRun.SaveReturningPlayer();
+			run.StartBehindTheCheck();
+			TitleScene2 title = run.UntilTitle();
+			Assert.True(Play.Until(() => Play.Field<object>(title, "phase_").ToString() == "FCP_TITLE_ACTIVE_WAIT", 900));
+			// The scripts and tables a login loads are in, as the title waits for them before it leaves.
+			Assert.True(Play.Until(() => Singleton<BelratorGlobal>.Instance.IsReadyLuaScript(), 600));
+			atTitle?.Invoke();
+			title.GetCommonFunction("MenuButtonCallback").Call(menuButton);
+			Assert.True(run.UntilScene(typeof(T).Name, 600));
+			return (T)run.Scene;
+		}
+
+		private static bool On(clQGuiBase panel)
+		{
+			return panel != null && panel.IsReady() && Play.Field<emPhase>(panel, "m_phase") == emPhase.ON_00;
+		}
+
+		private static string PopUpText(clQGuiBase pop)
+		{
+			Assert.True(Play.Until(() => On(pop)));
+			return ((TextView)Play.Field<Layout>(pop, "layout").FindViewByExId("root_pop01_poptxt_00")).Text;
+		}
+
+		private static string Summon(string key)
+		{
+			return Singleton<MessageManager>.Instance.GetMessage("T_Summon", key);
+		}
+
+		// The summon list is up; a banner opens its summon's top.
+		private static clQGuiSummonMain Top(SummonScene scene, int banner)
+		{
+			clQGuiSummonMenu menu = null;
+			Assert.True(Play.Until(() => On(menu = Play.Field<clQGuiSummonMenu>(scene, "m_menu")) && menu.GetButton(1) != null && On(menu.GetButton(1)), 900));
+			GameRun.TapButton(menu.GetButton(banner));
+			clQGuiSummonMain top = null;
+			Assert.True(Play.Until(() => On(top = Play.Field<clQGuiSummonMain>(scene, "m_top")), 600));
+			return top;
+		}
+
+		// A monster's reveal (a tap skips it) and its detail, whose skip button closes it: its name.
+		private static string Revealed(SummonScene scene)
+		{
+			clQGuiSummonEffect effect = null;
+			Assert.True(Play.Until(() => (effect = Play.Field<clQGuiSummonEffect>(scene, "m_effect")) != null && effect.IsReady(), 600));
+			GameRun.Tap(270, 480);
+			clQGuiSummonDetail detail = null;
+			Assert.True(Play.Until(() => On(detail = Play.Field<clQGuiSummonDetail>(scene, "m_detail")), 600));
+			string name = ((TextView)Play.Field<Layout>(detail, "layout").FindViewByExId("root_sum_en2_name_txt")).Text;
+			GameRun.Tap(270, 840);
+			Assert.True(Play.Until(() => Play.Field<clQGuiSummonDetail>(scene, "m_detail") == null));
+			return name;
+		}
+
+		[Fact]
+		public void TheSummonListOpensASummonWhoseDrawIsRefusedWithoutGemsAndShownWithItsMonster()
+		{
+			using (GameRun run = new GameRun())
+			{
+				SummonScene scene = Open<SummonScene>(run, 2);
+				clQGuiSummonMain top = Top(scene, 0);
+				Assert.IsType<clQGuiSummonMain_00>(top);
+				Assert.Equal(new[] { "/quiz/auth/login", "/quiz/gacha/list", "/quiz/gacha/detail" }, run.Commands);
+
+				// The second button's 50 gems are more than the player holds: refused, nothing sent.
+				Singleton<BelratorGlobal>.Instance.PlayerInfo.Jems = 30;
+				GameRun.TapButton(top.Buttons[1]);
+				Assert.Equal(Summon("summon_short_gem"), PopUpText(Singleton<BelratorGlobal>.Instance.PopWin1));
+				Assert.DoesNotContain("/quiz/gacha/play", run.Commands);
+				GameRun.TapPopUpOk();
+
+				// The daily free draw goes, costs nothing, and shows its rarity 3 monster.
+				Assert.True(Play.Until(() => Play.Field<bool>(scene, "permitBtnTouch")));
+				GameRun.TapButton(top.Buttons[0]);
+				Assert.True(Play.Until(() => Play.Field<clQGuiSummonEffect>(scene, "m_effect") != null, 600));
+				Assert.Equal(3, Play.Field<clQGuiSummonEffect>(scene, "m_effect").RALITY);
+				Assert.Equal("Grove Titan", Revealed(scene));
+				Assert.Equal(30, Singleton<BelratorGlobal>.Instance.PlayerInfo.Jems);
+				Assert.Equal("/quiz/gacha/play", run.Commands.Last());
+
+				// The free draw is used: the first button now costs its 5 gems.
+				Assert.True(Play.Until(() => Play.Field<bool>(scene, "permitBtnTouch")));
+				GameRun.TapButton(top.Buttons[0]);
+				Assert.Equal("Grove Titan", Revealed(scene));
+				Assert.Equal(25, Singleton<BelratorGlobal>.Instance.PlayerInfo.Jems);
+			}
+		}
+
+		[Fact]
+		public void ASummonLeftPendingAtLoginIsShownAgainBeforeTheList()
+		{
+			using (GameRun run = new GameRun())
+			{
+				// As a login answered with GachaPendingFlag set.
+				SummonScene scene = Open<SummonScene>(run, 2, () => Singleton<BelratorGlobal>.Instance.GachaPending = true);
+				Assert.Equal("Grove Titan", Revealed(scene));
+				Assert.False(Singleton<BelratorGlobal>.Instance.GachaPending);
+				Top(scene, 1);
+				Assert.Equal(new[] { "/quiz/gacha/redisplay", "/quiz/gacha/list", "/quiz/gacha/detail" }, run.Commands.Skip(1));
+			}
+		}
+	}
+}
