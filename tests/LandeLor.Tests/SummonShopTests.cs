@@ -116,5 +116,38 @@ namespace LandeLor.Tests
 				Assert.Equal(new[] { "/quiz/gacha/redisplay", "/quiz/gacha/list", "/quiz/gacha/detail" }, run.Commands.Skip(1));
 			}
 		}
+
+		private static string ButtonText(clQGuiBase button, string exId)
+		{
+			return ((TextView)Play.Field<Layout>(button, "layout").FindViewByExId(exId)).Text;
+		}
+
+		[Fact]
+		public void AGemPackLeftUnpaidIsCancelledAndAPaidReceiptGoesToTheServerAndIsConsumed()
+		{
+			using (GameRun run = new GameRun())
+			{
+				ShopScene scene = Open<ShopScene>(run, 3);
+				clQGuiShopGem shop = null;
+				Assert.True(Play.Until(() => On(shop = Play.Field<clQGuiShopGem>(scene, "m_shop")) && shop.PanelNum == 4 && On(Play.Field<List<clQGuiShopButtonGem>>(shop, "m_panels")[3]), 900));
+				List<clQGuiShopButtonGem> packs = Play.Field<List<clQGuiShopButtonGem>>(shop, "m_panels");
+				Assert.Equal("30 Gems", ButtonText(packs[1], "sw_btn_01_itmname"));
+				Assert.Equal("$0.99", ButtonText(packs[1], "sw_btn_01_price"));
+
+				// The store's flow ends unpaid: the transaction is cancelled, nothing bought.
+				GameRun.TapButton(packs[1]);
+				Assert.True(Play.Until(() => run.Commands.Contains("/quiz/shop/trxcancel"), 600));
+				Assert.Equal(new[] { "/quiz/shop/show", "/quiz/shop/trxstart", "/quiz/shop/trxcancel" }, run.Commands.Skip(1));
+				Assert.Contains("gem_002", System.Text.Encoding.UTF8.GetString(run.Server.Api.Requests.Last(r => r.Key == "/quiz/shop/trxstart").Value));
+				Assert.Contains("trx-42-1765700000-001", System.Text.Encoding.UTF8.GetString(run.Server.Api.Requests.Last().Value));
+
+				// A purchase that went through: its receipt goes to the server, then is consumed.
+				Android.BillingManager.QueuePaidReceipt("gem_002");
+				Assert.True(Play.Until(() => Purchase.state == PurchaseState.Purchased, 600));
+				Assert.Equal("/quiz/shop/purchase", run.Commands.Last());
+				Assert.Contains("GPA.0000", System.Text.Encoding.UTF8.GetString(run.Server.Api.Requests.Last().Value));
+				Assert.Equal(0, Purchase.GetUnsentReceiptCount());
+			}
+		}
 	}
 }

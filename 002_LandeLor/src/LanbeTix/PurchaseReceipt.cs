@@ -10,6 +10,9 @@ namespace LanbeTix
 	{
 		public string productId { get; private set; }
 
+		/// <summary>The receipt as the store gave it (Google's purchase data), for the server.</summary>
+		public string json { get; private set; }
+
 		/// <summary>
 		/// Error results so far; Purchase consumes the receipt at RETRY_COUNT.
 		/// </summary>
@@ -17,6 +20,7 @@ namespace LanbeTix
 
 		public PurchaseReceipt(string json)
 		{
+			this.json = json;
 			productId = JsonUtil.GetString(JsonMapper.ToObject(json), "productId", string.Empty);
 		}
 	}
