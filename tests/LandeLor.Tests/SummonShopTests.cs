@@ -117,6 +117,41 @@ namespace LandeLor.Tests
 			}
 		}
 
+		[Fact]
+		public void ARedrawSummonDrawsAgainOnNoAndKeepsTheMonsterOnYes()
+		{
+			using (GameRun run = new GameRun())
+			{
+				// gacha/detail: a summon of one button, 5 gems, whose result may be drawn again.
+				Dictionary<object, object> reply = new Dictionary<object, object>();
+				object[] values = { 0L, 3L, "Second Chance", "GEM", new Dictionary<object, object> { { 0L, 5L } }, 0L, 0L, 0L, 0L, 0L, 3L, 1L, 3L, new Dictionary<object, object> { { 0L, "RELOT" } }, "", "Draw again until you like it." };
+				for (int i = 0; i < values.Length; i++)
+				{
+					reply[(long)i] = values[i];
+				}
+				run.Server.Api.AnswerNext("/quiz/gacha/detail", new MiniMessagePack.MiniMessagePacker().Pack(reply));
+				SummonScene scene = Open<SummonScene>(run, 2);
+				clQGuiSummonMain top = Top(scene, 0);
+				Assert.IsType<clQGuiSummonMain_01>(top);
+				Singleton<BelratorGlobal>.Instance.PlayerInfo.Jems = 7;
+				GameRun.TapButton(top.Buttons[0]);
+				Assert.Equal("Grove Titan", Revealed(scene));
+
+				// No: drawn again (gacha/replay), without paying again; yes: kept (gacha/fix).
+				clQGuiPopWin02 ask = Singleton<BelratorGlobal>.Instance.PopWin2;
+				Assert.Equal(Summon("summon_relot_confirm"), GameRun.Shows(() => ask, "root_pop02_poptxt_00"));
+				GameRun.Tap(150, 580);
+				Assert.Equal("Thorn Knight", Revealed(scene));
+				GameRun.Shows(() => ask, "root_pop02_poptxt_00");
+				GameRun.Tap(390, 580);
+				Assert.True(Play.Until(() => run.Commands.Last() == "/quiz/gacha/fix"));
+				Assert.Equal(new[] { "/quiz/gacha/play", "/quiz/gacha/replay", "/quiz/gacha/fix" }, run.Commands.Skip(3));
+				// The monster kept is the re-drawn one (unique id 1014, packed as 0xcd 03 f6).
+				Assert.Contains("CD03F6", System.Convert.ToHexString(run.Server.Api.Requests.Last().Value));
+				Assert.Equal(2, Singleton<BelratorGlobal>.Instance.PlayerInfo.Jems);
+			}
+		}
+
 		private static string ButtonText(clQGuiBase button, string exId)
 		{
 			return ((TextView)Play.Field<Layout>(button, "layout").FindViewByExId(exId)).Text;

@@ -505,7 +505,7 @@ namespace LandeLor.Game
 			}
 		}
 
-		// Yes (the left button) or no, in m_answer.
+		// Yes (button 0) or no, in m_answer.
 		private bool m_answer;
 
 		private IEnumerator AsyncAsk(string text)
