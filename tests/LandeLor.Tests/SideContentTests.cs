@@ -1,0 +1,121 @@
+using System.Collections.Generic;
+using LanbeTix;
+using LanbeTix.Gfx;
+using LandeLor.Game;
+using LandeLor.Net;
+using UnityEngine;
+using Xunit;
+
+namespace LandeLor.Tests
+{
+	/// <summary>
+	/// The map's side content, each opened as a local scene of a returning player's title (behind
+	/// the licence check through the verified auth answer), as the map opens it on its own list.
+	/// </summary>
+	public class SideContentTests
+	{
+		private static string Text(clQGuiBase panel, string exId)
+		{
+			return ((TextView)Play.Field<Layout>(panel, "layout").FindViewByExId(exId)).Text;
+		}
+
+		// A returning player's title, behind the check, with the scene pushed on its local list.
+		private static T Open<T>(GameRun run) where T : LocalSceneBase
+		{
+			GameRun.SaveReturningPlayer();
+			run.StartBehindTheCheck();
+			TitleScene2 title = run.UntilTitle();
+			GameRun.UntilOn(() => GameRun.Panel(title, "m_qgui_title"), 900);
+			Assert.True(Play.Until(() => Play.Field<object>(title, "phase_").ToString() == "FCP_TITLE_ACTIVE_WAIT"));
+			LocalSceneList list = Play.Field<LocalSceneList>(title, "m_local_scene");
+			T scene = (T)System.Activator.CreateInstance(typeof(T), list);
+			list.PushScene(scene);
+			return scene;
+		}
+
+		// The back key as the scene holding the list routes it to the scene on top.
+		private static void Back(LocalSceneBase scene)
+		{
+			scene.PushBackKey();
+			Engine.Frame();
+			Engine.Frame();
+		}
+
+		[Fact]
+		public void TheArenaShowsItsStateRulesAndClassRewards()
+		{
+			using (GameRun run = new GameRun())
+			{
+				ArenaScene arena = Open<ArenaScene>(run);
+				clQGuiBase root = null;
+				GameRun.UntilOn(() => root = GameRun.Panel(arena, "m_top"), 900);
+				clQGuiBase top = GameRun.Panel(root, "m_top");
+				Assert.Equal("1350", Text(top, "sw_arena_top_point"));
+				Assert.Equal("5 days left", Text(top, "sw_arena_top_timetxt"));
+				Assert.Equal("10", Text(GameRun.Panel(top, "m_btl_btn"), "sw_mp_mp_num"));
+				Assert.Contains("/quiz/arena/show", run.Commands);
+
+				GameRun.TapButton(GameRun.Panel(top, "m_rule_btn"));
+				clQGuiBase rule = null;
+				GameRun.UntilOn(() => rule = GameRun.Panel(arena, "m_rule"));
+				List<clQGuiArenaRuleHead> heads = Play.Field<List<clQGuiArenaRuleHead>>(GameRun.Panel(rule, "m_frame"), "m_HeadList");
+				Assert.Equal(3, heads.Count);
+				Assert.Equal("Arena battles", Text(heads[0], "sw_heading_heading"));
+				GameRun.Tap(270, 480);
+				Assert.True(Play.Until(() => GameRun.Panel(arena, "m_rule") == null));
+				Assert.False(GameRun.Running(rule));
+
+				GameRun.TapButton(GameRun.Panel(top, "m_reward_btn"));
+				clQGuiArenaRewardRoot reward = null;
+				GameRun.UntilOn(() => reward = (clQGuiArenaRewardRoot)GameRun.Panel(arena, "m_reward"));
+				Assert.Contains("/quiz/arena/reward", run.Commands);
+				// A row a class band; the last band's two rewards in one row.
+				Assert.Equal("Grand Wizard", reward.GetReward(5).ClassName);
+				Assert.Equal("3%", reward.GetReward(5).Rate);
+				Assert.Null(reward.GetReward(6));
+
+				// The back key closes the pop-up, then leaves the arena.
+				Back(arena);
+				Assert.Null(GameRun.Panel(arena, "m_reward"));
+				Assert.Equal(LocalSceneBase.STATE.eState_Update, arena.SceneState);
+				Back(arena);
+				Assert.True(Play.Until(() => arena.Parent.Count == 0));
+			}
+		}
+
+		[Fact]
+		public void AnArenaBattleNeedsTheMagicPowerItCosts()
+		{
+			using (GameRun run = new GameRun())
+			{
+				ArenaScene arena = Open<ArenaScene>(run);
+				clQGuiBase root = null;
+				GameRun.UntilOn(() => root = GameRun.Panel(arena, "m_top"), 900);
+				Singleton<BelratorGlobal>.Instance.PlayerInfo.MpNow = 9;
+				GameRun.TapButton(GameRun.Panel(GameRun.Panel(root, "m_top"), "m_btl_btn"));
+				Assert.Equal(Singleton<MessageManager>.Instance.GetMessage("T_Help", "arena_mp_short"), GameRun.Shows(() => arena.GetPopupWindow1(), "root_pop01_poptxt_00"));
+				GameRun.TapPopUpOk();
+				Assert.True(Play.Until(() => Play.Field<object>(arena.GetPopupWindow1(), "m_phase").ToString() == "OFF_00"));
+				Assert.Null(Play.Field<string>(run.Scene, "m_next_scene"));
+
+				Singleton<BelratorGlobal>.Instance.PlayerInfo.MpNow = 10;
+				Singleton<BelratorGlobal>.Instance.GWC = 1;
+				GameRun.TapButton(GameRun.Panel(GameRun.Panel(root, "m_top"), "m_btl_btn"));
+				// The scene holding the list leaves for the quest scene.
+				Assert.True(Play.Until(() => Play.Field<string>(run.Scene, "m_next_scene") == "QuestScene"));
+				Assert.Equal(0, Singleton<BelratorGlobal>.Instance.GWC);
+			}
+		}
+
+		[Fact]
+		public void TheArenaTimeLeftIsInDaysHoursOrMinutes()
+		{
+			Singleton<MessageManager>.Create();
+			Singleton<MessageManager>.Instance.RegisterBank("T_Help", System.Text.Encoding.UTF8.GetBytes("arena_time_day\t{0}d\narena_time_hour\t{0}h\narena_time_min\t{0}m\n"));
+			Assert.Equal("1d", ArenaScene.TimeLeftText(86400));
+			Assert.Equal("23h", ArenaScene.TimeLeftText(86399));
+			Assert.Equal("59m", ArenaScene.TimeLeftText(3599));
+			Assert.Equal("0m", ArenaScene.TimeLeftText(-5));
+		}
+	}
+}
