@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using LanbeTix;
 using LanbeTix.Gfx;
 using LandeLor.Game;
@@ -116,6 +117,60 @@ namespace LandeLor.Tests
 			Assert.Equal("23h", ArenaScene.TimeLeftText(86399));
 			Assert.Equal("59m", ArenaScene.TimeLeftText(3599));
 			Assert.Equal("0m", ArenaScene.TimeLeftText(-5));
+		}
+
+		// A reply of those values in order (the code first).
+		private static byte[] Reply(params object[] values)
+		{
+			Dictionary<object, object> reply = new Dictionary<object, object>();
+			for (int i = 0; i < values.Length; i++)
+			{
+				reply[(long)i] = values[i];
+			}
+			return new MiniMessagePack.MiniMessagePacker().Pack(reply);
+		}
+
+		private static Dictionary<object, object> Empty()
+		{
+			return new Dictionary<object, object>();
+		}
+
+		[Fact]
+		public void TheEndlessDungeonTopShowsTheEventAndItsChallengeStartsTheQuest()
+		{
+			using (GameRun run = new GameRun())
+			{
+				EndlessDungeonScene.QuestId = 6005;
+				EndlessDungeonScene dungeon = Open<EndlessDungeonScene>(run);
+				clQGuiInfiniteTop top = null;
+				GameRun.UntilOn(() => top = (clQGuiInfiniteTop)GameRun.Panel(dungeon, "m_top"), 900);
+				Assert.Equal("The Endless Dungeon", Text(top, "sw_evtop_02_title_txt"));
+				Assert.Equal("3 days left", Text(top, "sw_evtop_02_txt_02"));
+				Assert.Equal("7", Text(top, "sw_evtop_02_txt_03_num"));
+				Assert.Equal("17", Text(top, "sw_evtop_02_txt_04_num"));
+				Assert.Equal("/quiz/event/inf_dngn_show", run.Commands.Last());
+				Assert.NotNull(Play.Field<UnityEngine.Texture2D>(top, "m_Texture"));
+
+				GameRun.TapButton(GameRun.Panel(top, "m_Challenge"));
+				Assert.True(Play.Until(() => Play.Field<string>(run.Scene, "m_next_scene") == "QuestScene"));
+			}
+		}
+
+		[Fact]
+		public void AnEndlessDungeonPlayerWithNoRankSeesADash()
+		{
+			using (GameRun run = new GameRun())
+			{
+
+				EndlessDungeonScene.QuestId = 6001;
+				run.Server.Api.AnswerNext("/quiz/event/inf_dngn_show", Reply(0L, 3000L, 0L, 0L, 0L, 6001L, 0L, 0L, Empty(), Empty(), Empty()));
+				EndlessDungeonScene dungeon = Open<EndlessDungeonScene>(run);
+				clQGuiBase top = null;
+				GameRun.UntilOn(() => top = GameRun.Panel(dungeon, "m_top"), 900);
+				Assert.Equal("-", Text(top, "sw_evtop_02_txt_04_num"));
+				Assert.Equal("0", Text(top, "sw_evtop_02_txt_03_num"));
+				Assert.Equal("50 minutes left", Text(top, "sw_evtop_02_txt_02"));
+			}
 		}
 	}
 }
