@@ -172,5 +172,41 @@ namespace LandeLor.Tests
 				Assert.Equal("50 minutes left", Text(top, "sw_evtop_02_txt_02"));
 			}
 		}
+
+		[Fact]
+		public void TheGWCTopShowsThePlayersStandingAndDecideStartsAGWCBattle()
+		{
+			using (GameRun run = new GameRun())
+			{
+				GWCScene gwc = Open<GWCScene>(run);
+				clQGuiGWCTop top = null;
+				GameRun.UntilOn(() => top = (clQGuiGWCTop)GameRun.Panel(gwc, "m_top"), 900);
+				Assert.Equal("/quiz/gwc/show", run.Commands.Last());
+				Assert.Equal("The Grand Wizard Cup", Text(top.Info, "sw_evtop_03_title_txt"));
+				Assert.Equal("Silver Scholar", Text(top.Info, "sw_evtop_03_txt_01_num"));
+				Assert.Equal("1240", Text(top.Info, "sw_evtop_03_txt_00_num"));
+				Assert.Equal("100", Text(top.Info, "sw_evtop_03_txt_03_num"));
+				clQGuiBase decide = GameRun.Panel(top.Info, "m_Decide");
+				Assert.Equal("10", Text(decide, "sw_mp_mp_num"));
+
+				GameRun.TapButton(decide);
+				Assert.True(Play.Until(() => Play.Field<string>(run.Scene, "m_next_scene") == "QuestScene"));
+				Assert.Equal(1, Singleton<BelratorGlobal>.Instance.GWC);
+			}
+		}
+
+		[Fact]
+		public void TheGWCTopIsNotOpenedWhenItsReplyIsAnError()
+		{
+			using (GameRun run = new GameRun())
+			{
+				run.Server.Api.AnswerNext("/quiz/gwc/show", GameRun.CodeOnly((ResponseCode)(-1)));
+				GWCScene gwc = Open<GWCScene>(run);
+				run.SessionPopUpShows();
+				GameRun.TapPopUpOk();
+				Assert.True(Play.Until(() => gwc.Parent.Count == 0));
+				Assert.Equal("OFF_00", Play.Field<object>(GameRun.Panel(gwc, "m_top"), "m_phase").ToString());
+			}
+		}
 	}
 }
