@@ -1,0 +1,212 @@
+using System.Collections.Generic;
+using System.Linq;
+using LanbeTix;
+using LanbeTix.Gfx;
+using LandeLor.Game;
+using LandeLor.Net;
+using UnityEngine;
+using Xunit;
+
+namespace LandeLor.Tests
+{
+	/// <summary>
+	/// The map's side content, each opened as a local scene of a returning player's title (behind
+	/// the licence check through the verified auth answer), as the map opens it on its own list.
+	/// </summary>
+	public class SideContentTests
+	{
+		private static string Text(clQGuiBase panel, string exId)
+		{
+			return ((TextView)Play.Field<Layout>(panel, "layout").FindViewByExId(exId)).Text;
+		}
+
+		// A returning player's title, behind the check, with the scene pushed on its local list.
+		private static T Open<T>(GameRun run) where T : LocalSceneBase
+		{
+			GameRun.SaveReturningPlayer();
+			run.StartBehindTheCheck();
+			TitleScene2 title = run.UntilTitle();
+			GameRun.UntilOn(() => GameRun.Panel(title, "m_qgui_title"), 900);
+			Assert.True(Play.Until(() => Play.Field<object>(title, "phase_").ToString() == "FCP_TITLE_ACTIVE_WAIT"));
+			LocalSceneList list = Play.Field<LocalSceneList>(title, "m_local_scene");
+			T scene = (T)System.Activator.CreateInstance(typeof(T), list);
+			list.PushScene(scene);
+			return scene;
+		}
+
+		// The back key as the scene holding the list routes it to the scene on top.
+		private static void Back(LocalSceneBase scene)
+		{
+			scene.PushBackKey();
+			Engine.Frame();
+			Engine.Frame();
+		}
+
+		[Fact]
+		public void TheArenaShowsItsStateRulesAndClassRewards()
+		{
+			using (GameRun run = new GameRun())
+			{
+				ArenaScene arena = Open<ArenaScene>(run);
+				clQGuiBase root = null;
+				GameRun.UntilOn(() => root = GameRun.Panel(arena, "m_top"), 900);
+				clQGuiBase top = GameRun.Panel(root, "m_top");
+				Assert.Equal("1350", Text(top, "sw_arena_top_point"));
+				Assert.Equal("5 days left", Text(top, "sw_arena_top_timetxt"));
+				Assert.Equal("10", Text(GameRun.Panel(top, "m_btl_btn"), "sw_mp_mp_num"));
+				Assert.Contains("/quiz/arena/show", run.Commands);
+
+				GameRun.TapButton(GameRun.Panel(top, "m_rule_btn"));
+				clQGuiBase rule = null;
+				GameRun.UntilOn(() => rule = GameRun.Panel(arena, "m_rule"));
+				List<clQGuiArenaRuleHead> heads = Play.Field<List<clQGuiArenaRuleHead>>(GameRun.Panel(rule, "m_frame"), "m_HeadList");
+				Assert.Equal(3, heads.Count);
+				Assert.Equal("Arena battles", Text(heads[0], "sw_heading_heading"));
+				GameRun.Tap(270, 480);
+				Assert.True(Play.Until(() => GameRun.Panel(arena, "m_rule") == null));
+				Assert.False(GameRun.Running(rule));
+
+				GameRun.TapButton(GameRun.Panel(top, "m_reward_btn"));
+				clQGuiArenaRewardRoot reward = null;
+				GameRun.UntilOn(() => reward = (clQGuiArenaRewardRoot)GameRun.Panel(arena, "m_reward"));
+				Assert.Contains("/quiz/arena/reward", run.Commands);
+				// A row a class band; the last band's two rewards in one row.
+				Assert.Equal("Grand Wizard", reward.GetReward(5).ClassName);
+				Assert.Equal("3%", reward.GetReward(5).Rate);
+				Assert.Null(reward.GetReward(6));
+
+				// The back key closes the pop-up, then leaves the arena.
+				Back(arena);
+				Assert.Null(GameRun.Panel(arena, "m_reward"));
+				Assert.Equal(LocalSceneBase.STATE.eState_Update, arena.SceneState);
+				Back(arena);
+				Assert.True(Play.Until(() => arena.Parent.Count == 0));
+			}
+		}
+
+		[Fact]
+		public void AnArenaBattleNeedsTheMagicPowerItCosts()
+		{
+			using (GameRun run = new GameRun())
+			{
+				ArenaScene arena = Open<ArenaScene>(run);
+				clQGuiBase root = null;
+				GameRun.UntilOn(() => root = GameRun.Panel(arena, "m_top"), 900);
+				Singleton<BelratorGlobal>.Instance.PlayerInfo.MpNow = 9;
+				GameRun.TapButton(GameRun.Panel(GameRun.Panel(root, "m_top"), "m_btl_btn"));
+				Assert.Equal(Singleton<MessageManager>.Instance.GetMessage("T_Help", "arena_mp_short"), GameRun.Shows(() => arena.GetPopupWindow1(), "root_pop01_poptxt_00"));
+				GameRun.TapPopUpOk();
+				Assert.True(Play.Until(() => Play.Field<object>(arena.GetPopupWindow1(), "m_phase").ToString() == "OFF_00"));
+				Assert.Null(Play.Field<string>(run.Scene, "m_next_scene"));
+
+				Singleton<BelratorGlobal>.Instance.PlayerInfo.MpNow = 10;
+				Singleton<BelratorGlobal>.Instance.GWC = 1;
+				GameRun.TapButton(GameRun.Panel(GameRun.Panel(root, "m_top"), "m_btl_btn"));
+				// The scene holding the list leaves for the quest scene.
+				Assert.True(Play.Until(() => Play.Field<string>(run.Scene, "m_next_scene") == "QuestScene"));
+				Assert.Equal(0, Singleton<BelratorGlobal>.Instance.GWC);
+			}
+		}
+
+		[Fact]
+		public void TheArenaTimeLeftIsInDaysHoursOrMinutes()
+		{
+			Singleton<MessageManager>.Create();
+			Singleton<MessageManager>.Instance.RegisterBank("T_Help", System.Text.Encoding.UTF8.GetBytes("arena_time_day\t{0}d\narena_time_hour\t{0}h\narena_time_min\t{0}m\n"));
+			Assert.Equal("1d", ArenaScene.TimeLeftText(86400));
+			Assert.Equal("23h", ArenaScene.TimeLeftText(86399));
+			Assert.Equal("59m", ArenaScene.TimeLeftText(3599));
+			Assert.Equal("0m", ArenaScene.TimeLeftText(-5));
+		}
+
+		// A reply of those values in order (the code first).
+		private static byte[] Reply(params object[] values)
+		{
+			Dictionary<object, object> reply = new Dictionary<object, object>();
+			for (int i = 0; i < values.Length; i++)
+			{
+				reply[(long)i] = values[i];
+			}
+			return new MiniMessagePack.MiniMessagePacker().Pack(reply);
+		}
+
+		private static Dictionary<object, object> Empty()
+		{
+			return new Dictionary<object, object>();
+		}
+
+		[Fact]
+		public void TheEndlessDungeonTopShowsTheEventAndItsChallengeStartsTheQuest()
+		{
+			using (GameRun run = new GameRun())
+			{
+				EndlessDungeonScene.QuestId = 6005;
+				EndlessDungeonScene dungeon = Open<EndlessDungeonScene>(run);
+				clQGuiInfiniteTop top = null;
+				GameRun.UntilOn(() => top = (clQGuiInfiniteTop)GameRun.Panel(dungeon, "m_top"), 900);
+				Assert.Equal("The Endless Dungeon", Text(top, "sw_evtop_02_title_txt"));
+				Assert.Equal("3 days left", Text(top, "sw_evtop_02_txt_02"));
+				Assert.Equal("7", Text(top, "sw_evtop_02_txt_03_num"));
+				Assert.Equal("17", Text(top, "sw_evtop_02_txt_04_num"));
+				Assert.Equal("/quiz/event/inf_dngn_show", run.Commands.Last());
+				Assert.NotNull(Play.Field<UnityEngine.Texture2D>(top, "m_Texture"));
+
+				GameRun.TapButton(GameRun.Panel(top, "m_Challenge"));
+				Assert.True(Play.Until(() => Play.Field<string>(run.Scene, "m_next_scene") == "QuestScene"));
+			}
+		}
+
+		[Fact]
+		public void AnEndlessDungeonPlayerWithNoRankSeesADash()
+		{
+			using (GameRun run = new GameRun())
+			{
+
+				EndlessDungeonScene.QuestId = 6001;
+				run.Server.Api.AnswerNext("/quiz/event/inf_dngn_show", Reply(0L, 3000L, 0L, 0L, 0L, 6001L, 0L, 0L, Empty(), Empty(), Empty()));
+				EndlessDungeonScene dungeon = Open<EndlessDungeonScene>(run);
+				clQGuiBase top = null;
+				GameRun.UntilOn(() => top = GameRun.Panel(dungeon, "m_top"), 900);
+				Assert.Equal("-", Text(top, "sw_evtop_02_txt_04_num"));
+				Assert.Equal("0", Text(top, "sw_evtop_02_txt_03_num"));
+				Assert.Equal("50 minutes left", Text(top, "sw_evtop_02_txt_02"));
+			}
+		}
+
+		[Fact]
+		public void TheGWCTopShowsThePlayersStandingAndDecideStartsAGWCBattle()
+		{
+			using (GameRun run = new GameRun())
+			{
+				GWCScene gwc = Open<GWCScene>(run);
+				clQGuiGWCTop top = null;
+				GameRun.UntilOn(() => top = (clQGuiGWCTop)GameRun.Panel(gwc, "m_top"), 900);
+				Assert.Equal("/quiz/gwc/show", run.Commands.Last());
+				Assert.Equal("The Grand Wizard Cup", Text(top.Info, "sw_evtop_03_title_txt"));
+				Assert.Equal("Silver Scholar", Text(top.Info, "sw_evtop_03_txt_01_num"));
+				Assert.Equal("1240", Text(top.Info, "sw_evtop_03_txt_00_num"));
+				Assert.Equal("100", Text(top.Info, "sw_evtop_03_txt_03_num"));
+				clQGuiBase decide = GameRun.Panel(top.Info, "m_Decide");
+				Assert.Equal("10", Text(decide, "sw_mp_mp_num"));
+
+				GameRun.TapButton(decide);
+				Assert.True(Play.Until(() => Play.Field<string>(run.Scene, "m_next_scene") == "QuestScene"));
+				Assert.Equal(1, Singleton<BelratorGlobal>.Instance.GWC);
+			}
+		}
+
+		[Fact]
+		public void TheGWCTopIsNotOpenedWhenItsReplyIsAnError()
+		{
+			using (GameRun run = new GameRun())
+			{
+				run.Server.Api.AnswerNext("/quiz/gwc/show", GameRun.CodeOnly((ResponseCode)(-1)));
+				GWCScene gwc = Open<GWCScene>(run);
+				run.SessionPopUpShows();
+				GameRun.TapPopUpOk();
+				Assert.True(Play.Until(() => gwc.Parent.Count == 0));
+				Assert.Equal("OFF_00", Play.Field<object>(GameRun.Panel(gwc, "m_top"), "m_phase").ToString());
+			}
+		}
+	}
+}
