@@ -1,0 +1,70 @@
+using System.Collections.Generic;
+using LanbeTix;
+using LanbeTix.Gfx;
+using LandeLor.Game;
+using Xunit;
+
+namespace LandeLor.Tests
+{
+	/// <summary>The world map, opened from the title as a returning player starts.</summary>
+	public class MapTests
+	{
+		// A returning player behind the licence check taps start: the map scene, once in.
+		private static MapScene OpenMap(GameRun run)
+		{
+			GameRun.SaveReturningPlayer();
+			run.StartBehindTheCheck();
+			TitleScene2 title = run.UntilTitle();
+			GameRun.UntilOn(() => GameRun.Panel(title, "m_qgui_title"), 900);
+			Assert.True(Play.Until(() => Play.Field<object>(title, "phase_").ToString() == "FCP_TITLE_ACTIVE_WAIT"));
+			GameRun.TapButton(Play.Field<clQGuiButton[]>(GameRun.Panel(title, "m_qgui_title"), "m_buttons")[clQGuiTitle.BTN_START]);
+			Assert.True(run.UntilScene("MapScene", 900));
+			MapScene map = (MapScene)run.Scene;
+			GameRun.UntilOn(() => Map(map));
+			return map;
+		}
+
+		private static clQGuiMapBaseEx Map(MapScene scene)
+		{
+			return Play.Field<clQGuiMapBaseEx>(scene, "m_map");
+		}
+
+		private static clQGuiCommonArea Area(MapScene scene, int i)
+		{
+			return Play.Field<List<clQGuiCommonArea>>(Map(scene), "m_btn_list")[i];
+		}
+
+		private static bool Shown(clQGuiBase panel, string id)
+		{
+			return Play.Field<Layout>(panel, "layout").Root.FindViewById(id).enabled;
+		}
+
+		[Fact]
+		public void TheMapOpensWithItsAreasAsTheServerSaysAndALockedAreaRefusesATap()
+		{
+			using (GameRun run = new GameRun())
+			{
+				MapScene map = OpenMap(run);
+				Assert.Contains("/quiz/quest/map", run.Commands);
+				Assert.Equal(1, map.MapId);
+				Assert.IsType<clQGuiMap01>(Map(map));
+
+				// Areas 1-5 cleared, 6 open and new, 7 locked (the stand-in's reply).
+				clQGuiBase body5 = Play.Field<clQGuiBase>(Area(map, 5), "m_area");
+				Assert.True(Shown(Play.Field<clQGuiBase>(Area(map, 0), "m_area"), "clear"));
+				Assert.False(Shown(body5, "clear"));
+				Assert.True(Shown(body5, "new"));
+				Assert.True(Area(map, 6).IsLocked);
+				Assert.False(Area(map, 6).Enable);
+				Assert.True(Area(map, 5).Enable);
+
+				GameRun.TapButton(Area(map, 6));
+				Play.Until(() => false, 20);
+				Assert.Equal(-1, map.SelectedArea);
+
+				GameRun.TapButton(Area(map, 5));
+				Assert.True(Play.Until(() => map.SelectedArea == 5, 60));
+			}
+		}
+	}
+}
