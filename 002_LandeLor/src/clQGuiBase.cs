@@ -337,6 +337,10 @@ namespace LandeLor
 				}
 			}
 			AttachChildren();
+			foreach (KeyValuePair<string, bool> pending in m_out_screen_pending)
+			{
+				SetOutScreenUpdate(pending.Key, pending.Value);
+			}
 			layout.Root.enabled = false;
 			layout.Root.X = m_offsetX;
 			layout.Root.Y = m_offsetY;
@@ -606,8 +610,16 @@ namespace LandeLor
 
 		public void SetOutScreenUpdate(string viewExId, bool flag)
 		{
+			if (layout == null)
+			{
+				// Asked before the layout has loaded (a parent's Awake): set once it is built.
+				m_out_screen_pending.Add(new KeyValuePair<string, bool>(viewExId, flag));
+				return;
+			}
 			layout.Root.FindViewByExId(viewExId).IsOutScreenUpdate = flag;
 		}
+
+		private readonly List<KeyValuePair<string, bool>> m_out_screen_pending = new List<KeyValuePair<string, bool>>();
 
 		public void SetOutScreenUpdateById(string viewId, bool flag)
 		{

@@ -640,7 +640,7 @@ namespace LandeLor.Tests
 		//--------------------------------------------------
 		// Map animations
 
-		private static object[] Areas(params int[] states)
+		internal static object[] Areas(params int[] states)
 		{
 			return states.Select((state, i) => (object)new object[] { i + 1, "Area " + (i + 1), state }).ToArray();
 		}
@@ -651,7 +651,7 @@ namespace LandeLor.Tests
 		}
 
 		// A map reply: the three maps open, and the areas of the map asked for.
-		private static byte[] MapReply(int mapId, object[] areas)
+		internal static byte[] MapReply(int mapId, object[] areas)
 		{
 			object[] maps = { new object[] { 1, "Kingdom", 2 }, new object[] { 2, "Underground", 2 }, new object[] { 3, "Floating Island", 2 } };
 			return Reply(0, maps, mapId, areas, 0, 0, new object[0], new object[0], 0, 0, 0, new object[0], 0, new object[0], new object[0], 0, 0, 0, 0, 0, 6, 0);

@@ -66,5 +66,35 @@ namespace LandeLor.Tests
 				Assert.True(Play.Until(() => map.SelectedArea == 5, 60));
 			}
 		}
+
+		[Fact]
+		public void AnArrowSlidesInTheOpenMapThatWayAndAnUnlockDuePlaysOnce()
+		{
+			using (GameRun run = new GameRun())
+			{
+				// The kingdom with the island's appearance due, then the underground below it.
+				run.Server.Api.AnswerNext("/quiz/quest/map", GameDataTests.MapReply(1, GameDataTests.Areas(3, 3, 3, 3, 3, 2, 1)));
+				run.Server.Api.AnswerNext("/quiz/quest/map", GameDataTests.MapReply(2, GameDataTests.Areas(3, 2, 1, 1, 1, 1, 1)));
+				Singleton<clSaveData>.Instance.SetApperIslandDrama(true);
+				MapScene map = OpenMap(run);
+				clQGuiBase root = Play.Field<clQGuiBase>(map, "m_root");
+				Assert.True(Singleton<clSaveData>.Instance.IsMapAnimEnd(BelratorGlobal.MAP_ID_KINGDOM + 1));
+				Assert.Equal("ANIM_IN", Play.Field<object>(Play.Field<clQGuiBase>(Map(map), "m_island"), "m_phase").ToString());
+				Assert.True(Play.Field<clQGuiBase>(root, "m_arrow_left_btn").nouse);
+				Assert.Equal(BelratorGlobal.MAP_ID_FLOAT_ISLAND, map.NextMap(MapScene.BTN_UP));
+
+				GameRun.TapButton(Play.Field<clQGuiBase>(root, "m_arrow_lower_btn"));
+				Assert.True(Play.Until(() => map.MapId == 2, 300));
+				Assert.IsType<clQGuiMap02>(Map(map));
+				clQGuiBase container = Play.Field<clQGuiBase>(map, "m_container");
+				Assert.Same(Map(map), Play.Field<clQGuiBase>(container, "m_now_map"));
+				Assert.Null(Play.Field<clQGuiBase>(container, "m_next_map"));
+				Assert.Equal(2, run.Commands.FindAll(c => c == "/quiz/quest/map").Count);
+				Assert.True(Area(map, 2).IsLocked);
+				// Below the underground there is nothing; back up leads to the kingdom.
+				Assert.True(Play.Field<clQGuiBase>(root, "m_arrow_lower_btn").nouse);
+				Assert.Equal(BelratorGlobal.MAP_ID_KINGDOM, map.NextMap(MapScene.BTN_UP));
+			}
+		}
 	}
 }

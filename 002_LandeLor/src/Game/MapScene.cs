@@ -5,16 +5,49 @@ namespace LandeLor.Game
 	using LanbeTix;
 
 	/// <summary>
-	/// The world map: asks the server for the map (QuestMap), puts up that map with each area
-	/// locked, cleared or new as the reply says, and hands the area tapped to the Lua script.
+	/// The world map: asks the server for the map (QuestMap), puts up that map in the map
+	/// container with each area locked, cleared or new as the reply says, under the map root's
+	/// buttons and arrows. An arrow asks for the map that way and slides it in; an area tapped goes
+	/// to the Lua script; an unlock animation the save has not played yet plays once.
 	/// </summary>
 	public class MapScene : GameSceneBase
 	{
 		public const string LUA_SCRIPT = "Lua/Map/Map.lua";
 
+		// The root's buttons (clQGuiMapRootEx.GetTriggerButtonNo).
+		public const int BTN_GIFT = 0;
+		public const int BTN_EVENT = 1;
+		public const int BTN_ARENA = 2;
+		public const int BTN_UP = 3;
+		public const int BTN_DOWN = 4;
+		public const int BTN_CHALLENGE = 5;
+		public const int BTN_LEFT = 6;
+		public const int BTN_RIGHT = 7;
+
+		// The map an arrow leads to from each map (index: map id), by arrow: up, down, left, right;
+		// 0 where there is none. The kingdom lies between the floating island above and the
+		// underground below; map 4 lies right of the floating island.
+		private static readonly int[,] s_next_map = {
+			{ 0, 0, 0, 0 },
+			{ BelratorGlobal.MAP_ID_FLOAT_ISLAND, BelratorGlobal.MAP_ID_UNDER_GROUND, 0, 0 },
+			{ BelratorGlobal.MAP_ID_KINGDOM, 0, 0, 0 },
+			{ 0, BelratorGlobal.MAP_ID_KINGDOM, 0, BelratorGlobal.MAP_ID_MAP04_NAME },
+			{ 0, 0, BelratorGlobal.MAP_ID_FLOAT_ISLAND, 0 },
+		};
+
+		private const long MAP_STATE_OPEN = 2;
+
 		private QuestMap m_proto = null;
 
+		private clQGuiMapRootEx m_root = null;
+		private clQGuiMapContainerEx m_container = null;
 		private clQGuiMapBaseEx m_map = null;
+
+		// While a move runs: the map coming in and the arrow that asked for it (-1: none).
+		private clQGuiMapBaseEx m_next = null;
+		private int m_next_id = 0;
+		private int m_move_btn = -1;
+		private bool m_sliding = false;
 
 		// The map shown (its id) and the area last chosen on it (0-based, -1 while none is).
 		private int m_map_id = 0;
@@ -41,6 +74,12 @@ namespace LandeLor.Game
 			switch( mapId ) {
 			case BelratorGlobal.MAP_ID_KINGDOM:
 				return new clQGuiMap01();
+			case BelratorGlobal.MAP_ID_UNDER_GROUND:
+				return new clQGuiMap02();
+			case BelratorGlobal.MAP_ID_FLOAT_ISLAND:
+				return new clQGuiMap03();
+			case BelratorGlobal.MAP_ID_MAP04_NAME:
+				return new clQGuiMap04();
 			}
 			return null;
 		}
@@ -48,8 +87,11 @@ namespace LandeLor.Game
 		protected override void DoAwake()
 		{
 			GameManager.Instance.LoadingInfo = true;
-			m_proto = new QuestMap();
-			m_proto.Send();
+			m_root = new clQGuiMapRootEx();
+			m_root.Load();
+			m_container = new clQGuiMapContainerEx();
+			m_container.Load();
+			SendMap( 0 );
 		}
 
 		protected override void DoStart()
@@ -58,45 +100,110 @@ namespace LandeLor.Game
 			this.InitializeLua( LUA_SCRIPT );
 		}
 
-		/// <summary>
-		/// Waits for the reply (the session shows its errors), loads the home map it names and,
-		/// once loaded, sets the areas' states before the map comes in: a lock is taken on In.
-		/// </summary>
-		protected override bool DoUpdateEnter()
+		// Asks for a map (0: the home map the server keeps).
+		private void SendMap( int mapId )
+		{
+			m_proto = new QuestMap();
+			m_proto.request_.MapId = mapId;
+			m_proto.Send();
+		}
+
+		// The map of the reply, once it has come and its panel has loaded, with its areas set: a
+		// lock is taken on In. Null until then (the session shows a failed reply's error).
+		private clQGuiMapBaseEx LoadedMap( ref clQGuiMapBaseEx map, ref int mapId )
 		{
 			if( m_proto.IsRun() || m_proto.GetResponseCode() < 0 ) {
-				return false;
+				return null;
 			}
-			if( m_map == null ) {
-				m_map_id = (int)m_proto.response_.HomeMap;
-				m_map = CreateMap( m_map_id );
-				if( m_map == null ) {
-					return false;
+			if( map == null ) {
+				if( mapId == 0 ) {
+					mapId = (int)m_proto.response_.HomeMap;
 				}
-				m_map.Load();
+				map = CreateMap( mapId );
+				if( map == null ) {
+					return null;
+				}
+				map.Load();
 			}
-			if( !m_map.IsReady() || !IsReady() ) {
+			if( !map.IsReady() ) {
+				return null;
+			}
+			var areas = m_proto.response_.MapAreaInfoList;
+			for( int i = 0; i < areas.Count; i++ ) {
+				long state = areas[ i ].AreaState;
+				map.SetAreaLocked( i, state == BelratorGlobal.AREA_STATE_LOCK );
+				map.SetClearMark( i, state == BelratorGlobal.AREA_STATE_CLEAR );
+				map.SetNewMark( i, state == BelratorGlobal.AREA_STATE_UNLOCK );
+			}
+			// The pieces whose unlock has played stay in their cleared look.
+			BelratorGlobal global = Singleton<BelratorGlobal>.Instance;
+			for( int id = 1; id <= global.m_map_anim_info.Length; id++ ) {
+				BelratorGlobal.MapAnimInfo info = global.m_map_anim_info[ id - 1 ];
+				if( info.MapId == mapId && Singleton<clSaveData>.Instance.IsMapAnimEnd( id ) ) {
+					map.SetPartsEnd( info.AnimIdx );
+				}
+			}
+			return map;
+		}
+
+		protected override bool DoUpdateEnter()
+		{
+			if( LoadedMap( ref m_map, ref m_map_id ) == null || !m_root.IsReady() || !m_container.IsReady() || !IsReady() ) {
 				return false;
 			}
-			SetAreaStates();
-			m_map.In();
+			m_container.In();
+			m_container.SetNowMap( m_map );
+			m_root.In();
+			SetArrows();
+			PlayMapAnim();
 			GameManager.Instance.LoadingInfo = false;
 			return true;
 		}
 
-		private void SetAreaStates()
+		// An arrow is of use only where a map lies that way and the server has opened it.
+		private void SetArrows()
 		{
-			var areas = m_proto.response_.MapAreaInfoList;
-			for( int i = 0; i < areas.Count; i++ ) {
-				long state = areas[ i ].AreaState;
-				m_map.SetAreaLocked( i, state == BelratorGlobal.AREA_STATE_LOCK );
-				m_map.SetClearMark( i, state == BelratorGlobal.AREA_STATE_CLEAR );
-				m_map.SetNewMark( i, state == BelratorGlobal.AREA_STATE_UNLOCK );
+			m_root.SetNoUseUpperBtn( NextMap( BTN_UP ) == 0 );
+			m_root.SetNoUseLowerBtn( NextMap( BTN_DOWN ) == 0 );
+			m_root.SetNoUseLeftBtn( NextMap( BTN_LEFT ) == 0 );
+			m_root.SetNoUseRightBtn( NextMap( BTN_RIGHT ) == 0 );
+		}
+
+		/// <summary>The open map the arrow leads to from the map shown; 0 when none.</summary>
+		public int NextMap( int arrow )
+		{
+			int way = ( arrow == BTN_UP ) ? 0 : ( arrow == BTN_DOWN ) ? 1 : ( arrow == BTN_LEFT ) ? 2 : 3;
+			int next = s_next_map[ m_map_id, way ];
+			foreach( QuestMap.Response.MapInfo info in m_proto.response_.MapInfoList ) {
+				if( info.MapId == next ) {
+					return ( info.MapState == MAP_STATE_OPEN ) ? next : 0;
+				}
 			}
+			return 0;
+		}
+
+		// The unlock animation due on this map, played once and marked in the save.
+		private void PlayMapAnim()
+		{
+			BelratorGlobal global = Singleton<BelratorGlobal>.Instance;
+			if( m_proto.response_.MapAreaInfoList.Count < 6 ) {
+				return;
+			}
+			int id = global.GetNeadToDoMapAnimId( m_map_id, 0, m_proto.response_.MapAreaInfoList );
+			if( id <= 0 || global.m_map_anim_info[ id - 1 ].MapId != m_map_id ) {
+				return;
+			}
+			m_map.PartsAction( global.m_map_anim_info[ id - 1 ].AnimIdx );
+			Singleton<clSaveData>.Instance.SetMapAnimEnd( id );
+			Singleton<clSaveData>.Instance.Export();
 		}
 
 		protected override void DoUpdateMain()
 		{
+			if( m_move_btn >= 0 ) {
+				UpdateMove();
+				return;
+			}
 			int area = m_map.GetTriggerButtonNo();
 			if( area >= 0 ) {
 				m_area = area;
@@ -105,15 +212,59 @@ namespace LandeLor.Game
 					func.Call( m_map_id, area );
 				}
 			}
+			int btn = m_root.GetTriggerButtonNo();
+			if( btn == BTN_UP || btn == BTN_DOWN || btn == BTN_LEFT || btn == BTN_RIGHT ) {
+				m_next_id = NextMap( btn );
+				if( m_next_id != 0 ) {
+					m_move_btn = btn;
+					m_container.SetContainerInput( false );
+					SendMap( m_next_id );
+				}
+			}
 			this.UpdateLua( UnityEngine.Time.deltaTime );
+		}
+
+		// A move: the next map's reply and panel, then the slide; the old map goes once the
+		// container is still again.
+		private void UpdateMove()
+		{
+			if( !m_sliding ) {
+				if( LoadedMap( ref m_next, ref m_next_id ) == null ) {
+					return;
+				}
+				switch( m_move_btn ) {
+				case BTN_UP: m_container.MovementMapUpper( m_next ); break;
+				case BTN_DOWN: m_container.MovementMapLower( m_next ); break;
+				case BTN_LEFT: m_container.MovementMapLeft( m_next ); break;
+				default: m_container.MovementMapRight( m_next ); break;
+				}
+				m_sliding = true;
+				return;
+			}
+			if( !m_container.IsOn() ) {
+				return;
+			}
+			m_map.Delete();
+			m_map = m_next;
+			m_map_id = m_next_id;
+			m_next = null;
+			m_sliding = false;
+			m_move_btn = -1;
+			m_area = -1;
+			m_container.SetContainerInput( true );
+			SetArrows();
+			PlayMapAnim();
 		}
 
 		protected override bool DoUpdateLeave()
 		{
-			if( m_map != null ) {
-				m_map.Delete();
-				m_map = null;
+			foreach( clQGuiBase panel in new clQGuiBase[] { m_root, m_container, m_map, m_next } ) {
+				if( panel != null ) {
+					panel.Delete();
+				}
 			}
+			m_map = null;
+			m_next = null;
 			return base.DoUpdateLeave();
 		}
 	}
