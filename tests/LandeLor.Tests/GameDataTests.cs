@@ -123,7 +123,7 @@ namespace LandeLor.Tests
 			return map;
 		}
 
-		private static byte[] Reply(params object[] values)
+		internal static byte[] Reply(params object[] values)
 		{
 			return new MiniMessagePacker().Pack(Packed(values));
 		}

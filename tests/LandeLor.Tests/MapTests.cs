@@ -2,7 +2,9 @@ using System.Collections.Generic;
 using LanbeTix;
 using LanbeTix.Gfx;
 using LandeLor.Game;
+using LandeLor.Net;
 using Xunit;
+using static LandeLor.clQGuiBase;
 
 namespace LandeLor.Tests
 {
@@ -94,6 +96,32 @@ namespace LandeLor.Tests
 				// Below the underground there is nothing; back up leads to the kingdom.
 				Assert.True(Play.Field<clQGuiBase>(root, "m_arrow_lower_btn").nouse);
 				Assert.Equal(BelratorGlobal.MAP_ID_KINGDOM, map.NextMap(MapScene.BTN_UP));
+			}
+		}
+
+		[Fact]
+		public void BannersTurnAndATapGoesWhereItsTypeSays()
+		{
+			using (GameRun run = new GameRun())
+			{
+				object[] maps = { new object[] { 1, "Kingdom", 2 } };
+				object[] banners = { new object[] { 2, "summon", 5, 0, 0, 2 }, new object[] { 1, "shop", 0, 0, 0, 1 } };
+				run.Server.Api.AnswerNext("/quiz/quest/map", GameDataTests.Reply(0, maps, 1, GameDataTests.Areas(3, 3, 3, 3, 3, 2, 1), 0, 0, banners, new object[0],
+					0, 0, 0, new object[0], 0, new object[0], new object[0], 0, 0, 0, 0, 0, 0, 0));
+				MapScene map = OpenMap(run);
+				clQGuiBase board = Play.Field<clQGuiBase>(Play.Field<clQGuiBase>(map, "m_root"), "m_event_info_base");
+				clQGuiMapEventInfoBtnContainer banners2 = Play.Field<clQGuiMapEventInfoBtnContainer>(board, "m_container");
+				Assert.Equal(0, banners2.ListIndex);
+				Assert.Equal("shop", Play.Field<List<QuestMap.Response.BannerInfo>>(banners2, "m_BunnerInfo")[0].Type);
+
+				// The right arrow turns to the next banner; a tap on it leads to the summon scene.
+				GameRun.UntilOn(() => Play.Field<clQGuiBase>(board, "m_yaji_right"));
+				GameRun.TapButton(Play.Field<clQGuiBase>(board, "m_yaji_right"));
+				Assert.True(Play.Until(() => banners2.ListIndex == 1 && Play.Field<emPhase>(banners2, "m_phase") == emPhase.ON_00, 120));
+				GameRun.TapButton(Play.Field<clQGuiBase>(banners2, "m_kokuti_01"));
+				Assert.True(Play.Until(() => Play.Field<string>(map, "m_next_scene") != null, 120));
+				Assert.Equal("SummonScene", Play.Field<string>(map, "m_next_scene"));
+				Assert.Equal(-1, map.SelectedArea);
 			}
 		}
 	}

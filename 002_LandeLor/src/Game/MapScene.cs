@@ -49,6 +49,11 @@ namespace LandeLor.Game
 		private int m_move_btn = -1;
 		private bool m_sliding = false;
 
+		private bool m_banners_asked = false;
+
+		// The screens the map opens over itself (gift box, events, arena...).
+		private LocalSceneList m_local_scene = null;
+
 		// The map shown (its id) and the area last chosen on it (0-based, -1 while none is).
 		private int m_map_id = 0;
 		private int m_area = -1;
@@ -87,6 +92,8 @@ namespace LandeLor.Game
 		protected override void DoAwake()
 		{
 			GameManager.Instance.LoadingInfo = true;
+			m_local_scene = new LocalSceneList( this );
+			m_local_scene.DoAwake();
 			m_root = new clQGuiMapRootEx();
 			m_root.Load();
 			m_container = new clQGuiMapContainerEx();
@@ -151,9 +158,21 @@ namespace LandeLor.Game
 			if( LoadedMap( ref m_map, ref m_map_id ) == null || !m_root.IsReady() || !m_container.IsReady() || !IsReady() ) {
 				return false;
 			}
+			// The banners' textures are fetched once the board has loaded.
+			if( !m_banners_asked ) {
+				m_root.BunnerInitialize( m_proto.response_.BannerList );
+				m_banners_asked = true;
+			}
+			if( !m_root.IsReadyBunner() ) {
+				return false;
+			}
 			m_container.In();
 			m_container.SetNowMap( m_map );
 			m_root.In();
+			m_root.SetDelegate( new BannerDelegate( this ) );
+			if( m_proto.response_.BannerList.Count > 0 ) {
+				m_root.BunnerPop();
+			}
 			SetArrows();
 			PlayMapAnim();
 			GameManager.Instance.LoadingInfo = false;
@@ -198,8 +217,27 @@ namespace LandeLor.Game
 			Singleton<clSaveData>.Instance.Export();
 		}
 
+		/// <summary>
+		/// Opens the local scene of that class over the map (LandeLor.Game.&lt;name&gt;, made with the
+		/// map's scene list); false when the game has no such scene.
+		/// </summary>
+		public bool OpenLocalScene( string name )
+		{
+			System.Type type = typeof( MapScene ).Assembly.GetType( "LandeLor.Game." + name );
+			if( type == null || !typeof( LocalSceneBase ).IsAssignableFrom( type ) ) {
+				UnityEngine.Debug.Log( "MapScene: no local scene " + name );
+				return false;
+			}
+			m_local_scene.PushScene( (LocalSceneBase)System.Activator.CreateInstance( type, m_local_scene ) );
+			return true;
+		}
+
 		protected override void DoUpdateMain()
 		{
+			if( m_local_scene.Count > 0 ) {
+				m_local_scene.DoUpdate();
+				return;
+			}
 			if( m_move_btn >= 0 ) {
 				UpdateMove();
 				return;
@@ -254,6 +292,24 @@ namespace LandeLor.Game
 			m_container.SetContainerInput( true );
 			SetArrows();
 			PlayMapAnim();
+		}
+
+		/// <summary>A banner pressed: once its press has played, the script takes its type and sub id.</summary>
+		private class BannerDelegate : InputDelegate
+		{
+			public BannerDelegate( MapScene parent ) : base( parent )
+			{
+			}
+
+			public override bool AnimeEndFunc( params object[] param )
+			{
+				MapScene scene = (MapScene)ParentScene;
+				LuaFunction func = scene.m_lua.GetFunction( "BannerSelected" );
+				if( func != null ) {
+					func.Call( param[ 0 ], param[ 1 ] );
+				}
+				return true;
+			}
 		}
 
 		protected override bool DoUpdateLeave()
