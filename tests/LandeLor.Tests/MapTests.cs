@@ -124,5 +124,29 @@ namespace LandeLor.Tests
 				Assert.Equal(-1, map.SelectedArea);
 			}
 		}
+
+		[Fact]
+		public void TheBottomMenuLeadsToItsScenesAndTheSideButtonsShowTheirCounts()
+		{
+			using (GameRun run = new GameRun())
+			{
+				MapScene map = OpenMap(run);
+				clQGuiBase root = Play.Field<clQGuiBase>(map, "m_root");
+				// Three gifts (one digit), the event open, the tournament closed.
+				Assert.True(Shown(Play.Field<clQGuiBase>(root, "m_gift_box_btn"), "num_1"));
+				Assert.False(Shown(Play.Field<clQGuiBase>(root, "m_gift_box_btn"), "num_10"));
+				clQGuiMainMenu menu = Singleton<BelratorGlobal>.Instance.MainMenu;
+				Assert.True(menu.IsOn());
+
+				// A side button with no screen of its own yet leaves the map as it is.
+				GameRun.TapButton(Play.Field<clQGuiBase>(root, "m_gift_box_btn"));
+				Play.Until(() => false, 30);
+				Assert.Null(Play.Field<string>(map, "m_next_scene"));
+
+				GameRun.TapButton(Play.Field<List<clQGuiMenuButton>>(menu, "m_menu_button_list")[3]);
+				Assert.True(Play.Until(() => Play.Field<string>(map, "m_next_scene") != null, 120));
+				Assert.Equal("ShopScene", Play.Field<string>(map, "m_next_scene"));
+			}
+		}
 	}
 }

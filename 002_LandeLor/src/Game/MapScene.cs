@@ -105,6 +105,8 @@ namespace LandeLor.Game
 		{
 			base.DoStart();
 			this.InitializeLua( LUA_SCRIPT );
+			// The shared bottom menu; its buttons call the common script's MenuButtonCallback.
+			Singleton<BelratorGlobal>.Instance.CreateMainMenu();
 		}
 
 		// Asks for a map (0: the home map the server keeps).
@@ -163,9 +165,20 @@ namespace LandeLor.Game
 				m_root.BunnerInitialize( m_proto.response_.BannerList );
 				m_banners_asked = true;
 			}
-			if( !m_root.IsReadyBunner() ) {
+			clQGuiMainMenu menu = Singleton<BelratorGlobal>.Instance.MainMenu;
+			if( !m_root.IsReadyBunner() || !menu.IsReady() ) {
 				return false;
 			}
+			menu.In();
+			clPlayerInfo player = Singleton<BelratorGlobal>.Instance.PlayerInfo;
+			menu.ChangeLevel( player.Level );
+			menu.ChangeGemNum( player.Jems );
+			menu.ChangeCoinNum( player.Coin );
+			QuestMap.Response reply = m_proto.response_;
+			m_root.SetGiftNum( (int)reply.GiftNum );
+			m_root.SetMissionNum( (int)reply.IncompleteMissionNum );
+			m_root.SetNoUseEventBtn( reply.Event == 0 );
+			m_root.SetNoUseTourBtn( (int)reply.Tournament == 0 );
 			m_container.In();
 			m_container.SetNowMap( m_map );
 			m_root.In();
@@ -251,6 +264,12 @@ namespace LandeLor.Game
 				}
 			}
 			int btn = m_root.GetTriggerButtonNo();
+			if( btn == BTN_GIFT || btn == BTN_EVENT || btn == BTN_ARENA || btn == BTN_CHALLENGE ) {
+				LuaFunction func = m_lua.GetFunction( "MapButtonCallback" );
+				if( func != null ) {
+					func.Call( btn );
+				}
+			}
 			if( btn == BTN_UP || btn == BTN_DOWN || btn == BTN_LEFT || btn == BTN_RIGHT ) {
 				m_next_id = NextMap( btn );
 				if( m_next_id != 0 ) {
