@@ -148,5 +148,44 @@ namespace LandeLor.Tests
 				Assert.Equal("ShopScene", Play.Field<string>(map, "m_next_scene"));
 			}
 		}
+
+		[Fact]
+		public void TodaysAndTheCumulativeLoginBonusesShowOverTheMapAndAreCleared()
+		{
+			using (GameRun run = new GameRun())
+			{
+				// Day 3 of lap 1: two days taken, today's three evolution stones, tomorrow's potion.
+				object[] days = new object[7];
+				for (int i = 0; i < 7; i++)
+				{
+					days[i] = new object[] { new object[] { 3, (i == 3) ? 1 : 2, (i == 2) ? 3 : 1 } };
+				}
+				object[] maps = { new object[] { 1, "Kingdom", 2 } };
+				run.Server.Api.AnswerNext("/quiz/quest/map", GameDataTests.Reply(0, maps, 1, GameDataTests.Areas(3, 3, 3, 3, 3, 2, 1), 0, 0, new object[0], new object[0],
+					0, 2, 0, days, 10, new object[] { new object[] { 3, 2, 5 } }, new object[0], 0, 0, 0, 0, 0, 0, 0));
+				MapScene map = OpenMap(run);
+				LocalSceneList scenes = Play.Field<LocalSceneList>(map, "m_local_scene");
+				Assert.IsType<LoginBonusScene>(scenes.Current);
+				List<LoginBonusScene.LoginBonusInfo> daily = Singleton<BelratorGlobal>.Instance.m_dailyLoginBonuslist;
+				Assert.Equal(new[] { 1, 1, 2, 3, 0, 0, 0 }, daily.ConvertAll(d => d.get_state));
+				Assert.Equal(3, daily[2].item_num);
+
+				// Today's panel plays its get animation; a tap on the board goes on.
+				LoginBonusScene bonus = (LoginBonusScene)scenes.Current;
+				Assert.True(Play.Until(() => Play.Field<int>(bonus, "ThisState") == 2, 600));
+				GameRun.TapButton(Play.Field<clQGuiBase>(bonus, "m_qgui_login_bonus"));
+
+				Assert.Equal("Login bonus, day 3: Evolution Stone x3. Tomorrow, day 4: Magic Potion x1.",
+					GameRun.Shows(() => Singleton<BelratorGlobal>.Instance.PopWin1, "root_pop01_poptxt_00", 900));
+				GameRun.TapPopUpOk();
+				Assert.True(Play.Until(() => Play.Field<object>(Singleton<BelratorGlobal>.Instance.PopWin1, "m_phase").ToString() == "OFF_00", 300));
+				Assert.Equal("You have logged in 10 days in all: a bonus is in your gift box.",
+					GameRun.Shows(() => Singleton<BelratorGlobal>.Instance.PopWin1, "root_pop01_poptxt_00"));
+				GameRun.TapPopUpOk();
+				Assert.True(Play.Until(() => scenes.Count == 0, 300));
+				Assert.Empty(daily);
+				Assert.Empty(Singleton<BelratorGlobal>.Instance.m_accumLoginBonuslist);
+			}
+		}
 	}
 }

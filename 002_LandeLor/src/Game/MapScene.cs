@@ -189,6 +189,7 @@ namespace LandeLor.Game
 			SetArrows();
 			PlayMapAnim();
 			GameManager.Instance.LoadingInfo = false;
+			OpenLoginBonus();
 			return true;
 		}
 
@@ -228,6 +229,47 @@ namespace LandeLor.Game
 			m_map.PartsAction( global.m_map_anim_info[ id - 1 ].AnimIdx );
 			Singleton<clSaveData>.Instance.SetMapAnimEnd( id );
 			Singleton<clSaveData>.Instance.Export();
+		}
+
+		/// <summary>
+		/// The login bonuses the reply holds (the server sends them with the day's first map):
+		/// the daily ones by day, taken before today, today's, tomorrow's and the rest, and the
+		/// cumulative ones, shown over the map by LoginBonusScene.
+		/// </summary>
+		private void OpenLoginBonus()
+		{
+			QuestMap.Response reply = m_proto.response_;
+			if( reply.DailyLoginBonuses.Count == 0 && reply.AccumulationLoginBonuses.Count == 0 ) {
+				return;
+			}
+			BelratorGlobal global = Singleton<BelratorGlobal>.Instance;
+			int today = (int)reply.DailyLoginBonusIndex;
+			global.m_dailyLoginBonusIndex = today;
+			global.m_laps = (int)reply.Loop;
+			global.m_AccumulationLoginTimes = (int)reply.AccumulationLoginTimes;
+			global.m_dailyLoginBonuslist.Clear();
+			for( int day = 0; day < reply.DailyLoginBonuses.Count; day++ ) {
+				int state = ( day < today ) ? 1 : ( day == today ) ? 2 : ( day == today + 1 ) ? 3 : 0;
+				global.m_dailyLoginBonuslist.Add( BonusInfo( reply.DailyLoginBonuses[ day ], state ) );
+			}
+			global.m_accumLoginBonuslist.Clear();
+			foreach( QuestMap.Response.LoginBonus bonus in reply.AccumulationLoginBonuses ) {
+				global.m_accumLoginBonuslist.Add( BonusInfo( new System.Collections.Generic.List<QuestMap.Response.LoginBonus> { bonus }, 2 ) );
+			}
+			OpenLocalScene( "LoginBonusScene" );
+		}
+
+		// A day's bonus (its first item: type, id, count) as LoginBonusScene reads it.
+		private static LoginBonusScene.LoginBonusInfo BonusInfo( System.Collections.Generic.List<QuestMap.Response.LoginBonus> items, int state )
+		{
+			LoginBonusScene.LoginBonusInfo info = new LoginBonusScene.LoginBonusInfo();
+			if( items.Count > 0 ) {
+				info.item_type = (int)items[ 0 ].BonusId;
+				info.item_id = (int)items[ 0 ].ItemId;
+				info.item_num = (int)items[ 0 ].Count;
+			}
+			info.get_state = state;
+			return info;
 		}
 
 		/// <summary>
