@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using LanbeTix;
 using LanbeTix.Gfx;
 using LandeLor.Game;
@@ -185,6 +186,26 @@ namespace LandeLor.Tests
 				Assert.True(Play.Until(() => scenes.Count == 0, 300));
 				Assert.Empty(daily);
 				Assert.Empty(Singleton<BelratorGlobal>.Instance.m_accumLoginBonuslist);
+			}
+		}
+
+		[Fact]
+		public void AnAreaAndAQuestChosenLeadIntoTheQuestBattle()
+		{
+			using (GameRun run = new GameRun())
+			{
+				MapScene map = OpenMap(run);
+				GameRun.TapButton(Area(map, 5));
+				Assert.True(Play.Until(() => map.Quests != null, 120));
+				Assert.Equal(101, map.Quests.QuestInfoLst[0].QuestId);
+				Assert.Equal("/quiz/quest/show", run.Commands.Last());
+
+				// The script takes the quest chosen with its helper; the server sets the quest up.
+				Play.Field<LuaInterface.Lua>(map, "m_lua").GetFunction("QuestSelected").Call(0, 7, 42, 1);
+				Assert.True(Play.Until(() => Play.Field<string>(map, "m_next_scene") != null, 300));
+				Assert.Equal("QuestScene", Play.Field<string>(map, "m_next_scene"));
+				Assert.Equal("/quiz/quest/start", run.Commands.Last());
+				Assert.NotNull(Singleton<BelratorGlobal>.Instance.QuestData);
 			}
 		}
 	}

@@ -51,6 +51,10 @@ namespace LandeLor.Game
 
 		private bool m_banners_asked = false;
 
+		// The quests of the area chosen, and the quest being started.
+		private QuestShow m_quest_show = null;
+		private QuestData m_quest = null;
+
 		// The screens the map opens over itself (gift box, events, arena...).
 		private LocalSceneList m_local_scene = null;
 
@@ -287,8 +291,47 @@ namespace LandeLor.Game
 			return true;
 		}
 
+		/// <summary>Asks for the quests of an area of the map shown (area from 0).</summary>
+		public void ShowQuests( int area )
+		{
+			m_quest_show = new QuestShow();
+			m_quest_show.request_.MapId = m_map_id;
+			m_quest_show.request_.AreaId = m_proto.response_.MapAreaInfoList[ area ].AreaId;
+			m_quest_show.Send();
+		}
+
+		/// <summary>The quests of the area asked for; null until they have come.</summary>
+		public QuestShow.Response Quests
+		{
+			get { return ( m_quest_show == null || m_quest_show.IsRun() || m_quest_show.GetResponseCode() < 0 ) ? null : m_quest_show.response_; }
+		}
+
+		/// <summary>
+		/// Starts a quest of the area's list with the current party and the helper chosen; once the
+		/// server has set it up, the quest battle takes it (BelratorGlobal.QuestData).
+		/// </summary>
+		public void StartQuest( int index, long helperUniqueId, long helperUserId, long helperFollowKind )
+		{
+			QuestShow.Response.QuestInfo quest = Quests.QuestInfoLst[ index ];
+			m_quest = new QuestData();
+			m_quest.Request( quest.QuestId, quest.QuestType, quest.EventType, Singleton<clSaveData>.Instance.CurrentPartyNo,
+				helperUniqueId, helperUserId, helperFollowKind );
+		}
+
 		protected override void DoUpdateMain()
 		{
+			if( m_quest != null ) {
+				int status = m_quest.Wait();
+				if( status == 1 ) {
+					Singleton<BelratorGlobal>.Instance.QuestData = m_quest;
+					m_quest = null;
+					NextScene( "QuestScene" );
+				}
+				else if( status < 0 ) {
+					m_quest = null;
+				}
+				return;
+			}
 			if( m_local_scene.Count > 0 ) {
 				m_local_scene.DoUpdate();
 				return;
