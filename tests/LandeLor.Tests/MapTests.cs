@@ -208,5 +208,21 @@ namespace LandeLor.Tests
 				Assert.NotNull(Singleton<BelratorGlobal>.Instance.QuestData);
 			}
 		}
+
+		[Fact]
+		public void TheHomeMapTheServerNamesIsShownWithItsDueUnlock()
+		{
+			using (GameRun run = new GameRun())
+			{
+				run.Server.Api.AnswerNext("/quiz/quest/map", GameDataTests.MapReply(4, GameDataTests.Areas(3, 3, 3, 3, 3, 2, 1)));
+				MapScene map = OpenMap(run);
+				Assert.IsType<clQGuiMap04>(Map(map));
+				// The tornado's clearing (area 5 cleared) is due and played; the castle's is not.
+				Assert.True(Singleton<clSaveData>.Instance.IsMapAnimEnd(BelratorGlobal.MAP_ANIM_ID_04_00));
+				Assert.False(Singleton<clSaveData>.Instance.IsMapAnimEnd(BelratorGlobal.MAP_ANIM_ID_04_01));
+				Assert.Equal(BelratorGlobal.MAP_ID_FLOAT_ISLAND, map.NextMap(MapScene.BTN_LEFT));
+				Assert.Equal(0, map.NextMap(MapScene.BTN_RIGHT));
+			}
+		}
 	}
 }
