@@ -1,0 +1,228 @@
+using System.Collections.Generic;
+using System.Linq;
+using LanbeTix;
+using LanbeTix.Gfx;
+using LandeLor.Game;
+using LandeLor.Net;
+using Xunit;
+using static LandeLor.clQGuiBase;
+
+namespace LandeLor.Tests
+{
+	/// <summary>The world map, opened from the title as a returning player starts.</summary>
+	public class MapTests
+	{
+		// A returning player behind the licence check taps start: the map scene, once in.
+		private static MapScene OpenMap(GameRun run)
+		{
+			GameRun.SaveReturningPlayer();
+			run.StartBehindTheCheck();
+			TitleScene2 title = run.UntilTitle();
+			GameRun.UntilOn(() => GameRun.Panel(title, "m_qgui_title"), 900);
+			Assert.True(Play.Until(() => Play.Field<object>(title, "phase_").ToString() == "FCP_TITLE_ACTIVE_WAIT"));
+			GameRun.TapButton(Play.Field<clQGuiButton[]>(GameRun.Panel(title, "m_qgui_title"), "m_buttons")[clQGuiTitle.BTN_START]);
+			Assert.True(run.UntilScene("MapScene", 900));
+			MapScene map = (MapScene)run.Scene;
+			GameRun.UntilOn(() => Map(map));
+			return map;
+		}
+
+		private static clQGuiMapBaseEx Map(MapScene scene)
+		{
+			return Play.Field<clQGuiMapBaseEx>(scene, "m_map");
+		}
+
+		private static clQGuiCommonArea Area(MapScene scene, int i)
+		{
+			return Play.Field<List<clQGuiCommonArea>>(Map(scene), "m_btn_list")[i];
+		}
+
+		private static bool Shown(clQGuiBase panel, string id)
+		{
+			return Play.Field<Layout>(panel, "layout").Root.FindViewById(id).enabled;
+		}
+
+		[Fact]
+		public void TheMapOpensWithItsAreasAsTheServerSaysAndALockedAreaRefusesATap()
+		{
+			using (GameRun run = new GameRun())
+			{
+				MapScene map = OpenMap(run);
+				Assert.Contains("/quiz/quest/map", run.Commands);
+				Assert.Equal(1, map.MapId);
+				Assert.IsType<clQGuiMap01>(Map(map));
+
+				// Areas 1-5 cleared, 6 open and new, 7 locked (the stand-in's reply).
+				clQGuiBase body5 = Play.Field<clQGuiBase>(Area(map, 5), "m_area");
+				Assert.True(Shown(Play.Field<clQGuiBase>(Area(map, 0), "m_area"), "clear"));
+				Assert.False(Shown(body5, "clear"));
+				Assert.True(Shown(body5, "new"));
+				Assert.True(Area(map, 6).IsLocked);
+				Assert.False(Area(map, 6).Enable);
+				Assert.True(Area(map, 5).Enable);
+
+				GameRun.TapButton(Area(map, 6));
+				Play.Until(() => false, 20);
+				Assert.Equal(-1, map.SelectedArea);
+
+				GameRun.TapButton(Area(map, 5));
+				Assert.True(Play.Until(() => map.SelectedArea == 5, 60));
+			}
+		}
+
+		[Fact]
+		public void AnArrowSlidesInTheOpenMapThatWayAndAnUnlockDuePlaysOnce()
+		{
+			using (GameRun run = new GameRun())
+			{
+				// The kingdom with the island's appearance due, then the underground below it.
+				run.Server.Api.AnswerNext("/quiz/quest/map", GameDataTests.MapReply(1, GameDataTests.Areas(3, 3, 3, 3, 3, 2, 1)));
+				run.Server.Api.AnswerNext("/quiz/quest/map", GameDataTests.MapReply(2, GameDataTests.Areas(3, 2, 1, 1, 1, 1, 1)));
+				Singleton<clSaveData>.Instance.SetApperIslandDrama(true);
+				MapScene map = OpenMap(run);
+				clQGuiBase root = Play.Field<clQGuiBase>(map, "m_root");
+				Assert.True(Singleton<clSaveData>.Instance.IsMapAnimEnd(BelratorGlobal.MAP_ID_KINGDOM + 1));
+				Assert.Equal("ANIM_IN", Play.Field<object>(Play.Field<clQGuiBase>(Map(map), "m_island"), "m_phase").ToString());
+				Assert.True(Play.Field<clQGuiBase>(root, "m_arrow_left_btn").nouse);
+				Assert.Equal(BelratorGlobal.MAP_ID_FLOAT_ISLAND, map.NextMap(MapScene.BTN_UP));
+
+				GameRun.TapButton(Play.Field<clQGuiBase>(root, "m_arrow_lower_btn"));
+				Assert.True(Play.Until(() => map.MapId == 2, 300));
+				Assert.IsType<clQGuiMap02>(Map(map));
+				clQGuiBase container = Play.Field<clQGuiBase>(map, "m_container");
+				Assert.Same(Map(map), Play.Field<clQGuiBase>(container, "m_now_map"));
+				Assert.Null(Play.Field<clQGuiBase>(container, "m_next_map"));
+				Assert.Equal(2, run.Commands.FindAll(c => c == "/quiz/quest/map").Count);
+				Assert.True(Area(map, 2).IsLocked);
+				// Below the underground there is nothing; back up leads to the kingdom.
+				Assert.True(Play.Field<clQGuiBase>(root, "m_arrow_lower_btn").nouse);
+				Assert.Equal(BelratorGlobal.MAP_ID_KINGDOM, map.NextMap(MapScene.BTN_UP));
+			}
+		}
+
+		[Fact]
+		public void BannersTurnAndATapGoesWhereItsTypeSays()
+		{
+			using (GameRun run = new GameRun())
+			{
+				object[] maps = { new object[] { 1, "Kingdom", 2 } };
+				object[] banners = { new object[] { 2, "summon", 5, 0, 0, 2 }, new object[] { 1, "shop", 0, 0, 0, 1 } };
+				run.Server.Api.AnswerNext("/quiz/quest/map", GameDataTests.Reply(0, maps, 1, GameDataTests.Areas(3, 3, 3, 3, 3, 2, 1), 0, 0, banners, new object[0],
+					0, 0, 0, new object[0], 0, new object[0], new object[0], 0, 0, 0, 0, 0, 0, 0));
+				MapScene map = OpenMap(run);
+				clQGuiBase board = Play.Field<clQGuiBase>(Play.Field<clQGuiBase>(map, "m_root"), "m_event_info_base");
+				clQGuiMapEventInfoBtnContainer banners2 = Play.Field<clQGuiMapEventInfoBtnContainer>(board, "m_container");
+				Assert.Equal(0, banners2.ListIndex);
+				Assert.Equal("shop", Play.Field<List<QuestMap.Response.BannerInfo>>(banners2, "m_BunnerInfo")[0].Type);
+
+				// The right arrow turns to the next banner; a tap on it leads to the summon scene.
+				GameRun.UntilOn(() => Play.Field<clQGuiBase>(board, "m_yaji_right"));
+				GameRun.TapButton(Play.Field<clQGuiBase>(board, "m_yaji_right"));
+				Assert.True(Play.Until(() => banners2.ListIndex == 1 && Play.Field<emPhase>(banners2, "m_phase") == emPhase.ON_00, 120));
+				GameRun.TapButton(Play.Field<clQGuiBase>(banners2, "m_kokuti_01"));
+				Assert.True(Play.Until(() => Play.Field<string>(map, "m_next_scene") != null, 120));
+				Assert.Equal("SummonScene", Play.Field<string>(map, "m_next_scene"));
+				Assert.Equal(-1, map.SelectedArea);
+			}
+		}
+
+		[Fact]
+		public void TheBottomMenuLeadsToItsScenesAndTheSideButtonsShowTheirCounts()
+		{
+			using (GameRun run = new GameRun())
+			{
+				MapScene map = OpenMap(run);
+				clQGuiBase root = Play.Field<clQGuiBase>(map, "m_root");
+				// Three gifts (one digit), the event open, the tournament closed.
+				Assert.True(Shown(Play.Field<clQGuiBase>(root, "m_gift_box_btn"), "num_1"));
+				Assert.False(Shown(Play.Field<clQGuiBase>(root, "m_gift_box_btn"), "num_10"));
+				clQGuiMainMenu menu = Singleton<BelratorGlobal>.Instance.MainMenu;
+				Assert.True(menu.IsOn());
+
+				// A side button with no screen of its own yet leaves the map as it is.
+				GameRun.TapButton(Play.Field<clQGuiBase>(root, "m_gift_box_btn"));
+				Play.Until(() => false, 30);
+				Assert.Null(Play.Field<string>(map, "m_next_scene"));
+
+				GameRun.TapButton(Play.Field<List<clQGuiMenuButton>>(menu, "m_menu_button_list")[3]);
+				Assert.True(Play.Until(() => Play.Field<string>(map, "m_next_scene") != null, 120));
+				Assert.Equal("ShopScene", Play.Field<string>(map, "m_next_scene"));
+			}
+		}
+
+		[Fact]
+		public void TodaysAndTheCumulativeLoginBonusesShowOverTheMapAndAreCleared()
+		{
+			using (GameRun run = new GameRun())
+			{
+				// Day 3 of lap 1: two days taken, today's three evolution stones, tomorrow's potion.
+				object[] days = new object[7];
+				for (int i = 0; i < 7; i++)
+				{
+					days[i] = new object[] { new object[] { 3, (i == 3) ? 1 : 2, (i == 2) ? 3 : 1 } };
+				}
+				object[] maps = { new object[] { 1, "Kingdom", 2 } };
+				run.Server.Api.AnswerNext("/quiz/quest/map", GameDataTests.Reply(0, maps, 1, GameDataTests.Areas(3, 3, 3, 3, 3, 2, 1), 0, 0, new object[0], new object[0],
+					0, 2, 0, days, 10, new object[] { new object[] { 3, 2, 5 } }, new object[0], 0, 0, 0, 0, 0, 0, 0));
+				MapScene map = OpenMap(run);
+				LocalSceneList scenes = Play.Field<LocalSceneList>(map, "m_local_scene");
+				Assert.IsType<LoginBonusScene>(scenes.Current);
+				List<LoginBonusScene.LoginBonusInfo> daily = Singleton<BelratorGlobal>.Instance.m_dailyLoginBonuslist;
+				Assert.Equal(new[] { 1, 1, 2, 3, 0, 0, 0 }, daily.ConvertAll(d => d.get_state));
+				Assert.Equal(3, daily[2].item_num);
+
+				// Today's panel plays its get animation; a tap on the board goes on.
+				LoginBonusScene bonus = (LoginBonusScene)scenes.Current;
+				Assert.True(Play.Until(() => Play.Field<int>(bonus, "ThisState") == 2, 600));
+				GameRun.TapButton(Play.Field<clQGuiBase>(bonus, "m_qgui_login_bonus"));
+
+				Assert.Equal("Login bonus, day 3: Evolution Stone x3. Tomorrow, day 4: Magic Potion x1.",
+					GameRun.Shows(() => Singleton<BelratorGlobal>.Instance.PopWin1, "root_pop01_poptxt_00", 900));
+				GameRun.TapPopUpOk();
+				Assert.True(Play.Until(() => Play.Field<object>(Singleton<BelratorGlobal>.Instance.PopWin1, "m_phase").ToString() == "OFF_00", 300));
+				Assert.Equal("You have logged in 10 days in all: a bonus is in your gift box.",
+					GameRun.Shows(() => Singleton<BelratorGlobal>.Instance.PopWin1, "root_pop01_poptxt_00"));
+				GameRun.TapPopUpOk();
+				Assert.True(Play.Until(() => scenes.Count == 0, 300));
+				Assert.Empty(daily);
+				Assert.Empty(Singleton<BelratorGlobal>.Instance.m_accumLoginBonuslist);
+			}
+		}
+
+		[Fact]
+		public void AnAreaAndAQuestChosenLeadIntoTheQuestBattle()
+		{
+			using (GameRun run = new GameRun())
+			{
+				MapScene map = OpenMap(run);
+				GameRun.TapButton(Area(map, 5));
+				Assert.True(Play.Until(() => map.Quests != null, 120));
+				Assert.Equal(101, map.Quests.QuestInfoLst[0].QuestId);
+				Assert.Equal("/quiz/quest/show", run.Commands.Last());
+
+				// The script takes the quest chosen with its helper; the server sets the quest up.
+				Play.Field<LuaInterface.Lua>(map, "m_lua").GetFunction("QuestSelected").Call(0, 7, 42, 1);
+				Assert.True(Play.Until(() => Play.Field<string>(map, "m_next_scene") != null, 300));
+				Assert.Equal("QuestScene", Play.Field<string>(map, "m_next_scene"));
+				Assert.Equal("/quiz/quest/start", run.Commands.Last());
+				Assert.NotNull(Singleton<BelratorGlobal>.Instance.QuestData);
+			}
+		}
+
+		[Fact]
+		public void TheHomeMapTheServerNamesIsShownWithItsDueUnlock()
+		{
+			using (GameRun run = new GameRun())
+			{
+				run.Server.Api.AnswerNext("/quiz/quest/map", GameDataTests.MapReply(4, GameDataTests.Areas(3, 3, 3, 3, 3, 2, 1)));
+				MapScene map = OpenMap(run);
+				Assert.IsType<clQGuiMap04>(Map(map));
+				// The tornado's clearing (area 5 cleared) is due and played; the castle's is not.
+				Assert.True(Singleton<clSaveData>.Instance.IsMapAnimEnd(BelratorGlobal.MAP_ANIM_ID_04_00));
+				Assert.False(Singleton<clSaveData>.Instance.IsMapAnimEnd(BelratorGlobal.MAP_ANIM_ID_04_01));
+				Assert.Equal(BelratorGlobal.MAP_ID_FLOAT_ISLAND, map.NextMap(MapScene.BTN_LEFT));
+				Assert.Equal(0, map.NextMap(MapScene.BTN_RIGHT));
+			}
+		}
+	}
+}
