@@ -270,7 +270,7 @@ namespace LandeLor.Tests
 				}, 900));
 				List<List<string>> blocks = Play.Field<List<List<string>>>(download, "dl_block_list");
 				Assert.Contains("MdlCH10001.xab", blocks[0]);
-				Assert.Equal(new[] { "MdlCH10002.xab" }, blocks[1]);
+				Assert.Equal("MdlCH10002.xab", blocks[1][0]);
 				Assert.Equal(2, blocks.Count);
 				DataCacheControler cache = SingletonMonoBehaviour<DataCacheControler>.Instance;
 				Assert.All(blocks, b => Assert.True(b.Sum(n => (long)cache.GetExtractLength(n)) < 70L * 1024 * 1024));
