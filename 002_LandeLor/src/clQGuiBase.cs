@@ -487,6 +487,12 @@ namespace LandeLor
 			{
 				return;
 			}
+			// A panel whose bundles are in but that no poll has built yet this frame (its
+			// readiness was judged by another panel's) is built now.
+			if (layout == null && !IsReady())
+			{
+				return;
+			}
 			layout.Root.enabled = true;
 			layout.Root.StartAllAnimGoStop("in_");
 			foreach (clQGuiBase child in m_attached)

@@ -1,8 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using LanbeTix;
 using LanbeTix.Gfx;
 using LandeLor.Game;
+using LandeLor.Game.Common;
 using LandeLor.Game.Menu;
 using UnityEngine;
 using Xunit;
@@ -25,8 +27,8 @@ namespace LandeLor.Tests
 			run.StartBehindTheCheck();
 			TitleScene2 title = run.UntilTitle();
 			GameRun.UntilOn(() => GameRun.Panel(title, "m_qgui_title"));
-			// The scripts, tables and models loaded after login are in, as the title's start waits for them.
-			Assert.True(Play.Until(() => Singleton<BelratorGlobal>.Instance.IsReadyLuaScript(), 900));
+			// What the title waits for before it leaves: the scripts, tables and character icons.
+			Assert.True(Play.Until(() => Singleton<BelratorGlobal>.Instance.IsReadyLuaScript() && Singleton<BelratorGlobal>.Instance.IsReadyCharaIconData(), 900));
 			title.GetCommonFunction("MenuButtonCallback").Call(1);
 			Assert.True(run.UntilScene("PartyScene", 600));
 			return (PartyScene)run.Scene;
@@ -83,6 +85,103 @@ namespace LandeLor.Tests
 				GameRun.TapButton(Play.Field<clQGuiBase>(GameRun.Panel(party, "m_caption"), "m_back_button"));
 				Assert.True(Play.Until(() => NextScene(party) != null));
 				Assert.Equal("MapScene", NextScene(party));
+			}
+		}
+
+		// The local scene on top once it is of that type and takes input.
+		private static T Top<T>(PartyScene party) where T : LocalSceneBase
+		{
+			LocalSceneList scenes = Play.Field<LocalSceneList>(party, "m_local_scene");
+			Assert.True(Play.Until(() => scenes.Current is T && scenes.Current.SceneState == LocalSceneBase.STATE.eState_Update && !GameManager.Instance.LoadingInfo, 600));
+			return (T)scenes.Current;
+		}
+
+		// The pop-up's text, then OK pressed and the pop-up gone.
+		private static string PopUpText()
+		{
+			clQGuiPopWin01 pop = Singleton<BelratorGlobal>.Instance.PopWin1;
+			string text = GameRun.Shows(() => pop, "root_pop01_poptxt_00");
+			GameRun.TapPopUpOk();
+			Assert.True(Play.Until(() => !pop.IsOn() && !pop.IsAnim()));
+			return text;
+		}
+
+		// Taps the panel of the choice that holds the monster of that unique id (-1: remove).
+		private static void Pick(PartyEditCharaSelectScene select, int uniqueId)
+		{
+			int index = select.ViewChara.FindIndex(c => (uniqueId < 0) ? c._info.ID == -1 : c._info.UniqueID == uniqueId);
+			Assert.True(index >= 0);
+			List<clQGuiCharaListPanel> panels = Play.Field<List<clQGuiCharaListPanel>>(select, "m_panels");
+			ScrollView list = (ScrollView)Play.Field<Layout>(GameRun.Panel(select, "m_gui"), "layout").Root.FindViewById("list");
+			ViewBase root = Play.Field<Layout>(panels[index].Icon, "layout").Root;
+			Assert.True(Play.Until(() => root.AbsoluteY >= list.AbsoluteY && root.AbsoluteY + root.Height <= list.AbsoluteY + list.Height, 60));
+			GameRun.TapButton(panels[index].Icon);
+		}
+
+		// A finger drawn up the list.
+		private static void Drag()
+		{
+			Play.Touch(TouchPhase.Began, 270, 800);
+			for (int y = 760; y >= 240; y -= 40)
+			{
+				Play.Touch(TouchPhase.Moved, 270, y);
+			}
+			Play.Touch(TouchPhase.Ended, 270, 240);
+		}
+
+		private static PartyEditCharaSelectScene OpenPlace(PartyScene party, int panel)
+		{
+			PartyEditScene edit = Top<PartyEditScene>(party);
+			GameRun.TapButton(Play.Field<List<clQGuiCharaListPanel>>(edit, "m_panels")[panel].Icon);
+			PartyEditCharaSelectScene select = Top<PartyEditCharaSelectScene>(party);
+			// The choice's tutorial talk (26) comes first.
+			Assert.True(Play.Until(() => Play.Field<object>(select, "m_tuto_func") == null, 600));
+			return Top<PartyEditCharaSelectScene>(party);
+		}
+
+		[Fact]
+		public void PartyEditRefusesAMemberInThePartyOrOverTheCostTakesOneWithinAndRemovesOne()
+		{
+			using (GameRun run = new GameRun())
+			{
+				PartyScene party = OpenParty(run);
+				GameRun.TapButton(Menu(party).GetButton(enPartyMenuContent.eContent_Edit));
+				PartyEditScene edit = Top<PartyEditScene>(party);
+				clQGuiBase gui = GameRun.Panel(edit, "m_gui");
+				// The select list's reply carries the cost limit after its parties.
+				Assert.Equal("Cost 30/40", GameRun.Shows(() => gui, "sw_list_cost_txt"));
+				Assert.Equal("Party 1/3", GameRun.Shows(() => gui, "sw_list_num_txt"));
+				Assert.Equal(40, Singleton<BelratorGlobal>.Instance.PlayerInfo.CostMax);
+
+				PartyEditCharaSelectScene select = OpenPlace(party, 0);
+				Assert.Equal(new[] { "/quiz/party/select_list", "/quiz/party/monster_list", "/quiz/auth/tutorial" }, run.Commands.Skip(run.Commands.IndexOf("/quiz/party/select_list")));
+				Assert.Equal(new[] { -1, 1002, 1003, 1004, 1005, 1006 }, select.ViewChara.Select(c => c._info.ID == -1 ? -1 : c._info.UniqueID));
+				Pick(select, 1002);
+				Assert.Equal("This monster is already in the party.", PopUpText());
+
+				// Scrolled to the end, the next page comes, without the party's supports.
+				Drag();
+				Assert.True(Play.Until(() => select.ViewChara.Count == 10, 600));
+				Assert.Equal("/quiz/party/monster_more", run.Commands.Last());
+				Assert.Equal(new[] { 1009, 1010, 1011, 1012 }, select.ViewChara.Skip(6).Select(c => c._info.UniqueID));
+
+				// 30 - 3 + 18 breaks the limit of 40; 30 - 3 + 8 does not, and the new member comes without supports (3 + 4).
+				Drag();
+				Pick(select, 1012);
+				Assert.Equal("This monster breaks the party's cost limit.", PopUpText());
+				Pick(select, 1009);
+				edit = Top<PartyEditScene>(party);
+				Assert.Equal("Cost 28/40", GameRun.Shows(() => gui, "sw_list_cost_txt"));
+				Deck deck = Play.Field<List<Deck>>(edit, "m_decks")[0];
+				Assert.Equal(1009, deck.Cards[0].MainCard.Data.UniqueID);
+
+				// Removing the second member moves the later slots up, and its support goes.
+				select = OpenPlace(party, 3);
+				Pick(select, -1);
+				Top<PartyEditScene>(party);
+				Assert.Equal(new[] { 1009, 1003, 1004, 1005 }, deck.Cards.Take(4).Select(c => c.MainCard.Data.UniqueID));
+				Assert.Null(deck.Cards[4].MainCard);
+				Assert.Equal("Cost 21/40", GameRun.Shows(() => gui, "sw_list_cost_txt"));
 			}
 		}
 	}

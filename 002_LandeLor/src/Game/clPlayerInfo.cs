@@ -163,7 +163,7 @@ namespace LandeLor.Game
 			set { m_holder_max = value; }
 		}
 
-		/// <summary>The most cost a party may carry.</summary>
+		/// <summary>The most cost a party may carry; the party select list's reply sets it.</summary>
 		public int CostMax { get; set; }
 
 		private void UpdateExpGauge()

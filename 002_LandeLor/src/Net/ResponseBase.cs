@@ -30,15 +30,19 @@ namespace LandeLor.Net
 		}
 
 		/// <summary>
-		/// Steps over the extension values the server may add after a command's own fields. This
-		/// client has no use for them, so they are read and dropped.
+		/// The extension values the server added after the command's own fields, in order (the
+		/// party select list's first is the party cost limit).
 		/// </summary>
+		public List<object> ExtraValues = new List<object>();
+
+		/// <summary>Reads the extension values the server may add after a command's own fields.</summary>
 		protected void ExtraData(PostMessageUnpacker unpacker)
 		{
-			object extra = null;
 			while (unpacker.HasNext())
 			{
+				object extra = null;
 				unpacker.Get<object>(ref extra);
+				ExtraValues.Add(extra);
 			}
 		}
 
