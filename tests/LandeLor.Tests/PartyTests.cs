@@ -41,6 +41,11 @@ namespace LandeLor.Tests
 			return menu;
 		}
 
+		private static string Text(clQGuiBase panel, string exId)
+		{
+			return ((TextView)Play.Field<Layout>(panel, "layout").FindViewByExId(exId)).Text;
+		}
+
 		private static string NextScene(GameSceneBase scene)
 		{
 			return Play.Field<string>(scene, "m_next_scene");
@@ -182,6 +187,31 @@ namespace LandeLor.Tests
 				Assert.Equal(new[] { 1009, 1003, 1004, 1005 }, deck.Cards.Take(4).Select(c => c.MainCard.Data.UniqueID));
 				Assert.Null(deck.Cards[4].MainCard);
 				Assert.Equal("Cost 21/40", GameRun.Shows(() => gui, "sw_list_cost_txt"));
+			}
+		}
+
+		[Fact]
+		public void ItemsAreListedInDisplayOrderAndAnEmptyListSaysSoAndLeaves()
+		{
+			using (GameRun run = new GameRun())
+			{
+				PartyScene party = OpenParty(run);
+				GameRun.TapButton(Menu(party).GetButton(enPartyMenuContent.eContent_Item));
+				ItemListScene items = Top<ItemListScene>(party);
+				Assert.Equal("/quiz/item/top", run.Commands.Last());
+				List<clQGuiItemListPanel> panels = Play.Field<List<clQGuiItemListPanel>>(items, "m_panels");
+				Assert.Equal(new[] { "Evolution Stone 4", "Magic Potion 12", "Quiz Medal 30" },
+					Enumerable.Range(0, 3).Select(i => Text(panels[i], "sw_item_name_txt") + " " + Text(panels[i], "sw_item_num_txt")));
+				Assert.Equal("Items", GameRun.Shows(() => GameRun.Panel(items, "m_caption"), "sw_midasi_midasil2"));
+				Input.QueueKeyDown(KeyCode.Escape);
+				Menu(party);
+
+				Dictionary<object, object> empty = new Dictionary<object, object> { { 0L, 0L }, { 1L, new Dictionary<object, object>() } };
+				run.Server.Api.AnswerNext("/quiz/item/top", new MiniMessagePack.MiniMessagePacker().Pack(empty));
+				GameRun.TapButton(Menu(party).GetButton(enPartyMenuContent.eContent_Item));
+				Assert.Equal("You have no items.", PopUpText());
+				Assert.True(Play.Until(() => Play.Field<LocalSceneList>(party, "m_local_scene").Count == 0));
+				Menu(party);
 			}
 		}
 	}
