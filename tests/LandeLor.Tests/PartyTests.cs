@@ -214,5 +214,58 @@ namespace LandeLor.Tests
 				Menu(party);
 			}
 		}
+
+		// Taps a panel of a box scene once it shows in the list.
+		private static void TapPanel(LocalSceneBase scene, int index)
+		{
+			List<clQGuiCharaListPanel> panels = Play.Field<List<clQGuiCharaListPanel>>(scene, "m_panels");
+			ScrollView list = (ScrollView)Play.Field<Layout>(GameRun.Panel(scene, "m_gui"), "layout").Root.FindViewById("list");
+			Assert.True(Play.Until(() => index < panels.Count && Play.Field<Layout>(panels[index].Icon, "layout") != null, 60));
+			ViewBase root = Play.Field<Layout>(panels[index].Icon, "layout").Root;
+			Assert.True(Play.Until(() => root.AbsoluteY >= list.AbsoluteY && root.AbsoluteY + root.Height <= list.AbsoluteY + list.Height, 60));
+			GameRun.TapButton(panels[index].Icon);
+		}
+
+		private static string ConfirmYes()
+		{
+			clQGuiPopWin02 confirm = Singleton<BelratorGlobal>.Instance.PopWin2;
+			string text = GameRun.Shows(() => confirm, "root_pop02_poptxt_00");
+			GameRun.Tap(390, 580);
+			Assert.True(Play.Until(() => !confirm.IsOn() && !confirm.IsAnim()));
+			return text;
+		}
+
+		[Fact]
+		public void PowerUpRefusesAFavouriteInThePartyAndSendsTheChosenMaterials()
+		{
+			using (GameRun run = new GameRun())
+			{
+				PartyScene party = OpenParty(run);
+				GameRun.TapButton(Menu(party).GetButton(enPartyMenuContent.eContent_Train));
+				PowerUpScene power = Top<PowerUpScene>(party);
+				Assert.Equal("/quiz/monster/enhance_top", run.Commands.Last());
+				clQGuiBase gui = GameRun.Panel(power, "m_gui");
+				Assert.Equal("Choose the monster to power up.", GameRun.Shows(() => gui, "sw_list_cost_txt"));
+				Assert.Equal(new[] { 1001, 1002, 1003, 1004, 1005, 1006 }, Play.Field<List<PossessionData>>(power, "m_charas").Select(c => c._info.UniqueID));
+
+				TapPanel(power, 1);
+				Assert.True(Play.Until(() => Text(gui, "sw_list_cost_txt") == "Materials 0/5"));
+				TapPanel(power, 0);
+				Assert.Equal("This monster is already in the party.", PopUpText());
+				// Scrolled to the end, the next page comes.
+				Drag();
+				Assert.True(Play.Until(() => Play.Field<List<PossessionData>>(power, "m_charas").Count == 12));
+				Assert.Equal("/quiz/monster/more", run.Commands.Last());
+				TapPanel(power, 5);
+				Assert.True(Play.Until(() => Text(gui, "sw_list_cost_txt") == "Materials 1/5"));
+
+				ViewBase decide = Play.Field<Layout>(gui, "layout").Root.FindViewById("btn_decide");
+				GameRun.Tap(decide.AbsoluteX + decide.Width / 2, decide.AbsoluteY + decide.Height / 2);
+				Assert.Equal("Power up Puddle Sprite with 1 materials?", ConfirmYes());
+				Assert.Equal("Powered up! HP +48, ATK +16. 40 coins back.", PopUpText());
+				Assert.Equal(new[] { "/quiz/monster/enhance", "/quiz/monster/enhance_top" }, run.Commands.Skip(run.Commands.IndexOf("/quiz/monster/enhance")));
+				Assert.Equal(2840, Singleton<BelratorGlobal>.Instance.PlayerInfo.Coin);
+			}
+		}
 	}
 }
