@@ -220,7 +220,7 @@ namespace LandeLor.Tests
 		{
 			List<clQGuiCharaListPanel> panels = Play.Field<List<clQGuiCharaListPanel>>(scene, "m_panels");
 			ScrollView list = (ScrollView)Play.Field<Layout>(GameRun.Panel(scene, "m_gui"), "layout").Root.FindViewById("list");
-			Assert.True(Play.Until(() => index < panels.Count && Play.Field<Layout>(panels[index].Icon, "layout") != null, 60));
+			GameRun.UntilOn(() => index < panels.Count ? panels[index] : null);
 			ViewBase root = Play.Field<Layout>(panels[index].Icon, "layout").Root;
 			Assert.True(Play.Until(() => root.AbsoluteY >= list.AbsoluteY && root.AbsoluteY + root.Height <= list.AbsoluteY + list.Height, 60));
 			GameRun.TapButton(panels[index].Icon);
@@ -265,6 +265,39 @@ namespace LandeLor.Tests
 				Assert.Equal("Powered up! HP +48, ATK +16. 40 coins back.", PopUpText());
 				Assert.Equal(new[] { "/quiz/monster/enhance", "/quiz/monster/enhance_top" }, run.Commands.Skip(run.Commands.IndexOf("/quiz/monster/enhance")));
 				Assert.Equal(2840, Singleton<BelratorGlobal>.Instance.PlayerInfo.Coin);
+			}
+		}
+
+		[Fact]
+		public void SaleRefusesPartyMembersAndSellsTheCheckedOnesAndTheBookCountsWhatWasFound()
+		{
+			using (GameRun run = new GameRun())
+			{
+				PartyScene party = OpenParty(run);
+				GameRun.TapButton(Menu(party).GetButton(enPartyMenuContent.eContent_Sell));
+				CharaSaleScene sale = Top<CharaSaleScene>(party);
+				clQGuiBase gui = GameRun.Panel(sale, "m_gui");
+				TapPanel(sale, 0);
+				Assert.Equal("This monster cannot be sold.", PopUpText());
+				Drag();
+				Assert.True(Play.Until(() => Play.Field<List<PossessionData>>(sale, "m_charas").Count == 12));
+				TapPanel(sale, 7);
+				Assert.True(Play.Until(() => Text(gui, "sw_list_cost_txt") == "1 selected"));
+				ViewBase decide = Play.Field<Layout>(gui, "layout").Root.FindViewById("btn_decide");
+				GameRun.Tap(decide.AbsoluteX + decide.Width / 2, decide.AbsoluteY + decide.Height / 2);
+				Assert.Equal("Sell the 1 selected monsters?", ConfirmYes());
+				Assert.Equal("Sold for 330 coins.", PopUpText());
+				Assert.Contains("/quiz/monster/sell", run.Commands);
+				Assert.Equal(3530, Singleton<BelratorGlobal>.Instance.PlayerInfo.Coin);
+				Input.QueueKeyDown(KeyCode.Escape);
+				Assert.True(Play.Until(() => Play.Field<LocalSceneList>(party, "m_local_scene").Count == 0));
+
+				GameRun.TapButton(Menu(party).GetButton(enPartyMenuContent.eContent_Book));
+				CharaBookScene book = Top<CharaBookScene>(party);
+				Assert.Equal("/quiz/monster/book", run.Commands.Last());
+				Assert.Equal("Found 12/12", GameRun.Shows(() => GameRun.Panel(book, "m_gui"), "sw_list_num_txt"));
+				clQGuiCharaIconButton first = Play.Field<List<clQGuiCharaIconButton>>(book, "m_buttons")[0];
+				Assert.Equal("Ember Pup", Text(first, "sw_chara_icon_name_txt"));
 			}
 		}
 	}
