@@ -116,11 +116,7 @@ namespace LandeLor.Tests
 		{
 			int index = select.ViewChara.FindIndex(c => (uniqueId < 0) ? c._info.ID == -1 : c._info.UniqueID == uniqueId);
 			Assert.True(index >= 0);
-			List<clQGuiCharaListPanel> panels = Play.Field<List<clQGuiCharaListPanel>>(select, "m_panels");
-			ScrollView list = (ScrollView)Play.Field<Layout>(GameRun.Panel(select, "m_gui"), "layout").Root.FindViewById("list");
-			ViewBase root = Play.Field<Layout>(panels[index].Icon, "layout").Root;
-			Assert.True(Play.Until(() => root.AbsoluteY >= list.AbsoluteY && root.AbsoluteY + root.Height <= list.AbsoluteY + list.Height, 60));
-			GameRun.TapButton(panels[index].Icon);
+			TapPanel(select, index);
 		}
 
 		// A finger drawn up the list.
@@ -222,7 +218,15 @@ namespace LandeLor.Tests
 			ScrollView list = (ScrollView)Play.Field<Layout>(GameRun.Panel(scene, "m_gui"), "layout").Root.FindViewById("list");
 			GameRun.UntilOn(() => index < panels.Count ? panels[index] : null);
 			ViewBase root = Play.Field<Layout>(panels[index].Icon, "layout").Root;
-			Assert.True(Play.Until(() => root.AbsoluteY >= list.AbsoluteY && root.AbsoluteY + root.Height <= list.AbsoluteY + list.Height, 60));
+			// Scrolled as a finger would, till the panel shows whole.
+			Assert.True(Play.Until(() =>
+			{
+				float below = root.AbsoluteY + root.Height - (list.AbsoluteY + list.Height);
+				float above = list.AbsoluteY - root.AbsoluteY;
+				list.ScrollPosY += (below > 0) ? below : (above > 0) ? -above : 0;
+				return below <= 0 && above <= 0;
+			}, 60));
+			Play.Until(() => false, 3);
 			GameRun.TapButton(panels[index].Icon);
 		}
 
@@ -298,6 +302,31 @@ namespace LandeLor.Tests
 				Assert.Equal("Found 12/12", GameRun.Shows(() => GameRun.Panel(book, "m_gui"), "sw_list_num_txt"));
 				clQGuiCharaIconButton first = Play.Field<List<clQGuiCharaIconButton>>(book, "m_buttons")[0];
 				Assert.Equal("Ember Pup", Text(first, "sw_chara_icon_name_txt"));
+			}
+		}
+
+		[Fact]
+		public void EvolutionCountsTheStonesAsksFirstAndEvolvesTheChosenMonster()
+		{
+			using (GameRun run = new GameRun())
+			{
+				PartyScene party = OpenParty(run);
+				GameRun.TapButton(Menu(party).GetButton(enPartyMenuContent.eContent_Evolve));
+				EvolutionScene evolution = Top<EvolutionScene>(party);
+				Assert.Equal("/quiz/monster/evolution_top", run.Commands.Last());
+				Assert.Equal("Evolution stones: 4", GameRun.Shows(() => GameRun.Panel(evolution, "m_gui"), "sw_list_cost_txt"));
+
+				// No sends nothing; yes evolves and the box is read again.
+				clQGuiPopWin02 confirm = Singleton<BelratorGlobal>.Instance.PopWin2;
+				TapPanel(evolution, 1);
+				Assert.Equal("Evolve Puddle Sprite?", GameRun.Shows(() => confirm, "root_pop02_poptxt_00"));
+				GameRun.Tap(150, 580);
+				Assert.True(Play.Until(() => !confirm.IsOn() && !confirm.IsAnim()));
+				Assert.DoesNotContain("/quiz/monster/evolution", run.Commands);
+				TapPanel(evolution, 1);
+				Assert.Equal("Evolve Puddle Sprite?", ConfirmYes());
+				Assert.Equal("Puddle Sprite evolved!", PopUpText());
+				Assert.Equal(new[] { "/quiz/monster/evolution", "/quiz/monster/evolution_top" }, run.Commands.Skip(run.Commands.IndexOf("/quiz/monster/evolution")));
 			}
 		}
 	}
