@@ -135,7 +135,11 @@ namespace LandeLor.Tests
 			PartyEditScene edit = Top<PartyEditScene>(party);
 			GameRun.TapButton(Play.Field<List<clQGuiCharaListPanel>>(edit, "m_panels")[panel].Icon);
 			PartyEditCharaSelectScene select = Top<PartyEditCharaSelectScene>(party);
-			// The choice's tutorial talk (26) comes first.
+			// The choice's tutorial talk (26) comes first; a tap ends it.
+			Assert.True(Play.Until(() => Play.Field<LocalSceneList>(party, "m_local_scene").Current is TalkSubScene, 600));
+			clQGuiTalk talk = Singleton<BelratorGlobal>.Instance.TalkFrame;
+			GameRun.UntilOn(() => talk);
+			GameRun.TapButton(talk);
 			Assert.True(Play.Until(() => Play.Field<object>(select, "m_tuto_func") == null, 600));
 			return Top<PartyEditCharaSelectScene>(party);
 		}
@@ -327,6 +331,26 @@ namespace LandeLor.Tests
 				Assert.Equal("Evolve Puddle Sprite?", ConfirmYes());
 				Assert.Equal("Puddle Sprite evolved!", PopUpText());
 				Assert.Equal(new[] { "/quiz/monster/evolution", "/quiz/monster/evolution_top" }, run.Commands.Skip(run.Commands.IndexOf("/quiz/monster/evolution")));
+			}
+		}
+
+		[Fact]
+		public void TheFirstVisitPlaysThePartyTutorialThenOpensPartyEdit()
+		{
+			using (GameRun run = new GameRun())
+			{
+				PartyScene party = OpenParty(run, false);
+				LocalSceneList scenes = Play.Field<LocalSceneList>(party, "m_local_scene");
+				Assert.True(Play.Until(() => scenes.Current is TalkSubScene));
+				clQGuiTalk talk = Singleton<BelratorGlobal>.Instance.TalkFrame;
+				GameRun.UntilOn(() => talk);
+				Assert.StartsWith("This is the party menu.", Play.Field<TextView>(talk, "m_text_view").Text);
+				Play.Until(() => false, 10);
+				Assert.True(scenes.Current is TalkSubScene);
+				GameRun.TapButton(talk);
+				Top<PartyEditScene>(party);
+				Assert.True(Singleton<clSaveData>.Instance.IsEndTutorial(9));
+				Assert.Equal(new[] { "/quiz/auth/tutorial", "/quiz/party/select_list" }, run.Commands.Skip(1));
 			}
 		}
 	}
