@@ -1,0 +1,357 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using LanbeTix;
+using LanbeTix.Gfx;
+using LandeLor.Game;
+using LandeLor.Game.Common;
+using LandeLor.Game.Menu;
+using UnityEngine;
+using Xunit;
+
+namespace LandeLor.Tests
+{
+	/// <summary>The party hub, party edit, items and the monster box, behind the licence check.</summary>
+	public class PartyTests
+	{
+		// A returning player logged in behind the check presses the main menu's party button, whose
+		// common Lua opens the party hub.
+		private static PartyScene OpenParty(GameRun run, bool tutorialsDone = true)
+		{
+			GameRun.SaveReturningPlayer();
+			if (tutorialsDone)
+			{
+				Singleton<clSaveData>.Instance.SetEndTutorial(9);
+				Singleton<clSaveData>.Instance.Export();
+			}
+			run.StartBehindTheCheck();
+			TitleScene2 title = run.UntilTitle();
+			GameRun.UntilOn(() => GameRun.Panel(title, "m_qgui_title"));
+			// What the title waits for before it leaves: the scripts, tables and character icons.
+			Assert.True(Play.Until(() => Singleton<BelratorGlobal>.Instance.IsReadyLuaScript() && Singleton<BelratorGlobal>.Instance.IsReadyCharaIconData(), 900));
+			title.GetCommonFunction("MenuButtonCallback").Call(1);
+			Assert.True(run.UntilScene("PartyScene", 600));
+			return (PartyScene)run.Scene;
+		}
+
+		private static clQGuiPartyMenu Menu(PartyScene party)
+		{
+			clQGuiPartyMenu menu = null;
+			GameRun.UntilOn(() => menu = (clQGuiPartyMenu)GameRun.Panel(party, "m_PartyMenuGui"));
+			return menu;
+		}
+
+		private static string Text(clQGuiBase panel, string exId)
+		{
+			return ((TextView)Play.Field<Layout>(panel, "layout").FindViewByExId(exId)).Text;
+		}
+
+		private static string NextScene(GameSceneBase scene)
+		{
+			return Play.Field<string>(scene, "m_next_scene");
+		}
+
+		[Fact]
+		public void TheHubsButtonsPushTheirScenesAndTheBackKeyLeavesForTheMap()
+		{
+			using (GameRun run = new GameRun())
+			{
+				PartyScene party = OpenParty(run);
+				LocalSceneList scenes = Play.Field<LocalSceneList>(party, "m_local_scene");
+				string[] pushed = { "PartyEditScene", "PowerUpScene", "EvolutionScene", "CharaSaleScene", "CharaBookScene", "ItemListScene" };
+				for (int i = 0; i < pushed.Length; i++)
+				{
+					clQGuiPartyMenu menu = Menu(party);
+					GameRun.TapButton(menu.GetButton((enPartyMenuContent)i));
+					Assert.True(Play.Until(() => scenes.Count > 0));
+					Assert.Equal(pushed[i], scenes.Current.GetType().Name);
+					Play.Until(() => false, 60);
+					Input.QueueKeyDown(KeyCode.Escape);
+					Assert.True(Play.Until(() => scenes.Count == 0));
+				}
+				Assert.Equal("Party", GameRun.Shows(() => GameRun.Panel(party, "m_caption"), "sw_midasi_midasil2"));
+				Assert.Equal("Items", GameRun.Shows(() => Menu(party).GetButton(enPartyMenuContent.eContent_Item), "sw_menu_btn_txt"));
+
+				// The back key with no scene pushed leaves for the map.
+				Menu(party);
+				Input.QueueKeyDown(KeyCode.Escape);
+				Assert.True(Play.Until(() => NextScene(party) != null));
+				Assert.Equal("MapScene", NextScene(party));
+			}
+		}
+
+		[Fact]
+		public void TheCaptionLeavesForTheMap()
+		{
+			using (GameRun run = new GameRun())
+			{
+				PartyScene party = OpenParty(run);
+				Menu(party);
+				GameRun.TapButton(Play.Field<clQGuiBase>(GameRun.Panel(party, "m_caption"), "m_back_button"));
+				Assert.True(Play.Until(() => NextScene(party) != null));
+				Assert.Equal("MapScene", NextScene(party));
+			}
+		}
+
+		// The local scene on top once it is of that type and takes input.
+		private static T Top<T>(PartyScene party) where T : LocalSceneBase
+		{
+			LocalSceneList scenes = Play.Field<LocalSceneList>(party, "m_local_scene");
+			Assert.True(Play.Until(() => scenes.Current is T && scenes.Current.SceneState == LocalSceneBase.STATE.eState_Update && !GameManager.Instance.LoadingInfo, 600));
+			return (T)scenes.Current;
+		}
+
+		// The pop-up's text, then OK pressed and the pop-up gone.
+		private static string PopUpText()
+		{
+			clQGuiPopWin01 pop = Singleton<BelratorGlobal>.Instance.PopWin1;
+			string text = GameRun.Shows(() => pop, "root_pop01_poptxt_00");
+			GameRun.TapPopUpOk();
+			Assert.True(Play.Until(() => !pop.IsOn() && !pop.IsAnim()));
+			return text;
+		}
+
+		// Taps the panel of the choice that holds the monster of that unique id (-1: remove).
+		private static void Pick(PartyEditCharaSelectScene select, int uniqueId)
+		{
+			int index = select.ViewChara.FindIndex(c => (uniqueId < 0) ? c._info.ID == -1 : c._info.UniqueID == uniqueId);
+			Assert.True(index >= 0);
+			TapPanel(select, index);
+		}
+
+		// A finger drawn up the list.
+		private static void Drag()
+		{
+			Play.Touch(TouchPhase.Began, 270, 800);
+			for (int y = 760; y >= 240; y -= 40)
+			{
+				Play.Touch(TouchPhase.Moved, 270, y);
+			}
+			Play.Touch(TouchPhase.Ended, 270, 240);
+		}
+
+		private static PartyEditCharaSelectScene OpenPlace(PartyScene party, int panel)
+		{
+			PartyEditScene edit = Top<PartyEditScene>(party);
+			GameRun.TapButton(Play.Field<List<clQGuiCharaListPanel>>(edit, "m_panels")[panel].Icon);
+			PartyEditCharaSelectScene select = Top<PartyEditCharaSelectScene>(party);
+			// The choice's tutorial talk (26) comes first; a tap ends it.
+			Assert.True(Play.Until(() => Play.Field<LocalSceneList>(party, "m_local_scene").Current is TalkSubScene, 600));
+			clQGuiTalk talk = Singleton<BelratorGlobal>.Instance.TalkFrame;
+			GameRun.UntilOn(() => talk);
+			GameRun.TapButton(talk);
+			Assert.True(Play.Until(() => Play.Field<object>(select, "m_tuto_func") == null, 600));
+			return Top<PartyEditCharaSelectScene>(party);
+		}
+
+		[Fact]
+		public void PartyEditRefusesAMemberInThePartyOrOverTheCostTakesOneWithinAndRemovesOne()
+		{
+			using (GameRun run = new GameRun())
+			{
+				PartyScene party = OpenParty(run);
+				GameRun.TapButton(Menu(party).GetButton(enPartyMenuContent.eContent_Edit));
+				PartyEditScene edit = Top<PartyEditScene>(party);
+				clQGuiBase gui = GameRun.Panel(edit, "m_gui");
+				// The select list's reply carries the cost limit after its parties.
+				Assert.Equal("Cost 30/40", GameRun.Shows(() => gui, "sw_list_cost_txt"));
+				Assert.Equal("Party 1/3", GameRun.Shows(() => gui, "sw_list_num_txt"));
+				Assert.Equal(40, Singleton<BelratorGlobal>.Instance.PlayerInfo.CostMax);
+
+				PartyEditCharaSelectScene select = OpenPlace(party, 0);
+				Assert.Equal(new[] { "/quiz/party/select_list", "/quiz/party/monster_list", "/quiz/auth/tutorial" }, run.Commands.Skip(run.Commands.IndexOf("/quiz/party/select_list")));
+				Assert.Equal(new[] { -1, 1002, 1003, 1004, 1005, 1006 }, select.ViewChara.Select(c => c._info.ID == -1 ? -1 : c._info.UniqueID));
+				Pick(select, 1002);
+				Assert.Equal("This monster is already in the party.", PopUpText());
+
+				// Scrolled to the end, the next page comes, without the party's supports.
+				Drag();
+				Assert.True(Play.Until(() => select.ViewChara.Count == 10, 600));
+				Assert.Equal("/quiz/party/monster_more", run.Commands.Last());
+				Assert.Equal(new[] { 1009, 1010, 1011, 1012 }, select.ViewChara.Skip(6).Select(c => c._info.UniqueID));
+
+				// 30 - 3 + 18 breaks the limit of 40; 30 - 3 + 8 does not, and the new member comes without supports (3 + 4).
+				Drag();
+				Pick(select, 1012);
+				Assert.Equal("This monster breaks the party's cost limit.", PopUpText());
+				Pick(select, 1009);
+				edit = Top<PartyEditScene>(party);
+				Assert.Equal("Cost 28/40", GameRun.Shows(() => gui, "sw_list_cost_txt"));
+				Deck deck = Play.Field<List<Deck>>(edit, "m_decks")[0];
+				Assert.Equal(1009, deck.Cards[0].MainCard.Data.UniqueID);
+
+				// Removing the second member moves the later slots up, and its support goes.
+				select = OpenPlace(party, 3);
+				Pick(select, -1);
+				Top<PartyEditScene>(party);
+				Assert.Equal(new[] { 1009, 1003, 1004, 1005 }, deck.Cards.Take(4).Select(c => c.MainCard.Data.UniqueID));
+				Assert.Null(deck.Cards[4].MainCard);
+				Assert.Equal("Cost 21/40", GameRun.Shows(() => gui, "sw_list_cost_txt"));
+			}
+		}
+
+		[Fact]
+		public void ItemsAreListedInDisplayOrderAndAnEmptyListSaysSoAndLeaves()
+		{
+			using (GameRun run = new GameRun())
+			{
+				PartyScene party = OpenParty(run);
+				GameRun.TapButton(Menu(party).GetButton(enPartyMenuContent.eContent_Item));
+				ItemListScene items = Top<ItemListScene>(party);
+				Assert.Equal("/quiz/item/top", run.Commands.Last());
+				List<clQGuiItemListPanel> panels = Play.Field<List<clQGuiItemListPanel>>(items, "m_panels");
+				Assert.Equal(new[] { "Evolution Stone 4", "Magic Potion 12", "Quiz Medal 30" },
+					Enumerable.Range(0, 3).Select(i => Text(panels[i], "sw_item_name_txt") + " " + Text(panels[i], "sw_item_num_txt")));
+				Assert.Equal("Items", GameRun.Shows(() => GameRun.Panel(items, "m_caption"), "sw_midasi_midasil2"));
+				Input.QueueKeyDown(KeyCode.Escape);
+				Menu(party);
+
+				Dictionary<object, object> empty = new Dictionary<object, object> { { 0L, 0L }, { 1L, new Dictionary<object, object>() } };
+				run.Server.Api.AnswerNext("/quiz/item/top", new MiniMessagePack.MiniMessagePacker().Pack(empty));
+				GameRun.TapButton(Menu(party).GetButton(enPartyMenuContent.eContent_Item));
+				Assert.Equal("You have no items.", PopUpText());
+				Assert.True(Play.Until(() => Play.Field<LocalSceneList>(party, "m_local_scene").Count == 0));
+				Menu(party);
+			}
+		}
+
+		// Taps a panel of a box scene once it shows in the list.
+		private static void TapPanel(LocalSceneBase scene, int index)
+		{
+			List<clQGuiCharaListPanel> panels = Play.Field<List<clQGuiCharaListPanel>>(scene, "m_panels");
+			ScrollView list = (ScrollView)Play.Field<Layout>(GameRun.Panel(scene, "m_gui"), "layout").Root.FindViewById("list");
+			GameRun.UntilOn(() => index < panels.Count ? panels[index] : null);
+			ViewBase root = Play.Field<Layout>(panels[index].Icon, "layout").Root;
+			// Scrolled as a finger would, till the panel shows whole.
+			Assert.True(Play.Until(() =>
+			{
+				float below = root.AbsoluteY + root.Height - (list.AbsoluteY + list.Height);
+				float above = list.AbsoluteY - root.AbsoluteY;
+				list.ScrollPosY += (below > 0) ? below : (above > 0) ? -above : 0;
+				return below <= 0 && above <= 0;
+			}, 60));
+			Play.Until(() => false, 3);
+			GameRun.TapButton(panels[index].Icon);
+		}
+
+		private static string ConfirmYes()
+		{
+			clQGuiPopWin02 confirm = Singleton<BelratorGlobal>.Instance.PopWin2;
+			string text = GameRun.Shows(() => confirm, "root_pop02_poptxt_00");
+			GameRun.Tap(390, 580);
+			Assert.True(Play.Until(() => !confirm.IsOn() && !confirm.IsAnim()));
+			return text;
+		}
+
+		[Fact]
+		public void PowerUpRefusesAFavouriteInThePartyAndSendsTheChosenMaterials()
+		{
+			using (GameRun run = new GameRun())
+			{
+				PartyScene party = OpenParty(run);
+				GameRun.TapButton(Menu(party).GetButton(enPartyMenuContent.eContent_Train));
+				PowerUpScene power = Top<PowerUpScene>(party);
+				Assert.Equal("/quiz/monster/enhance_top", run.Commands.Last());
+				clQGuiBase gui = GameRun.Panel(power, "m_gui");
+				Assert.Equal("Choose the monster to power up.", GameRun.Shows(() => gui, "sw_list_cost_txt"));
+				Assert.Equal(new[] { 1001, 1002, 1003, 1004, 1005, 1006 }, Play.Field<List<PossessionData>>(power, "m_charas").Select(c => c._info.UniqueID));
+
+				TapPanel(power, 1);
+				Assert.True(Play.Until(() => Text(gui, "sw_list_cost_txt") == "Materials 0/5"));
+				TapPanel(power, 0);
+				Assert.Equal("This monster is already in the party.", PopUpText());
+				// Scrolled to the end, the next page comes.
+				Drag();
+				Assert.True(Play.Until(() => Play.Field<List<PossessionData>>(power, "m_charas").Count == 12));
+				Assert.Equal("/quiz/monster/more", run.Commands.Last());
+				TapPanel(power, 5);
+				Assert.True(Play.Until(() => Text(gui, "sw_list_cost_txt") == "Materials 1/5"));
+
+				ViewBase decide = Play.Field<Layout>(gui, "layout").Root.FindViewById("btn_decide");
+				GameRun.Tap(decide.AbsoluteX + decide.Width / 2, decide.AbsoluteY + decide.Height / 2);
+				Assert.Equal("Power up Puddle Sprite with 1 materials?", ConfirmYes());
+				Assert.Equal("Powered up! HP +48, ATK +16. 40 coins back.", PopUpText());
+				Assert.Equal(new[] { "/quiz/monster/enhance", "/quiz/monster/enhance_top" }, run.Commands.Skip(run.Commands.IndexOf("/quiz/monster/enhance")));
+				Assert.Equal(2840, Singleton<BelratorGlobal>.Instance.PlayerInfo.Coin);
+			}
+		}
+
+		[Fact]
+		public void SaleRefusesPartyMembersAndSellsTheCheckedOnesAndTheBookCountsWhatWasFound()
+		{
+			using (GameRun run = new GameRun())
+			{
+				PartyScene party = OpenParty(run);
+				GameRun.TapButton(Menu(party).GetButton(enPartyMenuContent.eContent_Sell));
+				CharaSaleScene sale = Top<CharaSaleScene>(party);
+				clQGuiBase gui = GameRun.Panel(sale, "m_gui");
+				TapPanel(sale, 0);
+				Assert.Equal("This monster cannot be sold.", PopUpText());
+				Drag();
+				Assert.True(Play.Until(() => Play.Field<List<PossessionData>>(sale, "m_charas").Count == 12));
+				TapPanel(sale, 7);
+				Assert.True(Play.Until(() => Text(gui, "sw_list_cost_txt") == "1 selected"));
+				ViewBase decide = Play.Field<Layout>(gui, "layout").Root.FindViewById("btn_decide");
+				GameRun.Tap(decide.AbsoluteX + decide.Width / 2, decide.AbsoluteY + decide.Height / 2);
+				Assert.Equal("Sell the 1 selected monsters?", ConfirmYes());
+				Assert.Equal("Sold for 330 coins.", PopUpText());
+				Assert.Contains("/quiz/monster/sell", run.Commands);
+				Assert.Equal(3530, Singleton<BelratorGlobal>.Instance.PlayerInfo.Coin);
+				Input.QueueKeyDown(KeyCode.Escape);
+				Assert.True(Play.Until(() => Play.Field<LocalSceneList>(party, "m_local_scene").Count == 0));
+
+				GameRun.TapButton(Menu(party).GetButton(enPartyMenuContent.eContent_Book));
+				CharaBookScene book = Top<CharaBookScene>(party);
+				Assert.Equal("/quiz/monster/book", run.Commands.Last());
+				Assert.Equal("Found 12/12", GameRun.Shows(() => GameRun.Panel(book, "m_gui"), "sw_list_num_txt"));
+				clQGuiCharaIconButton first = Play.Field<List<clQGuiCharaIconButton>>(book, "m_buttons")[0];
+				Assert.Equal("Ember Pup", Text(first, "sw_chara_icon_name_txt"));
+			}
+		}
+
+		[Fact]
+		public void EvolutionCountsTheStonesAsksFirstAndEvolvesTheChosenMonster()
+		{
+			using (GameRun run = new GameRun())
+			{
+				PartyScene party = OpenParty(run);
+				GameRun.TapButton(Menu(party).GetButton(enPartyMenuContent.eContent_Evolve));
+				EvolutionScene evolution = Top<EvolutionScene>(party);
+				Assert.Equal("/quiz/monster/evolution_top", run.Commands.Last());
+				Assert.Equal("Evolution stones: 4", GameRun.Shows(() => GameRun.Panel(evolution, "m_gui"), "sw_list_cost_txt"));
+
+				// No sends nothing; yes evolves and the box is read again.
+				clQGuiPopWin02 confirm = Singleton<BelratorGlobal>.Instance.PopWin2;
+				TapPanel(evolution, 1);
+				Assert.Equal("Evolve Puddle Sprite?", GameRun.Shows(() => confirm, "root_pop02_poptxt_00"));
+				GameRun.Tap(150, 580);
+				Assert.True(Play.Until(() => !confirm.IsOn() && !confirm.IsAnim()));
+				Assert.DoesNotContain("/quiz/monster/evolution", run.Commands);
+				TapPanel(evolution, 1);
+				Assert.Equal("Evolve Puddle Sprite?", ConfirmYes());
+				Assert.Equal("Puddle Sprite evolved!", PopUpText());
+				Assert.Equal(new[] { "/quiz/monster/evolution", "/quiz/monster/evolution_top" }, run.Commands.Skip(run.Commands.IndexOf("/quiz/monster/evolution")));
+			}
+		}
+
+		[Fact]
+		public void TheFirstVisitPlaysThePartyTutorialThenOpensPartyEdit()
+		{
+			using (GameRun run = new GameRun())
+			{
+				PartyScene party = OpenParty(run, false);
+				LocalSceneList scenes = Play.Field<LocalSceneList>(party, "m_local_scene");
+				Assert.True(Play.Until(() => scenes.Current is TalkSubScene));
+				clQGuiTalk talk = Singleton<BelratorGlobal>.Instance.TalkFrame;
+				GameRun.UntilOn(() => talk);
+				Assert.StartsWith("This is the party menu.", Play.Field<TextView>(talk, "m_text_view").Text);
+				Play.Until(() => false, 10);
+				Assert.True(scenes.Current is TalkSubScene);
+				GameRun.TapButton(talk);
+				Top<PartyEditScene>(party);
+				Assert.True(Singleton<clSaveData>.Instance.IsEndTutorial(9));
+				Assert.Equal(new[] { "/quiz/auth/tutorial", "/quiz/party/select_list" }, run.Commands.Skip(1));
+			}
+		}
+	}
+}
