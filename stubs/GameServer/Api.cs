@@ -29,8 +29,19 @@ namespace GameServer
 		private int m_verifiedAuth;
 		private Dictionary<string, Queue<byte[]>> m_next = new Dictionary<string, Queue<byte[]>>();
 
-		/// <summary>Every request body taken, by path, in order.</summary>
-		public readonly List<KeyValuePair<string, byte[]>> Requests = new List<KeyValuePair<string, byte[]>>();
+		private readonly List<KeyValuePair<string, byte[]>> m_requests = new List<KeyValuePair<string, byte[]>>();
+
+		/// <summary>Every request body taken so far, by path, in order (a copy).</summary>
+		public List<KeyValuePair<string, byte[]>> Requests
+		{
+			get
+			{
+				lock (m_lock)
+				{
+					return new List<KeyValuePair<string, byte[]>>(m_requests);
+				}
+			}
+		}
 
 		public Api(string dataRoot)
 		{
@@ -66,7 +77,7 @@ namespace GameServer
 		{
 			lock (m_lock)
 			{
-				Requests.Add(new KeyValuePair<string, byte[]>(path, body));
+				m_requests.Add(new KeyValuePair<string, byte[]>(path, body));
 				Queue<byte[]> next;
 				if (m_next.TryGetValue(path, out next) && next.Count > 0)
 				{

@@ -187,7 +187,7 @@ namespace LandeLor.Tests
 			}
 			Assert.True(Play.Until(() => scene.StepName == "result_send"));
 			Assert.True(GameRun.Running(scene.GetVictoryUI()));
-			Assert.Contains("/quiz/quest/result", Play.Server().Api.Requests.Select(r => r.Key));
+			Assert.True(Play.Until(() => Play.Server().Api.Requests.Any(r => r.Key == "/quiz/quest/result")));
 			Assert.Equal(QuestData.eQuestStatus.SUCCESS, QuestDataManager.Instance.QuestData.Result.Status);
 		}
 
