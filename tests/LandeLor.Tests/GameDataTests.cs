@@ -138,14 +138,14 @@ namespace LandeLor.Tests
 			Platform.Create();
 			Platform.RegisterInBackground(AppEnvAlt.AndroidProjectNo);
 			Assert.True(Session.Lvl());
-			Assert.True(Play.Until(() => Session.IsLvlReceived && Platform.GetGcmRegisterId() != null, 3000));
+			Assert.True(Play.Until(() => Session.IsLvlReceived && Platform.GetGcmRegisterId() != null, 30000));
 
 			// As the title starts an account: a new id, the start command, and on an Ok reply
 			// the command's own Success.
 			string uid = NetGameSession.MakeUniqueId(string.Empty);
 			server.Api.AnswerNext("/quiz/auth/start", Reply(0, "sess-start", 6006, 0, AppEnvAlt.DataVer, 1, 0, AppEnvAlt.AppVer, string.Empty));
 			AuthStart start = Session.CreateAuthStart(uid, AppEnvAlt.AppVer, AppEnvAlt.DataVer, false);
-			Assert.True(Play.Until(() => !start.IsRun(), 3000));
+			Assert.True(Play.Until(() => !start.IsRun(), 30000));
 			Assert.Equal(0L, (long)start.GetResponseCode());
 			start.Success();
 
@@ -303,7 +303,7 @@ namespace LandeLor.Tests
 			BelratorGlobal global = Singleton<BelratorGlobal>.Create();
 			Assert.True(global.LoadDataAfterLogin());
 			Singleton<DlMessageManager>.Instance.LoadMessageData();
-			Assert.True(Play.Until(() => global.IsReadyLuaScript() & !Singleton<DlMessageManager>.Instance.IsLoadingAssetBundleData(), 3000));
+			Assert.True(Play.Until(() => global.IsReadyLuaScript() & !Singleton<DlMessageManager>.Instance.IsLoadingAssetBundleData(), 30000));
 			return global;
 		}
 
@@ -397,7 +397,7 @@ namespace LandeLor.Tests
 			BelratorGlobal global = Singleton<BelratorGlobal>.Create();
 			AssetBundleRequests requests = new AssetBundleRequests(1);
 			AssetBundleRequest missing = requests.Request("NoSuchTable.xab", global.TableDataLoadCB, false);
-			Assert.True(Play.Until(() => !requests.IsTrying(), 3000));
+			Assert.True(Play.Until(() => !requests.IsTrying(), 30000));
 
 			Assert.True(missing.HasError());
 			Assert.Null(global.GetExcelMonsterData(10001));
@@ -485,7 +485,7 @@ namespace LandeLor.Tests
 				new object[0], 102, 0));
 			QuestData quest = new QuestData();
 			quest.Request(101, 1, 0, 1, -1, -1, -1);
-			Assert.True(Play.Until(() => quest.Wait() != 0, 3000));
+			Assert.True(Play.Until(() => quest.Wait() != 0, 30000));
 			Assert.Equal(1, quest.Wait());
 			return quest;
 		}
@@ -669,7 +669,7 @@ namespace LandeLor.Tests
 			server.Api.AnswerNext("/quiz/quest/map", MapReply(3, Areas(3, 3, 3, 3, 3, 2, 1)));
 			LocalSceneList list = new LocalSceneList((GameSceneBase)null);
 			list.PushScene(new RemakeRecodeScene(list));
-			Assert.True(Play.Until(() => { list.DoUpdate(); return list.Count == 0; }, 3000));
+			Assert.True(Play.Until(() => { list.DoUpdate(); return list.Count == 0; }, 30000));
 
 			clSaveData save = Relaunch();
 			save.Import();

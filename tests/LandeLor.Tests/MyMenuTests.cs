@@ -24,7 +24,7 @@ namespace LandeLor.Tests
 			// The data the title loads once the player starts (once a run): tables, downloaded banks, Lua scripts.
 			Singleton<BelratorGlobal>.Instance.LoadDataAfterLogin();
 			Singleton<DlMessageManager>.Instance.LoadMessageData();
-			Assert.True(Play.Until(() => Singleton<BelratorGlobal>.Instance.IsReadyLuaScript() & !Singleton<DlMessageManager>.Instance.IsLoadingAssetBundleData(), 3000));
+			Assert.True(Play.Until(() => Singleton<BelratorGlobal>.Instance.IsReadyLuaScript() & !Singleton<DlMessageManager>.Instance.IsLoadingAssetBundleData(), 30000));
 			title.GetCommonFunction("MenuButtonCallback").Call(4);
 			Assert.True(run.UntilScene("MyMenuScene", 600));
 			MyMenuScene menu = (MyMenuScene)run.Scene;

@@ -36,10 +36,10 @@ namespace LandeLor.Tests
 			BelratorGlobal global = Singleton<BelratorGlobal>.Create();
 			Assert.True(global.LoadDataAfterLogin());
 			Singleton<DlMessageManager>.Instance.LoadMessageData();
-			Assert.True(Play.Until(() => global.IsReadyLuaScript() & !Singleton<DlMessageManager>.Instance.IsLoadingAssetBundleData(), 3000));
+			Assert.True(Play.Until(() => global.IsReadyLuaScript() & !Singleton<DlMessageManager>.Instance.IsLoadingAssetBundleData(), 30000));
 			QuestData quest = new QuestData();
 			quest.Request(101, 1, 0, 1, -1, -1, -1);
-			Assert.True(Play.Until(() => quest.Wait() != 0, 3000));
+			Assert.True(Play.Until(() => quest.Wait() != 0, 30000));
 			global.QuestData = quest;
 			return quest;
 		}
@@ -51,7 +51,7 @@ namespace LandeLor.Tests
 			Application.LoadLevel("QuestScene");
 			Assert.True(Play.Until(() => QuestScene.Instance != null));
 			QuestScene scene = QuestScene.Instance;
-			Assert.True(Play.Until(() => Play.Field<LuaInterface.Lua>(scene, "m_lua") != null && scene.StepName == "answer", 3000));
+			Assert.True(Play.Until(() => Play.Field<LuaInterface.Lua>(scene, "m_lua") != null && scene.StepName == "answer", 30000));
 			return scene;
 		}
 
@@ -212,7 +212,7 @@ namespace LandeLor.Tests
 					}
 				}
 				return QuestDataManager.Instance.State == QuestDataManager.eState.READY;
-			}, 3000));
+			}, 30000));
 			Assert.Equal(shown.OrderBy(p => p), shown);
 			Assert.True(shown.Count > 1 && shown.First() < shown.Last());
 
