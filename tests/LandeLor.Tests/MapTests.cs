@@ -127,26 +127,33 @@ namespace LandeLor.Tests
 		}
 
 		[Fact]
-		public void TheBottomMenuLeadsToItsScenesAndTheSideButtonsShowTheirCounts()
+		public void TheSideButtonsShowTheirCountsTheArenaOpensAndTheMenuLeadsToItsScenes()
 		{
 			using (GameRun run = new GameRun())
 			{
 				MapScene map = OpenMap(run);
 				clQGuiBase root = Play.Field<clQGuiBase>(map, "m_root");
-				// Three gifts (one digit), the event open, the tournament closed.
+				// Three gifts (one digit); the event and the tournament open.
 				Assert.True(Shown(Play.Field<clQGuiBase>(root, "m_gift_box_btn"), "num_1"));
 				Assert.False(Shown(Play.Field<clQGuiBase>(root, "m_gift_box_btn"), "num_10"));
 				clQGuiMainMenu menu = Singleton<BelratorGlobal>.Instance.MainMenu;
 				Assert.True(menu.IsOn());
 
-				// A side button with no screen of its own yet leaves the map as it is.
-				GameRun.TapButton(Play.Field<clQGuiBase>(root, "m_gift_box_btn"));
-				Play.Until(() => false, 30);
+				// The tournament button opens the arena over the map (the Map script names its scene).
+				GameRun.TapButton(Play.Field<clQGuiBase>(root, "m_arena_btn"));
+				LocalSceneList scenes = Play.Field<LocalSceneList>(map, "m_local_scene");
+				Assert.True(Play.Until(() => scenes.Current is ArenaScene, 120));
+				ArenaScene arena = (ArenaScene)scenes.Current;
+				Assert.True(Play.Until(() => arena.Show != null && Play.Field<System.Collections.IEnumerator>(arena, "m_async_func") == null, 600));
+				UnityEngine.Input.QueueKeyDown(UnityEngine.KeyCode.Escape);
+				Assert.True(Play.Until(() => scenes.Count == 0, 300));
 				Assert.Null(Play.Field<string>(map, "m_next_scene"));
+				Assert.True(Play.Until(() => Play.Field<emPhase>(Play.Field<clQGuiBase>(arena, "m_top"), "m_phase") == emPhase.OFF_00, 300));
 
-				GameRun.TapButton(Play.Field<List<clQGuiMenuButton>>(menu, "m_menu_button_list")[3]);
+				// The menu's map button (the others: MenuButtonCallback in the party, summon, shop and My Menu tests).
+				GameRun.TapButton(Play.Field<List<clQGuiMenuButton>>(menu, "m_menu_button_list")[0]);
 				Assert.True(Play.Until(() => Play.Field<string>(map, "m_next_scene") != null, 120));
-				Assert.Equal("ShopScene", Play.Field<string>(map, "m_next_scene"));
+				Assert.Equal("MapScene", Play.Field<string>(map, "m_next_scene"));
 			}
 		}
 

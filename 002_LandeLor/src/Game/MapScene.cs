@@ -334,6 +334,10 @@ namespace LandeLor.Game
 			}
 			if( m_local_scene.Count > 0 ) {
 				m_local_scene.DoUpdate();
+				// The back key goes to the screen over the map.
+				if( m_local_scene.Count > 0 && InputManager.Instance.EdgeBackButton && BackKeyPopupProc() ) {
+					m_local_scene.Current.PushBackKey();
+				}
 				return;
 			}
 			if( m_move_btn >= 0 ) {
