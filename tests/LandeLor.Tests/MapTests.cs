@@ -196,23 +196,45 @@ namespace LandeLor.Tests
 			}
 		}
 
+		private static clQGuiMapAreaBtn QuestRow(MapScene scene, int i)
+		{
+			return Play.Field<List<clQGuiMapAreaBtn>>(Play.Field<clQGuiBase>(scene, "m_quest_list"), "m_btn_list")[i];
+		}
+
 		[Fact]
-		public void AnAreaAndAQuestChosenLeadIntoTheQuestBattle()
+		public void AnAreaTappedListsItsQuestsAndAQuestTappedLeadsIntoTheQuestBattle()
 		{
 			using (GameRun run = new GameRun())
 			{
+				// A cleared quest, and one behind a key no key has opened yet (asked for twice).
+				byte[] quests = GameDataTests.Reply(0, new object[] {
+					new object[] { 101, 1, 0, 1, "Castle Gate Patrol", "", 5, 3, 0, 0 },
+					new object[] { 102, 1, 0, 2, "Sealed Vault", "", 8, 2, 0, 1 } });
+				run.Server.Api.AnswerNext("/quiz/quest/show", quests);
+				run.Server.Api.AnswerNext("/quiz/quest/show", quests);
 				MapScene map = OpenMap(run);
 				GameRun.TapButton(Area(map, 5));
-				Assert.True(Play.Until(() => map.Quests != null, 120));
-				Assert.Equal(101, map.Quests.QuestInfoLst[0].QuestId);
+				GameRun.UntilOn(() => Play.Field<clQGuiBase>(map, "m_quest_list"));
 				Assert.Equal("/quiz/quest/show", run.Commands.Last());
+				Assert.Equal("Sealed Vault", GameRun.Shows(() => QuestRow(map, 1), "sw_area_00_arename_00"));
+				Assert.Equal("Clock Tower", GameRun.Shows(() => Play.Field<clQGuiBase>(map, "m_caption"), "sw_midasi_midasil2"));
 
-				// The script takes the quest chosen with its helper; the server sets the quest up.
-				Play.Field<LuaInterface.Lua>(map, "m_lua").GetFunction("QuestSelected").Call(0, 7, 42, 1);
+				// The caption's back arrow closes the list; the area lists its quests again.
+				GameRun.TapButton(Play.Field<clQGuiBase>(Play.Field<clQGuiBase>(map, "m_caption"), "m_back_button"));
+				Assert.True(Play.Until(() => Play.Field<clQGuiBase>(map, "m_quest_list") == null, 120));
+				GameRun.TapButton(Area(map, 5));
+				GameRun.UntilOn(() => Play.Field<clQGuiBase>(map, "m_quest_list"));
+
+				// The locked quest takes a key first (open for the hour the reply gives), then starts.
+				GameRun.TapButton(QuestRow(map, 1));
+				Assert.True(Play.Until(() => run.Commands.Last() == "/quiz/quest/key_use" && Play.Field<object>(map, "m_key_use") == null, 300));
+				Assert.Equal(3600, map.Quests.QuestInfoLst[1].QuestRemainTime);
+				Play.Until(() => false, 20);
+				GameRun.TapButton(QuestRow(map, 1));
 				Assert.True(Play.Until(() => Play.Field<string>(map, "m_next_scene") != null, 300));
 				Assert.Equal("QuestScene", Play.Field<string>(map, "m_next_scene"));
 				Assert.Equal("/quiz/quest/start", run.Commands.Last());
-				Assert.NotNull(Singleton<BelratorGlobal>.Instance.QuestData);
+				Assert.Equal(102, Singleton<BelratorGlobal>.Instance.QuestData.QuestInfo.QuestId);
 			}
 		}
 

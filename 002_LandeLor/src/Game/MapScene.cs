@@ -51,9 +51,18 @@ namespace LandeLor.Game
 
 		private bool m_banners_asked = false;
 
-		// The quests of the area chosen, and the quest being started.
+		// The quests of the area chosen, their list (the plain map base's named buttons, one a
+		// quest) under the caption, the key being used on one of them, and the quest being started.
 		private QuestShow m_quest_show = null;
+		private clQGuiMapBase m_quest_list = null;
+		private clQGuiMenuCaption m_caption = null;
+		private QuestMapKeyUse m_key_use = null;
+		private int m_key_quest = -1;
+		private bool m_list_in = false;
 		private QuestData m_quest = null;
+
+		// The challenge button's incomplete count being turned off.
+		private QuestMapIncompOff m_incomp_off = null;
 
 		// The screens the map opens over itself (gift box, events, arena...).
 		private LocalSceneList m_local_scene = null;
@@ -77,8 +86,11 @@ namespace LandeLor.Game
 			get { return m_proto.response_; }
 		}
 
-		/// <summary>The map panel of a map id; null for an id the game has no map of.</summary>
-		public static clQGuiMapBaseEx CreateMap( int mapId )
+		/// <summary>
+		/// The map panel of a map id; null for an id the game has no map of. The floating island
+		/// with a seventh area is its later form (clQGuiMap3b, sub map 1).
+		/// </summary>
+		public static clQGuiMapBaseEx CreateMap( int mapId, int areaCount )
 		{
 			switch( mapId ) {
 			case BelratorGlobal.MAP_ID_KINGDOM:
@@ -86,7 +98,7 @@ namespace LandeLor.Game
 			case BelratorGlobal.MAP_ID_UNDER_GROUND:
 				return new clQGuiMap02();
 			case BelratorGlobal.MAP_ID_FLOAT_ISLAND:
-				return new clQGuiMap03();
+				return ( areaCount > 6 ) ? (clQGuiMapBaseEx)new clQGuiMap3b() : new clQGuiMap03();
 			case BelratorGlobal.MAP_ID_MAP04_NAME:
 				return new clQGuiMap04();
 			}
@@ -102,6 +114,9 @@ namespace LandeLor.Game
 			m_root.Load();
 			m_container = new clQGuiMapContainerEx();
 			m_container.Load();
+			m_caption = new clQGuiMenuCaption( LanbeTix.Gfx.PostRenderManager.emGuiLayer.POPUP4 );
+			m_caption.SetDelegate( new CaptionDelegate( this ) );
+			m_caption.Load();
 			SendMap( 0 );
 		}
 
@@ -132,7 +147,7 @@ namespace LandeLor.Game
 				if( mapId == 0 ) {
 					mapId = (int)m_proto.response_.HomeMap;
 				}
-				map = CreateMap( mapId );
+				map = CreateMap( mapId, m_proto.response_.MapAreaInfoList.Count );
 				if( map == null ) {
 					return null;
 				}
@@ -152,16 +167,22 @@ namespace LandeLor.Game
 			BelratorGlobal global = Singleton<BelratorGlobal>.Instance;
 			for( int id = 1; id <= global.m_map_anim_info.Length; id++ ) {
 				BelratorGlobal.MapAnimInfo info = global.m_map_anim_info[ id - 1 ];
-				if( info.MapId == mapId && Singleton<clSaveData>.Instance.IsMapAnimEnd( id ) ) {
+				if( info.MapId == mapId && info.MapSubId == SubId( map ) && Singleton<clSaveData>.Instance.IsMapAnimEnd( id ) ) {
 					map.SetPartsEnd( info.AnimIdx );
 				}
 			}
 			return map;
 		}
 
+		// The sub map of a map panel: 1 for the floating island's later form.
+		private static int SubId( clQGuiMapBaseEx map )
+		{
+			return ( map is clQGuiMap3b ) ? 1 : 0;
+		}
+
 		protected override bool DoUpdateEnter()
 		{
-			if( LoadedMap( ref m_map, ref m_map_id ) == null || !m_root.IsReady() || !m_container.IsReady() || !IsReady() ) {
+			if( LoadedMap( ref m_map, ref m_map_id ) == null || !m_root.IsReady() || !m_container.IsReady() || !m_caption.IsReady() || !IsReady() ) {
 				return false;
 			}
 			// The banners' textures are fetched once the board has loaded.
@@ -226,7 +247,7 @@ namespace LandeLor.Game
 			if( m_proto.response_.MapAreaInfoList.Count < 6 ) {
 				return;
 			}
-			int id = global.GetNeadToDoMapAnimId( m_map_id, 0, m_proto.response_.MapAreaInfoList );
+			int id = global.GetNeadToDoMapAnimId( m_map_id, SubId( m_map ), m_proto.response_.MapAreaInfoList );
 			if( id <= 0 || global.m_map_anim_info[ id - 1 ].MapId != m_map_id ) {
 				return;
 			}
@@ -306,6 +327,22 @@ namespace LandeLor.Game
 			get { return ( m_quest_show == null || m_quest_show.IsRun() || m_quest_show.GetResponseCode() < 0 ) ? null : m_quest_show.response_; }
 		}
 
+		/// <summary>A quest of the area's list that a key opens and that no key has opened yet.</summary>
+		public bool IsKeyLocked( int index )
+		{
+			QuestShow.Response.QuestInfo quest = Quests.QuestInfoLst[ index ];
+			return quest.OpenKeyType != 0 && quest.QuestRemainTime <= 0;
+		}
+
+		/// <summary>Uses a key on a quest of the area's list (QuestMapKeyUse); it stays open for the time the reply gives.</summary>
+		public void UseKey( int index )
+		{
+			m_key_quest = index;
+			m_key_use = new QuestMapKeyUse();
+			m_key_use.request_.QuestId = Quests.QuestInfoLst[ index ].QuestId;
+			m_key_use.Send();
+		}
+
 		/// <summary>
 		/// Starts a quest of the area's list with the current party and the helper chosen; once the
 		/// server has set it up, the quest battle takes it (BelratorGlobal.QuestData).
@@ -314,6 +351,7 @@ namespace LandeLor.Game
 		{
 			QuestShow.Response.QuestInfo quest = Quests.QuestInfoLst[ index ];
 			m_quest = new QuestData();
+			m_quest.QuestInfo = quest;
 			m_quest.Request( quest.QuestId, quest.QuestType, quest.EventType, Singleton<clSaveData>.Instance.CurrentPartyNo,
 				helperUniqueId, helperUserId, helperFollowKind );
 		}
@@ -332,6 +370,22 @@ namespace LandeLor.Game
 				}
 				return;
 			}
+			if( m_key_use != null ) {
+				if( m_key_use.IsRun() ) {
+					return;
+				}
+				if( m_key_use.GetResponseCode() >= 0 ) {
+					Quests.QuestInfoLst[ m_key_quest ].QuestRemainTime = m_key_use.response_.KeyRemainTime;
+				}
+				m_key_use = null;
+			}
+			if( m_incomp_off != null && !m_incomp_off.IsRun() ) {
+				if( m_incomp_off.GetResponseCode() >= 0 ) {
+					m_proto.response_.IncompleteMissionNum = 0;
+					m_root.SetMissionNum( 0 );
+				}
+				m_incomp_off = null;
+			}
 			if( m_local_scene.Count > 0 ) {
 				m_local_scene.DoUpdate();
 				// The back key goes to the screen over the map.
@@ -344,6 +398,11 @@ namespace LandeLor.Game
 				UpdateMove();
 				return;
 			}
+			if( m_quest_show != null ) {
+				UpdateQuestList();
+				this.UpdateLua( UnityEngine.Time.deltaTime );
+				return;
+			}
 			int area = m_map.GetTriggerButtonNo();
 			if( area >= 0 ) {
 				m_area = area;
@@ -353,6 +412,11 @@ namespace LandeLor.Game
 				}
 			}
 			int btn = m_root.GetTriggerButtonNo();
+			// The incomplete missions counted on the challenge button are marked seen as it opens them.
+			if( btn == BTN_CHALLENGE && m_proto.response_.IncompleteMissionNum > 0 && m_incomp_off == null ) {
+				m_incomp_off = new QuestMapIncompOff();
+				m_incomp_off.Send();
+			}
 			if( btn == BTN_GIFT || btn == BTN_EVENT || btn == BTN_ARENA || btn == BTN_CHALLENGE ) {
 				LuaFunction func = m_lua.GetFunction( "MapButtonCallback" );
 				if( func != null ) {
@@ -368,6 +432,77 @@ namespace LandeLor.Game
 				}
 			}
 			this.UpdateLua( UnityEngine.Time.deltaTime );
+		}
+
+		// The area's quests once they have come: a named button a quest (up to the list's eight),
+		// under the caption with the area's name; a quest tapped goes to the script's QuestSelected.
+		private void UpdateQuestList()
+		{
+			if( m_quest_show.IsRun() ) {
+				return;
+			}
+			if( m_quest_show.GetResponseCode() < 0 ) {
+				// The session has shown the error.
+				m_quest_show = null;
+				return;
+			}
+			int count = System.Math.Min( Quests.QuestInfoLst.Count, 8 );
+			if( m_quest_list == null ) {
+				m_quest_list = new clQGuiMapBase( "map_sw_quest_list_layout", "map_com_pack", "sw_quest_list_root", "sw_quest_list_list",
+					count, LanbeTix.Gfx.PostRenderManager.emGuiLayer.POPUP1 );
+				m_quest_list.Load();
+				return;
+			}
+			if( !m_quest_list.IsReady() ) {
+				return;
+			}
+			if( !m_list_in ) {
+				for( int i = 0; i < count; i++ ) {
+					m_quest_list.SetText( i, Quests.QuestInfoLst[ i ].QuestName );
+				}
+				m_caption.ChangeText( m_proto.response_.MapAreaInfoList[ m_area ].AreaName );
+				m_quest_list.In();
+				m_caption.In();
+				m_list_in = true;
+				return;
+			}
+			int quest = m_quest_list.GetTriggerButtonNo();
+			if( quest >= 0 ) {
+				LuaFunction func = m_lua.GetFunction( "QuestSelected" );
+				if( func != null ) {
+					func.Call( quest );
+				}
+			}
+			else if( InputManager.Instance.EdgeBackButton && BackKeyPopupProc() ) {
+				CloseQuests();
+			}
+		}
+
+		/// <summary>Closes the area's quest list and goes back to the map.</summary>
+		public void CloseQuests()
+		{
+			if( m_quest_list != null ) {
+				m_quest_list.Delete();
+				m_quest_list = null;
+			}
+			m_caption.Out();
+			m_list_in = false;
+			m_quest_show = null;
+			m_area = -1;
+		}
+
+		/// <summary>The caption's back arrow closes the quest list.</summary>
+		private class CaptionDelegate : InputDelegate
+		{
+			public CaptionDelegate( MapScene parent ) : base( parent )
+			{
+			}
+
+			public override bool AnimeEndFunc( params object[] param )
+			{
+				( (MapScene)ParentScene ).CloseQuests();
+				return true;
+			}
 		}
 
 		// A move: the next map's reply and panel, then the slide; the old map goes once the
@@ -422,7 +557,7 @@ namespace LandeLor.Game
 
 		protected override bool DoUpdateLeave()
 		{
-			foreach( clQGuiBase panel in new clQGuiBase[] { m_root, m_container, m_map, m_next } ) {
+			foreach( clQGuiBase panel in new clQGuiBase[] { m_root, m_container, m_map, m_next, m_quest_list, m_caption } ) {
 				if( panel != null ) {
 					panel.Delete();
 				}
