@@ -253,5 +253,37 @@ namespace LandeLor.Tests
 				Assert.Equal(0, map.NextMap(MapScene.BTN_RIGHT));
 			}
 		}
+
+		[Fact]
+		public void TheFloatingIslandWithASeventhAreaIsItsLaterFormWithItsOwnUnlock()
+		{
+			using (GameRun run = new GameRun())
+			{
+				run.Server.Api.AnswerNext("/quiz/quest/map", GameDataTests.MapReply(3, GameDataTests.Areas(3, 3, 3, 3, 3, 3, 2)));
+				MapScene map = OpenMap(run);
+				Assert.IsType<clQGuiMap3b>(Map(map));
+				// Sub map 1's piece plays; the island's barriers (sub map 0) are not asked for.
+				Assert.True(Singleton<clSaveData>.Instance.IsMapAnimEnd(BelratorGlobal.MAP_ANIM_ID_3b_00));
+				Assert.False(Singleton<clSaveData>.Instance.IsMapAnimEnd(BelratorGlobal.MAP_ANIM_ID_03_00));
+				Assert.Equal("ANIM_IN", Play.Field<object>(Play.Field<clQGuiBase>(Map(map), "m_icon"), "m_phase").ToString());
+				Assert.Equal(7, Play.Field<List<clQGuiCommonArea>>(Map(map), "m_btn_list").Count);
+			}
+		}
+
+		[Fact]
+		public void TheChallengeButtonMarksItsIncompleteMissionsSeen()
+		{
+			using (GameRun run = new GameRun())
+			{
+				// The stand-in's reply counts two incomplete missions.
+				MapScene map = OpenMap(run);
+				clQGuiBase challenge = Play.Field<clQGuiBase>(Play.Field<clQGuiBase>(map, "m_root"), "m_challenge_btn");
+				Assert.True(Shown(challenge, "num_1"));
+				GameRun.TapButton(challenge);
+				Assert.True(Play.Until(() => !Shown(challenge, "num_1"), 300));
+				Assert.Contains("/quiz/quest/incompoff", run.Commands);
+				Assert.Equal(0, map.MapInfo.IncompleteMissionNum);
+			}
+		}
 	}
 }
