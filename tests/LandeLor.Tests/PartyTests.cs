@@ -310,6 +310,46 @@ namespace LandeLor.Tests
 		}
 
 		[Fact]
+		public void AHeldMonsterShowsItsDetailAndItsFavouriteMarkIsClearedAndSet()
+		{
+			using (GameRun run = new GameRun())
+			{
+				PartyScene party = OpenParty(run);
+				GameRun.TapButton(Menu(party).GetButton(enPartyMenuContent.eContent_Train));
+				PowerUpScene power = Top<PowerUpScene>(party);
+				List<clQGuiCharaListPanel> panels = Play.Field<List<clQGuiCharaListPanel>>(power, "m_panels");
+				GameRun.UntilOn(() => panels.Count > 1 ? panels[1] : null);
+				// Held as a finger is, the panel opens the detail of its monster.
+				ViewBase root = Play.Field<Layout>(panels[1].Icon, "layout").Root;
+				float x = root.AbsoluteX + root.Width / 2, y = root.AbsoluteY + root.Height / 2;
+				Play.Touch(TouchPhase.Began, x, y);
+				Assert.True(Play.Until(() => !Play.Queue(TouchPhase.Stationary, x, y) && Play.Field<LocalSceneList>(party, "m_local_scene").Current is CharaDetailScene, 120));
+				Play.Touch(TouchPhase.Ended, x, y);
+				CharaDetailScene detail = Top<CharaDetailScene>(party);
+				Assert.Equal("/quiz/monster/detail", run.Commands.Last());
+				Assert.Equal("Puddle Sprite", GameRun.Shows(() => GameRun.Panel(detail, "m_gui"), "root_sum_en2_name_txt"));
+				CardData card = Singleton<BelratorGlobal>.Instance.InfomationCard;
+				Assert.Equal(new[] { 1002, 5, 30, 420, 135, 1 }, new[] { card.UniqueID, card.Lv, card.MaxLv, card.HP, card.STR, card.Favorite });
+
+				// The caption's detail button clears the mark the reply gave, then sets it again.
+				clQGuiBase favorite = GameRun.Panel(GameRun.Panel(detail, "m_caption"), "m_detail_button");
+				GameRun.UntilOn(() => favorite);
+				GameRun.TapButton(favorite);
+				Assert.Equal("Removed from favourites.", PopUpText());
+				Assert.Equal("/quiz/monster/favorite_reset", run.Commands.Last());
+				Assert.Equal(0, card.Favorite);
+				GameRun.TapButton(favorite);
+				Assert.Equal("Added to favourites.", PopUpText());
+				Assert.Equal("/quiz/monster/favorite_set", run.Commands.Last());
+				Assert.Equal(1, card.Favorite);
+
+				// Back leaves for the box.
+				Input.QueueKeyDown(KeyCode.Escape);
+				Top<PowerUpScene>(party);
+			}
+		}
+
+		[Fact]
 		public void EvolutionCountsTheStonesAsksFirstAndEvolvesTheChosenMonster()
 		{
 			using (GameRun run = new GameRun())
