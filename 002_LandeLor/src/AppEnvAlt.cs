@@ -30,6 +30,9 @@ public static class AppEnvAlt
 	/// <summary>The login information pages, "&lt;page&gt;.html" under it.</summary>
 	public static string InformationBaseUrl = ServerUri + "res/info/";
 
+	/// <summary>A player's forum page is "&lt;user id&gt;.html" under it.</summary>
+	public static string ForumBaseUrl = ServerUri + "res/forum/";
+
 	/// <summary>Protocol version, sent in the Protocol-Version header.</summary>
 	public static int ProtoVer = 1;
 

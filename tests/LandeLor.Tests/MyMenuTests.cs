@@ -169,14 +169,22 @@ namespace LandeLor.Tests
 			return said + " " + run.Commands.Last();
 		}
 
-		// Another player's profile, opened over My Menu as the friend list opens it.
-		private static clQGuiBase OtherProfile(MyMenuScene menu, long userId)
+		// My Menu's friends: the count followed and the players followed, from their replies.
+		private static List<clQGuiFriendListPanel> Friends(MyMenuScene menu)
 		{
-			Singleton<BelratorGlobal>.Instance.InStatusSceneInfo.UserId = userId;
-			menu.CreateLocalScene("StatusScene");
+			List<clQGuiFriendListPanel> rows = Play.Field<List<clQGuiFriendListPanel>>(Local<FriendScene>(menu), "m_panels");
+			GameRun.UntilOn(() => rows.Count > 1 ? rows[1] : null);
+			return rows;
+		}
+
+		// Another player's profile, opened from the friend list by tapping their row.
+		private static StatusScene OtherProfile(MyMenuScene menu, clQGuiFriendListPanel row)
+		{
+			GameRun.UntilOn(() => row);
+			GameRun.TapButton(row);
 			StatusScene status = Local<StatusScene>(menu);
 			Assert.Equal("Mia", GameRun.Shows(() => GameRun.Panel(status, "m_gui"), "root_status_pl_name", 900));
-			return GameRun.Panel(status, "m_gui");
+			return status;
 		}
 
 		// A status/show reply of a player whom the player follows and blocks.
@@ -193,21 +201,43 @@ namespace LandeLor.Tests
 		}
 
 		[Fact]
-		public void AnotherPlayersProfileFollowsUnfollowsBlocksAndUnblocks()
+		public void AFollowedPlayersProfileFollowsUnfollowsBlocksUnblocksAndOpensTheirForum()
 		{
 			using (GameRun run = new GameRun())
 			{
 				MyMenuScene menu = OpenMyMenu(run);
-				clQGuiBase gui = OtherProfile(menu, 51);
+				Press(menu, clQGuiMyMenu.BTN_FRIEND);
+				List<clQGuiFriendListPanel> rows = Friends(menu);
+				Assert.Equal("Following 2/50", Text(GameRun.Panel(Local<FriendScene>(menu), "m_gui"), "ninzu_ninzu"));
+				Assert.Equal(new[] { "Ren Lv 15  Quiz fan. Let's team up!", "Oto Lv 9  New here, still learning." }, rows.Select(r => Text(r, "sw_fr_list_name") + " " + Text(r, "sw_fr_list_txt")));
+				Assert.Equal(new[] { "/quiz/friend/follow_list", "/quiz/friend/menu" }, run.Commands.Skip(run.Commands.Count - 2).OrderBy(c => c));
+
+				clQGuiBase gui = GameRun.Panel(OtherProfile(menu, rows[1]), "m_gui");
+				Assert.Equal(52L, Singleton<BelratorGlobal>.Instance.InStatusSceneInfo.UserId);
 				Assert.Equal("You now follow Mia. /quiz/friend/follow", Toggle(run, GameRun.Panel(gui, "m_followButton")));
 				Assert.Equal("You blocked Mia. /quiz/user_forum/block", Toggle(run, GameRun.Panel(gui, "m_blockButton")));
-				menu.ReleaseLocalScene();
-
+				// Back to the list, and the profile again, now followed and blocked.
+				Input.QueueKeyDown(KeyCode.Escape);
+				Local<FriendScene>(menu);
 				run.Server.Api.AnswerNext("/quiz/status/show", FollowedAndBlocked());
-				gui = OtherProfile(menu, 51);
+				gui = GameRun.Panel(OtherProfile(menu, rows[0]), "m_gui");
 				Assert.Equal("You no longer follow Mia. /quiz/friend/unfollow", Toggle(run, GameRun.Panel(gui, "m_followButton")));
 				Assert.Equal("You unblocked Mia. /quiz/user_forum/unblock", Toggle(run, GameRun.Panel(gui, "m_blockButton")));
 				Assert.Equal(51L, Singleton<BelratorGlobal>.Instance.InStatusSceneInfo.UserId);
+
+				// The forum: the player's forum page in place of the profile, under their name. The
+				// profile's menu hides its forum button on another player's page (SelectStatusType(0)),
+				// so the delegate the profile gives it runs as the button's end of press runs it.
+				Play.Field<InputDelegate>(gui, "m_comDelegate").AnimeEndFunc();
+				Local<UserForumScene>(menu);
+				Assert.Equal("Ren's forum", GameRun.Shows(() => Singleton<BelratorGlobal>.Instance.Caption, "sw_midasi_midasil"));
+				Assert.True(GameManager.Instance.IsVisiblityWebView());
+				Assert.Equal(AppEnvAlt.ForumBaseUrl + "51.html", Play.Field<WWW>(WebView(), "m_page").url);
+				// Back hides it and shows the list.
+				Input.QueueKeyDown(KeyCode.Escape);
+				Local<FriendScene>(menu);
+				Assert.False(GameManager.Instance.IsVisiblityWebView());
+				Assert.Equal(1, menu.GetLocalSceneCnt());
 			}
 		}
 

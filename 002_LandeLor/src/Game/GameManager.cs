@@ -119,6 +119,15 @@ namespace LandeLor.Game
 			m_webView.SetVisibility(true);
 		}
 
+		/// <summary>Hides the page shown; the view stays for the next one.</summary>
+		public void HideWebView()
+		{
+			if (m_webView != null)
+			{
+				m_webView.SetVisibility(false);
+			}
+		}
+
 		public void DestroyWebView()
 		{
 			if (m_webView != null)

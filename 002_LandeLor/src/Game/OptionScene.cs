@@ -35,10 +35,10 @@ namespace LandeLor.Game
 			m_bgm.Load();
 			m_se.Load();
 			m_push.Load();
-			m_bgm.SetDelegate(new RowDelegate(this, () => ChangeBgm(-1)), new RowDelegate(this, () => ChangeBgm(1)));
-			m_se.SetDelegate(new RowDelegate(this, () => ChangeSe(-1)), new RowDelegate(this, () => ChangeSe(1)));
-			m_push.SetDelegate(new RowDelegate(this, () => m_async_func = AsyncPush()));
-			BelratorGlobal.Instance.Caption.SetDelegate(new RowDelegate(this, Leave));
+			m_bgm.SetDelegate(new ActionDelegate(this, () => ChangeBgm(-1)), new ActionDelegate(this, () => ChangeBgm(1)));
+			m_se.SetDelegate(new ActionDelegate(this, () => ChangeSe(-1)), new ActionDelegate(this, () => ChangeSe(1)));
+			m_push.SetDelegate(new ActionDelegate(this, () => m_async_func = AsyncPush()));
+			BelratorGlobal.Instance.Caption.SetDelegate(new ActionDelegate(this, Leave));
 			m_async_func = AsyncInit();
 		}
 
@@ -140,23 +140,6 @@ namespace LandeLor.Game
 				ShowValues();
 			}
 			SetPermitBtnTouch(true);
-		}
-
-		/// <summary>A row's button (or the caption's back): its action once the press is over.</summary>
-		private class RowDelegate : InputDelegate
-		{
-			private readonly Action m_action;
-
-			public RowDelegate(MainSceneBase parent, Action action) : base(parent)
-			{
-				m_action = action;
-			}
-
-			public override bool AnimeEndFunc(params object[] param)
-			{
-				m_action();
-				return false;
-			}
 		}
 	}
 }

@@ -1,0 +1,58 @@
+using System.Collections;
+
+namespace LandeLor.Game
+{
+	/// <summary>
+	/// A player's forum, opened from their profile's forum button once the profile has left: the
+	/// caption names the player (BelratorGlobal.FriendInfo) and their forum page shows in My
+	/// Menu's web view. Back hides the page and shows what was under the profile.
+	/// </summary>
+	public class UserForumScene : LocalSceneBase
+	{
+		private IEnumerator m_async_func;
+
+		public UserForumScene(LocalSceneList parent) : base(parent)
+		{
+		}
+
+		public override void DoAwake()
+		{
+			InitializeCommonGui();
+			m_async_func = AsyncInit();
+		}
+
+		public override void DoUpdate()
+		{
+			if (SceneState == STATE.eState_Awake && m_async_func == null)
+			{
+				DoAwake();
+			}
+			else if (m_async_func != null && !m_async_func.MoveNext())
+			{
+				m_async_func = null;
+				SceneState = STATE.eState_Update;
+			}
+		}
+
+		private IEnumerator AsyncInit()
+		{
+			SetPermitBtnTouch(false);
+			while (!IsReady())
+			{
+				yield return null;
+			}
+			clFriendInfo friend = GetGlobal().FriendInfo;
+			BelratorGlobal.Instance.Caption.SetDelegate(new ActionDelegate(this, Leave));
+			BelratorGlobal.Instance.Caption.ChangeTextForum(friend.UserName);
+			BelratorGlobal.Instance.Caption.In();
+			GameManager.Instance.OpenWebView(AppEnvAlt.ForumBaseUrl + friend.UserId + ".html");
+			SetPermitBtnTouch(true);
+		}
+
+		public override void Release()
+		{
+			GameManager.Instance.HideWebView();
+			BelratorGlobal.Instance.Caption.Off();
+		}
+	}
+}
