@@ -20,7 +20,7 @@ namespace LandeLor.Tests
 		}
 
 		// What the last request carried after its path, as the server read it.
-		private static List<object> LastRequest(global::GameServer.GameServer server)
+		internal static List<object> LastRequest(global::GameServer.GameServer server)
 		{
 			byte[] body = server.Api.Requests.Last().Value;
 			int end = Array.IndexOf(body, (byte)'\n');

@@ -242,6 +242,45 @@ namespace LandeLor.Tests
 		}
 
 		[Fact]
+		public void TrophiesListEachAchievementAchievedOrItsGoal()
+		{
+			using (GameRun run = new GameRun())
+			{
+				MyMenuScene menu = OpenMyMenu(run);
+				Press(menu, clQGuiMyMenu.BTN_TROPHY);
+				TrophyScene trophies = Local<TrophyScene>(menu);
+				List<clQGuiTorophyList> rows = Play.Field<List<clQGuiTorophyList>>(trophies, "m_panels");
+				GameRun.UntilOn(() => rows.Count > 3 ? rows[3] : null);
+				Assert.Equal("/quiz/achievement/top", run.Commands.Last());
+				Assert.Equal(new[] { "Rookie Collector: Achieved!", "Monster Master: Goal: 30", "Friendly: Achieved!", "Social Star: Goal: 10" }, rows.Select(r => Text(r, "sw_list_name") + ": " + Text(r, "sw_list_txt")));
+				Assert.Equal("Trophies", Text(Singleton<BelratorGlobal>.Instance.Caption, "sw_midasi_midasil2"));
+			}
+		}
+
+		[Theory]
+		[InlineData("", null, null)]
+		[InlineData(" LDL-2026 ", "LDL-2026", "The serial code was accepted. Your reward is in the gift box.")]
+		public void ASerialCodeTypedIsSentAndToldWhenTakenAndNothingTypedSendsNothing(string typed, string sent, string told)
+		{
+			using (GameRun run = new GameRun())
+			{
+				MyMenuScene menu = OpenMyMenu(run);
+				int before = run.Commands.Count;
+				Press(menu, clQGuiMyMenu.BTN_SERIAL);
+				Local<SerialCodeScene>(menu);
+				TouchScreenKeyboard.QueueText(typed);
+				if (told != null)
+				{
+					Assert.Equal(told, GameRun.Shows(() => Singleton<BelratorGlobal>.Instance.PopWin1, "root_pop01_poptxt_00"));
+					GameRun.TapPopUpOk();
+				}
+				Assert.True(Play.Until(() => menu.GetLocalSceneCnt() == 0, 600));
+				Assert.Equal(sent == null ? new string[0] : new[] { "/quiz/serialcode/input" }, run.Commands.Skip(before));
+				Assert.True(sent == null || sent == (string)MyMenuCommandTests.LastRequest(run.Server)[0]);
+			}
+		}
+
+		[Fact]
 		public void OptionsKeepAVolumeChangedWithTheArrowsAndSendThePushOptIn()
 		{
 			using (GameRun run = new GameRun())
