@@ -281,6 +281,21 @@ namespace LandeLor.Tests
 		}
 
 		[Fact]
+		public void TheInformationPagesSerialBannerBringsMyMenuBackOnTheSerialCode()
+		{
+			using (GameRun run = new GameRun())
+			{
+				MyMenuScene menu = OpenMyMenu(run);
+				Press(menu, clQGuiMyMenu.BTN_INFORMATION);
+				Assert.True(Play.Until(() => GameManager.Instance.IsVisiblityWebView()));
+				WebView().CallFromJS("SERIAL,0");
+				Assert.True(Play.Until(() => run.Scene is MyMenuScene && run.Scene != menu, 900));
+				Local<SerialCodeScene>((MyMenuScene)run.Scene);
+				Assert.Equal(0, Singleton<BelratorGlobal>.Instance.BunnerData._type);
+			}
+		}
+
+		[Fact]
 		public void OptionsKeepAVolumeChangedWithTheArrowsAndSendThePushOptIn()
 		{
 			using (GameRun run = new GameRun())
