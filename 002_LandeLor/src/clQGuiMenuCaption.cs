@@ -126,15 +126,18 @@ namespace LandeLor
 		/** テキスト設定 */
 		public void ChangeText( string text )
 		{
-			// The first text slot gets a single space and the text goes in the second slot.
+			// The first text slot gets a single space and the text goes in the second slot, shown
+			// again if ChangeTextForum hid it.
 			SetText( "sw_midasi_midasil", " ", true, false);
 			SetText( "sw_midasi_midasil2", text, true, false);
+			layout.Root.FindViewByExId( "sw_midasi_midasil2" ).enabled = true;
 		}
 		public void ChangeText( string bank, string key )
 		{
 			string text = MessageManager.Instance.GetMessage( bank, key );
 			SetText( "sw_midasi_midasil", " ", true, false);
 			SetText( "sw_midasi_midasil2", text, true, false);
+			layout.Root.FindViewByExId( "sw_midasi_midasil2" ).enabled = true;
 		}
 
 		/** ユーザー名を組み込んだ「マネージャー」表記をセットする */

@@ -233,10 +233,12 @@ namespace LandeLor.Tests
 				Assert.Equal("Ren's forum", GameRun.Shows(() => Singleton<BelratorGlobal>.Instance.Caption, "sw_midasi_midasil"));
 				Assert.True(GameManager.Instance.IsVisiblityWebView());
 				Assert.Equal(AppEnvAlt.ForumBaseUrl + "51.html", Play.Field<WWW>(WebView(), "m_page").url);
-				// Back hides it and shows the list.
+				// Back hides it and shows the list under its own caption.
 				Input.QueueKeyDown(KeyCode.Escape);
 				Local<FriendScene>(menu);
 				Assert.False(GameManager.Instance.IsVisiblityWebView());
+				ViewBase caption = Play.Field<Layout>(Singleton<BelratorGlobal>.Instance.Caption, "layout").FindViewByExId("sw_midasi_midasil2");
+				Assert.True(Play.Until(() => caption.enabled && ((TextView)caption).Text == "Friends"));
 				Assert.Equal(1, menu.GetLocalSceneCnt());
 			}
 		}
