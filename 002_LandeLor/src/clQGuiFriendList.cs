@@ -4,8 +4,8 @@ using LanbeTix.Gfx;
 namespace LandeLor
 {
 	/// <summary>
-	/// The friend screen of My Menu: how many are followed out of the limit, and the players
-	/// as rows (clQGuiFriendListPanel) in its scroll view.
+	/// The friend screen of My Menu: how many are listed out of the limit, the players as rows
+	/// (clQGuiFriendListPanel) in its scroll view, and a button that switches the list.
 	/// </summary>
 	public class clQGuiFriendList : clQGuiBase
 	{
@@ -20,7 +20,12 @@ namespace LandeLor
 			info.layout = "user_fri_root_fr_pos_layout";
 			info.pack_list.Add("user_fri_pack");
 			AddBundleFileInfo(info);
+			Switch = new clQGuiFriendListButton();
+			AddChild("btn_a_00", Switch);
 		}
+
+		/// <summary>Switches between the players followed and the followers.</summary>
+		public clQGuiFriendListButton Switch { get; private set; }
 
 		public void AddPanel(clQGuiFriendListPanel panel)
 		{

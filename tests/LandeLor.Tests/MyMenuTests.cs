@@ -240,6 +240,18 @@ namespace LandeLor.Tests
 				ViewBase caption = Play.Field<Layout>(Singleton<BelratorGlobal>.Instance.Caption, "layout").FindViewByExId("sw_midasi_midasil2");
 				Assert.True(Play.Until(() => caption.enabled && ((TextView)caption).Text == "Friends"));
 				Assert.Equal(1, menu.GetLocalSceneCnt());
+
+				// The list's button switches to the followers.
+				FriendScene friends = Local<FriendScene>(menu);
+				clQGuiBase switcher = GameRun.Panel(GameRun.Panel(friends, "m_gui"), "<Switch>k__BackingField");
+				GameRun.UntilOn(() => switcher);
+				GameRun.TapButton(switcher);
+				Assert.True(Play.Until(() => Text(GameRun.Panel(friends, "m_gui"), "ninzu_ninzu") == "Followers 2/50", 600));
+				GameRun.UntilOn(() => rows.Count > 1 ? rows[1] : null);
+				Assert.Equal("/quiz/friend/follower_list", run.Commands.Last());
+				Assert.Equal(new[] { "Ren", "Kai" }, rows.Select(r => Text(r, "sw_fr_list_name")));
+				OtherProfile(menu, rows[1]);
+				Assert.Equal(53L, Singleton<BelratorGlobal>.Instance.FriendInfo.UserId);
 			}
 		}
 

@@ -5,9 +5,10 @@ using LandeLor.Net;
 namespace LandeLor.Game
 {
 	/// <summary>
-	/// My Menu's friends: the count followed out of the limit (FriendMenu) and the players
-	/// followed (FriendFollowList); a player tapped is taken as BelratorGlobal.FriendInfo and
-	/// their profile opens over the list.
+	/// My Menu's friends: the players followed (FriendFollowList) or, switched with the list's
+	/// button, the followers (FriendFollowerList), each with its count out of the limit
+	/// (FriendMenu). A player tapped is taken as BelratorGlobal.FriendInfo and their profile
+	/// opens over the list.
 	/// </summary>
 	public class FriendScene : LocalSceneBase
 	{
@@ -15,8 +16,9 @@ namespace LandeLor.Game
 
 		private clQGuiFriendList m_gui;
 		private List<clQGuiFriendListPanel> m_panels = new List<clQGuiFriendListPanel>();
+		private List<clFriendInfo> m_users = new List<clFriendInfo>();
+		private bool m_followers;
 		private FriendMenu m_menu;
-		private FriendFollowList m_list;
 		private IEnumerator m_async_func;
 
 		public FriendScene(LocalSceneList parent) : base(parent)
@@ -30,9 +32,7 @@ namespace LandeLor.Game
 			m_gui.Load();
 			m_menu = new FriendMenu();
 			m_menu.Send();
-			m_list = new FriendFollowList();
-			m_list.Send();
-			m_async_func = AsyncInit();
+			m_async_func = AsyncList();
 		}
 
 		public override void DoUpdate()
@@ -46,29 +46,57 @@ namespace LandeLor.Game
 				m_async_func = null;
 				SceneState = STATE.eState_Update;
 			}
-			else if (SceneState == STATE.eState_Update && PermitBtnTouch())
+			else if (SceneState == STATE.eState_Update && m_async_func == null && PermitBtnTouch())
 			{
 				int index = m_panels.FindIndex(p => p.GetOffEdge());
 				if (index >= 0)
 				{
-					OpenProfile(m_list.response_.FollowUserInfoLst[index]);
+					OpenProfile(m_users[index]);
+				}
+				else if (m_gui.Switch.GetOffEdge())
+				{
+					m_followers = !m_followers;
+					m_async_func = AsyncList();
 				}
 			}
 		}
 
-		private IEnumerator AsyncInit()
+		// Asks for the list shown and puts its players in rows.
+		private IEnumerator AsyncList()
 		{
 			SetPermitBtnTouch(false);
-			while (m_menu.IsRun() || m_list.IsRun())
+			FriendFollowList follows = new FriendFollowList();
+			FriendFollowerList followers = new FriendFollowerList();
+			NetBase proto = m_followers ? (NetBase)followers : follows;
+			if (m_followers)
+			{
+				followers.Send();
+			}
+			else
+			{
+				follows.Send();
+			}
+			while (m_menu.IsRun() || proto.IsRun())
 			{
 				yield return null;
 			}
-			if (m_menu.GetResponseCode() != 0 || m_list.GetResponseCode() != 0)
+			if (m_menu.GetResponseCode() != 0 || proto.GetResponseCode() != 0)
 			{
 				Leave();
 				yield break;
 			}
-			foreach (FollowUserInfo user in m_list.response_.FollowUserInfoLst)
+			m_panels.ForEach(p => m_gui.RemoveFromScrollView("list", p, true));
+			m_panels.Clear();
+			m_users.Clear();
+			foreach (FollowUserInfo user in follows.response_.FollowUserInfoLst)
+			{
+				m_users.Add(new clFriendInfo { FollowId = user.FollowId, UserId = user.UserId, UserName = user.UserName, EachFollowFlag = user.EachFollowFlag, UserLevel = user.UserLevel, LeaderMonstId = user.LeaderMonstId, SelfIntroduction = user.SelfIntroduction });
+			}
+			foreach (FollowerUserInfo user in followers.response_.FollowerUserInfoLst)
+			{
+				m_users.Add(new clFriendInfo { FollowId = user.FollowerId, UserId = user.UserId, UserName = user.UserName, EachFollowFlag = user.EachFollowFlag, UserLevel = user.UserLevel, LeaderMonstId = user.LeaderMonstId, SelfIntroduction = user.SelfIntroduction });
+			}
+			foreach (clFriendInfo user in m_users)
 			{
 				clQGuiFriendListPanel panel = new clQGuiFriendListPanel();
 				panel.Load();
@@ -79,18 +107,19 @@ namespace LandeLor.Game
 			{
 				yield return null;
 			}
-			m_gui.SetCount(GetMessage(BANK, "mm_friend_num", m_menu.response_.FollowNum, m_menu.response_.FollowMax));
+			FriendMenu.Response counts = m_menu.response_;
+			m_gui.SetCount(m_followers ? GetMessage(BANK, "mm_follower_num", counts.FollowerNum, counts.FollowerMax) : GetMessage(BANK, "mm_friend_num", counts.FollowNum, counts.FollowMax));
+			m_gui.Switch.ChangeTextImage(m_followers ? "user_fri_btn_a_txt_01" : "user_fri_btn_a_txt_00");
 			for (int i = 0; i < m_panels.Count; i++)
 			{
-				FollowUserInfo user = m_list.response_.FollowUserInfoLst[i];
-				m_panels[i].SetText("sw_fr_list_name", user.UserName);
-				m_panels[i].SetText("sw_fr_list_txt", GetMessage(BANK, "mm_cmn_user_lv", user.UserLevel) + "  " + user.SelfIntroduction);
+				m_panels[i].SetText("sw_fr_list_name", m_users[i].UserName);
+				m_panels[i].SetText("sw_fr_list_txt", GetMessage(BANK, "mm_cmn_user_lv", m_users[i].UserLevel) + "  " + m_users[i].SelfIntroduction);
 			}
 			Resume();
 			SetPermitBtnTouch(true);
 		}
 
-		private void OpenProfile(FollowUserInfo user)
+		private void OpenProfile(clFriendInfo user)
 		{
 			clFriendInfo friend = GetGlobal().FriendInfo;
 			friend.FollowId = user.FollowId;
