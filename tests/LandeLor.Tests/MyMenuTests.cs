@@ -169,14 +169,22 @@ namespace LandeLor.Tests
 			return said + " " + run.Commands.Last();
 		}
 
-		// Another player's profile, opened over My Menu as the friend list opens it.
-		private static clQGuiBase OtherProfile(MyMenuScene menu, long userId)
+		// My Menu's friends: the count followed and the players followed, from their replies.
+		private static List<clQGuiFriendListPanel> Friends(MyMenuScene menu)
 		{
-			Singleton<BelratorGlobal>.Instance.InStatusSceneInfo.UserId = userId;
-			menu.CreateLocalScene("StatusScene");
+			List<clQGuiFriendListPanel> rows = Play.Field<List<clQGuiFriendListPanel>>(Local<FriendScene>(menu), "m_panels");
+			GameRun.UntilOn(() => rows.Count > 1 ? rows[1] : null);
+			return rows;
+		}
+
+		// Another player's profile, opened from the friend list by tapping their row.
+		private static StatusScene OtherProfile(MyMenuScene menu, clQGuiFriendListPanel row)
+		{
+			GameRun.UntilOn(() => row);
+			GameRun.TapButton(row);
 			StatusScene status = Local<StatusScene>(menu);
 			Assert.Equal("Mia", GameRun.Shows(() => GameRun.Panel(status, "m_gui"), "root_status_pl_name", 900));
-			return GameRun.Panel(status, "m_gui");
+			return status;
 		}
 
 		// A status/show reply of a player whom the player follows and blocks.
@@ -193,21 +201,111 @@ namespace LandeLor.Tests
 		}
 
 		[Fact]
-		public void AnotherPlayersProfileFollowsUnfollowsBlocksAndUnblocks()
+		public void AFollowedPlayersProfileFollowsUnfollowsBlocksUnblocksAndOpensTheirForum()
 		{
 			using (GameRun run = new GameRun())
 			{
 				MyMenuScene menu = OpenMyMenu(run);
-				clQGuiBase gui = OtherProfile(menu, 51);
+				Press(menu, clQGuiMyMenu.BTN_FRIEND);
+				List<clQGuiFriendListPanel> rows = Friends(menu);
+				Assert.Equal("Following 2/50", Text(GameRun.Panel(Local<FriendScene>(menu), "m_gui"), "ninzu_ninzu"));
+				Assert.Equal(new[] { "Ren Lv 15  Quiz fan. Let's team up!", "Oto Lv 9  New here, still learning." }, rows.Select(r => Text(r, "sw_fr_list_name") + " " + Text(r, "sw_fr_list_txt")));
+				Assert.Equal(new[] { "/quiz/friend/follow_list", "/quiz/friend/menu" }, run.Commands.Skip(run.Commands.Count - 2).OrderBy(c => c));
+
+				clQGuiBase gui = GameRun.Panel(OtherProfile(menu, rows[1]), "m_gui");
+				Assert.Equal(52L, Singleton<BelratorGlobal>.Instance.InStatusSceneInfo.UserId);
 				Assert.Equal("You now follow Mia. /quiz/friend/follow", Toggle(run, GameRun.Panel(gui, "m_followButton")));
 				Assert.Equal("You blocked Mia. /quiz/user_forum/block", Toggle(run, GameRun.Panel(gui, "m_blockButton")));
-				menu.ReleaseLocalScene();
-
+				// Back to the list, and the profile again, now followed and blocked.
+				Input.QueueKeyDown(KeyCode.Escape);
+				Local<FriendScene>(menu);
 				run.Server.Api.AnswerNext("/quiz/status/show", FollowedAndBlocked());
-				gui = OtherProfile(menu, 51);
+				gui = GameRun.Panel(OtherProfile(menu, rows[0]), "m_gui");
 				Assert.Equal("You no longer follow Mia. /quiz/friend/unfollow", Toggle(run, GameRun.Panel(gui, "m_followButton")));
 				Assert.Equal("You unblocked Mia. /quiz/user_forum/unblock", Toggle(run, GameRun.Panel(gui, "m_blockButton")));
 				Assert.Equal(51L, Singleton<BelratorGlobal>.Instance.InStatusSceneInfo.UserId);
+
+				// The forum: the player's forum page in place of the profile, under their name. The
+				// profile's menu hides its forum button on another player's page (SelectStatusType(0)),
+				// so the delegate the profile gives it runs as the button's end of press runs it.
+				Play.Field<InputDelegate>(gui, "m_comDelegate").AnimeEndFunc();
+				Local<UserForumScene>(menu);
+				Assert.Equal("Ren's forum", GameRun.Shows(() => Singleton<BelratorGlobal>.Instance.Caption, "sw_midasi_midasil"));
+				Assert.True(GameManager.Instance.IsVisiblityWebView());
+				Assert.Equal(AppEnvAlt.ForumBaseUrl + "51.html", Play.Field<WWW>(WebView(), "m_page").url);
+				// Back hides it and shows the list under its own caption.
+				Input.QueueKeyDown(KeyCode.Escape);
+				Local<FriendScene>(menu);
+				Assert.False(GameManager.Instance.IsVisiblityWebView());
+				ViewBase caption = Play.Field<Layout>(Singleton<BelratorGlobal>.Instance.Caption, "layout").FindViewByExId("sw_midasi_midasil2");
+				Assert.True(Play.Until(() => caption.enabled && ((TextView)caption).Text == "Friends"));
+				Assert.Equal(1, menu.GetLocalSceneCnt());
+
+				// The list's button switches to the followers.
+				FriendScene friends = Local<FriendScene>(menu);
+				clQGuiBase switcher = GameRun.Panel(GameRun.Panel(friends, "m_gui"), "<Switch>k__BackingField");
+				GameRun.UntilOn(() => switcher);
+				GameRun.TapButton(switcher);
+				Assert.True(Play.Until(() => Text(GameRun.Panel(friends, "m_gui"), "ninzu_ninzu") == "Followers 2/50", 600));
+				GameRun.UntilOn(() => rows.Count > 1 ? rows[1] : null);
+				Assert.Equal("/quiz/friend/follower_list", run.Commands.Last());
+				Assert.Equal(new[] { "Ren", "Kai" }, rows.Select(r => Text(r, "sw_fr_list_name")));
+				OtherProfile(menu, rows[1]);
+				Assert.Equal(53L, Singleton<BelratorGlobal>.Instance.FriendInfo.UserId);
+			}
+		}
+
+		[Fact]
+		public void TrophiesListEachAchievementAchievedOrItsGoal()
+		{
+			using (GameRun run = new GameRun())
+			{
+				MyMenuScene menu = OpenMyMenu(run);
+				Press(menu, clQGuiMyMenu.BTN_TROPHY);
+				TrophyScene trophies = Local<TrophyScene>(menu);
+				List<clQGuiTorophyList> rows = Play.Field<List<clQGuiTorophyList>>(trophies, "m_panels");
+				GameRun.UntilOn(() => rows.Count > 3 ? rows[3] : null);
+				Assert.Equal("/quiz/achievement/top", run.Commands.Last());
+				Assert.Equal(new[] { "Rookie Collector: Achieved!", "Monster Master: Goal: 30", "Friendly: Achieved!", "Social Star: Goal: 10" }, rows.Select(r => Text(r, "sw_list_name") + ": " + Text(r, "sw_list_txt")));
+				Assert.Equal("Trophies", Text(Singleton<BelratorGlobal>.Instance.Caption, "sw_midasi_midasil2"));
+			}
+		}
+
+		[Theory]
+		[InlineData("", null, null)]
+		[InlineData(" LDL-2026 ", "LDL-2026", "The serial code was accepted. Your reward is in the gift box.")]
+		public void ASerialCodeTypedIsSentAndToldWhenTakenAndNothingTypedSendsNothing(string typed, string sent, string told)
+		{
+			using (GameRun run = new GameRun())
+			{
+				MyMenuScene menu = OpenMyMenu(run);
+				int before = run.Commands.Count;
+				Press(menu, clQGuiMyMenu.BTN_SERIAL);
+				Local<SerialCodeScene>(menu);
+				TouchScreenKeyboard.QueueText(typed);
+				if (told != null)
+				{
+					Assert.Equal(told, GameRun.Shows(() => Singleton<BelratorGlobal>.Instance.PopWin1, "root_pop01_poptxt_00"));
+					GameRun.TapPopUpOk();
+				}
+				Assert.True(Play.Until(() => menu.GetLocalSceneCnt() == 0, 600));
+				Assert.Equal(sent == null ? new string[0] : new[] { "/quiz/serialcode/input" }, run.Commands.Skip(before));
+				Assert.True(sent == null || sent == (string)MyMenuCommandTests.LastRequest(run.Server)[0]);
+			}
+		}
+
+		[Fact]
+		public void TheInformationPagesSerialBannerBringsMyMenuBackOnTheSerialCode()
+		{
+			using (GameRun run = new GameRun())
+			{
+				MyMenuScene menu = OpenMyMenu(run);
+				Press(menu, clQGuiMyMenu.BTN_INFORMATION);
+				Assert.True(Play.Until(() => GameManager.Instance.IsVisiblityWebView()));
+				WebView().CallFromJS("SERIAL,0");
+				Assert.True(Play.Until(() => run.Scene is MyMenuScene && run.Scene != menu, 900));
+				Local<SerialCodeScene>((MyMenuScene)run.Scene);
+				Assert.Equal(0, Singleton<BelratorGlobal>.Instance.BunnerData._type);
 			}
 		}
 
