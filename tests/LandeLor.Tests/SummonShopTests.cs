@@ -152,6 +152,38 @@ namespace LandeLor.Tests
 			}
 		}
 
+		[Fact]
+		public void ASummonsBannerTurnsEveryFiveSecondsAndWithItsArrowsAndItsSaleEndIsShown()
+		{
+			using (GameRun run = new GameRun())
+			{
+				SummonScene scene = Open<SummonScene>(run, 2);
+				clQGuiSummonMain top = Top(scene, 0);
+				clQGuiSummonMenuButton large = Play.Field<clQGuiSummonMenu>(scene, "m_menu").GetButton(0);
+				Assert.Equal("Until 2025/12/21", ButtonText(Play.Field<clQGuiBase>(large, "m_saletime"), "sw_saletime_txtnun"));
+				clQGuiSummonBannerContainer set = Play.Field<clQGuiSummonBannerContainer>(top, "m_bunner");
+				Assert.Equal("Until 2025/12/21", ButtonText(Play.Field<clQGuiBase>(set, "m_saleTime"), "sw_saletime_txtnun"));
+
+				// Banner 1's three pictures are its pages, a dot each; the first is up.
+				clQGuiSummonBanner banner = Play.Field<clQGuiSummonBanner>(set, "m_bunner");
+				Assert.True(Play.Until(() => banner.TextureLoadedEnd() && On(banner), 600));
+				Assert.Equal(3, Play.Field<List<ImageView>>(set, "m_page_guide").Count);
+				Assert.Equal(0, banner.TextureID);
+				float shown = Time.time;
+				Assert.True(Play.Until(() => banner.TextureID == 1, 300));
+				Assert.True(Time.time - shown >= 5f);
+
+				// The left arrow goes back a page, past the first to the last.
+				List<clQGuiButton> arrows = Play.Field<List<clQGuiButton>>(set, "m_Arrow");
+				for (int page = 0; page >= -1; page--)
+				{
+					Assert.True(Play.Until(() => banner.IsOn()));
+					GameRun.TapButton(arrows[0]);
+					Assert.True(Play.Until(() => banner.TextureID == (page + 3) % 3, 60));
+				}
+			}
+		}
+
 		private static string ButtonText(clQGuiBase button, string exId)
 		{
 			return ((TextView)Play.Field<Layout>(button, "layout").FindViewByExId(exId)).Text;

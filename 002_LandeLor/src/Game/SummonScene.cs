@@ -206,7 +206,15 @@ namespace LandeLor.Game
 				buttons[i].SetDailyFree(info.Free != 0);
 				buttons[i].SetTimeLimitDraw(false);
 				buttons[i].SetNum(0);
-				buttons[i].RemoveViewSale();
+				// A summon whose end is shown carries its sale tag and end (large banners only).
+				if (info.EndTimeDisp != 0)
+				{
+					buttons[i].SetSaleTime(SaleTime(info.EndTime));
+				}
+				else
+				{
+					buttons[i].RemoveViewSale();
+				}
 				m_menu.AddList(buttons[i]);
 			}
 			// The banners come in with the list once they hang in it.
@@ -239,6 +247,7 @@ namespace LandeLor.Game
 			m_top = two ? (clQGuiSummonMain)new clQGuiSummonMain_00() : new clQGuiSummonMain_01();
 			m_top.SetDelegate(new TapDelegate(this));
 			m_top.Load();
+			m_top.LoadCommonUvList(Mathf.Clamp((int)m_gacha.BgType - 1, 0, 2));
 			List<clQGuiSummonButton> buttons = new List<clQGuiSummonButton>();
 			for (int i = 0; i < m_gacha.BtnTypeList.Count && i < 2; i++)
 			{
@@ -255,7 +264,16 @@ namespace LandeLor.Game
 				buttons[i].SetButtonPalam(m_gacha.Type, Price(i), IsFree(i), false);
 			}
 			m_top.SetComment(m_gacha.Comment);
-			m_top.RemoveSaleTime();
+			// The banner rotator: each picture of the summon's banner bundle is a page.
+			m_top.SetBunner((int)m_gacha.TextureId);
+			if (m_gacha.EndTimeDisp != 0)
+			{
+				m_top.SetSaleTime(SaleTime(m_gacha.EndTimeStamp));
+			}
+			else
+			{
+				m_top.RemoveSaleTime();
+			}
 			m_menu.Out();
 			m_top.In();
 			permitBtnTouch = true;
@@ -284,6 +302,12 @@ namespace LandeLor.Game
 				yield return null;
 			}
 			DeleteTop();
+		}
+
+		// The end of a summon's sale, as its day on the device's clock.
+		private string SaleTime(long endTime)
+		{
+			return Singleton<TextReplace>.Instance.Str(GetMessage(BANK, "summon_saletime"), Utility.GetDayStringFromUNIXTime(endTime));
 		}
 
 		private bool IsFree(int button)
