@@ -195,6 +195,8 @@ namespace LandeLor.Tests
 			using (GameRun run = new GameRun())
 			{
 				ShopScene scene = Open<ShopScene>(run, 3);
+				Singleton<BelratorGlobal>.Instance.PlayerInfo.Jems = 10;
+				GameRun.TapButton(ShopButton(scene, 0));
 				clQGuiShopGem shop = null;
 				Assert.True(Play.Until(() => On(shop = Play.Field<clQGuiShopGem>(scene, "m_shop")) && shop.PanelNum == 4 && On(Play.Field<List<clQGuiShopButtonGem>>(shop, "m_panels")[3]), 900));
 				List<clQGuiShopButtonGem> packs = Play.Field<List<clQGuiShopButtonGem>>(shop, "m_panels");
@@ -214,6 +216,60 @@ namespace LandeLor.Tests
 				Assert.Equal("/quiz/shop/purchase", run.Commands.Last());
 				Assert.Contains("GPA.0000", System.Text.Encoding.UTF8.GetString(run.Server.Api.Requests.Last().Value));
 				Assert.Equal(0, Purchase.GetUnsentReceiptCount());
+				// The pack's 30 gems are credited.
+				Assert.Equal(40, Singleton<BelratorGlobal>.Instance.PlayerInfo.Jems);
+			}
+		}
+
+		// The shop's buttons are up: the one of that index (0 gems, 1 recovery, 2 box, 3 free gems).
+		private static clQGuiShopButton ShopButton(ShopScene scene, int index)
+		{
+			List<clQGuiShopButton> buttons = Play.Field<List<clQGuiShopButton>>(scene, "m_buttons");
+			Assert.True(Play.Until(() => On(Play.Field<clQGuiBase>(scene, "m_menu")) && buttons.TrueForAll(On) && Play.Field<bool>(scene, "permitBtnTouch"), 900));
+			return buttons[index];
+		}
+
+		private static string Shop(string key)
+		{
+			return Singleton<MessageManager>.Instance.GetMessage("T_Shop", key);
+		}
+
+		[Fact]
+		public void RecoveryIsRefusedWhileGemsFallShortAndPaidWithGemsElseBoxExpansionAskedAndFreeGemsTaken()
+		{
+			using (GameRun run = new GameRun())
+			{
+				ShopScene scene = Open<ShopScene>(run, 3);
+				clPlayerInfo player = Singleton<BelratorGlobal>.Instance.PlayerInfo;
+				player.Jems = ShopScene.RECOVERY_COST - 1;
+				player.MpMax = 20;
+				player.MpNow = 3;
+				player.HolderMax = 50;
+
+				// Recovery: refused while the gems fall short, nothing sent.
+				GameRun.TapButton(ShopButton(scene, 1));
+				Assert.Equal(Shop("shop_short_gem"), PopUpText(Singleton<BelratorGlobal>.Instance.PopWin1));
+				GameRun.TapPopUpOk();
+				// Then asked and paid for: the magic power is full, the gems taken.
+				player.Jems = 12;
+				GameRun.TapButton(ShopButton(scene, 1));
+				clQGuiPopWin02 ask = Singleton<BelratorGlobal>.Instance.PopWin2;
+				Assert.Equal(Shop("shop_recovery_confirm").Replace("{%num}", "5"), GameRun.Shows(() => ask, "root_pop02_poptxt_00"));
+				GameRun.Tap(390, 580);
+				Assert.True(Play.Until(() => player.MpNow == 20, 600));
+				Assert.Equal(7, player.Jems);
+
+				// Box expansion declined: nothing sent, nothing taken.
+				GameRun.TapButton(ShopButton(scene, 2));
+				GameRun.Shows(() => ask, "root_pop02_poptxt_00");
+				GameRun.Tap(150, 580);
+				// Free gems: 5 to take, 3 times left; taken.
+				GameRun.TapButton(ShopButton(scene, 3));
+				Assert.Equal("Receive 5 free gems? You may receive them 3 more times.", GameRun.Shows(() => ask, "root_pop02_poptxt_00"));
+				GameRun.Tap(390, 580);
+				Assert.True(Play.Until(() => player.Jems == 12, 600));
+				Assert.Equal(new[] { "/quiz/shop/show", "/quiz/shop/recovery", "/quiz/shop/spfree_cfm", "/quiz/shop/spfree" }, run.Commands.Skip(1));
+				Assert.Equal(50, player.HolderMax);
 			}
 		}
 	}

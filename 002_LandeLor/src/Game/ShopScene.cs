@@ -9,15 +9,36 @@ using LandeLor.Net;
 namespace LandeLor.Game
 {
 	/// <summary>
-	/// The gem shop, from main menu button 3: the packs on sale (ShopShow) with the store's prices.
-	/// A pack pressed opens a transaction (ShopTrxstart) and the store's purchase flow; one that
+	/// The shop, from main menu button 3: four buttons, gems, magic power recovery, box expansion
+	/// and special free gems. Gems lists the packs on sale (ShopShow) with the store's prices; a
+	/// pack pressed opens a transaction (ShopTrxstart) and the store's purchase flow, and one that
 	/// ends unpaid cancels the transaction (ShopTrxcancel). A paid receipt, whenever the store
-	/// hands one over, goes to the server (ShopPurchaseAndroid) and is consumed once the server has
-	/// taken it. The caption's back button, or the back key, goes back to the map.
+	/// hands one over, goes to the server (ShopPurchaseAndroid); one the server took is consumed
+	/// and its gems credited, one it refused is sent again, and one consumed after the store's
+	/// last try is reported as deficient (ShopDeficient). Recovery (ShopRecovery) and expansion
+	/// (ShopHolderUp) cost gems and are refused while the player holds fewer; special free gems
+	/// (ShopSpfreeCfm, ShopSpfree) are taken while some are left. The caption's back button, or
+	/// the back key, goes back from the packs to the buttons and from the buttons to the map.
 	/// </summary>
 	public class ShopScene : GameSceneBase
 	{
 		private const string BANK = "T_Shop";
+
+		// The shop's buttons, in the order of clQGuiShopButton's icons.
+		private const int BTN_GEM = 0;
+		private const int BTN_RECOVERY = 1;
+		private const int BTN_HOLDER_UP = 2;
+		private const int BTN_SPFREE = 3;
+
+		/// <summary>Gems a magic power recovery costs, and a box expansion.</summary>
+		public const int RECOVERY_COST = 5;
+		public const int HOLDER_UP_COST = 5;
+
+		/// <summary>Places a box expansion adds.</summary>
+		public const int HOLDER_UP_NUM = 5;
+
+		private clQGuiBase m_menu;
+		private List<clQGuiShopButton> m_buttons = new List<clQGuiShopButton>();
 
 		private clQGuiMenuCaption m_caption;
 		private clQGuiShopGem m_shop;
@@ -27,7 +48,8 @@ namespace LandeLor.Game
 		private int m_tapped = -1;
 		private bool m_back;
 
-		// The receipt being sent, while it is.
+		// The receipt being sent, while it is, and its command.
+		private PurchaseReceipt m_receipt;
 		private ShopPurchaseAndroid m_receipt_send;
 
 		protected override void DoAwake()
@@ -45,15 +67,28 @@ namespace LandeLor.Game
 			m_shop = new clQGuiShopGem();
 			m_shop.SetDelegate(new TapDelegate(this));
 			m_shop.Load();
+			m_menu = new clQGuiBase(PostRenderManager.emGuiLayer.DEFAULT);
+			clQGuiBase.AssetBundleFileInfo info = new clQGuiBase.AssetBundleFileInfo();
+			info.bundle = "Layout_shop";
+			info.layout = "shop_root_sh00_layout";
+			info.anim_list.Add("shop_root_sh00_anim");
+			m_menu.AddBundleFileInfo(info);
+			for (int i = BTN_GEM; i <= BTN_SPFREE; i++)
+			{
+				clQGuiShopButton button = new clQGuiShopButton();
+				m_menu.AddChild("btn_0" + i, button);
+				m_buttons.Add(button);
+			}
+			m_menu.Load();
 			// The store's task lives with the scene; it sends the receipts the store hands over.
 			m_purchase = Purchase.CreateTask();
-			Purchase.Initialize(null, SendReceipt, WatchReceipt, null);
+			Purchase.Initialize(null, SendReceipt, WatchReceipt, ConsumeReceipt);
 			GetGameManager().LoadingInfo = true;
 		}
 
 		public override bool IsReady()
 		{
-			return base.IsReady() && m_caption.IsReady() && m_shop.IsReady();
+			return base.IsReady() && m_caption.IsReady() && m_shop.IsReady() && m_menu.IsReady();
 		}
 
 		protected override bool DoUpdateEnter()
@@ -88,8 +123,12 @@ namespace LandeLor.Game
 			{
 				return false;
 			}
-			m_shop.Off();
+			if (!m_shop.IsOff())
+			{
+				m_shop.Off();
+			}
 			m_shop.Delete();
+			m_menu.Delete();
 			m_caption.Delete();
 			ReleasePurchase();
 			return base.DoUpdateLeave();
@@ -179,8 +218,60 @@ namespace LandeLor.Game
 				buttons[i].SetOnceTimeBuy(item.Remain > 0);
 				buttons[i].SetUndiscountedData(item.Kind == "SALE" && !string.IsNullOrEmpty(item.RelationID), Price(item.RelationID), string.Empty);
 			}
+			for (int i = BTN_GEM; i <= BTN_SPFREE; i++)
+			{
+				m_buttons[i].SetIconTexture(i);
+				m_buttons[i].SetTextTexture(i);
+				// The gems button wears the sale tag while a pack is on sale.
+				m_buttons[i].SetSale(i == BTN_GEM && m_items.Exists(item => item.Kind == "SALE"));
+			}
 			yield return null;
 			GetGameManager().LoadingInfo = false;
+			m_menu.In();
+			while (true)
+			{
+				// The shop's buttons, until one is released or back.
+				permitBtnTouch = true;
+				m_back = false;
+				int pressed = -1;
+				while (pressed < 0 && !m_back)
+				{
+					yield return null;
+					pressed = m_buttons.FindIndex(button => button.GetOffEdge());
+				}
+				if (m_back)
+				{
+					NextScene("MapScene");
+					yield break;
+				}
+				IEnumerator step;
+				switch (pressed)
+				{
+				case BTN_GEM:
+					step = AsyncGems();
+					break;
+				case BTN_RECOVERY:
+					step = AsyncPayGems(RECOVERY_COST, GetMessage(BANK, "shop_recovery_confirm", RECOVERY_COST), new ShopRecovery());
+					break;
+				case BTN_HOLDER_UP:
+					step = AsyncPayGems(HOLDER_UP_COST, GetMessage(BANK, "shop_holder_confirm", HOLDER_UP_NUM, HOLDER_UP_COST), new ShopHolderUp());
+					break;
+				default:
+					step = AsyncSpfree();
+					break;
+				}
+				while (step.MoveNext())
+				{
+					yield return null;
+				}
+			}
+		}
+
+		// The packs, until back.
+		private IEnumerator AsyncGems()
+		{
+			permitBtnTouch = false;
+			m_menu.Out();
 			m_shop.In();
 			permitBtnTouch = true;
 			while (true)
@@ -193,14 +284,149 @@ namespace LandeLor.Game
 				}
 				if (m_back)
 				{
-					NextScene("MapScene");
-					yield break;
+					break;
 				}
 				IEnumerator buy = AsyncBuy(m_items[m_tapped]);
 				while (buy.MoveNext())
 				{
 					yield return null;
 				}
+			}
+			m_shop.Out();
+			while (!m_shop.IsOff())
+			{
+				yield return null;
+			}
+			m_menu.In();
+		}
+
+		// A purchase for gems: refused while the player holds fewer, else asked, then sent; the
+		// gems go once the server has taken it, and what was bought with them.
+		private IEnumerator AsyncPayGems<TSelf, TReq, TResp>(int cost, string question, CommandBase<TSelf, TReq, TResp> command)
+			where TSelf : CommandBase<TSelf, TReq, TResp>
+			where TReq : RequestBase, new()
+			where TResp : ResponseBase, new()
+		{
+			permitBtnTouch = false;
+			clPlayerInfo player = GetGlobal().PlayerInfo;
+			if (player.Jems < cost)
+			{
+				IEnumerator notice = AsyncNotice(GetMessage(BANK, "shop_short_gem"));
+				while (notice.MoveNext())
+				{
+					yield return null;
+				}
+				yield break;
+			}
+			IEnumerator ask = AsyncAsk(question);
+			while (ask.MoveNext())
+			{
+				yield return null;
+			}
+			if (!m_answer)
+			{
+				yield break;
+			}
+			IEnumerator run = Run(command);
+			while (run.MoveNext())
+			{
+				yield return null;
+			}
+			if (command.GetResponseCode() < 0)
+			{
+				yield break;
+			}
+			player.Jems -= cost;
+			if (command is ShopRecovery)
+			{
+				player.MpNow = player.MpMax;
+				player.MpRecvTime = 0;
+			}
+			else
+			{
+				player.HolderMax += HOLDER_UP_NUM;
+			}
+		}
+
+		// Special free gems: how many and how many times are left (ShopSpfreeCfm); taken (ShopSpfree)
+		// when the player says yes, while any are left.
+		private IEnumerator AsyncSpfree()
+		{
+			permitBtnTouch = false;
+			ShopSpfreeCfm cfm = new ShopSpfreeCfm();
+			IEnumerator run = Run(cfm);
+			while (run.MoveNext())
+			{
+				yield return null;
+			}
+			if (cfm.GetResponseCode() < 0)
+			{
+				yield break;
+			}
+			IEnumerator pop;
+			if (cfm.response_.LeftGettingCount <= 0)
+			{
+				pop = AsyncNotice(GetMessage(BANK, "shop_spfree_none"));
+				while (pop.MoveNext())
+				{
+					yield return null;
+				}
+				yield break;
+			}
+			pop = AsyncAsk(GetMessage(BANK, "shop_spfree_confirm", cfm.response_.GemsLimit, cfm.response_.LeftGettingCount));
+			while (pop.MoveNext())
+			{
+				yield return null;
+			}
+			if (!m_answer)
+			{
+				yield break;
+			}
+			ShopSpfree spfree = new ShopSpfree();
+			run = Run(spfree);
+			while (run.MoveNext())
+			{
+				yield return null;
+			}
+			if (spfree.GetResponseCode() >= 0)
+			{
+				GetGlobal().PlayerInfo.Jems += (int)cfm.response_.GemsLimit;
+			}
+		}
+
+		private IEnumerator AsyncNotice(string text)
+		{
+			clQGuiPopWin01 pop = GetPopupWindow1();
+			pop.SetText(text);
+			pop.In();
+			while (pop.GetTouchButton() < 0)
+			{
+				yield return null;
+			}
+			pop.Out();
+			while (pop.IsAnim())
+			{
+				yield return null;
+			}
+		}
+
+		// Yes (button 0) or no, in m_answer.
+		private bool m_answer;
+
+		private IEnumerator AsyncAsk(string text)
+		{
+			clQGuiPopWin02 pop = GetPopupWindow2();
+			pop.SetText(text);
+			pop.In();
+			while (pop.GetTouchButton() < 0)
+			{
+				yield return null;
+			}
+			m_answer = pop.GetTouchButton() == 0;
+			pop.Out();
+			while (pop.IsAnim())
+			{
+				yield return null;
 			}
 		}
 
@@ -252,6 +478,7 @@ namespace LandeLor.Game
 		// Purchase's sender: the receipt, as the store gave it, to the server.
 		private void SendReceipt(PurchaseReceipt receipt)
 		{
+			m_receipt = receipt;
 			m_receipt_send = new ShopPurchaseAndroid();
 			m_receipt_send.request_.Response = receipt.json;
 			m_receipt_send.Send();
@@ -265,6 +492,29 @@ namespace LandeLor.Game
 				return PurchaseReceiptResult.Sending;
 			}
 			return m_receipt_send.GetResponseCode() < 0 ? PurchaseReceiptResult.Error : PurchaseReceiptResult.Success;
+		}
+
+		// Purchase's consume checker: a receipt the server took is consumed and its pack's gems
+		// credited; one it refused is kept to be sent again, until Purchase's last try consumes it
+		// anyway, and then the server hears of it as deficient.
+		private bool ConsumeReceipt(PurchaseReceiptResult result)
+		{
+			if (result == PurchaseReceiptResult.Success)
+			{
+				ItemData item = m_items.Find(i => i.ID == m_receipt.productId);
+				if (item != null)
+				{
+					GetGlobal().PlayerInfo.Jems += (int)item.Jems;
+				}
+				return true;
+			}
+			if (m_receipt.errorCount + 1 >= Purchase.RETRY_COUNT)
+			{
+				ShopDeficient deficient = new ShopDeficient();
+				deficient.request_.Receipt = m_receipt.json;
+				deficient.Send();
+			}
+			return false;
 		}
 
 		private class TapDelegate : InputDelegate
