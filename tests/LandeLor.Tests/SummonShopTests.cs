@@ -184,6 +184,34 @@ namespace LandeLor.Tests
 			}
 		}
 
+		[Fact]
+		public void TheMapsSaleRequestStartsTheSaleWhosePopUpOpensTheShopWithTheSummonsLockedAndTheShopTagged()
+		{
+			using (GameRun run = new GameRun())
+			{
+				// The map's reply asks for the pop-up of a sale that begins; 47 h 59 min left, the
+				// shop on sale but not the summons.
+				object[] maps = { new object[] { 1, "Kingdom", 2 } };
+				run.Server.Api.AnswerNext("/quiz/quest/map", GameDataTests.Reply(0, maps, 1, GameDataTests.Areas(3, 3, 3, 3, 3, 2, 1), 0, 0, new object[0], new object[0],
+					0, 0, 0, new object[0], 0, new object[0], new object[0], 0, 0, 0, 0, SalePopupScene.SALE_START, 6, 0));
+				run.Server.Api.AnswerNext("/quiz/auth/48popup_show", GameDataTests.Reply(0, 172740, 1, 0));
+				Open<MapScene>(run, 0);
+				clQGuiPopWinSale pop = Singleton<BelratorGlobal>.Instance.SalePopup;
+				Assert.Equal("Limited-time sale! 47 hours 59 minutes left.", GameRun.Shows(() => Play.Field<clQGuiBase>(pop, "m_popup"), "sw_sale_txt_saletime", 900));
+				Assert.Equal(new[] { "/quiz/quest/map", "/quiz/auth/48sale_start", "/quiz/auth/48popup_show" }, run.Commands.Skip(1));
+				Assert.True(Singleton<BelratorGlobal>.Instance.Is48hSale);
+				clQGuiMainMenu menu = Singleton<BelratorGlobal>.Instance.MainMenu;
+				Assert.True(menu.IsShopSaleEnabled());
+				Assert.False(menu.IsSummonSaleEnabled());
+
+				// The summons' button is locked; the shop's opens the shop.
+				GameRun.TapButton(Play.Field<clQGuiButton>(Play.Field<clQGuiBase>(pop, "m_popup"), "m_btn_01"));
+				Assert.False(run.UntilScene("SummonScene", 30));
+				GameRun.TapButton(Play.Field<clQGuiButton>(Play.Field<clQGuiBase>(pop, "m_popup"), "m_btn_00"));
+				Assert.True(run.UntilScene("ShopScene", 300));
+			}
+		}
+
 		private static string ButtonText(clQGuiBase button, string exId)
 		{
 			return ((TextView)Play.Field<Layout>(button, "layout").FindViewByExId(exId)).Text;

@@ -193,6 +193,10 @@ namespace LandeLor.Game
 			SetArrows();
 			PlayMapAnim();
 			GameManager.Instance.LoadingInfo = false;
+			// The 48-hour sale pop-up, when the reply asks for it; it comes after the login bonus.
+			if( reply.SalePopupType != 0 ) {
+				OpenLocalScene( "SalePopupScene" );
+			}
 			OpenLoginBonus();
 			return true;
 		}
