@@ -249,6 +249,33 @@ namespace LandeLor.Tests
 			}
 		}
 
+		[Fact]
+		public void AReceiptTheServerRefusesIsSentAgainUntilTheLastTryConsumesItAndReportsItDeficient()
+		{
+			using (GameRun run = new GameRun())
+			{
+				for (int i = 0; i < Purchase.RETRY_COUNT; i++)
+				{
+					run.Server.Api.AnswerNext("/quiz/shop/purchase", GameRun.CodeOnly((ResponseCode)(-60001)));
+				}
+				ShopScene scene = Open<ShopScene>(run, 3);
+				ShopButton(scene, 0);
+				Singleton<BelratorGlobal>.Instance.PlayerInfo.Jems = 10;
+				Android.BillingManager.QueuePaidReceipt("gem_002");
+				for (int i = 0; i < Purchase.RETRY_COUNT; i++)
+				{
+					run.SessionPopUpShows();
+					GameRun.TapPopUpOk();
+					Assert.True(Play.Until(() => !On(Play.Field<clQGuiBase>(run.Session, "PopWinBtn1_"))));
+				}
+				Assert.True(Play.Until(() => Purchase.state == PurchaseState.Purchased, 600));
+				Assert.Equal(Enumerable.Repeat("/quiz/shop/purchase", Purchase.RETRY_COUNT).Append("/quiz/shop/deficient"), run.Commands.Skip(2));
+				Assert.Contains("GPA.0000", System.Text.Encoding.UTF8.GetString(run.Server.Api.Requests.Last().Value));
+				Assert.Equal(0, Purchase.GetUnsentReceiptCount());
+				Assert.Equal(10, Singleton<BelratorGlobal>.Instance.PlayerInfo.Jems);
+			}
+		}
+
 		// The shop's buttons are up: the one of that index (0 gems, 1 recovery, 2 box, 3 free gems).
 		private static clQGuiShopButton ShopButton(ShopScene scene, int index)
 		{
