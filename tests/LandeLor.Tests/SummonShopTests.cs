@@ -212,6 +212,25 @@ namespace LandeLor.Tests
 			}
 		}
 
+		[Fact]
+		public void ASaleAlreadyRunningShowsItsPopUpWithoutStartingAgainAndBackClosesIt()
+		{
+			using (GameRun run = new GameRun())
+			{
+				object[] maps = { new object[] { 1, "Kingdom", 2 } };
+				run.Server.Api.AnswerNext("/quiz/quest/map", GameDataTests.Reply(0, maps, 1, GameDataTests.Areas(3, 3, 3, 3, 3, 2, 1), 0, 0, new object[0], new object[0],
+					0, 0, 0, new object[0], 0, new object[0], new object[0], 0, 0, 0, 0, 2, 6, 0));
+				MapScene map = Open<MapScene>(run, 0);
+				clQGuiBase pop = Play.Field<clQGuiBase>(Singleton<BelratorGlobal>.Instance.SalePopup, "m_popup");
+				Assert.Equal("Limited-time sale! 48 hours 0 minutes left.", GameRun.Shows(() => pop, "sw_sale_txt_saletime", 900));
+				Assert.Equal(new[] { "/quiz/quest/map", "/quiz/auth/48popup_show" }, run.Commands.Skip(1));
+				Assert.True(Singleton<BelratorGlobal>.Instance.MainMenu.IsSummonSaleEnabled());
+				GameRun.TapButton(Play.Field<clQGuiBase>(pop, "m_back"));
+				Assert.True(Play.Until(() => Play.Field<LocalSceneList>(map, "m_local_scene").Count == 0, 300));
+				Assert.Equal("MapScene", run.Scene.GetType().Name);
+			}
+		}
+
 		private static string ButtonText(clQGuiBase button, string exId)
 		{
 			return ((TextView)Play.Field<Layout>(button, "layout").FindViewByExId(exId)).Text;
