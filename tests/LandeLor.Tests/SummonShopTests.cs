@@ -152,6 +152,85 @@ namespace LandeLor.Tests
 			}
 		}
 
+		[Fact]
+		public void ASummonsBannerTurnsEveryFiveSecondsAndWithItsArrowsAndItsSaleEndIsShown()
+		{
+			using (GameRun run = new GameRun())
+			{
+				SummonScene scene = Open<SummonScene>(run, 2);
+				clQGuiSummonMain top = Top(scene, 0);
+				clQGuiSummonMenuButton large = Play.Field<clQGuiSummonMenu>(scene, "m_menu").GetButton(0);
+				Assert.Equal("Until 2025/12/21", ButtonText(Play.Field<clQGuiBase>(large, "m_saletime"), "sw_saletime_txtnun"));
+				clQGuiSummonBannerContainer set = Play.Field<clQGuiSummonBannerContainer>(top, "m_bunner");
+				Assert.Equal("Until 2025/12/21", ButtonText(Play.Field<clQGuiBase>(set, "m_saleTime"), "sw_saletime_txtnun"));
+
+				// Banner 1's three pictures are its pages, a dot each; the first is up.
+				clQGuiSummonBanner banner = Play.Field<clQGuiSummonBanner>(set, "m_bunner");
+				Assert.True(Play.Until(() => banner.TextureLoadedEnd() && On(banner), 600));
+				Assert.Equal(3, Play.Field<List<ImageView>>(set, "m_page_guide").Count);
+				Assert.Equal(0, banner.TextureID);
+				float shown = Time.time;
+				Assert.True(Play.Until(() => banner.TextureID == 1, 300));
+				Assert.True(Time.time - shown >= 5f);
+
+				// The left arrow goes back a page, past the first to the last.
+				List<clQGuiButton> arrows = Play.Field<List<clQGuiButton>>(set, "m_Arrow");
+				for (int page = 0; page >= -1; page--)
+				{
+					Assert.True(Play.Until(() => banner.IsOn()));
+					GameRun.TapButton(arrows[0]);
+					Assert.True(Play.Until(() => banner.TextureID == (page + 3) % 3, 60));
+				}
+			}
+		}
+
+		[Fact]
+		public void TheMapsSaleRequestStartsTheSaleWhosePopUpOpensTheShopWithTheSummonsLockedAndTheShopTagged()
+		{
+			using (GameRun run = new GameRun())
+			{
+				// The map's reply asks for the pop-up of a sale that begins; 47 h 59 min left, the
+				// shop on sale but not the summons.
+				object[] maps = { new object[] { 1, "Kingdom", 2 } };
+				run.Server.Api.AnswerNext("/quiz/quest/map", GameDataTests.Reply(0, maps, 1, GameDataTests.Areas(3, 3, 3, 3, 3, 2, 1), 0, 0, new object[0], new object[0],
+					0, 0, 0, new object[0], 0, new object[0], new object[0], 0, 0, 0, 0, SalePopupScene.SALE_START, 6, 0));
+				run.Server.Api.AnswerNext("/quiz/auth/48popup_show", GameDataTests.Reply(0, 172740, 1, 0));
+				Open<MapScene>(run, 0);
+				clQGuiPopWinSale pop = Singleton<BelratorGlobal>.Instance.SalePopup;
+				Assert.Equal("Limited-time sale! 47 hours 59 minutes left.", GameRun.Shows(() => Play.Field<clQGuiBase>(pop, "m_popup"), "sw_sale_txt_saletime", 900));
+				Assert.Equal(new[] { "/quiz/quest/map", "/quiz/auth/48sale_start", "/quiz/auth/48popup_show" }, run.Commands.Skip(1));
+				Assert.True(Singleton<BelratorGlobal>.Instance.Is48hSale);
+				clQGuiMainMenu menu = Singleton<BelratorGlobal>.Instance.MainMenu;
+				Assert.True(menu.IsShopSaleEnabled());
+				Assert.False(menu.IsSummonSaleEnabled());
+
+				// The summons' button is locked; the shop's opens the shop.
+				GameRun.TapButton(Play.Field<clQGuiButton>(Play.Field<clQGuiBase>(pop, "m_popup"), "m_btn_01"));
+				Assert.False(run.UntilScene("SummonScene", 30));
+				GameRun.TapButton(Play.Field<clQGuiButton>(Play.Field<clQGuiBase>(pop, "m_popup"), "m_btn_00"));
+				Assert.True(run.UntilScene("ShopScene", 300));
+			}
+		}
+
+		[Fact]
+		public void ASaleAlreadyRunningShowsItsPopUpWithoutStartingAgainAndBackClosesIt()
+		{
+			using (GameRun run = new GameRun())
+			{
+				object[] maps = { new object[] { 1, "Kingdom", 2 } };
+				run.Server.Api.AnswerNext("/quiz/quest/map", GameDataTests.Reply(0, maps, 1, GameDataTests.Areas(3, 3, 3, 3, 3, 2, 1), 0, 0, new object[0], new object[0],
+					0, 0, 0, new object[0], 0, new object[0], new object[0], 0, 0, 0, 0, 2, 6, 0));
+				MapScene map = Open<MapScene>(run, 0);
+				clQGuiBase pop = Play.Field<clQGuiBase>(Singleton<BelratorGlobal>.Instance.SalePopup, "m_popup");
+				Assert.Equal("Limited-time sale! 48 hours 0 minutes left.", GameRun.Shows(() => pop, "sw_sale_txt_saletime", 900));
+				Assert.Equal(new[] { "/quiz/quest/map", "/quiz/auth/48popup_show" }, run.Commands.Skip(1));
+				Assert.True(Singleton<BelratorGlobal>.Instance.MainMenu.IsSummonSaleEnabled());
+				GameRun.TapButton(Play.Field<clQGuiBase>(pop, "m_back"));
+				Assert.True(Play.Until(() => Play.Field<LocalSceneList>(map, "m_local_scene").Count == 0, 300));
+				Assert.Equal("MapScene", run.Scene.GetType().Name);
+			}
+		}
+
 		private static string ButtonText(clQGuiBase button, string exId)
 		{
 			return ((TextView)Play.Field<Layout>(button, "layout").FindViewByExId(exId)).Text;
@@ -163,6 +242,8 @@ namespace LandeLor.Tests
 			using (GameRun run = new GameRun())
 			{
 				ShopScene scene = Open<ShopScene>(run, 3);
+				Singleton<BelratorGlobal>.Instance.PlayerInfo.Jems = 10;
+				GameRun.TapButton(ShopButton(scene, 0));
 				clQGuiShopGem shop = null;
 				Assert.True(Play.Until(() => On(shop = Play.Field<clQGuiShopGem>(scene, "m_shop")) && shop.PanelNum == 4 && On(Play.Field<List<clQGuiShopButtonGem>>(shop, "m_panels")[3]), 900));
 				List<clQGuiShopButtonGem> packs = Play.Field<List<clQGuiShopButtonGem>>(shop, "m_panels");
@@ -182,6 +263,87 @@ namespace LandeLor.Tests
 				Assert.Equal("/quiz/shop/purchase", run.Commands.Last());
 				Assert.Contains("GPA.0000", System.Text.Encoding.UTF8.GetString(run.Server.Api.Requests.Last().Value));
 				Assert.Equal(0, Purchase.GetUnsentReceiptCount());
+				// The pack's 30 gems are credited.
+				Assert.Equal(40, Singleton<BelratorGlobal>.Instance.PlayerInfo.Jems);
+			}
+		}
+
+		[Fact]
+		public void AReceiptTheServerRefusesIsSentAgainUntilTheLastTryConsumesItAndReportsItDeficient()
+		{
+			using (GameRun run = new GameRun())
+			{
+				for (int i = 0; i < Purchase.RETRY_COUNT; i++)
+				{
+					run.Server.Api.AnswerNext("/quiz/shop/purchase", GameRun.CodeOnly((ResponseCode)(-60001)));
+				}
+				ShopScene scene = Open<ShopScene>(run, 3);
+				ShopButton(scene, 0);
+				Singleton<BelratorGlobal>.Instance.PlayerInfo.Jems = 10;
+				Android.BillingManager.QueuePaidReceipt("gem_002");
+				for (int i = 0; i < Purchase.RETRY_COUNT; i++)
+				{
+					run.SessionPopUpShows();
+					GameRun.TapPopUpOk();
+					Assert.True(Play.Until(() => !On(Play.Field<clQGuiBase>(run.Session, "PopWinBtn1_"))));
+				}
+				Assert.True(Play.Until(() => Purchase.state == PurchaseState.Purchased, 600));
+				Assert.Equal(Enumerable.Repeat("/quiz/shop/purchase", Purchase.RETRY_COUNT).Append("/quiz/shop/deficient"), run.Commands.Skip(2));
+				Assert.Contains("GPA.0000", System.Text.Encoding.UTF8.GetString(run.Server.Api.Requests.Last().Value));
+				Assert.Equal(0, Purchase.GetUnsentReceiptCount());
+				Assert.Equal(10, Singleton<BelratorGlobal>.Instance.PlayerInfo.Jems);
+			}
+		}
+
+		// The shop's buttons are up: the one of that index (0 gems, 1 recovery, 2 box, 3 free gems).
+		private static clQGuiShopButton ShopButton(ShopScene scene, int index)
+		{
+			List<clQGuiShopButton> buttons = Play.Field<List<clQGuiShopButton>>(scene, "m_buttons");
+			Assert.True(Play.Until(() => On(Play.Field<clQGuiBase>(scene, "m_menu")) && buttons.TrueForAll(On) && Play.Field<bool>(scene, "permitBtnTouch"), 900));
+			return buttons[index];
+		}
+
+		private static string Shop(string key)
+		{
+			return Singleton<MessageManager>.Instance.GetMessage("T_Shop", key);
+		}
+
+		[Fact]
+		public void RecoveryIsRefusedWhileGemsFallShortAndPaidWithGemsElseBoxExpansionAskedAndFreeGemsTaken()
+		{
+			using (GameRun run = new GameRun())
+			{
+				ShopScene scene = Open<ShopScene>(run, 3);
+				clPlayerInfo player = Singleton<BelratorGlobal>.Instance.PlayerInfo;
+				player.Jems = ShopScene.RECOVERY_COST - 1;
+				player.MpMax = 20;
+				player.MpNow = 3;
+				player.HolderMax = 50;
+
+				// Recovery: refused while the gems fall short, nothing sent.
+				GameRun.TapButton(ShopButton(scene, 1));
+				Assert.Equal(Shop("shop_short_gem"), PopUpText(Singleton<BelratorGlobal>.Instance.PopWin1));
+				GameRun.TapPopUpOk();
+				// Then asked and paid for: the magic power is full, the gems taken.
+				player.Jems = 12;
+				GameRun.TapButton(ShopButton(scene, 1));
+				clQGuiPopWin02 ask = Singleton<BelratorGlobal>.Instance.PopWin2;
+				Assert.Equal(Shop("shop_recovery_confirm").Replace("{%num}", "5"), GameRun.Shows(() => ask, "root_pop02_poptxt_00"));
+				GameRun.Tap(390, 580);
+				Assert.True(Play.Until(() => player.MpNow == 20, 600));
+				Assert.Equal(7, player.Jems);
+
+				// Box expansion declined: nothing sent, nothing taken.
+				GameRun.TapButton(ShopButton(scene, 2));
+				GameRun.Shows(() => ask, "root_pop02_poptxt_00");
+				GameRun.Tap(150, 580);
+				// Free gems: 5 to take, 3 times left; taken.
+				GameRun.TapButton(ShopButton(scene, 3));
+				Assert.Equal("Receive 5 free gems? You may receive them 3 more times.", GameRun.Shows(() => ask, "root_pop02_poptxt_00"));
+				GameRun.Tap(390, 580);
+				Assert.True(Play.Until(() => player.Jems == 12, 600));
+				Assert.Equal(new[] { "/quiz/shop/show", "/quiz/shop/recovery", "/quiz/shop/spfree_cfm", "/quiz/shop/spfree" }, run.Commands.Skip(1));
+				Assert.Equal(50, player.HolderMax);
 			}
 		}
 	}
