@@ -111,6 +111,10 @@ namespace LandeLor.Game
 			this.InitializeLua( LUA_SCRIPT );
 			// The shared bottom menu; its buttons call the common script's MenuButtonCallback.
 			Singleton<BelratorGlobal>.Instance.CreateMainMenu();
+			// A quest the login says is under way goes on at its saved wave.
+			if( QuestResume.Prepare() ) {
+				NextScene( "QuestScene" );
+			}
 		}
 
 		// Asks for a map (0: the home map the server keeps).

@@ -72,6 +72,12 @@ namespace LandeLor.Game
 			m_local_scene.PushScene(sc);
 		}
 
+		/// <summary>Whether a talk still runs over the battle; the script waits for it to end.</summary>
+		public bool IsRunTalk()
+		{
+			return IsRunLocalScene(m_local_scene);
+		}
+
 		/// <summary>
 		/// These read script globals directly. They fail or return defaults if the script has not
 		/// set gStep, gWaveIndex or gChainNum yet.
