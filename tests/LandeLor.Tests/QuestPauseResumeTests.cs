@@ -29,7 +29,7 @@ namespace LandeLor.Tests
 		// Logged in through the session, data loaded, quest 101 started (as the server answers
 		// it, or with the start reply given) and its scene opened as the map opens it: the first
 		// question.
-		private static QuestScene UntilQuestion(byte[] start = null)
+		private static QuestScene UntilQuestion(byte[] start = null, Action<QuestData> setUp = null)
 		{
 			Play.Server();
 			AuthLogin login = new AuthLogin();
@@ -48,6 +48,7 @@ namespace LandeLor.Tests
 			QuestData quest = new QuestData();
 			quest.Request(101, 1, 0, 1, -1, -1, -1);
 			Assert.True(Play.Until(() => quest.Wait() != 0, 30000));
+			setUp?.Invoke(quest);
 			global.QuestData = quest;
 			Application.LoadLevel("QuestScene");
 			return UntilAnswer();
@@ -73,9 +74,12 @@ namespace LandeLor.Tests
 			}
 		}
 
+		// A button of the pause pop-up, once the pop-up is up.
 		private static clQGuiBase Button(QuestInterrupt pause, string field)
 		{
-			return Play.Field<clQGuiBase>(Play.Field<clQGuiBase>(Play.Field<clQGuiInterrupt>(pause, "m_pop"), "m_anim"), field);
+			clQGuiBase button = Play.Field<clQGuiBase>(Play.Field<clQGuiBase>(Play.Field<clQGuiInterrupt>(pause, "m_pop"), "m_anim"), field);
+			GameRun.UntilOn(() => button);
+			return button;
 		}
 
 		[Fact]
@@ -162,6 +166,55 @@ namespace LandeLor.Tests
 				Assert.Equal(new[] { "/quiz/auth/login", "/quiz/quest/map" }, run.Commands.Skip(sent).Where(c => !c.StartsWith("/quiz/quiz_data")));
 				Assert.Equal(0, Singleton<BelratorGlobal>.Instance.ResumeFlag);
 			}
+		}
+
+		private static bool On(clQGuiBase panel)
+		{
+			return Play.Field<clQGuiBase.emPhase>(panel, "m_phase") == clQGuiBase.emPhase.ON_00;
+		}
+
+		[Fact]
+		public void AnEndlessDungeonBattleShowsItsWaveClearsThenTheFinishTheRatingAndTheRewards()
+		{
+			// The dungeon's eleventh battle (ten won on its earlier floors, the best so far).
+			QuestScene scene = UntilQuestion(null, quest =>
+			{
+				quest.BattleNumOffset = 10;
+				quest.EndlessDungeonInfo = new QuestData.EndlessDungeonInfoData { ClearWave = 10, ClearTurn = 30, ClearTime = 200 };
+			});
+			UntilWave(scene, 1);
+			clQGuiInfiniteWaveClear banner = scene.GetInfiniteWaveClearGUI();
+			Assert.True(GameRun.Running(banner) && Play.Field<clQGuiBase.emPhase>(banner, "m_phase") != clQGuiBase.emPhase.OFF_00);
+			Layout layout = Play.Field<Layout>(banner, "layout");
+			Assert.Equal(new[] { "bte_num_01", "bte_num_01" }, new[] { "swtex_wave_num_num_00", "swtex_wave_num_num_10" }.Select(id => ((ImageView)layout.FindViewByExId(id)).UVData.name));
+
+			// Retired: the challenge is finished and the result sent; a new record is excellent.
+			Play.Server().Api.AnswerNext("/quiz/quest/result", GameDataTests.Reply(0, 3, 120, new object[] { new object[] { 12, 980, 1100, 1300 } }, 0, 0, 0,
+				new object[0], new object[0], new object[] { new object[] { 7, 4, 20, 1, 3600, new object[] { new object[] { 1, 3, 2 } } } }));
+			Assert.True(Play.Until(() => scene.StepName == "answer"));
+			Input.QueueKeyDown(KeyCode.Escape);
+			Assert.True(Play.Until(() => scene.StepName == "pause"));
+			GameRun.TapButton(Button((QuestInterrupt)Play.Field<LuaInterface.Lua>(scene, "m_lua")["gPause"], "m_btn_re"));
+			Assert.True(Play.Until(() => scene.StepName == "inf_send"));
+			Assert.True(GameRun.Running(scene.GetInfiniteCharrengeFinGUI()));
+			clQGuiInfiniteEstimateResRoot rating = scene.GetInfiniteEstimateGUI(2);
+			Assert.Equal("11", GameRun.Shows(() => Play.Field<clQGuiBase>(rating, "m_res"), "swtex_mugen_res_num", 3000));
+			Assert.True(((ImageView)((AbsoluteLayout)Play.Field<Layout>(Play.Field<clQGuiBase>(rating, "m_res"), "layout").Root.FindViewById("res1")).FindViewByExId("swtex_mugen_res_newrec")).enabled);
+			Assert.Equal(QuestData.eQuestStatus.FAILED, QuestDataManager.Instance.QuestData.Result.Status);
+
+			// OK: the rewards the reply gives; OK again goes back to the map.
+			GameRun.TapButton(Play.Field<clQGuiBase>(rating, "m_OK"));
+			clQGuiInfiniteRewardResRoot reward = scene.GetInfiniteRewardGUI();
+			GameRun.UntilOn(() => reward);
+			Assert.Single(Play.Field<System.Collections.Generic.List<clQGuiInfiniteRewardIcon>>(Play.Field<clQGuiBase>(reward, "m_res"), "m_rewards"));
+			GameRun.TapButton(Play.Field<clQGuiBase>(reward, "m_OK"));
+			Assert.True(Play.Until(() => Play.Field<string>(scene, "m_next_scene") == "MapScene"));
+
+			// The rating's rule: as many battles in fewer turns is great, fewer battles good.
+			LuaInterface.LuaFunction rate = Play.Field<LuaInterface.Lua>(scene, "m_lua").GetFunction("EndlessRating");
+			QuestData.EndlessDungeonInfoData best = new QuestData.EndlessDungeonInfoData { ClearWave = 10, ClearTurn = 30, ClearTime = 200 };
+			Assert.Equal("1 False True False", string.Join(" ", rate.Call(best, 10, 25, 250)));
+			Assert.Equal("0 False False False", string.Join(" ", rate.Call(best, 9, 5, 10)));
 		}
 
 		[Fact]
