@@ -42,6 +42,7 @@ namespace LandeLor.Game
 
 		public void Close()
 		{
+			GameManager.Instance.QguiManager.PopTouchPriority();
 			m_pop.ClearTouchButton();
 			m_pop.Out();
 		}
