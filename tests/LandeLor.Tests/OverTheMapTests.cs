@@ -1,0 +1,87 @@
+using System.Collections.Generic;
+using System.Linq;
+using LanbeTix;
+using LanbeTix.Gfx;
+using LandeLor.Game;
+using LandeLor.Net;
+using Xunit;
+
+namespace LandeLor.Tests
+{
+	/// <summary>
+	/// The side content the world map opens over itself (gift box, challenge missions, the arena's
+	/// season result...), from the map of a returning player behind the licence check.
+	/// </summary>
+	public class OverTheMapTests
+	{
+		private static MapScene OpenMap(GameRun run)
+		{
+			GameRun.SaveReturningPlayer();
+			run.StartBehindTheCheck();
+			TitleScene2 title = run.UntilTitle();
+			GameRun.UntilOn(() => GameRun.Panel(title, "m_qgui_title"), 900);
+			Assert.True(Play.Until(() => Play.Field<object>(title, "phase_").ToString() == "FCP_TITLE_ACTIVE_WAIT"));
+			GameRun.TapButton(Play.Field<clQGuiButton[]>(GameRun.Panel(title, "m_qgui_title"), "m_buttons")[clQGuiTitle.BTN_START]);
+			Assert.True(run.UntilScene("MapScene", 900));
+			MapScene map = (MapScene)run.Scene;
+			GameRun.UntilOn(() => Play.Field<clQGuiBase>(map, "m_map"));
+			return map;
+		}
+
+		// The map's side button of that field tapped: the local scene it opens, once its panel is on.
+		private static T OpenFromMap<T>(GameRun run, string button, string panel) where T : LocalSceneBase
+		{
+			MapScene map = OpenMap(run);
+			GameRun.TapButton(GameRun.Panel(Play.Field<clQGuiBase>(map, "m_root"), button));
+			LocalSceneList scenes = Play.Field<LocalSceneList>(map, "m_local_scene");
+			Assert.True(Play.Until(() => scenes.Current is T, 300));
+			T scene = (T)scenes.Current;
+			GameRun.UntilOn(() => GameRun.Panel(scene, panel), 900);
+			return scene;
+		}
+
+		internal static string Text(clQGuiBase panel, string exId)
+		{
+			return ((TextView)Play.Field<Layout>(panel, "layout").FindViewByExId(exId)).Text;
+		}
+
+		// What the last request of that path carried after its path, as the server read it.
+		internal static List<object> Sent(GameRun run, string path)
+		{
+			byte[] body = run.Server.Api.Requests.Last(r => r.Key == path).Value;
+			int end = System.Array.IndexOf(body, (byte)'\n');
+			return ((List<object>)new MiniMessagePack.MiniMessagePacker().Unpack(body.Skip(end + 1).ToArray())).Skip(1).ToList();
+		}
+
+		internal static byte[] Reply(params object[] values)
+		{
+			return GameDataTests.Reply(values);
+		}
+
+		private static object[] Gift(long id, long kind, long item, long num, string text, long time)
+		{
+			return new object[] { id, kind, item, num, text, time };
+		}
+
+		[Fact]
+		public void TheGiftBoxListsTheGiftsAndATappedOneIsTaken()
+		{
+			using (GameRun run = new GameRun())
+			{
+				GiftBoxScene gifts = OpenFromMap<GiftBoxScene>(run, "m_gift_box_btn", "m_box");
+				clQGuiGiftBox box = (clQGuiGiftBox)GameRun.Panel(gifts, "m_box");
+				Assert.True(Play.Until(() => box.PanelNum == 3 && box.m_panels.All(p => p.IsOn())));
+				Assert.Equal("Gem x5", Text(box.m_panels[0], "sw_gift_list_name"));
+				Assert.Equal("Tide Nymph x1", Text(box.m_panels[2], "sw_gift_list_name"));
+				Assert.Equal("1d", Text(box.m_panels[2], "sw_gift_list_limit"));
+				Assert.Equal("  3/  3", Text(box, "ninzu_ninzu"));
+
+				GameRun.TapButton(box.m_panels[0]);
+				Assert.Equal("You have received your gifts.", GameRun.Shows(() => gifts.GetPopupWindow1(), "root_pop01_poptxt_00"));
+				Assert.Equal(new object[] { 9003L, 9001L }, Sent(run, "/quiz/present_box/get"));
+				Assert.Equal(new[] { 9002L, 9001L }, gifts.Gifts.Select(g => g.PresentId));
+				Assert.Equal(2, box.PanelNum);
+			}
+		}
+	}
+}
