@@ -83,5 +83,47 @@ namespace LandeLor.Tests
 				Assert.Equal(2, box.PanelNum);
 			}
 		}
+
+		[Fact]
+		public void AShortPageBringsTheNextAndAllTakesEveryGiftShownLeavingTheBoxEmpty()
+		{
+			using (GameRun run = new GameRun())
+			{
+				object[] page1 = Enumerable.Range(0, 5).Select(i => (object)Gift(20 - i, 3, 1, 1, "Potion", 0)).ToArray();
+				run.Server.Api.AnswerNext("/quiz/present_box/show", Reply(0, page1, 7));
+				run.Server.Api.AnswerNext("/quiz/present_box/show", Reply(0, new object[] { Gift(12, 3, 2, 1, "Stone", 0), Gift(11, 3, 2, 1, "Stone", 0) }, 7));
+				GiftBoxScene gifts = OpenFromMap<GiftBoxScene>(run, "m_gift_box_btn", "m_box");
+				clQGuiGiftBox box = (clQGuiGiftBox)GameRun.Panel(gifts, "m_box");
+				// Five rows do not fill the list: the gifts after the last id are asked for.
+				Assert.True(Play.Until(() => box.PanelNum == 7 && gifts.Gifts.Count == 7));
+				Assert.Equal(new object[] { GiftBoxScene.DIR_OLDER, 16L }, Sent(run, "/quiz/present_box/show"));
+				Assert.True(Play.Until(() => Text(box, "ninzu_ninzu") == "  7/  7"));
+				Assert.Equal("", Text(box.m_panels[0], "sw_gift_list_limit"));
+
+				run.Server.Api.AnswerNext("/quiz/present_box/get", Reply(0, new object[0], 0, 1));
+				GameRun.TapButton(box.m_allButton);
+				GameRun.Shows(() => gifts.GetPopupWindow1(), "root_pop01_poptxt_00");
+				Assert.Equal(new object[] { GiftBoxScene.GET_ALL, 11L }, Sent(run, "/quiz/present_box/get"));
+				Assert.Equal(0, box.PanelNum);
+				Assert.Equal("Your gift box is empty.", Text(box, "root_fr_pos_empty"));
+				Assert.False(box.m_allButton.Enable);
+			}
+		}
+
+		[Fact]
+		public void AGiftRunsOutAndLeavesTheList()
+		{
+			using (GameRun run = new GameRun())
+			{
+				run.Server.Api.AnswerNext("/quiz/present_box/show", Reply(0, new object[] { Gift(2, 3, 1, 1, "Potion", 2), Gift(1, 3, 2, 1, "Stone", 0) }, 2));
+				GiftBoxScene gifts = OpenFromMap<GiftBoxScene>(run, "m_gift_box_btn", "m_box");
+				clQGuiGiftBox box = (clQGuiGiftBox)GameRun.Panel(gifts, "m_box");
+				Assert.True(Play.Until(() => box.PanelNum == 2));
+				Assert.Equal("00:00", Text(box.m_panels[0], "sw_gift_list_limit"));
+				Assert.True(Play.Until(() => box.PanelNum == 1, 120));
+				Assert.Equal(1L, gifts.Gifts.Single().PresentId);
+				Assert.Equal("  1/  1", Text(box, "ninzu_ninzu"));
+			}
+		}
 	}
 }
