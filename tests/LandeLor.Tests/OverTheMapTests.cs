@@ -125,5 +125,68 @@ namespace LandeLor.Tests
 				Assert.Equal("  1/  1", Text(box, "ninzu_ninzu"));
 			}
 		}
+
+		// The exchange button of a mission row, and the row's shown panel.
+		private static clQGuiBase MissionPanel(clQGuiBase top, int row)
+		{
+			return GameRun.Panel(Play.Field<clQGuiBase[]>(top, "m_Panel")[row], "m_Panel");
+		}
+
+		[Fact]
+		public void AMissionDoneIsExchangedAndTheNextSlidesIn()
+		{
+			using (GameRun run = new GameRun())
+			{
+				ChallengeMissionScene missions = OpenFromMap<ChallengeMissionScene>(run, "m_challenge_btn", "m_top");
+				clQGuiBase top = GameRun.Panel(missions, "m_top");
+				Assert.Equal("/quiz/mission/show", run.Commands.Last());
+				Assert.Equal("Clear quest 105 on map 1", Text(MissionPanel(top, 0), "sw_list_txt"));
+				Assert.Equal("12/15", ((TextView)Play.Field<Layout>(MissionPanel(top, 1), "layout").Root.FindViewById("num")).Text);
+
+				GameRun.TapButton(GameRun.Panel(MissionPanel(top, 0), "m_ExchangeButton"));
+				Assert.Equal("Mission complete! The reward has been sent to your gift box.", GameRun.Shows(() => missions.GetPopupWindow1(), "root_pop01_poptxt_00"));
+				Assert.Equal(new object[] { 1L }, Sent(run, "/quiz/mission/exchange"));
+				GameRun.TapPopUpOk();
+				// The next mission slides in and takes the row; the reply's is the one after it.
+				Assert.True(Play.Until(() => Text(MissionPanel(top, 0), "sw_list_txt") == "Clear quest 107 on map 1", 300));
+				Assert.Equal("Seasoned Hunter", missions.Data.Missions[0].Name);
+				Assert.Equal("Master Hunter", missions.Data.Missions[0].NextMission.Name);
+				Assert.Equal(0, missions.ExchangeRemain);
+				Assert.False(Play.Field<bool>(GameRun.Panel(MissionPanel(top, 0), "m_ExchangeButton"), "m_is_active"));
+			}
+		}
+
+		[Fact]
+		public void AMissionNotDoneTellsWhatItAsksAndLeadsToItsScreen()
+		{
+			using (GameRun run = new GameRun())
+			{
+				ChallengeMissionScene missions = OpenFromMap<ChallengeMissionScene>(run, "m_challenge_btn", "m_top");
+				clQGuiBase top = GameRun.Panel(missions, "m_top");
+				// Its exchange button is off; a tap on the row tells, then goes.
+				Assert.False(Play.Field<bool>(GameRun.Panel(MissionPanel(top, 1), "m_ExchangeButton"), "m_is_active"));
+				GameRun.Tap(60, 440);
+				Assert.Equal("Own 15 different monsters to finish this mission.", GameRun.Shows(() => missions.GetPopupWindow1(), "root_pop01_poptxt_00"));
+				GameRun.TapPopUpOk();
+				LocalSceneList scenes = Play.Field<LocalSceneList>(run.Scene, "m_local_scene");
+				Assert.True(Play.Until(() => scenes.Current is CharaBookScene, 300));
+				Assert.Equal(1, scenes.Count);
+				Assert.DoesNotContain("/quiz/mission/exchange", run.Commands);
+			}
+		}
+
+		[Fact]
+		public void NoMissionsSaysSo()
+		{
+			using (GameRun run = new GameRun())
+			{
+				run.Server.Api.AnswerNext("/quiz/mission/show", Reply(0, new object[0], 0));
+				ChallengeMissionScene missions = OpenFromMap<ChallengeMissionScene>(run, "m_challenge_btn", "m_top");
+				Assert.Equal("There are no challenge missions now.", Text(GameRun.Panel(missions, "m_top"), "root_challenge_empty"));
+				GameRun.Tap(60, 440);
+				Play.Until(() => false, 20);
+				Assert.Equal("OFF_00", Play.Field<object>(missions.GetPopupWindow1(), "m_phase").ToString());
+			}
+		}
 	}
 }

@@ -193,6 +193,7 @@ namespace LandeLor.Game
 			SetArrows();
 			PlayMapAnim();
 			GameManager.Instance.LoadingInfo = false;
+			OpenSideContent();
 			OpenLoginBonus();
 			return true;
 		}
@@ -414,6 +415,25 @@ namespace LandeLor.Game
 				}
 				return true;
 			}
+		}
+
+		// Issue 13b: the scenes over the map switch the map's touches (their panels take touches
+		// only while the map permits them); the arena's season result comes over the map when the
+		// reply flags it, under any login bonus.
+		private void OpenSideContent()
+		{
+			m_local_scene.SetReturnPermitBtnTouch = flag => permitBtnTouch = flag;
+			permitBtnTouch = true;
+			if( m_proto.response_.SeasonResultFlag != 0 ) {
+				OpenLocalScene( "ArenaSeasonResultScene" );
+			}
+		}
+
+		// Issue 13b: the panels' OnGUI step (the challenge missions read their presses there).
+		protected override void DoOnGUI()
+		{
+			GameManager.Instance.QguiManager.OnGUI();
+			m_local_scene.DoOnGui();
 		}
 
 		protected override bool DoUpdateLeave()
