@@ -188,5 +188,56 @@ namespace LandeLor.Tests
 				Assert.Equal("OFF_00", Play.Field<object>(missions.GetPopupWindow1(), "m_phase").ToString());
 			}
 		}
+
+		// The home map's reply with the season result flag set.
+		private static void SeasonEnded(GameRun run)
+		{
+			object[] maps = { new object[] { 1, "Kingdom", 2 } };
+			run.Server.Api.AnswerNext("/quiz/quest/map", Reply(0, maps, 1, GameDataTests.Areas(3, 3, 3, 3, 3, 2, 1), 0, 0, new object[0], new object[0],
+				0, 0, 0, new object[0], 0, new object[0], new object[0], 0, 0, 0, 0, 0, 3, 1));
+		}
+
+		[Fact]
+		public void TheSeasonResultTheMapFlagsShowsTheClassAndItsRewardsUntilOk()
+		{
+			using (GameRun run = new GameRun())
+			{
+				SeasonEnded(run);
+				MapScene map = OpenMap(run);
+				LocalSceneList scenes = Play.Field<LocalSceneList>(map, "m_local_scene");
+				ArenaSeasonResultScene season = (ArenaSeasonResultScene)scenes.Current;
+				clQGuiArenaSeasonRoot pop = null;
+				GameRun.UntilOn(() => pop = (clQGuiArenaSeasonRoot)GameRun.Panel(season, "m_pop"), 900);
+				Assert.IsType<clQGuiArenaSeason03>(pop);
+				Assert.Equal("/quiz/arena/season_result", run.Commands.Last());
+				Assert.Equal("Season 3 results", Text(pop, "sw_seasonbase_heading01"));
+				clQGuiBase reward = GameRun.Panel(pop, "m_reward");
+				Assert.Equal("You finished the season in class 3. Your rewards are in your gift box.", Text(reward, "sw_sea_reward_rewardtxt"));
+				Assert.True(pop.Overlay.IsOn());
+
+				clQGuiBase ok = GameRun.Panel(pop, "m_ok_btn");
+				Assert.True(Play.Until(() => ok.IsOn() && season.SceneState == LocalSceneBase.STATE.eState_Update));
+				season.PushBackKey();
+				Assert.Equal(1, scenes.Count);
+				GameRun.TapButton(ok);
+				Assert.True(Play.Until(() => scenes.Count == 0, 300));
+				Assert.True(Play.Until(() => !GameRun.Running(pop), 300));
+			}
+		}
+
+		[Fact]
+		public void ASeasonResultWithNoClassShowsNothing()
+		{
+			using (GameRun run = new GameRun())
+			{
+				SeasonEnded(run);
+				run.Server.Api.AnswerNext("/quiz/arena/season_result", Reply(0, 0, 0, new object[0]));
+				MapScene map = OpenMap(run);
+				LocalSceneList scenes = Play.Field<LocalSceneList>(map, "m_local_scene");
+				Assert.True(Play.Until(() => scenes.Count == 0, 300));
+				Assert.Contains("/quiz/arena/season_result", run.Commands);
+				Assert.Null(Play.Field<string>(map, "m_next_scene"));
+			}
+		}
 	}
 }

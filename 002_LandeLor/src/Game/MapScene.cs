@@ -333,6 +333,8 @@ namespace LandeLor.Game
 				}
 				return;
 			}
+			// Issue 13b: a scene that has left the list lets its panels go even when none is left.
+			m_local_scene.FinalizePopped();
 			if( m_local_scene.Count > 0 ) {
 				m_local_scene.DoUpdate();
 				return;
