@@ -47,6 +47,19 @@ namespace LandeLor
 			AddInScrollViewY(LIST_ID, part);
 		}
 
+		/// <summary>True once every part added has loaded.</summary>
+		public bool IsPartsReady()
+		{
+			foreach (clQGuiEventRulePartsBase part in m_parts)
+			{
+				if (!part.IsReady())
+				{
+					return false;
+				}
+			}
+			return true;
+		}
+
 		/// <summary>Takes every part away and deletes it, and scrolls back to the top.</summary>
 		public void ClearParts()
 		{

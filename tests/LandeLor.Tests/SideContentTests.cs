@@ -15,13 +15,13 @@ namespace LandeLor.Tests
 	/// </summary>
 	public class SideContentTests
 	{
-		private static string Text(clQGuiBase panel, string exId)
+		internal static string Text(clQGuiBase panel, string exId)
 		{
 			return ((TextView)Play.Field<Layout>(panel, "layout").FindViewByExId(exId)).Text;
 		}
 
 		// A returning player's title, behind the check, with the scene pushed on its local list.
-		private static T Open<T>(GameRun run) where T : LocalSceneBase
+		internal static T Open<T>(GameRun run) where T : LocalSceneBase
 		{
 			GameRun.SaveReturningPlayer();
 			run.StartBehindTheCheck();
@@ -120,7 +120,7 @@ namespace LandeLor.Tests
 		}
 
 		// A reply of those values in order (the code first).
-		private static byte[] Reply(params object[] values)
+		internal static byte[] Reply(params object[] values)
 		{
 			Dictionary<object, object> reply = new Dictionary<object, object>();
 			for (int i = 0; i < values.Length; i++)
@@ -130,7 +130,7 @@ namespace LandeLor.Tests
 			return new MiniMessagePack.MiniMessagePacker().Pack(reply);
 		}
 
-		private static Dictionary<object, object> Empty()
+		internal static Dictionary<object, object> Empty()
 		{
 			return new Dictionary<object, object>();
 		}
@@ -140,8 +140,9 @@ namespace LandeLor.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				EndlessDungeonScene.QuestId = 6005;
-				EndlessDungeonScene dungeon = Open<EndlessDungeonScene>(run);
+				EventTopScene.Kind = EventTopScene.KIND_ENDLESS_DUNGEON;
+				EventTopScene.QuestId = 6005;
+				EventTopScene dungeon = Open<EventTopScene>(run);
 				clQGuiInfiniteTop top = null;
 				GameRun.UntilOn(() => top = (clQGuiInfiniteTop)GameRun.Panel(dungeon, "m_top"), 900);
 				Assert.Equal("The Endless Dungeon", Text(top, "sw_evtop_02_title_txt"));
@@ -162,9 +163,10 @@ namespace LandeLor.Tests
 			using (GameRun run = new GameRun())
 			{
 
-				EndlessDungeonScene.QuestId = 6001;
+				EventTopScene.Kind = EventTopScene.KIND_ENDLESS_DUNGEON;
+				EventTopScene.QuestId = 6001;
 				run.Server.Api.AnswerNext("/quiz/event/inf_dngn_show", Reply(0L, 3000L, 0L, 0L, 0L, 6001L, 0L, 0L, Empty(), Empty(), Empty()));
-				EndlessDungeonScene dungeon = Open<EndlessDungeonScene>(run);
+				EventTopScene dungeon = Open<EventTopScene>(run);
 				clQGuiBase top = null;
 				GameRun.UntilOn(() => top = GameRun.Panel(dungeon, "m_top"), 900);
 				Assert.Equal("-", Text(top, "sw_evtop_02_txt_04_num"));
