@@ -23,6 +23,17 @@ namespace LandeLor.Tests
 			return Singleton<MessageManager>.Instance.GetMessage(bank, key);
 		}
 
+		// A list or record of a reply: the values by their index.
+		private static Dictionary<object, object> Map(params object[] values)
+		{
+			Dictionary<object, object> map = new Dictionary<object, object>();
+			for (int i = 0; i < values.Length; i++)
+			{
+				map[(long)i] = values[i];
+			}
+			return map;
+		}
+
 		// The event top over the title's list, once it is in.
 		private static EventTopScene OpenTop(GameRun run, long kind, long questId)
 		{
@@ -96,7 +107,7 @@ namespace LandeLor.Tests
 				Assert.Equal("14", Text(panel, "sw_evtop_02_txt_03_num"));
 				Assert.Equal("23", Text(panel, "sw_evtop_02_txt_04_num"));
 
-				run.Server.Api.AnswerNext("/quiz/event/subjugation_rank_past", SideContentTests.Reply(0L, 2L, new object[] { new object[] { "Slime King Subjugation", 5000L, 1764500000L, 12L, 38L } }));
+				run.Server.Api.AnswerNext("/quiz/event/subjugation_rank_past", SideContentTests.Reply(0L, 2L, Map(Map("Slime King Subjugation", 5000L, 1764500000L, 12L, 38L))));
 				GameRun.TapButton(GameRun.Panel(panel, "m_PastRankBtn"));
 				EventPastRankScene past = Pushed<EventPastRankScene>(top);
 				clQGuiEventPastRank shown = (clQGuiEventPastRank)GameRun.Panel(past, "m_past");
@@ -109,10 +120,14 @@ namespace LandeLor.Tests
 				Assert.Equal("1/2", Text(shown.List, "sw_num_txt_num_txt"));
 				Assert.False(Play.Field<Layout>(shown.List, "layout").Root.FindViewById("ev_announce").enabled);
 
-				// The next page: the stand-in's page of two results.
+				// The next page, empty: it says the player took part in none; no page after it.
+				run.Server.Api.AnswerNext("/quiz/event/subjugation_rank_past", SideContentTests.Reply(0L, 2L, Map()));
 				GameRun.TapButton(GameRun.Panel(shown.List, "m_NextPage"));
-				Assert.True(Play.Until(() => past.Page == 2 && past.Rows == 2 && GameRun.Panel(past, "m_past") != null, 900));
-				Assert.True(Play.Until(() => Text(shown.List, "sw_num_txt_num_txt") == "2/2", 900));
+				Assert.True(Play.Until(() => past.Page == 2 && Text(shown.List, "sw_num_txt_num_txt") == "2/2", 900));
+				Assert.Equal(0, past.Rows);
+				Assert.True(Play.Field<Layout>(shown.List, "layout").Root.FindViewById("ev_announce").enabled);
+				Assert.False(Play.Field<Layout>(shown.List, "layout").Root.FindViewById("btn_f_1").enabled);
+				Assert.True(Play.Field<Layout>(shown.List, "layout").Root.FindViewById("btn_f_0").enabled);
 				Assert.Equal(2, run.Commands.Count(c => c == "/quiz/event/subjugation_rank_past"));
 			}
 		}
