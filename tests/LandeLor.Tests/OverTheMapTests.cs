@@ -239,5 +239,91 @@ namespace LandeLor.Tests
 				Assert.Null(Play.Field<string>(map, "m_next_scene"));
 			}
 		}
+
+		// The GWC top over the map, as the map opens a local scene by name.
+		private static GWCScene OpenGWC(GameRun run)
+		{
+			MapScene map = OpenMap(run);
+			Assert.True(map.OpenLocalScene("GWCScene"));
+			GWCScene gwc = (GWCScene)Play.Field<LocalSceneList>(map, "m_local_scene").Current;
+			GameRun.UntilOn(() => GameRun.Panel(gwc, "m_top"), 900);
+			return gwc;
+		}
+
+		[Fact]
+		public void TheGWCRulesShowThePointAndRankRewardsOnTheirTabs()
+		{
+			using (GameRun run = new GameRun())
+			{
+				GWCScene gwc = OpenGWC(run);
+				GameRun.TapButton(GameRun.Panel(((clQGuiGWCTop)GameRun.Panel(gwc, "m_top")).Info, "m_Rule"));
+				clQGuiGWCRule rule = null;
+				GameRun.UntilOn(() => rule = (clQGuiGWCRule)GameRun.Panel(gwc, "m_rule"));
+				List<clQGuiEventRulePartsBase> points = Play.Field<List<clQGuiEventRulePartsBase>>(rule.Panel[0], "m_parts");
+				Assert.Equal(5, points.Count);
+				Assert.Equal("500 points", Text(points[1], "sw_rulerewa_01_txt_00"));
+				Assert.True(rule.Panel[1].nouse);
+
+				GameRun.TapButton(GameRun.Panel(rule, "m_Right"));
+				Assert.True(Play.Until(() => !rule.Panel[1].nouse && rule.Panel[0].nouse, 120));
+				List<clQGuiEventRulePartsBase> ranks = Play.Field<List<clQGuiEventRulePartsBase>>(rule.Panel[1], "m_parts");
+				Assert.Equal("Total rank 11 to 100", Text(ranks[3], "sw_rulerewa_01_txt_00"));
+
+				gwc.PushBackKey();
+				Assert.Null(GameRun.Panel(gwc, "m_rule"));
+				Assert.Equal(LocalSceneBase.STATE.eState_Update, gwc.SceneState);
+			}
+		}
+
+		private static object[] Ranks(int first, int count)
+		{
+			return Enumerable.Range(first, count).Select(r => (object)new object[] { r, 3000 - r, 10, 4000, 100 + r, "P" + r, 10, 10001 }).ToArray();
+		}
+
+		[Fact]
+		public void TheGWCRankingShowsAPageOfRanksAndTurnsIt()
+		{
+			using (GameRun run = new GameRun())
+			{
+				GWCScene gwc = OpenGWC(run);
+				run.Server.Api.AnswerNext("/quiz/gwc/rank", Reply(0, 25, Ranks(1, 10)));
+				run.Server.Api.AnswerNext("/quiz/gwc/rank", Reply(0, 25, Ranks(11, 10)));
+				GameRun.TapButton(GameRun.Panel(((clQGuiGWCTop)GameRun.Panel(gwc, "m_top")).Info, "m_DispRank"));
+				clQGuiEventRank rank = null;
+				GameRun.UntilOn(() => rank = (clQGuiEventRank)GameRun.Panel(gwc, "m_rank"));
+				Assert.Equal(1L, Sent(run, "/quiz/gwc/rank")[1]);
+				List<clQGuiEventRankListItemBase> rows = Play.Field<List<clQGuiEventRankListItemBase>>(rank.List, "m_List");
+				Assert.Equal(10, rows.Count);
+				Assert.Equal("P1", Text(rows[0], "sw_rank_pl2_name"));
+				Assert.Equal("2999 pt", Text(rows[0], "sw_rank_pl2_pt_num"));
+				Assert.Equal("1/3", Text(rank, "sw_num_txt_num_txt"));
+
+				GameRun.TapButton(GameRun.Panel(rank, "m_NextPage"));
+				Assert.True(Play.Until(() => gwc.Order == 11 && Text(rank, "sw_num_txt_num_txt") == "2/3", 300));
+				Assert.Equal(11L, Sent(run, "/quiz/gwc/rank")[1]);
+				Assert.Equal("P11", Text(Play.Field<List<clQGuiEventRankListItemBase>>(rank.List, "m_List")[0], "sw_rank_pl2_name"));
+				// My rank (100 in the top's reply) is on page 10.
+				run.Server.Api.AnswerNext("/quiz/gwc/rank", Reply(0, 25, new object[0]));
+				GameRun.TapButton(GameRun.Panel(rank, "m_MyRank"));
+				Assert.True(Play.Until(() => gwc.Order == 91, 300));
+			}
+		}
+
+		[Fact]
+		public void AnEmptyGWCRankingSaysNoOneIsRanked()
+		{
+			using (GameRun run = new GameRun())
+			{
+				GWCScene gwc = OpenGWC(run);
+				run.Server.Api.AnswerNext("/quiz/gwc/rank", Reply(0, 0, new object[0]));
+				GameRun.TapButton(GameRun.Panel(((clQGuiGWCTop)GameRun.Panel(gwc, "m_top")).Info, "m_DispRank"));
+				clQGuiEventRank rank = null;
+				GameRun.UntilOn(() => rank = (clQGuiEventRank)GameRun.Panel(gwc, "m_rank"));
+				ViewBase announce = Play.Field<Layout>(rank.List, "layout").Root.FindViewById("ev_announce");
+				Assert.True(announce.Show);
+				Assert.Equal("No one is ranked yet.", ((TextView)announce).Text);
+				Assert.Equal("1/1", Text(rank, "sw_num_txt_num_txt"));
+			}
+		}
 	}
 }

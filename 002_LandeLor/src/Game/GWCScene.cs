@@ -8,13 +8,30 @@ namespace LandeLor.Game
 	/// The GWC event's top, opened from the map's event button while the GWC runs: gwc/show
 	/// (through GWCData) gives the time left, the player's title and points, the total rank (a
 	/// dash with none yet), the magic power a battle costs and the banner. Decide starts a GWC
-	/// battle (quest 0 in the GWC); the back key leaves.
+	/// battle (quest 0 in the GWC); Rules opens the rules pop-up (its tabs: the rewards for points
+	/// reached and for rank bands); Ranking the ranking (gwc/rank through GWCRankingData, a page of
+	/// ten: Top, My rank and the arrows move it; an empty ranking says so). The back key closes a
+	/// pop-up, then leaves.
 	/// </summary>
 	public class GWCScene : LocalSceneBase
 	{
 		private const string BANK = "T_Help";
 
+		private const string EVENT_BANK = "UI_event";
+
+		/// <summary>The ranks a page of the ranking shows.</summary>
+		public const int PAGE = 10;
+
+		/// <summary>The ranking GWCData keeps (the only one the GWC has).</summary>
+		private const int RANKING_TYPE = 1;
+
+		/// <summary>At most this many reward icons a row of the rules.</summary>
+		private const int ICONS = 5;
+
 		private clQGuiGWCTop m_top;
+		private clQGuiGWCRule m_rule;
+		private clQGuiEventRank m_rank;
+		private long m_order = 1;
 		private GWCData m_data;
 		private IEnumerator m_async_func;
 
@@ -49,13 +66,52 @@ namespace LandeLor.Game
 				break;
 
 			case STATE.eState_Update:
-				if (m_top.Info.IsPushDecide())
+				if (m_async_func != null)
+				{
+					if (!m_async_func.MoveNext())
+					{
+						m_async_func = null;
+					}
+				}
+				else if (m_top.Info.IsPushRule())
+				{
+					m_async_func = OpenRules();
+				}
+				else if (m_top.Info.IsPushRanking())
+				{
+					m_async_func = OpenRanking();
+				}
+				else if (m_top.Info.IsPushDecide())
 				{
 					// The quest scene's request for quest 0 in the GWC sends gwc/start.
 					Singleton<BelratorGlobal>.Instance.GWC = 1;
 					Parent.Owner.NextScene("QuestScene");
 				}
 				break;
+			}
+		}
+
+		/// <summary>The data gwc/show gave, and the ranking's first rank shown.</summary>
+		public GWCData Data
+		{
+			get { return m_data; }
+		}
+
+		public long Order
+		{
+			get { return m_order; }
+		}
+
+		/// <summary>Closes the open pop-up first; with none, leaves.</summary>
+		public override void PushBackKey()
+		{
+			if (m_rule != null || m_rank != null)
+			{
+				ClosePopUp();
+			}
+			else if (m_async_func == null)
+			{
+				base.PushBackKey();
 			}
 		}
 
@@ -67,6 +123,201 @@ namespace LandeLor.Game
 		public override void DoFinalize()
 		{
 			m_top.Delete();
+			ClosePopUp();
+		}
+
+		private void ClosePopUp()
+		{
+			if (m_rule != null)
+			{
+				m_rule.Delete();
+				m_rule = null;
+			}
+			if (m_rank != null)
+			{
+				m_rank.Delete();
+				m_rank = null;
+			}
+			m_async_func = null;
+			// The pop-ups reach over the bottom menu, which takes no touches while one is up.
+			Singleton<BelratorGlobal>.Instance.SetMainMenuEnableTouchCheck(true);
+		}
+
+		/// <summary>
+		/// The rules: tab 0 the rewards for the points reached, tab 1 those of the total rank
+		/// bands, each under its title with a row of icons a step. The texts go in once the parts
+		/// have loaded.
+		/// </summary>
+		private IEnumerator OpenRules()
+		{
+			m_rule = new clQGuiGWCRule();
+			m_rule.Load();
+			Singleton<BelratorGlobal>.Instance.SetMainMenuEnableTouchCheck(false);
+			while (!m_rule.IsReady())
+			{
+				yield return null;
+			}
+			System.Action texts = null;
+			clQGuiEventRulePanel points = m_rule.Panel[0];
+			clQGuiEventRulePanel ranks = m_rule.Panel[1];
+			foreach (clQGuiEventRulePanel panel in m_rule.Panel)
+			{
+				clQGuiEventRulePartsTitle title = new clQGuiEventRulePartsTitle();
+				panel.AddParts(title);
+				texts += () => title.SetText(1);
+			}
+			foreach (Net.GWCShow.Response.PointReward reward in m_data.PointReward)
+			{
+				texts += AddRewardRow(points, string.Format(MessageManager.Instance.GetMessage(EVENT_BANK, "gwc_rule_point"), reward.Point), reward.ItemList);
+			}
+			foreach (Net.GWCShow.Response.RankingReward reward in m_data.TotalReward)
+			{
+				texts += AddRewardRow(ranks, string.Format(MessageManager.Instance.GetMessage(EVENT_BANK, "evrule_all"), reward.StartOrder, reward.EndOrder), reward.ItemList);
+			}
+			while (!points.IsPartsReady() || !ranks.IsPartsReady())
+			{
+				yield return null;
+			}
+			texts();
+			m_rule.In();
+			// The tabs switch the pages; the back key closes.
+			while (true)
+			{
+				yield return null;
+			}
+		}
+
+		private static System.Action AddRewardRow(clQGuiEventRulePanel panel, string text, System.Collections.Generic.List<Net.GWCShow.Response.ItemInfo> items)
+		{
+			clQGuiEventRulePartsRewardIcon row = new clQGuiEventRulePartsRewardIcon();
+			panel.AddParts(row);
+			int num = System.Math.Min(items.Count, ICONS);
+			row.SetRewardNum(num);
+			for (int i = 0; i < num; i++)
+			{
+				// A monster (kind 1) shows as its character icon, the rest as items.
+				if (items[i].ItemType == (long)ItemType.Monster)
+				{
+					row.SetRewardType(i, 0);
+					row.SetCharaById(i, (int)items[i].ItemId);
+				}
+				else
+				{
+					row.SetRewardType(i, 1);
+					row.SetItemById(i, (int)items[i].ItemType, (int)items[i].ItemId);
+				}
+			}
+			return () => row.SetText(text);
+		}
+
+		/// <summary>The ranking from rank 1; its buttons move the page until the back key.</summary>
+		private IEnumerator OpenRanking()
+		{
+			m_rank = new clQGuiEventRank();
+			m_rank.Load();
+			Singleton<BelratorGlobal>.Instance.SetMainMenuEnableTouchCheck(false);
+			while (!m_rank.IsReady())
+			{
+				yield return null;
+			}
+			// The GWC ranks the whole cup only: no daily ranking, no reward border to jump to.
+			m_rank.SetToggleAllTime(true);
+			m_rank.SetToggleDaily(false);
+			m_rank.SetActiveDaily(false);
+			m_order = 1;
+			IEnumerator page = ShowPage();
+			while (page.MoveNext())
+			{
+				yield return null;
+			}
+			m_rank.In();
+			while (true)
+			{
+				long order = NextOrder();
+				if (order > 0 && order != m_order)
+				{
+					m_order = order;
+					page = ShowPage();
+					while (page.MoveNext())
+					{
+						yield return null;
+					}
+				}
+				yield return null;
+			}
+		}
+
+		/// <summary>The first rank of the page a pressed button asks for; 0 when none is.</summary>
+		private long NextOrder()
+		{
+			long sum = m_data.GetRankingData(RANKING_TYPE).RankingDataNum;
+			if (m_rank.IsPushTopRank())
+			{
+				return 1;
+			}
+			if (m_rank.IsPushMyRank() && m_data.TotalOrder > 0)
+			{
+				return PageStart(m_data.TotalOrder);
+			}
+			if (m_rank.IsPushPrevPage() && m_order > PAGE)
+			{
+				return m_order - PAGE;
+			}
+			if (m_rank.IsPushNextPage() && m_order + PAGE <= sum)
+			{
+				return m_order + PAGE;
+			}
+			return 0;
+		}
+
+		/// <summary>The first rank of the page that holds the rank.</summary>
+		public static long PageStart(long rank)
+		{
+			return ((rank - 1) / PAGE) * PAGE + 1;
+		}
+
+		// The page from m_order: the ranks gwc/rank gave, or that no one is ranked.
+		private IEnumerator ShowPage()
+		{
+			GWCRankingData ranking = m_data.RequestRankingData(RANKING_TYPE, m_order);
+			int status;
+			while ((status = ranking.Wait()) == 0)
+			{
+				yield return null;
+			}
+			clQGuiEventRankPopList list = m_rank.List;
+			list.ClearRankingObject();
+			int rows = 0;
+			long me = Singleton<BelratorGlobal>.Instance.PlayerInfo.m_user_id;
+			for (long rank = m_order; status > 0 && rank < m_order + PAGE && rank <= ranking.RankingDataNum; rank++)
+			{
+				GWCRankingData.RankingNode node = ranking.GetRankingData(rank);
+				if (node == null || !node.HasData)
+				{
+					continue;
+				}
+				clQGuiGWCRankListItem item = new clQGuiGWCRankListItem();
+				list.AddRankingObject(item);
+				while (!item.IsReady())
+				{
+					yield return null;
+				}
+				item.SetRank((int)node.Rank);
+				item.SetRankDecoration((int)node.Rank);
+				item.SetPlayerName(node.UserName);
+				item.SetPlayerLevel(node.Level.ToString());
+				item.SetGWCPoint(node.Point.ToString());
+				item.SetTurn(node.Turn.ToString());
+				item.SetAnswerTime(node.AnswerTime.ToString());
+				item.SetCharaById((int)node.MonsterId);
+				item.SetBaseType(node.UserId == me ? 1 : 0);
+				item.HasData = true;
+				rows++;
+			}
+			list.SetAnnounceText(MessageManager.Instance.GetMessage(EVENT_BANK, "evran_none"));
+			list.SetAnnounceDisp(rows == 0);
+			long pages = System.Math.Max(1, (ranking.RankingDataNum + PAGE - 1) / PAGE);
+			m_rank.SetPageText(((m_order - 1) / PAGE + 1) + "/" + pages);
 		}
 
 		private IEnumerator AsyncInit()
