@@ -325,5 +325,37 @@ namespace LandeLor.Tests
 				Assert.Equal("1/1", Text(rank, "sw_num_txt_num_txt"));
 			}
 		}
+
+		[Fact]
+		public void TheCupsEntryShowsTheLeagueRankAndPlaceRewardsAndThePodiumCount()
+		{
+			using (GameRun run = new GameRun())
+			{
+				GWCScene gwc = OpenGWC(run);
+				GameRun.TapButton(GameRun.Panel(((clQGuiGWCTop)GameRun.Panel(gwc, "m_top")).Info, "m_Decide"));
+				clQGuiTournamentTop entry = null;
+				GameRun.UntilOn(() => entry = (clQGuiTournamentTop)GameRun.Panel(gwc, "m_tour"));
+				Layout layout = Play.Field<Layout>(entry, "layout");
+				Assert.Equal("1240", ((TextView)layout.Root.FindViewById("makaipts_num")).Text);
+				Assert.Equal("res_tour_mkiranktxt_03", ((ImageView)layout.Root.FindViewById("ranktxt")).UVData.name);
+				Assert.Equal("res_tour_makairank_00", ((ImageView)layout.FindViewByExId("sw_makairank_00_rank")).UVData.name);
+				clQGuiBase[] places = Play.Field<clQGuiBase[]>(entry, "m_Panel");
+				Assert.Equal("Evolution Stone x1", ((TextView)Play.Field<Layout>(places[0], "layout").Root.FindViewById("coin_num")).Text);
+				Assert.Equal("Gem x2", ((TextView)Play.Field<Layout>(places[2], "layout").Root.FindViewById("coin_num")).Text);
+				Assert.Equal("10", Text(GameRun.Panel(entry, "m_Decide"), "sw_mp_mp_num"));
+
+				GameRun.TapButton(GameRun.Panel(entry, "m_Change"));
+				clQGuiBase win = null;
+				GameRun.UntilOn(() => win = GameRun.Panel(gwc, "m_win"));
+				Layout podium = Play.Field<Layout>(win, "layout");
+				Assert.Equal(new[] { "6", "3", "1" }, new[] { 1, 2, 3 }.Select(i => ((TextView)((AbsoluteLayout)podium.Root.FindViewById("rank_0" + i)).FindViewById("rank_num")).Text));
+				GameRun.TapButton(GameRun.Panel(win, "m_Button"));
+				Assert.True(Play.Until(() => GameRun.Panel(gwc, "m_win") == null, 120));
+				Assert.False(GameRun.Running(win));
+				gwc.PushBackKey();
+				Assert.Null(GameRun.Panel(gwc, "m_tour"));
+				Assert.Null(Play.Field<string>(run.Scene, "m_next_scene"));
+			}
+		}
 	}
 }

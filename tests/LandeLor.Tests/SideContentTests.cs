@@ -191,7 +191,13 @@ namespace LandeLor.Tests
 				clQGuiBase decide = GameRun.Panel(top.Info, "m_Decide");
 				Assert.Equal("10", Text(decide, "sw_mp_mp_num"));
 
+				// Decide opens the cup's entry, whose Decide starts the battle.
 				GameRun.TapButton(decide);
+				clQGuiTournamentTop entry = null;
+				GameRun.UntilOn(() => entry = (clQGuiTournamentTop)GameRun.Panel(gwc, "m_tour"));
+				Assert.Equal("260", ((TextView)Play.Field<Layout>(entry, "layout").Root.FindViewById("nextrank_num")).Text);
+				Assert.Null(Play.Field<string>(run.Scene, "m_next_scene"));
+				GameRun.TapButton(GameRun.Panel(entry, "m_Decide"));
 				Assert.True(Play.Until(() => Play.Field<string>(run.Scene, "m_next_scene") == "QuestScene"));
 				Assert.Equal(1, Singleton<BelratorGlobal>.Instance.GWC);
 			}

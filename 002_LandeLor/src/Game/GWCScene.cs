@@ -7,8 +7,11 @@ namespace LandeLor.Game
 	/// <summary>
 	/// The GWC event's top, opened from the map's event button while the GWC runs: gwc/show
 	/// (through GWCData) gives the time left, the player's title and points, the total rank (a
-	/// dash with none yet), the magic power a battle costs and the banner. Decide starts a GWC
-	/// battle (quest 0 in the GWC); Rules opens the rules pop-up (its tabs: the rewards for points
+	/// dash with none yet), the magic power a battle costs and the banner. Decide opens the cup's
+	/// entry (the tournament top: the player's league rank, points and points to the next rank,
+	/// the magic power a battle costs and the rewards for places 1 to 3), whose Decide starts a
+	/// GWC battle (quest 0 in the GWC) and whose placings button shows how often the player has
+	/// finished first, second and third (the podium count); Rules opens the rules pop-up (its tabs: the rewards for points
 	/// reached and for rank bands); Ranking the ranking (gwc/rank through GWCRankingData, a page of
 	/// ten: Top, My rank and the arrows move it; an empty ranking says so). The back key closes a
 	/// pop-up, then leaves.
@@ -31,6 +34,14 @@ namespace LandeLor.Game
 		private clQGuiGWCTop m_top;
 		private clQGuiGWCRule m_rule;
 		private clQGuiEventRank m_rank;
+		private clQGuiTournamentTop m_tour;
+		private clQGuiTournamentWinNum m_win;
+
+		/// <summary>The tournament top's look: the cup's league rank (1: the arena's class).</summary>
+		private const int MODE_CUP = 0;
+
+		/// <summary>The league rank colour band the tournament top takes for ranks past the bands.</summary>
+		private const int RANK_COLOR = 4;
 		private long m_order = 1;
 		private GWCData m_data;
 		private IEnumerator m_async_func;
@@ -83,9 +94,7 @@ namespace LandeLor.Game
 				}
 				else if (m_top.Info.IsPushDecide())
 				{
-					// The quest scene's request for quest 0 in the GWC sends gwc/start.
-					Singleton<BelratorGlobal>.Instance.GWC = 1;
-					Parent.Owner.NextScene("QuestScene");
+					m_async_func = OpenTournament();
 				}
 				break;
 			}
@@ -105,7 +114,11 @@ namespace LandeLor.Game
 		/// <summary>Closes the open pop-up first; with none, leaves.</summary>
 		public override void PushBackKey()
 		{
-			if (m_rule != null || m_rank != null)
+			if (m_win != null)
+			{
+				CloseWinNum();
+			}
+			else if (m_rule != null || m_rank != null || m_tour != null)
 			{
 				ClosePopUp();
 			}
@@ -138,9 +151,96 @@ namespace LandeLor.Game
 				m_rank.Delete();
 				m_rank = null;
 			}
+			CloseWinNum();
+			if (m_tour != null)
+			{
+				m_tour.Delete();
+				m_tour = null;
+			}
 			m_async_func = null;
 			// The pop-ups reach over the bottom menu, which takes no touches while one is up.
 			Singleton<BelratorGlobal>.Instance.SetMainMenuEnableTouchCheck(true);
+		}
+
+		private void CloseWinNum()
+		{
+			if (m_win != null)
+			{
+				m_win.Delete();
+				m_win = null;
+			}
+		}
+
+		/// <summary>
+		/// The cup's entry: the league rank and points, the place rewards (a monster as its icon,
+		/// else the item with its count). Decide starts the battle; placings opens the podium count
+		/// over it, its button closes it.
+		/// </summary>
+		private IEnumerator OpenTournament()
+		{
+			m_tour = new clQGuiTournamentTop();
+			m_tour.Load();
+			Singleton<BelratorGlobal>.Instance.SetMainMenuEnableTouchCheck(false);
+			while (!m_tour.IsReady())
+			{
+				yield return null;
+			}
+			m_tour.SetArenaMode(MODE_CUP);
+			m_tour.SetMakaiRank(m_data.Rank, RANK_COLOR);
+			m_tour.SetRankPointNum(m_data.Point.ToString());
+			m_tour.SetNextRankPointNum(m_data.NeedPoint.ToString());
+			m_tour.SetMagicPowerNum(m_data.Cost);
+			for (int place = 0; place < 3; place++)
+			{
+				Net.GWCShow.Response.ItemInfo[] rewards = m_data.GetRewardInfo(place + 1);
+				if (rewards == null || rewards.Length == 0)
+				{
+					m_tour.SetRewardType(place, -1);
+					m_tour.SetCoinNum(place, string.Empty);
+					continue;
+				}
+				Net.GWCShow.Response.ItemInfo first = rewards[0];
+				if (first.ItemType == (long)ItemType.Monster)
+				{
+					m_tour.SetRewardType(place, 0);
+					m_tour.SetCharaById(place, (int)first.ItemId);
+				}
+				else
+				{
+					m_tour.SetItemById(place, (int)first.ItemType, (int)first.ItemId);
+					m_tour.SetItemNum(place, (int)first.ItemNum);
+				}
+				m_tour.SetCoinNum(place, Singleton<BelratorGlobal>.Instance.GetItemName((int)first.ItemType, (int)first.ItemId) + " x" + first.ItemNum);
+			}
+			m_tour.In();
+			while (true)
+			{
+				if (m_win == null && m_tour.IsPushDecide())
+				{
+					// The quest scene's request for quest 0 in the GWC sends gwc/start.
+					Singleton<BelratorGlobal>.Instance.GWC = 1;
+					Parent.Owner.NextScene("QuestScene");
+					yield break;
+				}
+				if (m_win == null && m_tour.IsPushChange())
+				{
+					m_win = new clQGuiTournamentWinNum();
+					m_win.Load();
+					while (!m_win.IsReady())
+					{
+						yield return null;
+					}
+					m_win.SetWinNum(0, m_data.NumWin1.ToString());
+					m_win.SetWinNum(1, m_data.NumWin2.ToString());
+					m_win.SetWinNum(2, m_data.NumWin3.ToString());
+					m_win.In();
+				}
+				else if (m_win != null && m_win.IsPushButton())
+				{
+					CloseWinNum();
+				}
+				yield return null;
+			}
 		}
 
 		/// <summary>
