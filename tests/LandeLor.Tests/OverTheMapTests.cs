@@ -272,6 +272,8 @@ namespace LandeLor.Tests
 				gwc.PushBackKey();
 				Assert.Null(GameRun.Panel(gwc, "m_rule"));
 				Assert.Equal(LocalSceneBase.STATE.eState_Update, gwc.SceneState);
+				GameRun.TapButton(GameRun.Panel(((clQGuiGWCTop)GameRun.Panel(gwc, "m_top")).Info, "m_PastRank"));
+				Assert.True(Play.Until(() => gwc.Parent.Current is PastRankingScene, 120));
 			}
 		}
 

@@ -13,7 +13,8 @@ namespace LandeLor.Game
 	/// GWC battle (quest 0 in the GWC) and whose placings button shows how often the player has
 	/// finished first, second and third (the podium count); Rules opens the rules pop-up (its tabs: the rewards for points
 	/// reached and for rank bands); Ranking the ranking (gwc/rank through GWCRankingData, a page of
-	/// ten: Top, My rank and the arrows move it; an empty ranking says so). The back key closes a
+	/// ten: Top, My rank and the arrows move it; an empty ranking says so); Past rank the past
+	/// rankings (PastRankingScene, with the cup's past results). The back key closes a
 	/// pop-up, then leaves.
 	/// </summary>
 	public class GWCScene : LocalSceneBase
@@ -95,6 +96,11 @@ namespace LandeLor.Game
 				else if (m_top.Info.IsPushDecide())
 				{
 					m_async_func = OpenTournament();
+				}
+				else if (m_top.Info.IsPushPastRank())
+				{
+					// The past rankings' top, which holds the cup's past results.
+					CreateLocalScene("PastRankingScene");
 				}
 				break;
 			}
