@@ -222,6 +222,7 @@ namespace LandeLor.Game
 			if( reply.SalePopupType != 0 ) {
 				OpenLocalScene( "SalePopupScene" );
 			}
+			OpenSideContent();
 			OpenLoginBonus();
 			return true;
 		}
@@ -394,6 +395,8 @@ namespace LandeLor.Game
 				}
 				m_incomp_off = null;
 			}
+			// A scene that has left the list lets its panels go even when none is left.
+			m_local_scene.FinalizePopped();
 			if( m_local_scene.Count > 0 ) {
 				m_local_scene.DoUpdate();
 				// The back key goes to the screen over the map.
@@ -561,6 +564,25 @@ namespace LandeLor.Game
 				}
 				return true;
 			}
+		}
+
+		// The scenes over the map switch the map's touches (their panels take touches
+		// only while the map permits them); the arena's season result comes over the map when the
+		// reply flags it, under any login bonus.
+		private void OpenSideContent()
+		{
+			m_local_scene.SetReturnPermitBtnTouch = flag => permitBtnTouch = flag;
+			permitBtnTouch = true;
+			if( m_proto.response_.SeasonResultFlag != 0 ) {
+				OpenLocalScene( "ArenaSeasonResultScene" );
+			}
+		}
+
+		// The panels' OnGUI step (the challenge missions read their presses there).
+		protected override void DoOnGUI()
+		{
+			GameManager.Instance.QguiManager.OnGUI();
+			m_local_scene.DoOnGui();
 		}
 
 		protected override bool DoUpdateLeave()
