@@ -148,7 +148,8 @@ namespace LandeLor.Tests
 				UnityEngine.Input.QueueKeyDown(UnityEngine.KeyCode.Escape);
 				Assert.True(Play.Until(() => scenes.Count == 0, 300));
 				Assert.Null(Play.Field<string>(map, "m_next_scene"));
-				Assert.True(Play.Until(() => Play.Field<emPhase>(Play.Field<clQGuiBase>(arena, "m_top"), "m_phase") == emPhase.OFF_00, 300));
+				// Its panel is let go once it has left.
+				Assert.True(Play.Until(() => !Play.Field<List<clQGuiBase>>(GameManager.Instance.QguiManager, "m_panels").Contains(Play.Field<clQGuiBase>(arena, "m_top")), 300));
 
 				// The menu's map button (the others: MenuButtonCallback in the party, summon, shop and My Menu tests).
 				GameRun.TapButton(Play.Field<List<clQGuiMenuButton>>(menu, "m_menu_button_list")[0]);
