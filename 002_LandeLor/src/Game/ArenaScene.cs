@@ -243,8 +243,9 @@ namespace LandeLor.Game
 		}
 
 		/// <summary>
-		/// An arena battle is quest 0 outside the GWC: the quest scene's request for it sends
-		/// arena/start. Without the magic power for it, a pop-up says so.
+		/// An arena battle is quest 0 outside the GWC: its request sends arena/start with the current
+		/// party, and the quest scene takes the battle the server set up. Without the magic power
+		/// for it, a pop-up says so.
 		/// </summary>
 		private IEnumerator StartBattle()
 		{
@@ -266,7 +267,24 @@ namespace LandeLor.Game
 				yield break;
 			}
 			global.GWC = 0;
-			Parent.Owner.NextScene("QuestScene");
+			BattleClass = Show.CurrentClass;
+			QuestData quest = new QuestData();
+			quest.Request(0, 0, 0, Singleton<clSaveData>.Instance.CurrentPartyNo, -1, -1, -1);
+			while (quest.Wait() == 0)
+			{
+				yield return null;
+			}
+			if (quest.Wait() == 1)
+			{
+				global.QuestData = quest;
+				Parent.Owner.NextScene("QuestScene");
+			}
 		}
+
+		/// <summary>
+		/// The class the player held when the last arena battle began; the battle's result shows
+		/// a class-up when the class has risen above it.
+		/// </summary>
+		public static long BattleClass { get; private set; }
 	}
 }

@@ -16,6 +16,7 @@ namespace LandeLor.Game
 
 		private clQGuiGWCTop m_top;
 		private GWCData m_data;
+		private QuestData m_quest;
 		private IEnumerator m_async_func;
 
 		public GWCScene(LocalSceneList parent) : base(parent)
@@ -49,11 +50,25 @@ namespace LandeLor.Game
 				break;
 
 			case STATE.eState_Update:
-				if (m_top.Info.IsPushDecide())
+				if (m_quest != null)
 				{
-					// The quest scene's request for quest 0 in the GWC sends gwc/start.
+					// The battle the server set up goes to the quest scene.
+					if (m_quest.Wait() == 1)
+					{
+						Singleton<BelratorGlobal>.Instance.QuestData = m_quest;
+						Parent.Owner.NextScene("QuestScene");
+					}
+					if (m_quest.Wait() != 0)
+					{
+						m_quest = null;
+					}
+				}
+				else if (m_top.Info.IsPushDecide())
+				{
+					// Quest 0 in the GWC: its request sends gwc/start with the current party.
 					Singleton<BelratorGlobal>.Instance.GWC = 1;
-					Parent.Owner.NextScene("QuestScene");
+					m_quest = new QuestData();
+					m_quest.Request(0, 0, 0, Singleton<clSaveData>.Instance.CurrentPartyNo, -1, -1, -1);
 				}
 				break;
 			}

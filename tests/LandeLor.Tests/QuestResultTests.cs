@@ -1,0 +1,140 @@
+using System;
+using System.Linq;
+using LanbeTix;
+using LanbeTix.Gfx;
+using LandeLor.Game;
+using LandeLor.Net;
+using UnityEngine;
+using Xunit;
+
+namespace LandeLor.Tests
+{
+	/// <summary>
+	/// The end of a quest battle: the result sent and shown (quest, arena, GWC), then the helper
+	/// followed and the question shared. Begun behind the licence check by giving the session a
+	/// login answer, the battle started on the server stand-in as the map or the arena starts it.
+	/// </summary>
+	public class QuestResultTests : IDisposable
+	{
+		public void Dispose()
+		{
+			Application.LoadLevel("EmptyScene");
+			Engine.Frame();
+			Engine.Frame();
+			Singleton<BelratorGlobal>.Instance.QuestData = null;
+			Singleton<BelratorGlobal>.Instance.GWC = 0;
+		}
+
+		// Logged in with tables, banks and scripts; tutorial 4 done or not; the battle (quest 0
+		// for the arena or the GWC) started and the quest scene run to its first question.
+		private static QuestScene Battle(long questId, int gwc, bool tutorial4 = false, long helper = -1, long followKind = -1)
+		{
+			Play.Server();
+			AuthLogin login = new AuthLogin();
+			login.response_.ResponseCode = ResponseCode.Ok;
+			login.response_.SessionId = "sess-result";
+			Assert.True(SingletonMonoBehaviour<NetGameSession>.Instance.SetResponse(login));
+			BelratorGlobal global = Singleton<BelratorGlobal>.Create();
+			Assert.True(global.LoadDataAfterLogin());
+			Singleton<DlMessageManager>.Instance.LoadMessageData();
+			Assert.True(Play.Until(() => global.IsReadyLuaScript() & !Singleton<DlMessageManager>.Instance.IsLoadingAssetBundleData(), 30000));
+			typeof(clSaveData).GetField("m_tutorial", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(Singleton<clSaveData>.Instance, tutorial4 ? 8u : 0u);
+			Singleton<clSaveData>.Instance.InviteCode = "LDL4242";
+			global.GWC = gwc;
+			QuestData quest = new QuestData();
+			quest.Request(questId, 1, 0, 1, 10001, helper, followKind);
+			Assert.True(Play.Until(() => quest.Wait() != 0, 30000));
+			global.QuestData = quest;
+			Application.LoadLevel("QuestScene");
+			return UntilQuestion();
+		}
+
+		private static QuestScene UntilQuestion()
+		{
+			Assert.True(Play.Until(() => QuestScene.Instance != null, 30000));
+			QuestScene scene = QuestScene.Instance;
+			Assert.True(Play.Until(() => Play.Field<LuaInterface.Lua>(scene, "m_lua") != null && scene.StepName == "answer", 30000));
+			return scene;
+		}
+
+		// Right answers (or, to lose, a wiped party and the continue declined) until the result.
+		private static void Play_(QuestScene scene, bool win)
+		{
+			while (scene.StepName == "answer")
+			{
+				clQGuiBase answers = (scene.GetCurrentQuizType() == 1) ? (clQGuiBase)scene.GetAnswer2UI() : scene.GetAnswerUI();
+				Assert.True(Play.Until(() => Play.Field<clQGuiBase.emPhase>(answers, "m_phase") == clQGuiBase.emPhase.ON_00));
+				if (!win)
+				{
+					Enumerable.Range(0, scene.GetNumPartyMembers()).ToList().ForEach(i => scene.GetPartyMember(i).HP = 0);
+				}
+				int right = scene.GetCurrentQuizCorrectNo() - 1;
+				GameRun.TapButton(Play.Field<clQGuiButton[]>(answers, "m_btn")[win ? right : (right + 1) % 4]);
+				Assert.True(Play.Until(() => scene.StepName == "answer" || scene.StepName == "continue" || scene.StepName.StartsWith("result"), 6000));
+				if (scene.StepName == "continue")
+				{
+					GameRun.UntilOn(() => scene.GetPopupWindowContinue());
+					GameRun.TapButton(Play.Field<clQGuiButton>(Play.Field<clQGuiBase>(scene.GetPopupWindowContinue(), "m_popup"), "m_btn_00"));
+					Assert.True(Play.Until(() => scene.StepName.StartsWith("result"), 6000));
+				}
+			}
+		}
+
+		private static string Text(clQGuiBase panel, string exId)
+		{
+			return ((TextView)Play.Field<Layout>(panel, "layout").FindViewByExId(exId)).Text;
+		}
+
+		private static bool Shown(clQGuiBase panel, string id)
+		{
+			return Play.Field<Layout>(panel, "layout").Root.FindViewById(id).enabled;
+		}
+
+		private static string Next()
+		{
+			return Play.Field<string>(QuestScene.Instance, "m_next_scene");
+		}
+
+		// The EXP pop-up once its gauge has run, then the rewards pop-up; both tapped away.
+		private static clQGuiResultPop01 ExpThenRewards(QuestScene scene)
+		{
+			clQGuiResultPop00 exp = scene.GetResultPop00();
+			Assert.True(Play.Until(() => Play.Field<clQGuiBase.emPhase>(exp, "m_phase") == clQGuiBase.emPhase.ON_01, 6000));
+			GameRun.TapButton(Play.Field<clQGuiButton>(exp, "m_ok"));
+			clQGuiResultPop01 rewards = scene.GetResultPop01();
+			GameRun.UntilOn(() => rewards);
+			Assert.Equal("result_reward", scene.StepName);
+			return rewards;
+		}
+
+		[Fact]
+		public void AQuestWonShowsItsExpLevelUpAndRewardsAndGoesBackToTheMap()
+		{
+			QuestScene scene = Battle(101, 0);
+			// The reply: 120 EXP taking level 12 to 13 with its gains, a clear reward and a rank-up reward.
+			Play.Server().Api.AnswerNext("/quiz/quest/result", GameDataTests.Reply(0, 3, 120, new object[] { new object[] { 12, 1200, 1300, 1300 } }, 1, 2, 0,
+				new object[] { new object[] { 2, 3, 1 } }, new object[] { new object[] { 1, 2, 4 } }, new object[0]));
+			Play_(scene, true);
+			QuestData quest = QuestDataManager.Instance.QuestData;
+			Assert.True(quest.BattleDatas.All(b => b.Success));
+			Assert.Equal(QuestData.eQuestStatus.SUCCESS, quest.Result.Status);
+
+			clQGuiResultPop00 exp = scene.GetResultPop00();
+			Assert.True(Play.Until(() => Play.Field<clQGuiBase.emPhase>(exp, "m_phase") == clQGuiBase.emPhase.ON_01, 6000));
+			Assert.Equal("120", Text(exp, "root_res_00_exp_num"));
+			Assert.Equal("13", Text(exp, "root_res_00_lv_num"));
+			Assert.True(Shown(exp, "levelup") && Shown(exp, "mp_up") && Shown(exp, "deck_up") && !Shown(exp, "follow_up"));
+			Assert.Equal("+2", Text(exp, "root_res_00_deck_num"));
+
+			// The treasure room's two, the clear reward and the rank-up reward.
+			clQGuiResultPop01 rewards = ExpThenRewards(scene);
+			Assert.Equal(4, rewards.GetRewardNum());
+			Assert.Equal(new[] { "1:2x4" }, Enumerable.Range(0, quest.Result.NumRankupReward).Select(i => quest.Result.GetRankupReward(i)).Select(t => t.Treasure + ":" + t.TreasureType + "x" + t.TreasureNum));
+
+			// Before tutorial 4 nothing is offered to share: back to the map.
+			GameRun.TapButton(Play.Field<clQGuiButton>(rewards, "m_ok"));
+			Assert.True(Play.Until(() => Next() == "MapScene"));
+			Assert.False(GameRun.Running(scene.GetResultSnsPop()) && scene.GetResultSnsPop().IsOn());
+		}
+	}
+}
