@@ -23,6 +23,8 @@ namespace LandeLor.Tests
 			Engine.Frame();
 			Singleton<BelratorGlobal>.Instance.QuestData = null;
 			Singleton<BelratorGlobal>.Instance.GWC = 0;
+			// The map a test left for was still loading its data.
+			GameManager.Instance.LoadingInfo = false;
 		}
 
 		// Logged in with tables, banks and scripts; tutorial 4 done or not; the battle (quest 0
@@ -90,9 +92,11 @@ namespace LandeLor.Tests
 			return Play.Field<Layout>(panel, "layout").Root.FindViewById(id).enabled;
 		}
 
+		// The scene the quest scene left for, once it has opened.
 		private static string Next()
 		{
-			return Play.Field<string>(QuestScene.Instance, "m_next_scene");
+			Play.Until(() => Application.loadedLevelName != "QuestScene");
+			return Application.loadedLevelName;
 		}
 
 		// The EXP pop-up once its gauge has run, then the rewards pop-up; both tapped away.
@@ -105,6 +109,32 @@ namespace LandeLor.Tests
 			GameRun.UntilOn(() => rewards);
 			Assert.Equal("result_reward", scene.StepName);
 			return rewards;
+		}
+
+		// What the request of that path last carried after its path, as the server read it.
+		private static System.Collections.Generic.List<object> Sent(string path)
+		{
+			byte[] body = Play.Server().Api.Requests.Last(r => r.Key == path).Value;
+			int end = Array.IndexOf(body, (byte)'\n');
+			return ((System.Collections.Generic.List<object>)new MiniMessagePack.MiniMessagePacker().Unpack(body.Skip(end + 1).ToArray())).Skip(1).ToList();
+		}
+
+		// What the action and the frames after it write to standard output (the share stand-ins write there).
+		private static string Output(Action action)
+		{
+			System.IO.TextWriter original = Console.Out;
+			System.IO.StringWriter output = new System.IO.StringWriter();
+			Console.SetOut(output);
+			try
+			{
+				action();
+				Play.Until(() => false, 10);
+			}
+			finally
+			{
+				Console.SetOut(original);
+			}
+			return output.ToString();
 		}
 
 		[Fact]
@@ -135,6 +165,47 @@ namespace LandeLor.Tests
 			GameRun.TapButton(Play.Field<clQGuiButton>(rewards, "m_ok"));
 			Assert.True(Play.Until(() => Next() == "MapScene"));
 			Assert.False(GameRun.Running(scene.GetResultSnsPop()) && scene.GetResultSnsPop().IsOn());
+		}
+
+		[Fact]
+		public void AfterTheResultTheHelperIsFollowedAndTheQuestionSharedOnTwitterAndFacebook()
+		{
+			QuestScene scene = Battle(101, 0, true, 7007, 0);
+			Play_(scene, true);
+			GameRun.TapButton(Play.Field<clQGuiButton>(ExpThenRewards(scene), "m_ok"));
+
+			// The helper, not followed yet, is offered; yes follows it.
+			Assert.Equal("Follow the helper who fought beside you?", GameRun.Shows(() => scene.GetPopupWindow2(), "root_pop02_poptxt_00"));
+			GameRun.TapButton(Play.Field<clQGuiButton[]>(scene.GetPopupWindow2(), "m_buttons")[0]);
+			Assert.True(Play.Until(() => scene.StepName == "result_share", 3000));
+			Assert.Equal(new object[] { 7007L }, Sent("/quiz/friend/follow"));
+
+			// The last question with the invite code and the store address, within 140 characters.
+			clQGuiPopWinSNSBase share = scene.GetResultSnsPop();
+			GameRun.UntilOn(() => share);
+			string text = scene.GetSNSPostQuizText();
+			QuestDataManager.QuizData quiz = (QuestDataManager.QuizData)Play.Field<LuaInterface.Lua>(scene, "m_lua")["gQuizData"];
+			Assert.StartsWith(quiz.Question, text);
+			Assert.Contains("LDL4242", text);
+			clQGuiBase buttons = Play.Field<clQGuiBase>(share, "m_anim");
+			GameRun.UntilOn(() => Play.Field<clQGuiBase>(buttons, "m_twitter"));
+			Assert.Contains("OpenURL http://twitter.com/intent/tweet?text=" + WWW.EscapeURL(text), Output(() => GameRun.TapButton(Play.Field<clQGuiBase>(buttons, "m_twitter"))));
+			Assert.Contains("FB.FeedShare https://play.google.com/", Output(() => GameRun.TapButton(Play.Field<clQGuiBase>(buttons, "m_facebook"))));
+			GameRun.TapButton(Play.Field<clQGuiBase>(buttons, "m_backBtn"));
+			Assert.True(Play.Until(() => Next() == "MapScene"));
+		}
+
+		[Fact]
+		public void AFollowedHelperIsNotOfferedAndATestersResultSharesNothing()
+		{
+			QuestScene scene = Battle(101, 0, true, 7007, 1);
+			Singleton<BelratorGlobal>.Instance.Code103 = true;
+			Play_(scene, true);
+			GameRun.TapButton(Play.Field<clQGuiButton>(ExpThenRewards(scene), "m_ok"));
+			Assert.True(Play.Until(() => Next() == "MapScene"));
+			Assert.False(scene.GetPopupWindow2().IsOn());
+			Assert.Null(scene.GetSNSPostQuizText());
+			Singleton<BelratorGlobal>.Instance.Code103 = false;
 		}
 	}
 }
