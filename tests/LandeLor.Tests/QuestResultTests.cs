@@ -207,5 +207,82 @@ namespace LandeLor.Tests
 			Assert.Null(scene.GetSNSPostQuizText());
 			Singleton<BelratorGlobal>.Instance.Code103 = false;
 		}
+
+		// A returning player's title behind the check with the arena on its local list; its battle
+		// button pressed with the magic power for it; the arena's state after the battle as given.
+		private static QuestScene ArenaBattle(GameRun run, int classAfter)
+		{
+			GameRun.SaveReturningPlayer();
+			run.StartBehindTheCheck();
+			TitleScene2 title = run.UntilTitle();
+			Assert.True(Play.Until(() => Play.Field<object>(title, "phase_").ToString() == "FCP_TITLE_ACTIVE_WAIT", 3000));
+			LocalSceneList list = Play.Field<LocalSceneList>(title, "m_local_scene");
+			ArenaScene arena = new ArenaScene(list);
+			list.PushScene(arena);
+			clQGuiBase root = null;
+			GameRun.UntilOn(() => root = GameRun.Panel(arena, "m_top"), 900);
+			run.Server.Api.AnswerNext("/quiz/arena/show", GameDataTests.Reply(0, 400000, 4, 10, classAfter, "Class", 1395));
+			Singleton<BelratorGlobal>.Instance.PlayerInfo.MpNow = 10;
+			GameRun.TapButton(GameRun.Panel(GameRun.Panel(root, "m_top"), "m_btl_btn"));
+			Assert.True(run.UntilScene("QuestScene", 3000));
+			Assert.Equal(3, ArenaScene.BattleClass);
+			Assert.Contains("/quiz/arena/start", run.Commands);
+			return UntilQuestion();
+		}
+
+		// The arena's result panel once its OK button is in.
+		private static clQGuiArenaResultRoot ArenaResult(QuestScene scene)
+		{
+			Assert.True(Play.Until(() => scene.StepName == "result_arena", 6000));
+			clQGuiArenaResultRoot panel = Play.Field<LuaInterface.Lua>(scene, "m_lua")["gArenaPanel"] as clQGuiArenaResultRoot;
+			clQGuiBase result = Play.Field<clQGuiBase>(panel, "m_res");
+			GameRun.UntilOn(() => Play.Field<clQGuiBase>(result, "m_ok_btn"));
+			return panel;
+		}
+
+		[Fact]
+		public void AnArenaBattleWonShowsItsPlaceThePointsAndRewardsThenTheClassUp()
+		{
+			using (GameRun run = new GameRun())
+			{
+				QuestScene scene = ArenaBattle(run, 4);
+				Play_(scene, true);
+				Assert.Contains("/quiz/arena/result", run.Commands);
+
+				// Ahead of every ghost: first place, 1350 to 1395 points, one reward, not retired.
+				clQGuiArenaResultRoot panel = ArenaResult(scene);
+				Assert.IsType<clQGuiArenaRank01Result>(panel);
+				Assert.Equal(1, scene.Rank);
+				clQGuiBase result = Play.Field<clQGuiBase>(panel, "m_res");
+				Assert.Equal(new[] { "1350", "1395", "45" }, new[] { "beforpoint", "afterpoint", "uppoint" }.Select(id => Text(result, "sw_result_" + id)));
+				Assert.False(Shown(result, "retire"));
+				Assert.Equal(1, Play.Field<System.Collections.IList>(panel.ResultRewardIcon, "m_item_info").Count);
+
+				// OK: the class rose from 3 to 4, its emblem rises.
+				GameRun.TapButton(Play.Field<clQGuiBase>(result, "m_ok_btn"));
+				clQGuiBase classUp = null;
+				GameRun.UntilOn(() => classUp = Play.Field<LuaInterface.Lua>(scene, "m_lua")["gClassUp"] as clQGuiBase);
+				Assert.IsType<clQGuiArenaClassup04Anim>(classUp);
+				GameRun.Tap(270, 480);
+				Assert.Equal("MapScene", Next());
+			}
+		}
+
+		[Fact]
+		public void AnArenaBattleLostIsReportedRetiredInLastPlaceWithoutAClassUp()
+		{
+			using (GameRun run = new GameRun())
+			{
+				QuestScene scene = ArenaBattle(run, 3);
+				Play_(scene, false);
+				Assert.Equal(QuestData.eQuestStatus.FAILED, QuestDataManager.Instance.QuestData.Result.Status);
+				clQGuiArenaResultRoot panel = ArenaResult(scene);
+				Assert.IsType<clQGuiArenaRankDefResult>(panel);
+				Assert.Equal(4, scene.Rank);
+				Assert.True(Shown(Play.Field<clQGuiBase>(panel, "m_res"), "retire"));
+				GameRun.TapButton(Play.Field<clQGuiBase>(Play.Field<clQGuiBase>(panel, "m_res"), "m_ok_btn"));
+				Assert.Equal("MapScene", Next());
+			}
+		}
 	}
 }
