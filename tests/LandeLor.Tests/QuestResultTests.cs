@@ -247,7 +247,7 @@ namespace LandeLor.Tests
 			{
 				QuestScene scene = ArenaBattle(run, 4);
 				Play_(scene, true);
-				Assert.Contains("/quiz/arena/result", run.Commands);
+				Assert.True(Play.Until(() => run.Commands.Contains("/quiz/arena/result"), 3000));
 
 				// Ahead of every ghost: first place, 1350 to 1395 points, one reward, not retired.
 				clQGuiArenaResultRoot panel = ArenaResult(scene);
@@ -282,6 +282,37 @@ namespace LandeLor.Tests
 				Assert.True(Shown(Play.Field<clQGuiBase>(panel, "m_res"), "retire"));
 				GameRun.TapButton(Play.Field<clQGuiBase>(Play.Field<clQGuiBase>(panel, "m_res"), "m_ok_btn"));
 				Assert.Equal("MapScene", Next());
+			}
+		}
+
+		[Fact]
+		public void AGWCBattleWonShowsThePointsGainedAndTheCupsRewards()
+		{
+			using (GameRun run = new GameRun())
+			{
+				GameRun.SaveReturningPlayer();
+				run.StartBehindTheCheck();
+				TitleScene2 title = run.UntilTitle();
+				Assert.True(Play.Until(() => Play.Field<object>(title, "phase_").ToString() == "FCP_TITLE_ACTIVE_WAIT", 3000));
+				LocalSceneList list = Play.Field<LocalSceneList>(title, "m_local_scene");
+				GWCScene gwc = new GWCScene(list);
+				list.PushScene(gwc);
+				clQGuiGWCTop top = null;
+				GameRun.UntilOn(() => top = (clQGuiGWCTop)GameRun.Panel(gwc, "m_top"), 900);
+				GameRun.TapButton(GameRun.Panel(top.Info, "m_Decide"));
+				Assert.True(run.UntilScene("QuestScene", 3000));
+				QuestScene scene = UntilQuestion();
+				Assert.Equal(2, QuestDataManager.Instance.QuestData.GhostDatas.Length);
+				Play_(scene, true);
+				Assert.True(Play.Until(() => run.Commands.Contains("/quiz/gwc/result"), 3000));
+
+				// The cup's points as the EXP pop-up's gain (180, rank level 3), then its two rewards.
+				clQGuiResultPop00 exp = scene.GetResultPop00();
+				Assert.True(Play.Until(() => Play.Field<clQGuiBase.emPhase>(exp, "m_phase") == clQGuiBase.emPhase.ON_01, 6000));
+				Assert.Equal("180", Text(exp, "root_res_00_exp_num"));
+				Assert.Equal("3", Text(exp, "root_res_00_lv_num"));
+				Assert.Equal(2, ExpThenRewards(scene).GetRewardNum());
+				Assert.Equal(3, QuestDataManager.Instance.QuestData.GWCInfo.Rank);
 			}
 		}
 	}
