@@ -302,7 +302,10 @@ namespace LandeLor.Tests
 				GameRun.TapButton(GameRun.Panel(top.Info, "m_Decide"));
 				Assert.True(run.UntilScene("QuestScene", 3000));
 				QuestScene scene = UntilQuestion();
-				Assert.Equal(2, QuestDataManager.Instance.QuestData.GhostDatas.Length);
+				// The rivals' ghosts race the party: their names and places.
+				GameRun.UntilOn(() => scene.GetGhostInfoGUI());
+				Assert.Equal(new[] { "Ren", "Oto" }, Play.Field<clQGuiBase[]>(scene.GetGhostInfoGUI(), "m_rows").Select(r => Text(r, "sw_ghost_info_row_name")));
+				Assert.Equal(new[] { 1, 1 }, QuestDataManager.Instance.QuestData.GhostDatas.Select(g => g.Rank));
 				Play_(scene, true);
 				Assert.True(Play.Until(() => run.Commands.Contains("/quiz/gwc/result"), 3000));
 
