@@ -223,10 +223,21 @@ namespace LandeLor.Game
 			{
 				if (m_win == null && m_tour.IsPushDecide())
 				{
-					// The quest scene's request for quest 0 in the GWC sends gwc/start.
+					// Quest 0 in the GWC: its request sends gwc/start with the current party; the
+					// battle the server set up goes to the quest scene.
 					Singleton<BelratorGlobal>.Instance.GWC = 1;
-					Parent.Owner.NextScene("QuestScene");
-					yield break;
+					QuestData quest = new QuestData();
+					quest.Request(0, 0, 0, Singleton<clSaveData>.Instance.CurrentPartyNo, -1, -1, -1);
+					while (quest.Wait() == 0)
+					{
+						yield return null;
+					}
+					if (quest.Wait() == 1)
+					{
+						Singleton<BelratorGlobal>.Instance.QuestData = quest;
+						Parent.Owner.NextScene("QuestScene");
+						yield break;
+					}
 				}
 				if (m_win == null && m_tour.IsPushChange())
 				{

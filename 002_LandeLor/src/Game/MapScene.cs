@@ -128,6 +128,8 @@ namespace LandeLor.Game
 			Singleton<BelratorGlobal>.Instance.CreateMainMenu();
 			// A quest the login says is under way goes on at its saved wave.
 			if( QuestResume.Prepare() ) {
+				// The map is left before its reply: its loading display goes with it.
+				GameManager.Instance.LoadingInfo = false;
 				NextScene( "QuestScene" );
 			}
 		}

@@ -42,7 +42,6 @@ namespace LandeLor.Game
 
 		public void Close()
 		{
-			GameManager.Instance.QguiManager.PopTouchPriority();
 			m_pop.ClearTouchButton();
 			m_pop.Out();
 		}
