@@ -21,6 +21,15 @@ namespace LandeLor.Tests
 			Application.LoadLevel("EmptyScene");
 			Engine.Frame();
 			Engine.Frame();
+			// A battle that had gone back to the map asks for the map in that frame, and the last
+			// scene asked for wins: the empty scene is asked for again. The map's loading display,
+			// up from its Awake until its map is in, goes down with it.
+			if (Application.loadedLevelName != "EmptyScene")
+			{
+				Application.LoadLevel("EmptyScene");
+				Engine.Frame();
+			}
+			GameManager.Instance.LoadingInfo = false;
 			Singleton<BelratorGlobal>.Instance.QuestData = null;
 			Singleton<BelratorGlobal>.Instance.QuestResumeData = null;
 			InputManager.Instance.BackKeyAble = true;
