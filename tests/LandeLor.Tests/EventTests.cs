@@ -131,5 +131,42 @@ namespace LandeLor.Tests
 				Assert.Equal(2, run.Commands.Count(c => c == "/quiz/event/subjugation_rank_past"));
 			}
 		}
+	
+		[Fact]
+		public void TheRankingShowsAPageTurnsItAndSwitchesToTheDailyRanking()
+		{
+			using (GameRun run = new GameRun())
+			{
+				EventTopScene top = OpenTop(run, EventTopScene.KIND_ENDLESS_DUNGEON, 6005);
+				GameRun.TapButton(GameRun.Panel(GameRun.Panel(top, "m_top"), "m_RankBtn"));
+				EventRankScene rank = Pushed<EventRankScene>(top);
+				clQGuiEventRank shown = (clQGuiEventRank)GameRun.Panel(rank, "m_rank");
+				GameRun.UntilOn(() => shown);
+				Assert.Equal("/quiz/event/inf_dngn_rank", run.Commands.Last());
+				clQGuiInfiniteRankItem first = (clQGuiInfiniteRankItem)shown.List.GetRankingObject(0);
+				Assert.Equal("Ren", Text(first, "sw_rank_pl2_name"));
+				Assert.Equal("15", Text(first, "sw_rank_pl2_pt_num"));
+				Assert.Equal("88", Text(first, "sw_rank_pl2_turn_num"));
+				Assert.NotNull(shown.List.GetRankingObject(4));
+				Assert.Equal("1/10", Text(shown, "sw_num_txt_num_txt"));
+
+				// The next page; then the border + moves to the band of ranks 11 to 100, on page 10.
+				GameRun.TapButton(GameRun.Panel(shown, "m_NextPage"));
+				Assert.True(Play.Until(() => Text(shown, "sw_num_txt_num_txt") == "2/10", 900));
+				Assert.Equal(11, rank.Order);
+				GameRun.TapButton(GameRun.Panel(shown, "m_AddRank"));
+				Assert.True(Play.Until(() => Text(shown, "sw_num_txt_num_txt") == "1/10", 900));
+				GameRun.TapButton(GameRun.Panel(shown, "m_AddRank"));
+				Assert.True(Play.Until(() => Text(shown, "sw_num_txt_num_txt") == "10/10", 900));
+
+				// Daily, with no one ranked yet: the first page, empty, says so.
+				run.Server.Api.AnswerNext("/quiz/event/inf_dngn_rank", SideContentTests.Reply(0L, 0L, Map()));
+				GameRun.TapButton(GameRun.Panel(shown, "m_DailyRank"));
+				Assert.True(Play.Until(() => rank.Type == EventRankScene.TYPE_DAILY && Text(shown, "sw_num_txt_num_txt") == "1/1", 900));
+				Assert.Null(shown.List.GetRankingObject(0));
+				Assert.True(Play.Field<Layout>(shown.List, "layout").Root.FindViewById("ev_announce").Show);
+				Assert.Equal("No one is ranked yet.", Text(shown.List, "sw_evrank_ev_announce"));
+			}
+		}
 	}
 }

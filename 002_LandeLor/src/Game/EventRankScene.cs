@@ -163,14 +163,20 @@ namespace LandeLor.Game
 			{
 				yield return null;
 			}
-			m_rank.SetToggleAllTime(true);
-			m_rank.SetToggleDaily(false);
 			IEnumerator page = ShowPage();
 			while (page.MoveNext())
 			{
 				yield return null;
 			}
 			m_rank.In();
+			// The toggles take their state once their in animation has put them on.
+			while (!m_rank.IsOn())
+			{
+				yield return null;
+			}
+			yield return null;
+			yield return null;
+			SetType(m_type);
 			SetPermitBtnTouch(true);
 		}
 
