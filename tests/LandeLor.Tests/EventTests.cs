@@ -168,5 +168,106 @@ namespace LandeLor.Tests
 				Assert.Equal("No one is ranked yet.", Text(shown.List, "sw_evrank_ev_announce"));
 			}
 		}
+	
+		[Fact]
+		public void TheEndlessDungeonsPastRankingsTopOpensTheGWCsPastResults()
+		{
+			using (GameRun run = new GameRun())
+			{
+				EventTopScene top = OpenTop(run, EventTopScene.KIND_ENDLESS_DUNGEON, 6005);
+				GameRun.TapButton(GameRun.Panel(GameRun.Panel(top, "m_top"), "m_PastRankBtn"));
+				PastRankingScene past = Pushed<PastRankingScene>(top);
+				clQGuiBase ranking = GameRun.Panel(GameRun.Panel(past, "m_top"), "m_rank");
+				GameRun.UntilOn(() => GameRun.Panel(ranking, "m_madou"));
+				Assert.Equal("The Endless Dungeon", Text(GameRun.Panel(ranking, "m_mugen"), "sw_ev_titlebase_notsc2_title_txt"));
+				Assert.Equal("The Grand Wizard Cup", Text(GameRun.Panel(ranking, "m_madou"), "sw_ev_titlebase_notsc2_title_txt"));
+
+				GameRun.TapButton(GameRun.Panel(GameRun.Panel(ranking, "m_madou"), "m_btn"));
+				EventPastRankScene gwc = Pushed<EventPastRankScene>(past);
+				Assert.Equal("/quiz/past_rank/show", run.Commands.Last());
+				Assert.Equal(2, gwc.Rows);
+				clQGuiEventPastRankItem item = ((clQGuiEventPastRank)GameRun.Panel(gwc, "m_past")).List.GetRankingObject(1);
+				Assert.Equal("Autumn Quiz Cup", Text(item, "sw_evkakorank_lo_text_01"));
+				Assert.Equal("Points", Text(item, "sw_evkakorank_lo_clear"));
+				Assert.Equal("1960", Text(item, "sw_evkakorank_lo_clear_num"));
+
+				// Back to the top; the endless dungeon's panel, for a player who took part in none.
+				gwc.PushBackKey();
+				Assert.True(Play.Until(() => past.Parent.Current == past));
+				run.Server.Api.AnswerNext("/quiz/event/inf_dngn_rank_past", SideContentTests.Reply(0L, 0L, Map()));
+				GameRun.TapButton(GameRun.Panel(GameRun.Panel(ranking, "m_mugen"), "m_btn"));
+				EventPastRankScene inf = Pushed<EventPastRankScene>(past);
+				Assert.Equal("/quiz/event/inf_dngn_rank_past", run.Commands.Last());
+				Assert.Equal(0, inf.Rows);
+				clQGuiBase list = ((clQGuiEventPastRank)GameRun.Panel(inf, "m_past")).List;
+				Assert.True(Play.Field<Layout>(list, "layout").Root.FindViewById("ev_announce").enabled);
+				Assert.Equal("1/1", Text(list, "sw_num_txt_num_txt"));
+			}
+		}
+
+		[Fact]
+		public void AnEventWhoseTimeIsUpShowsItsResultAndARankOrNone()
+		{
+			using (GameRun run = new GameRun())
+			{
+				run.Server.Api.AnswerNext("/quiz/event/inf_dngn_show", SideContentTests.Reply(0L, 0L, 7L, 42L, 615L, 6001L, 5L, 17L, Map(), Map(), Map()));
+				EventTopScene top = OpenTop(run, EventTopScene.KIND_ENDLESS_DUNGEON, 6005);
+				clQGuiEventResult result = null;
+				GameRun.UntilOn(() => result = (clQGuiEventResult)GameRun.Panel(top, "m_result"), 900);
+				Assert.Equal("17", Text(result, "root_evres_txt_00_num"));
+				Assert.Equal(Msg("UI_event", "evres_ranked"), Text(result, "root_evres_annotxt"));
+				GameRun.TapButton(GameRun.Panel(result, "m_Button"));
+				Assert.True(Play.Until(() => GameRun.Panel(top, "m_result") == null));
+				Assert.False(GameRun.Running(result));
+				Assert.Equal(LocalSceneBase.STATE.eState_Update, top.SceneState);
+			}
+			using (GameRun run = new GameRun())
+			{
+				run.Server.Api.AnswerNext("/quiz/event/subjugation_show", SideContentTests.Reply(0L, -5L, 0L, 3L, 5001L, 0L, 0L, 0L, Map(), Map(), Map()));
+				EventTopScene top = OpenTop(run, EventTopScene.KIND_SUBJUGATION, 5001);
+				clQGuiBase result = null;
+				GameRun.UntilOn(() => result = GameRun.Panel(top, "m_result"), 900);
+				Assert.Equal("-", Text(result, "root_evres_txt_00_num"));
+				Assert.Equal(Msg("UI_event", "evres_out"), Text(result, "root_evres_annotxt"));
+			}
+		}
+
+		[Fact]
+		public void ASubjugationBattlesRankResultShowsTheRankReachedAndHowItMoved()
+		{
+			using (GameRun run = new GameRun())
+			{
+				QuestData quest = new QuestData();
+				quest.SubjugationInfo = quest.NewSubjugationInfoData();
+				quest.SubjugationInfo.TotalRank = 30;
+				quest.SubjugationInfo.Result = new QuestData.SubjugationInfoData.SubjugationResult { TotalRank = 12, ClearNum = 15 };
+				Singleton<BelratorGlobal>.Instance.QuestData = quest;
+				EventRankResultScene scene = SideContentTests.Open<EventRankResultScene>(run);
+				clQGuiEventRankResult pop = null;
+				GameRun.UntilOn(() => pop = (clQGuiEventRankResult)GameRun.Panel(scene, "m_pop"), 900);
+				Assert.True(Play.Until(() => scene.SceneState == LocalSceneBase.STATE.eState_Update));
+				clQGuiBase info = GameRun.Panel(pop, "m_info");
+				Assert.Equal("15", Text(info, "sw_touev_clear_num_clear_num"));
+				Assert.Equal(Msg("UI_event", "evrank_res_0"), Text(info, "sw_toubatu_ev_anim_txt_00"));
+				Assert.False(GameRun.Panel(pop, "m_RankUp").nouse);
+				Assert.True(GameRun.Panel(pop, "m_RankDown").nouse);
+				GameRun.TapButton(GameRun.Panel(info, "m_Button"));
+				Assert.True(Play.Until(() => scene.Parent.Count == 0));
+				Assert.Null(quest.SubjugationInfo.Result);
+			}
+		}
+
+		[Fact]
+		public void ARankMovesUpWhenItIsSmallerOrNewAndDownWhenItIsLargerOrLost()
+		{
+			Assert.Equal(EventRankResultScene.RANK_UP, EventRankResultScene.RankChange(30, 12));
+			Assert.Equal(EventRankResultScene.RANK_UP, EventRankResultScene.RankChange(0, 40));
+			Assert.Equal(EventRankResultScene.RANK_DOWN, EventRankResultScene.RankChange(12, 30));
+			Assert.Equal(EventRankResultScene.RANK_DOWN, EventRankResultScene.RankChange(12, 0));
+			Assert.Equal(EventRankResultScene.RANK_KEEP, EventRankResultScene.RankChange(12, 12));
+			Assert.Equal(91, EventRankScene.PageStart(100));
+			Assert.Equal(1, EventRankScene.PageStart(10));
+			Assert.Equal(11, EventRankScene.PageStart(11));
+		}
 	}
 }

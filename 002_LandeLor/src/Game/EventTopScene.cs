@@ -75,7 +75,8 @@ namespace LandeLor.Game
 				}
 				else if (!m_async_func.MoveNext())
 				{
-					m_async_func = null;
+					// An event whose time is up shows its result over the top.
+					m_async_func = (m_info != null && m_info.RemainTime <= 0) ? OpenResult() : null;
 					SceneState = STATE.eState_Update;
 				}
 				break;
@@ -181,16 +182,6 @@ namespace LandeLor.Game
 			m_top.TrySetBannerTexture();
 			m_top.In();
 			SetPermitBtnTouch(true);
-			if (m_info.RemainTime <= 0)
-			{
-				m_async_func = null;
-				yield return null;
-				IEnumerator result = OpenResult();
-				while (result.MoveNext())
-				{
-					yield return null;
-				}
-			}
 		}
 
 		/// <summary>A rank as shown: a dash when the player has none.</summary>
