@@ -3,6 +3,7 @@ using System.Linq;
 using LanbeTix;
 using LanbeTix.Gfx;
 using LandeLor.Game;
+using LandeLor.Net;
 using Xunit;
 
 namespace LandeLor.Tests
@@ -128,6 +129,15 @@ namespace LandeLor.Tests
 				Assert.True(Play.Field<Layout>(shown.List, "layout").Root.FindViewById("ev_announce").enabled);
 				Assert.False(Play.Field<Layout>(shown.List, "layout").Root.FindViewById("btn_f_1").enabled);
 				Assert.True(Play.Field<Layout>(shown.List, "layout").Root.FindViewById("btn_f_0").enabled);
+
+				// Back on the top, Challenge starts the event quest with the ranks it starts from.
+				past.PushBackKey();
+				Assert.True(Play.Until(() => top.Parent.Current == top));
+				GameRun.TapButton(GameRun.Panel(panel, "m_Challenge"));
+				Assert.True(Play.Until(() => Play.Field<string>(run.Scene, "m_next_scene") == "QuestScene", 900));
+				Assert.Equal("/quiz/quest/start", run.Commands.Last());
+				Assert.Equal(23, Singleton<BelratorGlobal>.Instance.QuestData.SubjugationInfo.TotalRank);
+				Assert.Equal(8, Singleton<BelratorGlobal>.Instance.QuestData.SubjugationInfo.DailyRank);
 				Assert.Equal(2, run.Commands.Count(c => c == "/quiz/event/subjugation_rank_past"));
 			}
 		}
@@ -158,6 +168,9 @@ namespace LandeLor.Tests
 				Assert.True(Play.Until(() => Text(shown, "sw_num_txt_num_txt") == "1/10", 900));
 				GameRun.TapButton(GameRun.Panel(shown, "m_AddRank"));
 				Assert.True(Play.Until(() => Text(shown, "sw_num_txt_num_txt") == "10/10", 900));
+				// My rank: the player's total rank 17 is on page 2.
+				GameRun.TapButton(GameRun.Panel(shown, "m_MyRank"));
+				Assert.True(Play.Until(() => Text(shown, "sw_num_txt_num_txt") == "2/10", 900));
 
 				// Daily, with no one ranked yet: the first page, empty, says so.
 				run.Server.Api.AnswerNext("/quiz/event/inf_dngn_rank", SideContentTests.Reply(0L, 0L, Map()));
@@ -254,6 +267,21 @@ namespace LandeLor.Tests
 				GameRun.TapButton(GameRun.Panel(info, "m_Button"));
 				Assert.True(Play.Until(() => scene.Parent.Count == 0));
 				Assert.Null(quest.SubjugationInfo.Result);
+			}
+		}
+
+		[Fact]
+		public void AnEventTopWhoseReplyIsAnErrorIsNotOpened()
+		{
+			using (GameRun run = new GameRun())
+			{
+				run.Server.Api.AnswerNext("/quiz/event/subjugation_show", GameRun.CodeOnly((ResponseCode)(-1)));
+				EventTopScene.Kind = EventTopScene.KIND_SUBJUGATION;
+				EventTopScene top = SideContentTests.Open<EventTopScene>(run);
+				run.SessionPopUpShows();
+				GameRun.TapPopUpOk();
+				Assert.True(Play.Until(() => top.Parent.Count == 0));
+				Assert.Null(top.Info);
 			}
 		}
 

@@ -26,6 +26,9 @@ namespace LandeLor.Game
 		public static long Kind = KIND_ENDLESS_DUNGEON;
 		public static long QuestId;
 
+		/// <summary>The quest type an event quest starts with.</summary>
+		public const long QUEST_TYPE_EVENT = 2;
+
 		private clQGuiInfiniteTop m_top;
 		private clQGuiEventRule m_rule;
 		private clQGuiEventResult m_result;
@@ -105,9 +108,7 @@ namespace LandeLor.Game
 				}
 				else if (m_top.IsPushChallengeBtn())
 				{
-					// The quest scene's request for the event quest starts the battle.
-					Singleton<BelratorGlobal>.Instance.GWC = 0;
-					Parent.Owner.NextScene("QuestScene");
+					m_async_func = StartQuest();
 				}
 				break;
 			}
@@ -182,6 +183,40 @@ namespace LandeLor.Game
 			m_top.TrySetBannerTexture();
 			m_top.In();
 			SetPermitBtnTouch(true);
+		}
+
+		/// <summary>
+		/// The event quest, asked for with the current party (quest type QUEST_TYPE_EVENT, the
+		/// event's kind as its event); once the server has set it up it goes to
+		/// BelratorGlobal.QuestData, a subjugation quest with the ranks it starts from (its
+		/// result's rank is told against them), and the scene holding the list leaves for the
+		/// quest scene. A refused start leaves the top as it is.
+		/// </summary>
+		private IEnumerator StartQuest()
+		{
+			BelratorGlobal global = Singleton<BelratorGlobal>.Instance;
+			global.GWC = 0;
+			QuestData quest = new QuestData();
+			quest.Request(QuestId, QUEST_TYPE_EVENT, Kind, Singleton<clSaveData>.Instance.CurrentPartyNo, 0, 0, 0);
+			SetPermitBtnTouch(false);
+			int status;
+			while ((status = quest.Wait()) == 0)
+			{
+				yield return null;
+			}
+			SetPermitBtnTouch(true);
+			if (status < 0)
+			{
+				yield break;
+			}
+			if (Kind == KIND_SUBJUGATION)
+			{
+				quest.SubjugationInfo = quest.NewSubjugationInfoData();
+				quest.SubjugationInfo.DailyRank = m_info.DailyOrder;
+				quest.SubjugationInfo.TotalRank = m_info.AllOrder;
+			}
+			global.QuestData = quest;
+			Parent.Owner.NextScene("QuestScene");
 		}
 
 		/// <summary>A rank as shown: a dash when the player has none.</summary>
