@@ -171,6 +171,11 @@ namespace LandeLor.Tests
 				// My rank: the player's total rank 17 is on page 2.
 				GameRun.TapButton(GameRun.Panel(shown, "m_MyRank"));
 				Assert.True(Play.Until(() => Text(shown, "sw_num_txt_num_txt") == "2/10", 900));
+				GameRun.TapButton(GameRun.Panel(shown, "m_PrevPage"));
+				Assert.True(Play.Until(() => Text(shown, "sw_num_txt_num_txt") == "1/10", 900));
+				// The border - goes back to the band of ranks 2 to 10.
+				GameRun.TapButton(GameRun.Panel(shown, "m_SubRank"));
+				Assert.True(Play.Until(() => Play.Field<int>(rank, "m_border") == 1 && Play.Field<object>(rank, "m_async_func") == null, 900));
 
 				// Daily, with no one ranked yet: the first page, empty, says so.
 				run.Server.Api.AnswerNext("/quiz/event/inf_dngn_rank", SideContentTests.Reply(0L, 0L, Map()));
