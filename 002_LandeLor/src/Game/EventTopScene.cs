@@ -11,8 +11,8 @@ namespace LandeLor.Game
 	/// same top panel with the event's banner. A player with no rank yet sees a dash for it.
 	/// Rules opens the rules pop-up, Ranking the current ranking, Past ranking the past results
 	/// (the endless dungeon's past rankings top, a subjugation event's own past results) and
-	/// Challenge starts the event quest. An event whose time is up shows its result pop-up over
-	/// the top instead. The back key closes a pop-up, then leaves.
+	/// Challenge starts the event quest. An event whose time is up shows its result pop-up (the
+	/// final rank) over the top. The back key closes a pop-up, then leaves.
 	/// </summary>
 	public class EventTopScene : LocalSceneBase
 	{
