@@ -127,26 +127,33 @@ namespace LandeLor.Tests
 		}
 
 		[Fact]
-		public void TheBottomMenuLeadsToItsScenesAndTheSideButtonsShowTheirCounts()
+		public void TheSideButtonsShowTheirCountsTheArenaOpensAndTheMenuLeadsToItsScenes()
 		{
 			using (GameRun run = new GameRun())
 			{
 				MapScene map = OpenMap(run);
 				clQGuiBase root = Play.Field<clQGuiBase>(map, "m_root");
-				// Three gifts (one digit), the event open, the tournament closed.
+				// Three gifts (one digit); the event and the tournament open.
 				Assert.True(Shown(Play.Field<clQGuiBase>(root, "m_gift_box_btn"), "num_1"));
 				Assert.False(Shown(Play.Field<clQGuiBase>(root, "m_gift_box_btn"), "num_10"));
 				clQGuiMainMenu menu = Singleton<BelratorGlobal>.Instance.MainMenu;
 				Assert.True(menu.IsOn());
 
-				// A side button with no screen of its own yet leaves the map as it is.
-				GameRun.TapButton(Play.Field<clQGuiBase>(root, "m_gift_box_btn"));
-				Play.Until(() => false, 30);
+				// The tournament button opens the arena over the map (the Map script names its scene).
+				GameRun.TapButton(Play.Field<clQGuiBase>(root, "m_arena_btn"));
+				LocalSceneList scenes = Play.Field<LocalSceneList>(map, "m_local_scene");
+				Assert.True(Play.Until(() => scenes.Current is ArenaScene, 120));
+				ArenaScene arena = (ArenaScene)scenes.Current;
+				Assert.True(Play.Until(() => arena.Show != null && Play.Field<System.Collections.IEnumerator>(arena, "m_async_func") == null, 600));
+				UnityEngine.Input.QueueKeyDown(UnityEngine.KeyCode.Escape);
+				Assert.True(Play.Until(() => scenes.Count == 0, 300));
 				Assert.Null(Play.Field<string>(map, "m_next_scene"));
+				Assert.True(Play.Until(() => Play.Field<emPhase>(Play.Field<clQGuiBase>(arena, "m_top"), "m_phase") == emPhase.OFF_00, 300));
 
-				GameRun.TapButton(Play.Field<List<clQGuiMenuButton>>(menu, "m_menu_button_list")[3]);
+				// The menu's map button (the others: MenuButtonCallback in the party, summon, shop and My Menu tests).
+				GameRun.TapButton(Play.Field<List<clQGuiMenuButton>>(menu, "m_menu_button_list")[0]);
 				Assert.True(Play.Until(() => Play.Field<string>(map, "m_next_scene") != null, 120));
-				Assert.Equal("ShopScene", Play.Field<string>(map, "m_next_scene"));
+				Assert.Equal("MapScene", Play.Field<string>(map, "m_next_scene"));
 			}
 		}
 
@@ -189,23 +196,45 @@ namespace LandeLor.Tests
 			}
 		}
 
+		private static clQGuiMapAreaBtn QuestRow(MapScene scene, int i)
+		{
+			return Play.Field<List<clQGuiMapAreaBtn>>(Play.Field<clQGuiBase>(scene, "m_quest_list"), "m_btn_list")[i];
+		}
+
 		[Fact]
-		public void AnAreaAndAQuestChosenLeadIntoTheQuestBattle()
+		public void AnAreaTappedListsItsQuestsAndAQuestTappedLeadsIntoTheQuestBattle()
 		{
 			using (GameRun run = new GameRun())
 			{
+				// A cleared quest, and one behind a key no key has opened yet (asked for twice).
+				byte[] quests = GameDataTests.Reply(0, new object[] {
+					new object[] { 101, 1, 0, 1, "Castle Gate Patrol", "", 5, 3, 0, 0 },
+					new object[] { 102, 1, 0, 2, "Sealed Vault", "", 8, 2, 0, 1 } });
+				run.Server.Api.AnswerNext("/quiz/quest/show", quests);
+				run.Server.Api.AnswerNext("/quiz/quest/show", quests);
 				MapScene map = OpenMap(run);
 				GameRun.TapButton(Area(map, 5));
-				Assert.True(Play.Until(() => map.Quests != null, 120));
-				Assert.Equal(101, map.Quests.QuestInfoLst[0].QuestId);
+				GameRun.UntilOn(() => Play.Field<clQGuiBase>(map, "m_quest_list"));
 				Assert.Equal("/quiz/quest/show", run.Commands.Last());
+				Assert.Equal("Sealed Vault", GameRun.Shows(() => QuestRow(map, 1), "sw_area_00_arename_00"));
+				Assert.Equal("Clock Tower", GameRun.Shows(() => Play.Field<clQGuiBase>(map, "m_caption"), "sw_midasi_midasil2"));
 
-				// The script takes the quest chosen with its helper; the server sets the quest up.
-				Play.Field<LuaInterface.Lua>(map, "m_lua").GetFunction("QuestSelected").Call(0, 7, 42, 1);
+				// The caption's back arrow closes the list; the area lists its quests again.
+				GameRun.TapButton(Play.Field<clQGuiBase>(Play.Field<clQGuiBase>(map, "m_caption"), "m_back_button"));
+				Assert.True(Play.Until(() => Play.Field<clQGuiBase>(map, "m_quest_list") == null, 120));
+				GameRun.TapButton(Area(map, 5));
+				GameRun.UntilOn(() => Play.Field<clQGuiBase>(map, "m_quest_list"));
+
+				// The locked quest takes a key first (open for the hour the reply gives), then starts.
+				GameRun.TapButton(QuestRow(map, 1));
+				Assert.True(Play.Until(() => run.Commands.Last() == "/quiz/quest/key_use" && Play.Field<object>(map, "m_key_use") == null, 300));
+				Assert.Equal(3600, map.Quests.QuestInfoLst[1].QuestRemainTime);
+				Play.Until(() => false, 20);
+				GameRun.TapButton(QuestRow(map, 1));
 				Assert.True(Play.Until(() => Play.Field<string>(map, "m_next_scene") != null, 300));
 				Assert.Equal("QuestScene", Play.Field<string>(map, "m_next_scene"));
 				Assert.Equal("/quiz/quest/start", run.Commands.Last());
-				Assert.NotNull(Singleton<BelratorGlobal>.Instance.QuestData);
+				Assert.Equal(102, Singleton<BelratorGlobal>.Instance.QuestData.QuestInfo.QuestId);
 			}
 		}
 
@@ -222,6 +251,38 @@ namespace LandeLor.Tests
 				Assert.False(Singleton<clSaveData>.Instance.IsMapAnimEnd(BelratorGlobal.MAP_ANIM_ID_04_01));
 				Assert.Equal(BelratorGlobal.MAP_ID_FLOAT_ISLAND, map.NextMap(MapScene.BTN_LEFT));
 				Assert.Equal(0, map.NextMap(MapScene.BTN_RIGHT));
+			}
+		}
+
+		[Fact]
+		public void TheFloatingIslandWithASeventhAreaIsItsLaterFormWithItsOwnUnlock()
+		{
+			using (GameRun run = new GameRun())
+			{
+				run.Server.Api.AnswerNext("/quiz/quest/map", GameDataTests.MapReply(3, GameDataTests.Areas(3, 3, 3, 3, 3, 3, 2)));
+				MapScene map = OpenMap(run);
+				Assert.IsType<clQGuiMap3b>(Map(map));
+				// Sub map 1's piece plays; the island's barriers (sub map 0) are not asked for.
+				Assert.True(Singleton<clSaveData>.Instance.IsMapAnimEnd(BelratorGlobal.MAP_ANIM_ID_3b_00));
+				Assert.False(Singleton<clSaveData>.Instance.IsMapAnimEnd(BelratorGlobal.MAP_ANIM_ID_03_00));
+				Assert.Equal("ANIM_IN", Play.Field<object>(Play.Field<clQGuiBase>(Map(map), "m_icon"), "m_phase").ToString());
+				Assert.Equal(7, Play.Field<List<clQGuiCommonArea>>(Map(map), "m_btn_list").Count);
+			}
+		}
+
+		[Fact]
+		public void TheChallengeButtonMarksItsIncompleteMissionsSeen()
+		{
+			using (GameRun run = new GameRun())
+			{
+				// The stand-in's reply counts two incomplete missions.
+				MapScene map = OpenMap(run);
+				clQGuiBase challenge = Play.Field<clQGuiBase>(Play.Field<clQGuiBase>(map, "m_root"), "m_challenge_btn");
+				Assert.True(Shown(challenge, "num_1"));
+				GameRun.TapButton(challenge);
+				Assert.True(Play.Until(() => !Shown(challenge, "num_1"), 300));
+				Assert.Contains("/quiz/quest/incompoff", run.Commands);
+				Assert.Equal(0, map.MapInfo.IncompleteMissionNum);
 			}
 		}
 	}
