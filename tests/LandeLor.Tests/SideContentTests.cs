@@ -154,6 +154,9 @@ namespace LandeLor.Tests
 
 				GameRun.TapButton(GameRun.Panel(top, "m_Challenge"));
 				Assert.True(Play.Until(() => Play.Field<string>(run.Scene, "m_next_scene") == "QuestScene"));
+				// The dungeon's best run goes with the quest: 7 waves in 42 turns and 615 seconds.
+				QuestData.EndlessDungeonInfoData best = Singleton<BelratorGlobal>.Instance.QuestData.EndlessDungeonInfo;
+				Assert.Equal(new long[] { 7, 42, 615, 17 }, new[] { best.ClearWave, best.ClearTurn, best.ClearTime, best.TotalRank });
 			}
 		}
 

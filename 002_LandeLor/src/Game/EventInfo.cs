@@ -20,6 +20,9 @@ namespace LandeLor.Game
 
 		public long RemainTime;
 		public long Count;
+		/// <summary>The endless dungeon's best run: its turns and time (with Count, its waves).</summary>
+		public long ClearTurn;
+		public long ClearTime;
 		public long Level;
 		public long TextureId;
 		public long DailyOrder;
@@ -50,6 +53,8 @@ namespace LandeLor.Game
 		public EventInfo(Net.EventEndlessDungeonShow.Response res)
 		{
 			Set(res.RemainTime, res.ClearWave, 0, res.TextureId, res.DailyOrder, res.AllOrder);
+			ClearTurn = res.ClearTurn;
+			ClearTime = res.ClearTime;
 			// A wave's reward: its items, then its first-clear items.
 			foreach (Net.EventEndlessDungeonShow.Response.WaveReward r in res.WaveRewardList)
 			{

@@ -189,8 +189,8 @@ namespace LandeLor.Game
 		/// The event quest, asked for with the current party (quest type QUEST_TYPE_EVENT, the
 		/// event's kind as its event); once the server has set it up it goes to
 		/// BelratorGlobal.QuestData, a subjugation quest with the ranks it starts from (its
-		/// result's rank is told against them), and the scene holding the list leaves for the
-		/// quest scene. A refused start leaves the top as it is.
+		/// result's rank is told against them), an endless dungeon quest with the best run (its
+		/// rating is judged against it), and the scene holding the list leaves for the quest scene. A refused start leaves the top as it is.
 		/// </summary>
 		private IEnumerator StartQuest()
 		{
@@ -214,6 +214,16 @@ namespace LandeLor.Game
 				quest.SubjugationInfo = quest.NewSubjugationInfoData();
 				quest.SubjugationInfo.DailyRank = m_info.DailyOrder;
 				quest.SubjugationInfo.TotalRank = m_info.AllOrder;
+			}
+			else
+			{
+				// The dungeon's best run, which the battle's rating compares against.
+				quest.EndlessDungeonInfo = quest.NewEndlessDungeonInfoData();
+				quest.EndlessDungeonInfo.ClearWave = m_info.Count;
+				quest.EndlessDungeonInfo.ClearTurn = m_info.ClearTurn;
+				quest.EndlessDungeonInfo.ClearTime = m_info.ClearTime;
+				quest.EndlessDungeonInfo.DailyRank = m_info.DailyOrder;
+				quest.EndlessDungeonInfo.TotalRank = m_info.AllOrder;
 			}
 			global.QuestData = quest;
 			Parent.Owner.NextScene("QuestScene");
