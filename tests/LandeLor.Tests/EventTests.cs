@@ -134,7 +134,7 @@ namespace LandeLor.Tests
 				past.PushBackKey();
 				Assert.True(Play.Until(() => top.Parent.Current == top));
 				GameRun.TapButton(GameRun.Panel(panel, "m_Challenge"));
-				Assert.True(Play.Until(() => Play.Field<string>(run.Scene, "m_next_scene") == "QuestScene", 900));
+				Assert.True(Play.Until(() => Play.Field<string>(run.Scene, "m_next_scene") == "QuestScene"));
 				Assert.Equal("/quiz/quest/start", run.Commands.Last());
 				Assert.Equal(23, Singleton<BelratorGlobal>.Instance.QuestData.SubjugationInfo.TotalRank);
 				Assert.Equal(8, Singleton<BelratorGlobal>.Instance.QuestData.SubjugationInfo.DailyRank);
@@ -260,7 +260,9 @@ namespace LandeLor.Tests
 				quest.SubjugationInfo.TotalRank = 30;
 				quest.SubjugationInfo.Result = new QuestData.SubjugationInfoData.SubjugationResult { TotalRank = 12, ClearNum = 15 };
 				Singleton<BelratorGlobal>.Instance.QuestData = quest;
-				EventRankResultScene scene = SideContentTests.Open<EventRankResultScene>(run);
+				// Back on the subjugation top after the battle, the rank result comes over it.
+				EventTopScene top = OpenTop(run, EventTopScene.KIND_SUBJUGATION, 5001);
+				EventRankResultScene scene = Pushed<EventRankResultScene>(top);
 				clQGuiEventRankResult pop = null;
 				GameRun.UntilOn(() => pop = (clQGuiEventRankResult)GameRun.Panel(scene, "m_pop"), 900);
 				Assert.True(Play.Until(() => scene.SceneState == LocalSceneBase.STATE.eState_Update));
@@ -270,7 +272,7 @@ namespace LandeLor.Tests
 				Assert.False(GameRun.Panel(pop, "m_RankUp").nouse);
 				Assert.True(GameRun.Panel(pop, "m_RankDown").nouse);
 				GameRun.TapButton(GameRun.Panel(info, "m_Button"));
-				Assert.True(Play.Until(() => scene.Parent.Count == 0));
+				Assert.True(Play.Until(() => scene.Parent.Current == top));
 				Assert.Null(quest.SubjugationInfo.Result);
 			}
 		}

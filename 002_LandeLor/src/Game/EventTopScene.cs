@@ -78,9 +78,15 @@ namespace LandeLor.Game
 				}
 				else if (!m_async_func.MoveNext())
 				{
-					// An event whose time is up shows its result over the top.
+					// An event whose time is up shows its result over the top; back from a
+					// subjugation battle, its rank result comes over the top first.
 					m_async_func = (m_info != null && m_info.RemainTime <= 0) ? OpenResult() : null;
 					SceneState = STATE.eState_Update;
+					QuestData quest = Singleton<BelratorGlobal>.Instance.QuestData;
+					if (m_info != null && quest != null && quest.SubjugationInfo != null && quest.SubjugationInfo.Result != null)
+					{
+						Parent.PushScene(new EventRankResultScene(Parent));
+					}
 				}
 				break;
 
