@@ -106,8 +106,13 @@ namespace LandeLor.Tests
 		// over, as in a new process.
 		private static void Clear()
 		{
-			Application.LoadLevel(typeof(EmptyScene).Name);
-			Engine.Frame();
+			// A scene switch the last test left pending (a scene leaving for the quest scene) is
+			// made in the same frame, after this one: the empty scene is loaded until it stays.
+			for (int i = 0; i < 3 && (i == 0 || Application.loadedLevelName != typeof(EmptyScene).Name); i++)
+			{
+				Application.LoadLevel(typeof(EmptyScene).Name);
+				Engine.Frame();
+			}
 			Singleton<BelratorGlobal>.Instance.DeleteStaticLayout();
 			Singleton<BelratorGlobal>.Instance.DeleteStaticModel();
 			foreach (string name in s_kept)
