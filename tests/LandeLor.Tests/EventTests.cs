@@ -132,7 +132,7 @@ namespace LandeLor.Tests
 
 				// Back on the top, Challenge starts the event quest with the ranks it starts from.
 				past.PushBackKey();
-				Assert.True(Play.Until(() => top.Parent.Current == top));
+				Assert.True(Play.Until(() => top.Parent.Current == top && !GameRun.Running(shown)));
 				GameRun.TapButton(GameRun.Panel(panel, "m_Challenge"));
 				Assert.True(Play.Until(() => Play.Field<string>(run.Scene, "m_next_scene") == "QuestScene"));
 				Assert.Equal("/quiz/quest/start", run.Commands.Last());
@@ -211,7 +211,7 @@ namespace LandeLor.Tests
 
 				// Back to the top; the endless dungeon's panel, for a player who took part in none.
 				gwc.PushBackKey();
-				Assert.True(Play.Until(() => past.Parent.Current == past));
+				Assert.True(Play.Until(() => past.Parent.Current == past && !GameRun.Running(GameRun.Panel(gwc, "m_past"))));
 				run.Server.Api.AnswerNext("/quiz/event/inf_dngn_rank_past", SideContentTests.Reply(0L, 0L, Map()));
 				GameRun.TapButton(GameRun.Panel(GameRun.Panel(ranking, "m_mugen"), "m_btn"));
 				EventPastRankScene inf = Pushed<EventPastRankScene>(past);
