@@ -11,8 +11,8 @@ namespace LandeLor.Game
 	/// same top panel with the event's banner. A player with no rank yet sees a dash for it.
 	/// Rules opens the rules pop-up, Ranking the current ranking, Past ranking the past results
 	/// (the endless dungeon's past rankings top, a subjugation event's own past results) and
-	/// Challenge starts the event quest. An event whose time is up shows its result pop-up over
-	/// the top instead. The back key closes a pop-up, then leaves.
+	/// Challenge starts the event quest. An event whose time is up shows its result pop-up (the
+	/// final rank) over the top. The back key closes a pop-up, then leaves.
 	/// </summary>
 	public class EventTopScene : LocalSceneBase
 	{
@@ -25,6 +25,9 @@ namespace LandeLor.Game
 		/// <summary>The running event's kind and quest; the map sets them before it opens the top.</summary>
 		public static long Kind = KIND_ENDLESS_DUNGEON;
 		public static long QuestId;
+
+		/// <summary>The quest type an event quest starts with.</summary>
+		public const long QUEST_TYPE_EVENT = 2;
 
 		private clQGuiInfiniteTop m_top;
 		private clQGuiEventRule m_rule;
@@ -75,8 +78,15 @@ namespace LandeLor.Game
 				}
 				else if (!m_async_func.MoveNext())
 				{
-					m_async_func = null;
+					// An event whose time is up shows its result over the top; back from a
+					// subjugation battle, its rank result comes over the top first.
+					m_async_func = (m_info != null && m_info.RemainTime <= 0) ? OpenResult() : null;
 					SceneState = STATE.eState_Update;
+					QuestData quest = Singleton<BelratorGlobal>.Instance.QuestData;
+					if (m_info != null && quest != null && quest.SubjugationInfo != null && quest.SubjugationInfo.Result != null)
+					{
+						Parent.PushScene(new EventRankResultScene(Parent));
+					}
 				}
 				break;
 
@@ -104,9 +114,7 @@ namespace LandeLor.Game
 				}
 				else if (m_top.IsPushChallengeBtn())
 				{
-					// The quest scene's request for the event quest starts the battle.
-					Singleton<BelratorGlobal>.Instance.GWC = 0;
-					Parent.Owner.NextScene("QuestScene");
+					m_async_func = StartQuest();
 				}
 				break;
 			}
@@ -181,16 +189,50 @@ namespace LandeLor.Game
 			m_top.TrySetBannerTexture();
 			m_top.In();
 			SetPermitBtnTouch(true);
-			if (m_info.RemainTime <= 0)
+		}
+
+		/// <summary>
+		/// The event quest, asked for with the current party (quest type QUEST_TYPE_EVENT, the
+		/// event's kind as its event); once the server has set it up it goes to
+		/// BelratorGlobal.QuestData, a subjugation quest with the ranks it starts from (its
+		/// result's rank is told against them), an endless dungeon quest with the best run (its
+		/// rating is judged against it), and the scene holding the list leaves for the quest scene. A refused start leaves the top as it is.
+		/// </summary>
+		private IEnumerator StartQuest()
+		{
+			BelratorGlobal global = Singleton<BelratorGlobal>.Instance;
+			global.GWC = 0;
+			QuestData quest = new QuestData();
+			quest.Request(QuestId, QUEST_TYPE_EVENT, Kind, Singleton<clSaveData>.Instance.CurrentPartyNo, 0, 0, 0);
+			SetPermitBtnTouch(false);
+			int status;
+			while ((status = quest.Wait()) == 0)
 			{
-				m_async_func = null;
 				yield return null;
-				IEnumerator result = OpenResult();
-				while (result.MoveNext())
-				{
-					yield return null;
-				}
 			}
+			SetPermitBtnTouch(true);
+			if (status < 0)
+			{
+				yield break;
+			}
+			if (Kind == KIND_SUBJUGATION)
+			{
+				quest.SubjugationInfo = quest.NewSubjugationInfoData();
+				quest.SubjugationInfo.DailyRank = m_info.DailyOrder;
+				quest.SubjugationInfo.TotalRank = m_info.AllOrder;
+			}
+			else
+			{
+				// The dungeon's best run, which the battle's rating compares against.
+				quest.EndlessDungeonInfo = quest.NewEndlessDungeonInfoData();
+				quest.EndlessDungeonInfo.ClearWave = m_info.Count;
+				quest.EndlessDungeonInfo.ClearTurn = m_info.ClearTurn;
+				quest.EndlessDungeonInfo.ClearTime = m_info.ClearTime;
+				quest.EndlessDungeonInfo.DailyRank = m_info.DailyOrder;
+				quest.EndlessDungeonInfo.TotalRank = m_info.AllOrder;
+			}
+			global.QuestData = quest;
+			Parent.Owner.NextScene("QuestScene");
 		}
 
 		/// <summary>A rank as shown: a dash when the player has none.</summary>
