@@ -300,6 +300,9 @@ namespace LandeLor.Tests
 				clQGuiGWCTop top = null;
 				GameRun.UntilOn(() => top = (clQGuiGWCTop)GameRun.Panel(gwc, "m_top"), 900);
 				GameRun.TapButton(GameRun.Panel(top.Info, "m_Decide"));
+				clQGuiTournamentTop entry = null;
+				GameRun.UntilOn(() => entry = (clQGuiTournamentTop)GameRun.Panel(gwc, "m_tour"));
+				GameRun.TapButton(GameRun.Panel(entry, "m_Decide"));
 				Assert.True(run.UntilScene("QuestScene", 3000));
 				QuestScene scene = UntilQuestion();
 				// The rivals' ghosts race the party: their names and places.
