@@ -53,11 +53,12 @@ namespace LandeLor.Tests
 		}
 
 		[Fact]
-		public void TheMapsEventButtonOpensTheEndlessDungeonTopAndItsRules()
+		public void TheMapsEventBannerOpensTheEndlessDungeonTopAndItsRules()
 		{
 			using (GameRun run = new GameRun())
 			{
 				GameRun.SaveReturningPlayer();
+				EventTopScene.Kind = EventTopScene.KIND_ENDLESS_DUNGEON;
 				run.StartBehindTheCheck();
 				TitleScene2 title = run.UntilTitle();
 				GameRun.UntilOn(() => GameRun.Panel(title, "m_qgui_title"), 900);
@@ -66,9 +67,10 @@ namespace LandeLor.Tests
 				Assert.True(run.UntilScene("MapScene", 900));
 				MapScene map = (MapScene)run.Scene;
 				GameRun.UntilOn(() => Play.Field<clQGuiBase>(map, "m_map"));
+				// The reply names the event's kind (1: subjugation); an event banner names its quest.
+				Assert.Equal(EventTopScene.KIND_SUBJUGATION, EventTopScene.Kind);
 				EventTopScene.Kind = EventTopScene.KIND_ENDLESS_DUNGEON;
-				EventTopScene.QuestId = 6005;
-				Play.Field<LuaInterface.Lua>(map, "m_lua").GetFunction("MapButtonCallback").Call(MapScene.BTN_EVENT);
+				Play.Field<LuaInterface.Lua>(map, "m_lua").GetFunction("BannerSelected").Call("event", 6005);
 				LocalSceneList list = Play.Field<LocalSceneList>(map, "m_local_scene");
 				EventTopScene top = (EventTopScene)list.Current;
 				clQGuiInfiniteTop panel = null;

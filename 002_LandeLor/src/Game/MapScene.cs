@@ -209,6 +209,10 @@ namespace LandeLor.Game
 			m_root.SetGiftNum( (int)reply.GiftNum );
 			m_root.SetMissionNum( (int)reply.IncompleteMissionNum );
 			m_root.SetNoUseEventBtn( reply.Event == 0 );
+			// The event button opens the running event's top, of the kind the reply names.
+			if( reply.Event != 0 ) {
+				EventTopScene.Kind = reply.Event;
+			}
 			m_root.SetNoUseTourBtn( (int)reply.Tournament == 0 );
 			m_container.In();
 			m_container.SetNowMap( m_map );
@@ -321,6 +325,13 @@ namespace LandeLor.Game
 			}
 			m_local_scene.PushScene( (LocalSceneBase)System.Activator.CreateInstance( type, m_local_scene ) );
 			return true;
+		}
+
+		/// <summary>Opens the running event's top for that event quest (an event banner's sub id).</summary>
+		public bool OpenEvent( long questId )
+		{
+			EventTopScene.QuestId = questId;
+			return OpenLocalScene( "EventTopScene" );
 		}
 
 		/// <summary>Asks for the quests of an area of the map shown (area from 0).</summary>
