@@ -14,17 +14,6 @@ namespace LandeLor.Game
 		// Book numbers held in each word of the reply's bit list.
 		private const int BITS_PER_WORD = 32;
 
-		private class CaptionButtonDelegate : InputDelegate
-		{
-			public CaptionButtonDelegate(MainSceneBase parent) : base(parent) { }
-
-			public override bool AnimeEndFunc(params object[] param)
-			{
-				((LocalSceneBase)ParentScene).Leave();
-				return false;
-			}
-		}
-
 		private clQGuiMenuCaption m_caption;
 		private clQGuiCharaList m_gui;
 		private List<clQGuiCharaIconButton> m_buttons = new List<clQGuiCharaIconButton>();
@@ -38,7 +27,7 @@ namespace LandeLor.Game
 		public override void DoAwake()
 		{
 			m_caption = new clQGuiMenuCaption(PostRenderManager.emGuiLayer.POPUP4);
-			m_caption.SetDelegate(new CaptionButtonDelegate(this));
+			m_caption.SetDelegate(new LeaveDelegate(this));
 			m_gui = new clQGuiCharaList(clQGuiCharaList.ListType.eParty, PostRenderManager.emGuiLayer.DEFAULT);
 			m_gui.SetEnableButton(clQGuiCharaList.BTN_SORT, false);
 			m_caption.Load();
@@ -88,12 +77,6 @@ namespace LandeLor.Game
 			{
 				Leave();
 			}
-		}
-
-		public override void Leave()
-		{
-			Release();
-			Parent.PopScene();
 		}
 
 		public override void Release()

@@ -12,17 +12,6 @@ namespace LandeLor.Game
 	/// </summary>
 	public class CharaDetailScene : LocalSceneBase
 	{
-		private class CloseDelegate : InputDelegate
-		{
-			public CloseDelegate(MainSceneBase parent) : base(parent) { }
-
-			public override bool AnimeEndFunc(params object[] param)
-			{
-				((LocalSceneBase)ParentScene).Leave();
-				return false;
-			}
-		}
-
 		private class FavoriteDelegate : InputDelegate
 		{
 			public FavoriteDelegate(MainSceneBase parent) : base(parent) { }
@@ -67,10 +56,10 @@ namespace LandeLor.Game
 		{
 			m_card = GetGlobal().InfomationCard;
 			m_caption = new clQGuiMenuCaption(PostRenderManager.emGuiLayer.POPUP4);
-			m_caption.SetDelegate(new CloseDelegate(this));
+			m_caption.SetDelegate(new LeaveDelegate(this));
 			m_caption.SetDetailDelegate(new FavoriteDelegate(this));
 			m_gui = new clQGuiSummonDetail(PostRenderManager.emGuiLayer.DEFAULT);
-			m_gui.SetDelegate(new CloseDelegate(this));
+			m_gui.SetDelegate(new LeaveDelegate(this));
 			m_caption.Load();
 			m_gui.Load();
 			InitializeCommonGui();

@@ -140,5 +140,21 @@ namespace LandeLor.Game
 			LocalSceneBase scene = (LocalSceneBase)assembly.CreateInstance("LandeLor.Game." + name, false, BindingFlags.CreateInstance, null, new object[] { Parent }, null, null);
 			Parent.PushScene(scene);
 		}
+
+		#region A scene with a caption and one panel, loaded by a coroutine
+
+		/// <summary>Leaves the scene: the caption's back button, or the panel's close button.</summary>
+		protected class LeaveDelegate : InputDelegate
+		{
+			public LeaveDelegate(MainSceneBase parent) : base(parent) { }
+
+			public override bool AnimeEndFunc(params object[] param)
+			{
+				((LocalSceneBase)ParentScene).Leave();
+				return false;
+			}
+		}
+
+		#endregion
 	}
 }

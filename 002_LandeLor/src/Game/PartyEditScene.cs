@@ -19,17 +19,6 @@ namespace LandeLor.Game
 		// Panels a slot takes in the list: its member, then its two supports.
 		private const int PANELS_PER_SLOT = 3;
 
-		private class CaptionButtonDelegate : InputDelegate
-		{
-			public CaptionButtonDelegate(MainSceneBase parent) : base(parent) { }
-
-			public override bool AnimeEndFunc(params object[] param)
-			{
-				((LocalSceneBase)ParentScene).Leave();
-				return false;
-			}
-		}
-
 		private class ListButtonDelegate : InputDelegate
 		{
 			public ListButtonDelegate(MainSceneBase parent) : base(parent) { }
@@ -91,7 +80,7 @@ namespace LandeLor.Game
 		public override void DoAwake()
 		{
 			m_caption = new clQGuiMenuCaption(PostRenderManager.emGuiLayer.POPUP4);
-			m_caption.SetDelegate(new CaptionButtonDelegate(this));
+			m_caption.SetDelegate(new LeaveDelegate(this));
 			m_gui = new clQGuiCharaList(clQGuiCharaList.ListType.eParty, PostRenderManager.emGuiLayer.DEFAULT);
 			m_gui.SetDelegate(new ListButtonDelegate(this));
 			m_gui.SetEnableButton(clQGuiCharaList.BTN_SORT, false);
