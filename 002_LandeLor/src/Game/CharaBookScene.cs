@@ -40,23 +40,7 @@ namespace LandeLor.Game
 
 		public override void DoUpdate()
 		{
-			switch (SceneState)
-			{
-			case STATE.eState_Awake:
-				if (m_async_func == null)
-				{
-					DoAwake();
-				}
-				else if (!m_async_func.MoveNext())
-				{
-					m_async_func = null;
-					SetPermitBtnTouch(true);
-					SceneState = STATE.eState_Update;
-				}
-				break;
-			case STATE.eState_Update:
-				break;
-			}
+			UpdateLoad(ref m_async_func);
 		}
 
 		public override void Sleep()

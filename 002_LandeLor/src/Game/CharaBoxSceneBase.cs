@@ -134,37 +134,17 @@ namespace LandeLor.Game
 
 		public override void DoUpdate()
 		{
-			switch (SceneState)
+			if (UpdateLoad(ref m_async_func))
 			{
-			case STATE.eState_Awake:
-				if (m_async_func == null)
-				{
-					DoAwake();
-				}
-				else if (!m_async_func.MoveNext())
-				{
-					m_async_func = null;
-					SetPermitBtnTouch(true);
-					SceneState = STATE.eState_Update;
-				}
-				break;
-			case STATE.eState_Update:
-				if (m_popup_func != null && !m_popup_func.MoveNext())
-				{
-					m_popup_func = null;
-				}
+				Step(ref m_popup_func);
 				if (m_async_func != null)
 				{
-					if (!m_async_func.MoveNext())
-					{
-						m_async_func = null;
-					}
+					Step(ref m_async_func);
 				}
 				else if (m_gui.IsScrollLimit() && m_monster_max > m_charas.Count)
 				{
 					m_async_func = AsyncLoadMore();
 				}
-				break;
 			}
 		}
 

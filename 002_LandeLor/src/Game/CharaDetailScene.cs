@@ -76,30 +76,10 @@ namespace LandeLor.Game
 
 		public override void DoUpdate()
 		{
-			switch (SceneState)
+			if (UpdateLoad(ref m_async_func))
 			{
-			case STATE.eState_Awake:
-				if (m_async_func == null)
-				{
-					DoAwake();
-				}
-				else if (!m_async_func.MoveNext())
-				{
-					m_async_func = null;
-					SetPermitBtnTouch(true);
-					SceneState = STATE.eState_Update;
-				}
-				break;
-			case STATE.eState_Update:
-				if (m_popup_func != null && !m_popup_func.MoveNext())
-				{
-					m_popup_func = null;
-				}
-				if (m_async_func != null && !m_async_func.MoveNext())
-				{
-					m_async_func = null;
-				}
-				break;
+				Step(ref m_popup_func);
+				Step(ref m_async_func);
 			}
 		}
 

@@ -155,6 +155,38 @@ namespace LandeLor.Game
 			}
 		}
 
+		/// <summary>
+		/// DoUpdate's awake step for a scene whose DoAwake sets load: once load has ended the scene
+		/// takes touches and runs. Whether DoUpdate's running step is due (not in the frame it begins).
+		/// </summary>
+		protected bool UpdateLoad(ref IEnumerator load)
+		{
+			if (SceneState != STATE.eState_Awake)
+			{
+				return SceneState == STATE.eState_Update;
+			}
+			if (load == null)
+			{
+				DoAwake();
+			}
+			else if (!load.MoveNext())
+			{
+				load = null;
+				SetPermitBtnTouch(true);
+				SceneState = STATE.eState_Update;
+			}
+			return false;
+		}
+
+		/// <summary>Steps the coroutine in func, if any, and empties func at its end.</summary>
+		protected static void Step(ref IEnumerator func)
+		{
+			if (func != null && !func.MoveNext())
+			{
+				func = null;
+			}
+		}
+
 		#endregion
 	}
 }
