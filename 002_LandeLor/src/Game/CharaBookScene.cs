@@ -65,26 +65,12 @@ namespace LandeLor.Game
 
 		public override void Release()
 		{
-			if (m_caption != null)
-			{
-				m_caption.Off();
-			}
-			if (m_gui != null)
-			{
-				m_gui.Off();
-			}
+			OffPanels(m_caption, m_gui);
 		}
 
 		public override void DoFinalize()
 		{
-			if (m_gui != null)
-			{
-				m_gui.Delete();
-			}
-			if (m_caption != null)
-			{
-				m_caption.Delete();
-			}
+			DeletePanels(m_gui, m_caption);
 		}
 
 		private IEnumerator AsyncDataLoad()

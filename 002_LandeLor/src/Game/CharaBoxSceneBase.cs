@@ -192,26 +192,12 @@ namespace LandeLor.Game
 
 		public override void Release()
 		{
-			if (m_caption != null)
-			{
-				m_caption.Off();
-			}
-			if (m_gui != null)
-			{
-				m_gui.Off();
-			}
+			OffPanels(m_caption, m_gui);
 		}
 
 		public override void DoFinalize()
 		{
-			if (m_gui != null)
-			{
-				m_gui.Delete();
-			}
-			if (m_caption != null)
-			{
-				m_caption.Delete();
-			}
+			DeletePanels(m_gui, m_caption);
 		}
 
 		/// <summary>A command or a pop-up is running; taps wait for it.</summary>

@@ -187,6 +187,32 @@ namespace LandeLor.Game
 			}
 		}
 
+		/// <summary>Release: the caption and the panel go off, one not made passed over.</summary>
+		protected static void OffPanels(clQGuiBase caption, clQGuiBase panel)
+		{
+			if (caption != null)
+			{
+				caption.Off();
+			}
+			if (panel != null)
+			{
+				panel.Off();
+			}
+		}
+
+		/// <summary>DoFinalize: the panel, then the caption, deleted, one not made passed over.</summary>
+		protected static void DeletePanels(clQGuiBase panel, clQGuiBase caption)
+		{
+			if (panel != null)
+			{
+				panel.Delete();
+			}
+			if (caption != null)
+			{
+				caption.Delete();
+			}
+		}
+
 		#endregion
 	}
 }
