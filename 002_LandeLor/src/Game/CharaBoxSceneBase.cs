@@ -426,23 +426,6 @@ namespace LandeLor.Game
 			}
 		}
 
-		private IEnumerator PopupMessage(string text, Action on_close)
-		{
-			int touch_button = -1;
-			GetPopupWindow1().SetText(text);
-			GetPopupWindow1().In();
-			while (touch_button < 0)
-			{
-				touch_button = GetPopupWindow1().GetTouchButton();
-				yield return null;
-			}
-			GetPopupWindow1().Out();
-			if (on_close != null)
-			{
-				on_close();
-			}
-		}
-
 		private IEnumerator PopupConfirm(string text, Action on_yes)
 		{
 			int touch_button = -1;

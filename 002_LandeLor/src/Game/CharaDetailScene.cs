@@ -210,20 +210,7 @@ namespace LandeLor.Game
 				yield break;
 			}
 			m_card.Favorite = favorite ? 1 : 0;
-			m_popup_func = PopupMessage(GetMessage("T_Party", favorite ? "party_detail_favorite_set" : "party_detail_favorite_reset"));
-		}
-
-		private IEnumerator PopupMessage(string text)
-		{
-			int touch_button = -1;
-			GetPopupWindow1().SetText(text);
-			GetPopupWindow1().In();
-			while (touch_button < 0)
-			{
-				touch_button = GetPopupWindow1().GetTouchButton();
-				yield return null;
-			}
-			GetPopupWindow1().Out();
+			m_popup_func = PopupMessage(GetMessage("T_Party", favorite ? "party_detail_favorite_set" : "party_detail_favorite_reset"), null);
 		}
 	}
 }

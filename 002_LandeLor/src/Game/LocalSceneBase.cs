@@ -213,6 +213,24 @@ namespace LandeLor.Game
 			}
 		}
 
+		/// <summary>Shows a message; on_close, if any, runs once it is closed.</summary>
+		protected IEnumerator PopupMessage(string text, System.Action on_close)
+		{
+			int touch_button = -1;
+			GetPopupWindow1().SetText(text);
+			GetPopupWindow1().In();
+			while (touch_button < 0)
+			{
+				touch_button = GetPopupWindow1().GetTouchButton();
+				yield return null;
+			}
+			GetPopupWindow1().Out();
+			if (on_close != null)
+			{
+				on_close();
+			}
+		}
+
 		#endregion
 	}
 }

@@ -376,7 +376,7 @@ namespace LandeLor.Game
 				if (main == null)
 				{
 					GameManager.Instance.SoundManager.PlaySE(SoundManager.eSoundID.SE_CANCEL, false);
-					m_popup_func = PopupMessage(GetMessage("T_Party", "party_org_cmn_slot"));
+					m_popup_func = PopupMessage(GetMessage("T_Party", "party_org_cmn_slot"), null);
 					return;
 				}
 				Card support = deck.Cards[slot].SupportCard[sup];
@@ -432,19 +432,6 @@ namespace LandeLor.Game
 			CharaDetailScene scene = new CharaDetailScene(Parent, true, true);
 			scene.SetShowAbilityPanel(true, m_deck_index + 1);
 			Parent.PushScene(scene);
-		}
-
-		private IEnumerator PopupMessage(string text)
-		{
-			int touch_button = -1;
-			GetPopupWindow1().SetText(text);
-			GetPopupWindow1().In();
-			while (touch_button < 0)
-			{
-				touch_button = GetPopupWindow1().GetTouchButton();
-				yield return null;
-			}
-			GetPopupWindow1().Out();
 		}
 	}
 }
