@@ -311,14 +311,14 @@ namespace LandeLor.Game
 			clPlayerInfo player = GetGlobal().PlayerInfo;
 			if (player.Jems < cost)
 			{
-				IEnumerator notice = AsyncNotice(GetMessage(BANK, "shop_short_gem"));
+				IEnumerator notice = AsyncPopup(GetPopupWindow1(), GetMessage(BANK, "shop_short_gem"));
 				while (notice.MoveNext())
 				{
 					yield return null;
 				}
 				yield break;
 			}
-			IEnumerator ask = AsyncAsk(question);
+			IEnumerator ask = AsyncPopup(GetPopupWindow2(), question);
 			while (ask.MoveNext())
 			{
 				yield return null;
@@ -366,14 +366,14 @@ namespace LandeLor.Game
 			IEnumerator pop;
 			if (cfm.response_.LeftGettingCount <= 0)
 			{
-				pop = AsyncNotice(GetMessage(BANK, "shop_spfree_none"));
+				pop = AsyncPopup(GetPopupWindow1(), GetMessage(BANK, "shop_spfree_none"));
 				while (pop.MoveNext())
 				{
 					yield return null;
 				}
 				yield break;
 			}
-			pop = AsyncAsk(GetMessage(BANK, "shop_spfree_confirm", cfm.response_.GemsLimit, cfm.response_.LeftGettingCount));
+			pop = AsyncPopup(GetPopupWindow2(), GetMessage(BANK, "shop_spfree_confirm", cfm.response_.GemsLimit, cfm.response_.LeftGettingCount));
 			while (pop.MoveNext())
 			{
 				yield return null;
@@ -394,28 +394,13 @@ namespace LandeLor.Game
 			}
 		}
 
-		private IEnumerator AsyncNotice(string text)
-		{
-			clQGuiPopWin01 pop = GetPopupWindow1();
-			pop.SetText(text);
-			pop.In();
-			while (pop.GetTouchButton() < 0)
-			{
-				yield return null;
-			}
-			pop.Out();
-			while (pop.IsAnim())
-			{
-				yield return null;
-			}
-		}
-
 		// Yes (button 0) or no, in m_answer.
 		private bool m_answer;
 
-		private IEnumerator AsyncAsk(string text)
+		// A notice in the one-button pop-up (GetPopupWindow1) or a question in the two-button one,
+		// until it has gone.
+		private IEnumerator AsyncPopup(clQGuiPopWin01 pop, string text)
 		{
-			clQGuiPopWin02 pop = GetPopupWindow2();
 			pop.SetText(text);
 			pop.In();
 			while (pop.GetTouchButton() < 0)

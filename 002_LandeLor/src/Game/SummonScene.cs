@@ -334,7 +334,7 @@ namespace LandeLor.Game
 			long price = IsFree(button) ? 0 : Price(button);
 			if (price > Held())
 			{
-				IEnumerator notice = AsyncNotice(GetMessage(BANK, m_gacha.Type == "FRIEND" ? "summon_short_friend" : "summon_short_gem"));
+				IEnumerator notice = AsyncPopup(GetPopupWindow1(), GetMessage(BANK, m_gacha.Type == "FRIEND" ? "summon_short_friend" : "summon_short_gem"));
 				while (notice.MoveNext())
 				{
 					yield return null;
@@ -385,7 +385,7 @@ namespace LandeLor.Game
 				if (m_gacha.BtnTypeList.Contains(BTN_RELOT) && play.response_.ResultList.Count > 0)
 				{
 					// Keep the monster, or draw again.
-					IEnumerator ask = AsyncAsk(GetMessage(BANK, "summon_relot_confirm"));
+					IEnumerator ask = AsyncPopup(GetPopupWindow2(), GetMessage(BANK, "summon_relot_confirm"));
 					while (ask.MoveNext())
 					{
 						yield return null;
@@ -513,28 +513,13 @@ namespace LandeLor.Game
 			m_effect = null;
 		}
 
-		private IEnumerator AsyncNotice(string text)
-		{
-			clQGuiPopWin01 pop = GetPopupWindow1();
-			pop.SetText(text);
-			pop.In();
-			while (pop.GetTouchButton() < 0)
-			{
-				yield return null;
-			}
-			pop.Out();
-			while (pop.IsAnim())
-			{
-				yield return null;
-			}
-		}
-
 		// Yes (button 0) or no, in m_answer.
 		private bool m_answer;
 
-		private IEnumerator AsyncAsk(string text)
+		// A notice in the one-button pop-up (GetPopupWindow1) or a question in the two-button one,
+		// until it has gone.
+		private IEnumerator AsyncPopup(clQGuiPopWin01 pop, string text)
 		{
-			clQGuiPopWin02 pop = GetPopupWindow2();
 			pop.SetText(text);
 			pop.In();
 			while (pop.GetTouchButton() < 0)
