@@ -67,6 +67,9 @@ namespace LandeLor.Tests
 
 				GameRun.TapButton(Area(map, 5));
 				Assert.True(Play.Until(() => map.SelectedArea == 5, 60));
+				// Its quests' reply comes before the run ends (the server is shared: a request still on
+				// its way would take the answer the next test queues).
+				Assert.True(Play.Until(() => map.Quests != null, 300));
 			}
 		}
 
@@ -151,7 +154,9 @@ namespace LandeLor.Tests
 				// Its panel is let go once it has left.
 				Assert.True(Play.Until(() => !Play.Field<List<clQGuiBase>>(GameManager.Instance.QguiManager, "m_panels").Contains(Play.Field<clQGuiBase>(arena, "m_top")), 300));
 
-				// The menu's map button (the others: MenuButtonCallback in the party, summon, shop and My Menu tests).
+				// The menu's map button (the others: MenuButtonCallback in the party, summon, shop and My Menu tests),
+				// once its in-animation, begun as the map came in, has ended: it takes no touch before.
+				GameRun.UntilOn(() => Play.Field<List<clQGuiMenuButton>>(menu, "m_menu_button_list")[0]);
 				GameRun.TapButton(Play.Field<List<clQGuiMenuButton>>(menu, "m_menu_button_list")[0]);
 				Assert.True(Play.Until(() => Play.Field<string>(map, "m_next_scene") != null, 120));
 				Assert.Equal("MapScene", Play.Field<string>(map, "m_next_scene"));
