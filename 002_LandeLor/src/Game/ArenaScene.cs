@@ -47,29 +47,9 @@ namespace LandeLor.Game
 
 		public override void DoUpdate()
 		{
-			switch (SceneState)
+			if (UpdateAsync(ref m_async_func))
 			{
-			case STATE.eState_Awake:
-				if (m_async_func == null)
-				{
-					DoAwake();
-				}
-				else if (!m_async_func.MoveNext())
-				{
-					m_async_func = null;
-					SceneState = STATE.eState_Update;
-				}
-				break;
-
-			case STATE.eState_Update:
-				if (m_async_func != null)
-				{
-					if (!m_async_func.MoveNext())
-					{
-						m_async_func = null;
-					}
-				}
-				else if (m_top.IsPushRule())
+				if (m_top.IsPushRule())
 				{
 					m_async_func = OpenRules();
 				}
@@ -81,7 +61,6 @@ namespace LandeLor.Game
 				{
 					m_async_func = StartBattle();
 				}
-				break;
 			}
 		}
 

@@ -50,26 +50,9 @@ namespace LandeLor.Game
 
 		public override void DoUpdate()
 		{
-			switch (SceneState)
+			if (UpdateAsync(ref m_async_func) && m_pop.IsPushOkButton())
 			{
-			case STATE.eState_Awake:
-				if (m_async_func == null)
-				{
-					DoAwake();
-				}
-				else if (!m_async_func.MoveNext())
-				{
-					m_async_func = null;
-					SceneState = STATE.eState_Update;
-				}
-				break;
-
-			case STATE.eState_Update:
-				if (m_pop.IsPushOkButton())
-				{
-					Leave();
-				}
-				break;
+				Leave();
 			}
 		}
 

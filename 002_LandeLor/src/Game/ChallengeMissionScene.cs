@@ -58,33 +58,12 @@ namespace LandeLor.Game
 
 		public override void DoUpdate()
 		{
-			switch (SceneState)
+			if (UpdateAsync(ref m_async_func))
 			{
-			case STATE.eState_Awake:
-				if (m_async_func == null)
-				{
-					DoAwake();
-				}
-				else if (!m_async_func.MoveNext())
-				{
-					m_async_func = null;
-					SceneState = STATE.eState_Update;
-				}
-				break;
-
-			case STATE.eState_Update:
-				if (m_async_func != null)
-				{
-					if (!m_async_func.MoveNext())
-					{
-						m_async_func = null;
-					}
-					break;
-				}
 				int push = m_top.GetPushingButtonNo();
 				if (push < 0)
 				{
-					break;
+					return;
 				}
 				m_top.ResetPushedButton();
 				int row = push % ROWS;
@@ -92,7 +71,6 @@ namespace LandeLor.Game
 				{
 					m_async_func = (push >= ROWS) ? Exchange(row) : GoTo(row);
 				}
-				break;
 			}
 		}
 

@@ -48,29 +48,9 @@ namespace LandeLor.Game
 
 		public override void DoUpdate()
 		{
-			switch (SceneState)
+			if (UpdateAsync(ref m_async_func))
 			{
-			case STATE.eState_Awake:
-				if (m_async_func == null)
-				{
-					DoAwake();
-				}
-				else if (!m_async_func.MoveNext())
-				{
-					m_async_func = null;
-					SceneState = STATE.eState_Update;
-				}
-				break;
-
-			case STATE.eState_Update:
-				if (m_async_func != null)
-				{
-					if (!m_async_func.MoveNext())
-					{
-						m_async_func = null;
-					}
-				}
-				else if (m_past.List.IsPushPrevPage() && m_page > 1)
+				if (m_past.List.IsPushPrevPage() && m_page > 1)
 				{
 					m_page--;
 					m_async_func = ShowPage();
@@ -80,7 +60,6 @@ namespace LandeLor.Game
 					m_page++;
 					m_async_func = ShowPage();
 				}
-				break;
 			}
 		}
 

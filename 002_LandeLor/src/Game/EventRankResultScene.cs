@@ -35,37 +35,25 @@ namespace LandeLor.Game
 			return (after > 0 && (before <= 0 || after < before)) ? RANK_UP : RANK_DOWN;
 		}
 
+		public override void DoAwake()
+		{
+			QuestData quest = Singleton<BelratorGlobal>.Instance.QuestData;
+			m_info = (quest == null) ? null : quest.SubjugationInfo;
+			if (m_info == null || m_info.Result == null)
+			{
+				Leave();
+				return;
+			}
+			m_pop = new clQGuiEventRankResult();
+			m_pop.Load();
+			m_async_func = Open();
+		}
+
 		public override void DoUpdate()
 		{
-			switch (SceneState)
+			if (UpdateAsync(ref m_async_func) && m_pop.IsPushButton())
 			{
-			case STATE.eState_Awake:
-				if (m_async_func == null)
-				{
-					QuestData quest = Singleton<BelratorGlobal>.Instance.QuestData;
-					m_info = (quest == null) ? null : quest.SubjugationInfo;
-					if (m_info == null || m_info.Result == null)
-					{
-						Leave();
-						return;
-					}
-					m_pop = new clQGuiEventRankResult();
-					m_pop.Load();
-					m_async_func = Open();
-				}
-				else if (!m_async_func.MoveNext())
-				{
-					m_async_func = null;
-					SceneState = STATE.eState_Update;
-				}
-				break;
-
-			case STATE.eState_Update:
-				if (m_pop.IsPushButton())
-				{
-					Leave();
-				}
-				break;
+				Leave();
 			}
 		}
 

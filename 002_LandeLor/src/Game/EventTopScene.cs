@@ -69,36 +69,10 @@ namespace LandeLor.Game
 
 		public override void DoUpdate()
 		{
-			switch (SceneState)
+			STATE state = SceneState;
+			if (UpdateAsync(ref m_async_func))
 			{
-			case STATE.eState_Awake:
-				if (m_async_func == null)
-				{
-					DoAwake();
-				}
-				else if (!m_async_func.MoveNext())
-				{
-					// An event whose time is up shows its result over the top; back from a
-					// subjugation battle, its rank result comes over the top first.
-					m_async_func = (m_info != null && m_info.RemainTime <= 0) ? OpenResult() : null;
-					SceneState = STATE.eState_Update;
-					QuestData quest = Singleton<BelratorGlobal>.Instance.QuestData;
-					if (m_info != null && quest != null && quest.SubjugationInfo != null && quest.SubjugationInfo.Result != null)
-					{
-						Parent.PushScene(new EventRankResultScene(Parent));
-					}
-				}
-				break;
-
-			case STATE.eState_Update:
-				if (m_async_func != null)
-				{
-					if (!m_async_func.MoveNext())
-					{
-						m_async_func = null;
-					}
-				}
-				else if (m_top.IsPushRule())
+				if (m_top.IsPushRule())
 				{
 					m_async_func = OpenRules();
 				}
@@ -116,7 +90,17 @@ namespace LandeLor.Game
 				{
 					m_async_func = StartQuest();
 				}
-				break;
+			}
+			else if (state == STATE.eState_Awake && SceneState == STATE.eState_Update)
+			{
+				// An event whose time is up shows its result over the top; back from a
+				// subjugation battle, its rank result comes over the top first.
+				m_async_func = (m_info != null && m_info.RemainTime <= 0) ? OpenResult() : null;
+				QuestData quest = Singleton<BelratorGlobal>.Instance.QuestData;
+				if (m_info != null && quest != null && quest.SubjugationInfo != null && quest.SubjugationInfo.Result != null)
+				{
+					Parent.PushScene(new EventRankResultScene(Parent));
+				}
 			}
 		}
 

@@ -63,29 +63,9 @@ namespace LandeLor.Game
 
 		public override void DoUpdate()
 		{
-			switch (SceneState)
+			if (UpdateAsync(ref m_async_func))
 			{
-			case STATE.eState_Awake:
-				if (m_async_func == null)
-				{
-					DoAwake();
-				}
-				else if (!m_async_func.MoveNext())
-				{
-					m_async_func = null;
-					SceneState = STATE.eState_Update;
-				}
-				break;
-
-			case STATE.eState_Update:
-				if (m_async_func != null)
-				{
-					if (!m_async_func.MoveNext())
-					{
-						m_async_func = null;
-					}
-				}
-				else if (m_top.Info.IsPushRule())
+				if (m_top.Info.IsPushRule())
 				{
 					m_async_func = OpenRules();
 				}
@@ -102,7 +82,6 @@ namespace LandeLor.Game
 					// The past rankings' top, which holds the cup's past results.
 					CreateLocalScene("PastRankingScene");
 				}
-				break;
 			}
 		}
 

@@ -61,29 +61,8 @@ namespace LandeLor.Game
 
 		public override void DoUpdate()
 		{
-			switch (SceneState)
+			if (UpdateAsync(ref m_async_func))
 			{
-			case STATE.eState_Awake:
-				if (m_async_func == null)
-				{
-					DoAwake();
-				}
-				else if (!m_async_func.MoveNext())
-				{
-					m_async_func = null;
-					SceneState = STATE.eState_Update;
-				}
-				break;
-
-			case STATE.eState_Update:
-				if (m_async_func != null)
-				{
-					if (!m_async_func.MoveNext())
-					{
-						m_async_func = null;
-					}
-					break;
-				}
 				CountDown();
 				int pushing = m_box.GetPushingButtonNo();
 				if (pushing >= 0)
@@ -112,7 +91,6 @@ namespace LandeLor.Game
 				{
 					m_async_func = NextPage();
 				}
-				break;
 			}
 		}
 

@@ -178,6 +178,36 @@ namespace LandeLor.Game
 			return false;
 		}
 
+		/// <summary>
+		/// DoUpdate's steps for a scene whose DoAwake sets func: DoAwake, then func up to its end,
+		/// when the scene runs; while it runs, a func it starts is stepped. Whether the running
+		/// scene is free for its own step (no func, and not in the frame it begins).
+		/// </summary>
+		protected bool UpdateAsync(ref IEnumerator func)
+		{
+			if (SceneState == STATE.eState_Awake)
+			{
+				if (func == null)
+				{
+					DoAwake();
+				}
+				else if (!func.MoveNext())
+				{
+					func = null;
+					SceneState = STATE.eState_Update;
+				}
+			}
+			else if (SceneState == STATE.eState_Update)
+			{
+				if (func == null)
+				{
+					return true;
+				}
+				Step(ref func);
+			}
+			return false;
+		}
+
 		/// <summary>Steps the coroutine in func, if any, and empties func at its end.</summary>
 		protected static void Step(ref IEnumerator func)
 		{

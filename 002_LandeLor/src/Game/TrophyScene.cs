@@ -33,15 +33,7 @@ namespace LandeLor.Game
 
 		public override void DoUpdate()
 		{
-			if (SceneState == STATE.eState_Awake && m_async_func == null)
-			{
-				DoAwake();
-			}
-			else if (m_async_func != null && !m_async_func.MoveNext())
-			{
-				m_async_func = null;
-				SceneState = STATE.eState_Update;
-			}
+			UpdateAsync(ref m_async_func);
 		}
 
 		private IEnumerator AsyncInit()
