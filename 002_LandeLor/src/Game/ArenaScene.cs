@@ -146,14 +146,9 @@ namespace LandeLor.Game
 				head.SetHeading(MessageManager.Instance.GetMessage(BANK, "arena_rule_head_" + i.ToString("D02")));
 				body.SetBody(MessageManager.Instance.GetMessage(BANK, "arena_rule_body_" + i.ToString("D02")));
 			}
-			m_rule.In();
-			yield return null;
-			while (!TappedAnywhere())
+			IEnumerator tap = InUntilTap(m_rule);
+			while (tap.MoveNext())
 			{
-				if (m_rule == null)
-				{
-					yield break;
-				}
 				yield return null;
 			}
 			ClosePopUp();
@@ -187,23 +182,12 @@ namespace LandeLor.Game
 			{
 				yield return null;
 			}
-			m_reward.In();
-			yield return null;
-			while (!TappedAnywhere())
+			IEnumerator tap = InUntilTap(m_reward);
+			while (tap.MoveNext())
 			{
-				if (m_reward == null)
-				{
-					yield break;
-				}
 				yield return null;
 			}
 			ClosePopUp();
-		}
-
-		private static bool TappedAnywhere()
-		{
-			TouchInfo touch = InputManager.Instance.GetTouchInfo(0);
-			return touch != null && touch.IsEnded;
 		}
 
 		private void ClosePopUp()
@@ -231,15 +215,8 @@ namespace LandeLor.Game
 			BelratorGlobal global = Singleton<BelratorGlobal>.Instance;
 			if (global.PlayerInfo != null && global.PlayerInfo.MpNow < Show.NeedMP)
 			{
-				clQGuiPopWin01 pop = GetPopupWindow1();
-				pop.SetText(BANK, "arena_mp_short");
-				pop.In();
-				while (pop.GetTouchButton() < 0)
-				{
-					yield return null;
-				}
-				pop.Out();
-				while (pop.IsAnim())
+				IEnumerator tell = Tell(MessageManager.Instance.GetMessage(BANK, "arena_mp_short"));
+				while (tell.MoveNext())
 				{
 					yield return null;
 				}

@@ -224,21 +224,5 @@ namespace LandeLor.Game
 				Parent.Owner.NextScene(mission.Goto);
 			}
 		}
-
-		private IEnumerator Tell(string text)
-		{
-			clQGuiPopWin01 pop = GetPopupWindow1();
-			pop.SetText(text);
-			pop.In();
-			while (pop.GetTouchButton() < 0)
-			{
-				yield return null;
-			}
-			pop.Out();
-			while (pop.IsAnim())
-			{
-				yield return null;
-			}
-		}
 	}
 }

@@ -240,14 +240,9 @@ namespace LandeLor.Game
 				yield return null;
 			}
 			texts();
-			m_rule.In();
-			yield return null;
-			while (!TappedAnywhere())
+			IEnumerator tap = InUntilTap(m_rule);
+			while (tap.MoveNext())
 			{
-				if (m_rule == null)
-				{
-					yield break;
-				}
 				yield return null;
 			}
 			ClosePopUp();
@@ -337,12 +332,6 @@ namespace LandeLor.Game
 				yield return null;
 			}
 			ClosePopUp();
-		}
-
-		private static bool TappedAnywhere()
-		{
-			TouchInfo touch = InputManager.Instance.GetTouchInfo(0);
-			return touch != null && touch.IsEnded;
 		}
 
 		private void ClosePopUp()

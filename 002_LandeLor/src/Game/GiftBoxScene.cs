@@ -230,15 +230,8 @@ namespace LandeLor.Game
 				{
 					yield return null;
 				}
-				clQGuiPopWin01 pop = GetPopupWindow1();
-				pop.SetText(BANK, (get.response_.Result == RESULT_TAKEN) ? "gift_taken" : "gift_not_taken");
-				pop.In();
-				while (pop.GetTouchButton() < 0)
-				{
-					yield return null;
-				}
-				pop.Out();
-				while (pop.IsAnim())
+				IEnumerator tell = Tell(MessageManager.Instance.GetMessage(BANK, (get.response_.Result == RESULT_TAKEN) ? "gift_taken" : "gift_not_taken"));
+				while (tell.MoveNext())
 				{
 					yield return null;
 				}

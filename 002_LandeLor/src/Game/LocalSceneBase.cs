@@ -261,6 +261,41 @@ namespace LandeLor.Game
 			}
 		}
 
+		/// <summary>The message pop-up with that text: in, until its button, then out, until still.</summary>
+		protected IEnumerator Tell(string text)
+		{
+			clQGuiPopWin01 pop = GetPopupWindow1();
+			pop.SetText(text);
+			pop.In();
+			while (pop.GetTouchButton() < 0)
+			{
+				yield return null;
+			}
+			pop.Out();
+			while (pop.IsAnim())
+			{
+				yield return null;
+			}
+		}
+
+		/// <summary>Whether a touch has ended this frame, anywhere on the screen.</summary>
+		protected static bool TappedAnywhere()
+		{
+			LanbeTix.TouchInfo touch = LanbeTix.InputManager.Instance.GetTouchInfo(0);
+			return touch != null && touch.IsEnded;
+		}
+
+		/// <summary>Puts the pop-up in, then waits, from the next frame, for a tap anywhere.</summary>
+		protected static IEnumerator InUntilTap(clQGuiBase pop)
+		{
+			pop.In();
+			yield return null;
+			while (!TappedAnywhere())
+			{
+				yield return null;
+			}
+		}
+
 		#endregion
 	}
 }
