@@ -283,27 +283,7 @@ namespace LandeLor.Game
 			System.Action texts = () => { };
 			foreach (EventInfo.Reward reward in list)
 			{
-				clQGuiEventRulePartsRewardIcon row = new clQGuiEventRulePartsRewardIcon();
-				panel.AddParts(row);
-				string line = string.Format(MessageManager.Instance.GetMessage("UI_event", key), reward.Start, reward.End);
-				texts += () => row.SetText(line);
-				int num = System.Math.Min(reward.Items.Count, 5);
-				row.SetRewardNum(num);
-				for (int i = 0; i < num; i++)
-				{
-					long[] item = reward.Items[i];
-					// A monster (reward kind 1) shows as its character icon, the rest as items.
-					if (item[0] == 1)
-					{
-						row.SetRewardType(i, 0);
-						row.SetCharaById(i, (int)item[1]);
-					}
-					else
-					{
-						row.SetRewardType(i, 1);
-						row.SetItemById(i, (int)item[0], (int)item[1]);
-					}
-				}
+				texts += AddRewardRow(panel, string.Format(MessageManager.Instance.GetMessage("UI_event", key), reward.Start, reward.End), reward.Items);
 			}
 			return texts;
 		}

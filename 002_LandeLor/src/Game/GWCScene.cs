@@ -29,9 +29,6 @@ namespace LandeLor.Game
 		/// <summary>The ranking GWCData keeps (the only one the GWC has).</summary>
 		private const int RANKING_TYPE = 1;
 
-		/// <summary>At most this many reward icons a row of the rules.</summary>
-		private const int ICONS = 5;
-
 		private clQGuiGWCTop m_top;
 		private clQGuiGWCRule m_rule;
 		private clQGuiEventRank m_rank;
@@ -264,11 +261,11 @@ namespace LandeLor.Game
 			}
 			foreach (Net.GWCShow.Response.PointReward reward in m_data.PointReward)
 			{
-				texts += AddRewardRow(points, string.Format(MessageManager.Instance.GetMessage(EVENT_BANK, "gwc_rule_point"), reward.Point), reward.ItemList);
+				texts += AddRewardRow(points, string.Format(MessageManager.Instance.GetMessage(EVENT_BANK, "gwc_rule_point"), reward.Point), Icons(reward.ItemList));
 			}
 			foreach (Net.GWCShow.Response.RankingReward reward in m_data.TotalReward)
 			{
-				texts += AddRewardRow(ranks, string.Format(MessageManager.Instance.GetMessage(EVENT_BANK, "evrule_all"), reward.StartOrder, reward.EndOrder), reward.ItemList);
+				texts += AddRewardRow(ranks, string.Format(MessageManager.Instance.GetMessage(EVENT_BANK, "evrule_all"), reward.StartOrder, reward.EndOrder), Icons(reward.ItemList));
 			}
 			while (!points.IsPartsReady() || !ranks.IsPartsReady())
 			{
@@ -283,27 +280,10 @@ namespace LandeLor.Game
 			}
 		}
 
-		private static System.Action AddRewardRow(clQGuiEventRulePanel panel, string text, System.Collections.Generic.List<Net.GWCShow.Response.ItemInfo> items)
+		/// <summary>The rewards as AddRewardRow takes them: kind and id.</summary>
+		private static System.Collections.Generic.List<long[]> Icons(System.Collections.Generic.List<Net.GWCShow.Response.ItemInfo> items)
 		{
-			clQGuiEventRulePartsRewardIcon row = new clQGuiEventRulePartsRewardIcon();
-			panel.AddParts(row);
-			int num = System.Math.Min(items.Count, ICONS);
-			row.SetRewardNum(num);
-			for (int i = 0; i < num; i++)
-			{
-				// A monster (kind 1) shows as its character icon, the rest as items.
-				if (items[i].ItemType == (long)ItemType.Monster)
-				{
-					row.SetRewardType(i, 0);
-					row.SetCharaById(i, (int)items[i].ItemId);
-				}
-				else
-				{
-					row.SetRewardType(i, 1);
-					row.SetItemById(i, (int)items[i].ItemType, (int)items[i].ItemId);
-				}
-			}
-			return () => row.SetText(text);
+			return items.ConvertAll(item => new long[] { item.ItemType, item.ItemId });
 		}
 
 		/// <summary>The ranking from rank 1; its buttons move the page until the back key.</summary>

@@ -296,6 +296,33 @@ namespace LandeLor.Game
 			}
 		}
 
+		/// <summary>
+		/// A row of a rules panel with its rewards' icons (kind and id each; at most five, a monster,
+		/// kind 1, as its character icon, the rest as items); the action returned sets its text once
+		/// the parts have loaded.
+		/// </summary>
+		protected static System.Action AddRewardRow(clQGuiEventRulePanel panel, string text, System.Collections.Generic.List<long[]> items)
+		{
+			clQGuiEventRulePartsRewardIcon row = new clQGuiEventRulePartsRewardIcon();
+			panel.AddParts(row);
+			int num = System.Math.Min(items.Count, 5);
+			row.SetRewardNum(num);
+			for (int i = 0; i < num; i++)
+			{
+				if (items[i][0] == (long)ItemType.Monster)
+				{
+					row.SetRewardType(i, 0);
+					row.SetCharaById(i, (int)items[i][1]);
+				}
+				else
+				{
+					row.SetRewardType(i, 1);
+					row.SetItemById(i, (int)items[i][0], (int)items[i][1]);
+				}
+			}
+			return () => row.SetText(text);
+		}
+
 		#endregion
 	}
 }
