@@ -235,10 +235,7 @@ namespace LandeLor.Game
 					rows++;
 				}
 			}
-			list.SetAnnounceText(MessageManager.Instance.GetMessage("UI_event", "evran_none"));
-			list.SetAnnounceDisp(rows == 0);
-			long pages = System.Math.Max(1, (m_sum + PAGE - 1) / PAGE);
-			m_rank.SetPageText(((m_order - 1) / PAGE + 1) + "/" + pages);
+			ShowPageCount(m_rank, rows, m_order, m_sum);
 		}
 	}
 }

@@ -24,7 +24,7 @@ namespace LandeLor.Game
 		private const string EVENT_BANK = "UI_event";
 
 		/// <summary>The ranks a page of the ranking shows.</summary>
-		public const int PAGE = 10;
+		public const int PAGE = EventRankScene.PAGE;
 
 		/// <summary>The ranking GWCData keeps (the only one the GWC has).</summary>
 		private const int RANKING_TYPE = 1;
@@ -349,7 +349,7 @@ namespace LandeLor.Game
 		/// <summary>The first rank of the page that holds the rank.</summary>
 		public static long PageStart(long rank)
 		{
-			return ((rank - 1) / PAGE) * PAGE + 1;
+			return EventRankScene.PageStart(rank);
 		}
 
 		// The page from m_order: the ranks gwc/rank gave, or that no one is ranked.
@@ -390,10 +390,7 @@ namespace LandeLor.Game
 				item.HasData = true;
 				rows++;
 			}
-			list.SetAnnounceText(MessageManager.Instance.GetMessage(EVENT_BANK, "evran_none"));
-			list.SetAnnounceDisp(rows == 0);
-			long pages = System.Math.Max(1, (ranking.RankingDataNum + PAGE - 1) / PAGE);
-			m_rank.SetPageText(((m_order - 1) / PAGE + 1) + "/" + pages);
+			ShowPageCount(m_rank, rows, m_order, ranking.RankingDataNum);
 		}
 
 		private IEnumerator AsyncInit()

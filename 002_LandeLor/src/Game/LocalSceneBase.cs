@@ -323,6 +323,15 @@ namespace LandeLor.Game
 			return () => row.SetText(text);
 		}
 
+		/// <summary>A ranking's page shown: whether no one is on it, and "page/pages" (pages of EventRankScene.PAGE).</summary>
+		protected static void ShowPageCount(clQGuiEventRank rank, int rows, long order, long sum)
+		{
+			const int PAGE = EventRankScene.PAGE;
+			rank.List.SetAnnounceText(LanbeTix.MessageManager.Instance.GetMessage("UI_event", "evran_none"));
+			rank.List.SetAnnounceDisp(rows == 0);
+			rank.SetPageText(((order - 1) / PAGE + 1) + "/" + System.Math.Max(1, (sum + PAGE - 1) / PAGE));
+		}
+
 		#endregion
 	}
 }
