@@ -140,9 +140,7 @@ namespace LandeLor.Game
 
 		public override void Resume()
 		{
-			BelratorGlobal.Instance.Caption.SetDelegate(new ActionDelegate(this, Leave));
-			BelratorGlobal.Instance.Caption.ChangeText(BANK, "mm_friend_lbl_biglbl");
-			BelratorGlobal.Instance.Caption.In();
+			CaptionIn(BANK, "mm_friend_lbl_biglbl");
 			m_gui.In();
 			m_panels.ForEach(p => p.In());
 		}

@@ -332,6 +332,14 @@ namespace LandeLor.Game
 			rank.SetPageText(((order - 1) / PAGE + 1) + "/" + System.Math.Max(1, (sum + PAGE - 1) / PAGE));
 		}
 
+		/// <summary>The caption with that label comes in; its back button leaves the scene.</summary>
+		protected void CaptionIn(string bank, string key)
+		{
+			BelratorGlobal.Instance.Caption.SetDelegate(new ActionDelegate(this, Leave));
+			BelratorGlobal.Instance.Caption.ChangeText(bank, key);
+			BelratorGlobal.Instance.Caption.In();
+		}
+
 		#endregion
 	}
 }

@@ -45,9 +45,7 @@ namespace LandeLor.Game
 			{
 				yield return null;
 			}
-			BelratorGlobal.Instance.Caption.SetDelegate(new ActionDelegate(this, Leave));
-			BelratorGlobal.Instance.Caption.ChangeText(BANK, "mm_serial_lbl_biglbl");
-			BelratorGlobal.Instance.Caption.In();
+			CaptionIn(BANK, "mm_serial_lbl_biglbl");
 			TouchScreenKeyboard keyboard = TouchScreenKeyboard.Open(string.Empty, TouchScreenKeyboardType.Default);
 			while (!keyboard.done)
 			{

@@ -65,9 +65,7 @@ namespace LandeLor.Game
 				m_panels[i].SetText("sw_list_name", info.Name);
 				m_panels[i].SetText("sw_list_txt", (info.Achieve != 0) ? GetMessage(BANK, "mm_trophy_done") : GetMessage(BANK, "mm_trophy_goal", info.Proviso_1));
 			}
-			BelratorGlobal.Instance.Caption.SetDelegate(new ActionDelegate(this, Leave));
-			BelratorGlobal.Instance.Caption.ChangeText(BANK, "mm_trophy_lbl_biglbl");
-			BelratorGlobal.Instance.Caption.In();
+			CaptionIn(BANK, "mm_trophy_lbl_biglbl");
 			m_gui.In();
 			m_panels.ForEach(p => p.In());
 			SetPermitBtnTouch(true);
