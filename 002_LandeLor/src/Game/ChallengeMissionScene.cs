@@ -58,33 +58,12 @@ namespace LandeLor.Game
 
 		public override void DoUpdate()
 		{
-			switch (SceneState)
+			if (UpdateAsync(ref m_async_func))
 			{
-			case STATE.eState_Awake:
-				if (m_async_func == null)
-				{
-					DoAwake();
-				}
-				else if (!m_async_func.MoveNext())
-				{
-					m_async_func = null;
-					SceneState = STATE.eState_Update;
-				}
-				break;
-
-			case STATE.eState_Update:
-				if (m_async_func != null)
-				{
-					if (!m_async_func.MoveNext())
-					{
-						m_async_func = null;
-					}
-					break;
-				}
 				int push = m_top.GetPushingButtonNo();
 				if (push < 0)
 				{
-					break;
+					return;
 				}
 				m_top.ResetPushedButton();
 				int row = push % ROWS;
@@ -92,7 +71,6 @@ namespace LandeLor.Game
 				{
 					m_async_func = (push >= ROWS) ? Exchange(row) : GoTo(row);
 				}
-				break;
 			}
 		}
 
@@ -244,22 +222,6 @@ namespace LandeLor.Game
 			else
 			{
 				Parent.Owner.NextScene(mission.Goto);
-			}
-		}
-
-		private IEnumerator Tell(string text)
-		{
-			clQGuiPopWin01 pop = GetPopupWindow1();
-			pop.SetText(text);
-			pop.In();
-			while (pop.GetTouchButton() < 0)
-			{
-				yield return null;
-			}
-			pop.Out();
-			while (pop.IsAnim())
-			{
-				yield return null;
 			}
 		}
 	}

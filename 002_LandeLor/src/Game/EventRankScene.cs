@@ -51,36 +51,14 @@ namespace LandeLor.Game
 
 		public override void DoUpdate()
 		{
-			switch (SceneState)
+			if (UpdateAsync(ref m_async_func))
 			{
-			case STATE.eState_Awake:
-				if (m_async_func == null)
-				{
-					DoAwake();
-				}
-				else if (!m_async_func.MoveNext())
-				{
-					m_async_func = null;
-					SceneState = STATE.eState_Update;
-				}
-				break;
-
-			case STATE.eState_Update:
-				if (m_async_func != null)
-				{
-					if (!m_async_func.MoveNext())
-					{
-						m_async_func = null;
-					}
-					break;
-				}
 				long order = NextOrder();
 				if (order > 0)
 				{
 					m_order = order;
 					m_async_func = ShowPage();
 				}
-				break;
 			}
 		}
 
@@ -257,10 +235,7 @@ namespace LandeLor.Game
 					rows++;
 				}
 			}
-			list.SetAnnounceText(MessageManager.Instance.GetMessage("UI_event", "evran_none"));
-			list.SetAnnounceDisp(rows == 0);
-			long pages = System.Math.Max(1, (m_sum + PAGE - 1) / PAGE);
-			m_rank.SetPageText(((m_order - 1) / PAGE + 1) + "/" + pages);
+			ShowPageCount(m_rank, rows, m_order, m_sum);
 		}
 	}
 }

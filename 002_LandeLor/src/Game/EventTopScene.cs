@@ -69,36 +69,10 @@ namespace LandeLor.Game
 
 		public override void DoUpdate()
 		{
-			switch (SceneState)
+			STATE state = SceneState;
+			if (UpdateAsync(ref m_async_func))
 			{
-			case STATE.eState_Awake:
-				if (m_async_func == null)
-				{
-					DoAwake();
-				}
-				else if (!m_async_func.MoveNext())
-				{
-					// An event whose time is up shows its result over the top; back from a
-					// subjugation battle, its rank result comes over the top first.
-					m_async_func = (m_info != null && m_info.RemainTime <= 0) ? OpenResult() : null;
-					SceneState = STATE.eState_Update;
-					QuestData quest = Singleton<BelratorGlobal>.Instance.QuestData;
-					if (m_info != null && quest != null && quest.SubjugationInfo != null && quest.SubjugationInfo.Result != null)
-					{
-						Parent.PushScene(new EventRankResultScene(Parent));
-					}
-				}
-				break;
-
-			case STATE.eState_Update:
-				if (m_async_func != null)
-				{
-					if (!m_async_func.MoveNext())
-					{
-						m_async_func = null;
-					}
-				}
-				else if (m_top.IsPushRule())
+				if (m_top.IsPushRule())
 				{
 					m_async_func = OpenRules();
 				}
@@ -116,7 +90,17 @@ namespace LandeLor.Game
 				{
 					m_async_func = StartQuest();
 				}
-				break;
+			}
+			else if (state == STATE.eState_Awake && SceneState == STATE.eState_Update)
+			{
+				// An event whose time is up shows its result over the top; back from a
+				// subjugation battle, its rank result comes over the top first.
+				m_async_func = (m_info != null && m_info.RemainTime <= 0) ? OpenResult() : null;
+				QuestData quest = Singleton<BelratorGlobal>.Instance.QuestData;
+				if (m_info != null && quest != null && quest.SubjugationInfo != null && quest.SubjugationInfo.Result != null)
+				{
+					Parent.PushScene(new EventRankResultScene(Parent));
+				}
 			}
 		}
 
@@ -256,14 +240,9 @@ namespace LandeLor.Game
 				yield return null;
 			}
 			texts();
-			m_rule.In();
-			yield return null;
-			while (!TappedAnywhere())
+			IEnumerator tap = InUntilTap(m_rule);
+			while (tap.MoveNext())
 			{
-				if (m_rule == null)
-				{
-					yield break;
-				}
 				yield return null;
 			}
 			ClosePopUp();
@@ -304,27 +283,7 @@ namespace LandeLor.Game
 			System.Action texts = () => { };
 			foreach (EventInfo.Reward reward in list)
 			{
-				clQGuiEventRulePartsRewardIcon row = new clQGuiEventRulePartsRewardIcon();
-				panel.AddParts(row);
-				string line = string.Format(MessageManager.Instance.GetMessage("UI_event", key), reward.Start, reward.End);
-				texts += () => row.SetText(line);
-				int num = System.Math.Min(reward.Items.Count, 5);
-				row.SetRewardNum(num);
-				for (int i = 0; i < num; i++)
-				{
-					long[] item = reward.Items[i];
-					// A monster (reward kind 1) shows as its character icon, the rest as items.
-					if (item[0] == 1)
-					{
-						row.SetRewardType(i, 0);
-						row.SetCharaById(i, (int)item[1]);
-					}
-					else
-					{
-						row.SetRewardType(i, 1);
-						row.SetItemById(i, (int)item[0], (int)item[1]);
-					}
-				}
+				texts += AddRewardRow(panel, string.Format(MessageManager.Instance.GetMessage("UI_event", key), reward.Start, reward.End), reward.Items);
 			}
 			return texts;
 		}
@@ -353,12 +312,6 @@ namespace LandeLor.Game
 				yield return null;
 			}
 			ClosePopUp();
-		}
-
-		private static bool TappedAnywhere()
-		{
-			TouchInfo touch = InputManager.Instance.GetTouchInfo(0);
-			return touch != null && touch.IsEnded;
 		}
 
 		private void ClosePopUp()

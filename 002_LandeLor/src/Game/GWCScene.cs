@@ -24,13 +24,10 @@ namespace LandeLor.Game
 		private const string EVENT_BANK = "UI_event";
 
 		/// <summary>The ranks a page of the ranking shows.</summary>
-		public const int PAGE = 10;
+		public const int PAGE = EventRankScene.PAGE;
 
 		/// <summary>The ranking GWCData keeps (the only one the GWC has).</summary>
 		private const int RANKING_TYPE = 1;
-
-		/// <summary>At most this many reward icons a row of the rules.</summary>
-		private const int ICONS = 5;
 
 		private clQGuiGWCTop m_top;
 		private clQGuiGWCRule m_rule;
@@ -63,29 +60,9 @@ namespace LandeLor.Game
 
 		public override void DoUpdate()
 		{
-			switch (SceneState)
+			if (UpdateAsync(ref m_async_func))
 			{
-			case STATE.eState_Awake:
-				if (m_async_func == null)
-				{
-					DoAwake();
-				}
-				else if (!m_async_func.MoveNext())
-				{
-					m_async_func = null;
-					SceneState = STATE.eState_Update;
-				}
-				break;
-
-			case STATE.eState_Update:
-				if (m_async_func != null)
-				{
-					if (!m_async_func.MoveNext())
-					{
-						m_async_func = null;
-					}
-				}
-				else if (m_top.Info.IsPushRule())
+				if (m_top.Info.IsPushRule())
 				{
 					m_async_func = OpenRules();
 				}
@@ -102,7 +79,6 @@ namespace LandeLor.Game
 					// The past rankings' top, which holds the cup's past results.
 					CreateLocalScene("PastRankingScene");
 				}
-				break;
 			}
 		}
 
@@ -285,11 +261,11 @@ namespace LandeLor.Game
 			}
 			foreach (Net.GWCShow.Response.PointReward reward in m_data.PointReward)
 			{
-				texts += AddRewardRow(points, string.Format(MessageManager.Instance.GetMessage(EVENT_BANK, "gwc_rule_point"), reward.Point), reward.ItemList);
+				texts += AddRewardRow(points, string.Format(MessageManager.Instance.GetMessage(EVENT_BANK, "gwc_rule_point"), reward.Point), Icons(reward.ItemList));
 			}
 			foreach (Net.GWCShow.Response.RankingReward reward in m_data.TotalReward)
 			{
-				texts += AddRewardRow(ranks, string.Format(MessageManager.Instance.GetMessage(EVENT_BANK, "evrule_all"), reward.StartOrder, reward.EndOrder), reward.ItemList);
+				texts += AddRewardRow(ranks, string.Format(MessageManager.Instance.GetMessage(EVENT_BANK, "evrule_all"), reward.StartOrder, reward.EndOrder), Icons(reward.ItemList));
 			}
 			while (!points.IsPartsReady() || !ranks.IsPartsReady())
 			{
@@ -304,27 +280,10 @@ namespace LandeLor.Game
 			}
 		}
 
-		private static System.Action AddRewardRow(clQGuiEventRulePanel panel, string text, System.Collections.Generic.List<Net.GWCShow.Response.ItemInfo> items)
+		/// <summary>The rewards as AddRewardRow takes them: kind and id.</summary>
+		private static System.Collections.Generic.List<long[]> Icons(System.Collections.Generic.List<Net.GWCShow.Response.ItemInfo> items)
 		{
-			clQGuiEventRulePartsRewardIcon row = new clQGuiEventRulePartsRewardIcon();
-			panel.AddParts(row);
-			int num = System.Math.Min(items.Count, ICONS);
-			row.SetRewardNum(num);
-			for (int i = 0; i < num; i++)
-			{
-				// A monster (kind 1) shows as its character icon, the rest as items.
-				if (items[i].ItemType == (long)ItemType.Monster)
-				{
-					row.SetRewardType(i, 0);
-					row.SetCharaById(i, (int)items[i].ItemId);
-				}
-				else
-				{
-					row.SetRewardType(i, 1);
-					row.SetItemById(i, (int)items[i].ItemType, (int)items[i].ItemId);
-				}
-			}
-			return () => row.SetText(text);
+			return items.ConvertAll(item => new long[] { item.ItemType, item.ItemId });
 		}
 
 		/// <summary>The ranking from rank 1; its buttons move the page until the back key.</summary>
@@ -390,7 +349,7 @@ namespace LandeLor.Game
 		/// <summary>The first rank of the page that holds the rank.</summary>
 		public static long PageStart(long rank)
 		{
-			return ((rank - 1) / PAGE) * PAGE + 1;
+			return EventRankScene.PageStart(rank);
 		}
 
 		// The page from m_order: the ranks gwc/rank gave, or that no one is ranked.
@@ -431,10 +390,7 @@ namespace LandeLor.Game
 				item.HasData = true;
 				rows++;
 			}
-			list.SetAnnounceText(MessageManager.Instance.GetMessage(EVENT_BANK, "evran_none"));
-			list.SetAnnounceDisp(rows == 0);
-			long pages = System.Math.Max(1, (ranking.RankingDataNum + PAGE - 1) / PAGE);
-			m_rank.SetPageText(((m_order - 1) / PAGE + 1) + "/" + pages);
+			ShowPageCount(m_rank, rows, m_order, ranking.RankingDataNum);
 		}
 
 		private IEnumerator AsyncInit()

@@ -61,29 +61,8 @@ namespace LandeLor.Game
 
 		public override void DoUpdate()
 		{
-			switch (SceneState)
+			if (UpdateAsync(ref m_async_func))
 			{
-			case STATE.eState_Awake:
-				if (m_async_func == null)
-				{
-					DoAwake();
-				}
-				else if (!m_async_func.MoveNext())
-				{
-					m_async_func = null;
-					SceneState = STATE.eState_Update;
-				}
-				break;
-
-			case STATE.eState_Update:
-				if (m_async_func != null)
-				{
-					if (!m_async_func.MoveNext())
-					{
-						m_async_func = null;
-					}
-					break;
-				}
 				CountDown();
 				int pushing = m_box.GetPushingButtonNo();
 				if (pushing >= 0)
@@ -112,7 +91,6 @@ namespace LandeLor.Game
 				{
 					m_async_func = NextPage();
 				}
-				break;
 			}
 		}
 
@@ -252,15 +230,8 @@ namespace LandeLor.Game
 				{
 					yield return null;
 				}
-				clQGuiPopWin01 pop = GetPopupWindow1();
-				pop.SetText(BANK, (get.response_.Result == RESULT_TAKEN) ? "gift_taken" : "gift_not_taken");
-				pop.In();
-				while (pop.GetTouchButton() < 0)
-				{
-					yield return null;
-				}
-				pop.Out();
-				while (pop.IsAnim())
+				IEnumerator tell = Tell(MessageManager.Instance.GetMessage(BANK, (get.response_.Result == RESULT_TAKEN) ? "gift_taken" : "gift_not_taken"));
+				while (tell.MoveNext())
 				{
 					yield return null;
 				}

@@ -178,6 +178,36 @@ namespace LandeLor.Game
 			return false;
 		}
 
+		/// <summary>
+		/// DoUpdate's steps for a scene whose DoAwake sets func: DoAwake, then func up to its end,
+		/// when the scene runs; while it runs, a func it starts is stepped. Whether the running
+		/// scene is free for its own step (no func, and not in the frame it begins).
+		/// </summary>
+		protected bool UpdateAsync(ref IEnumerator func)
+		{
+			if (SceneState == STATE.eState_Awake)
+			{
+				if (func == null)
+				{
+					DoAwake();
+				}
+				else if (!func.MoveNext())
+				{
+					func = null;
+					SceneState = STATE.eState_Update;
+				}
+			}
+			else if (SceneState == STATE.eState_Update)
+			{
+				if (func == null)
+				{
+					return true;
+				}
+				Step(ref func);
+			}
+			return false;
+		}
+
 		/// <summary>Steps the coroutine in func, if any, and empties func at its end.</summary>
 		protected static void Step(ref IEnumerator func)
 		{
@@ -229,6 +259,85 @@ namespace LandeLor.Game
 			{
 				on_close();
 			}
+		}
+
+		/// <summary>The message pop-up with that text: in, until its button, then out, until still.</summary>
+		protected IEnumerator Tell(string text)
+		{
+			clQGuiPopWin01 pop = GetPopupWindow1();
+			pop.SetText(text);
+			pop.In();
+			while (pop.GetTouchButton() < 0)
+			{
+				yield return null;
+			}
+			pop.Out();
+			while (pop.IsAnim())
+			{
+				yield return null;
+			}
+		}
+
+		/// <summary>Whether a touch has ended this frame, anywhere on the screen.</summary>
+		protected static bool TappedAnywhere()
+		{
+			LanbeTix.TouchInfo touch = LanbeTix.InputManager.Instance.GetTouchInfo(0);
+			return touch != null && touch.IsEnded;
+		}
+
+		/// <summary>Puts the pop-up in, then waits, from the next frame, for a tap anywhere.</summary>
+		protected static IEnumerator InUntilTap(clQGuiBase pop)
+		{
+			pop.In();
+			yield return null;
+			while (!TappedAnywhere())
+			{
+				yield return null;
+			}
+		}
+
+		/// <summary>
+		/// A row of a rules panel with its rewards' icons (kind and id each; at most five, a monster,
+		/// kind 1, as its character icon, the rest as items); the action returned sets its text once
+		/// the parts have loaded.
+		/// </summary>
+		protected static System.Action AddRewardRow(clQGuiEventRulePanel panel, string text, System.Collections.Generic.List<long[]> items)
+		{
+			clQGuiEventRulePartsRewardIcon row = new clQGuiEventRulePartsRewardIcon();
+			panel.AddParts(row);
+			int num = System.Math.Min(items.Count, 5);
+			row.SetRewardNum(num);
+			for (int i = 0; i < num; i++)
+			{
+				if (items[i][0] == (long)ItemType.Monster)
+				{
+					row.SetRewardType(i, 0);
+					row.SetCharaById(i, (int)items[i][1]);
+				}
+				else
+				{
+					row.SetRewardType(i, 1);
+					row.SetItemById(i, (int)items[i][0], (int)items[i][1]);
+				}
+			}
+			return () => row.SetText(text);
+		}
+
+		/// <summary>A ranking's page shown: whether no one is on it, and "page/pages" (pages of EventRankScene.PAGE).</summary>
+		protected static void ShowPageCount(clQGuiEventRank rank, int rows, long order, long sum)
+		{
+			const int PAGE = EventRankScene.PAGE;
+			rank.List.SetAnnounceText(LanbeTix.MessageManager.Instance.GetMessage("UI_event", "evran_none"));
+			rank.List.SetAnnounceDisp(rows == 0);
+			rank.SetPageText(((order - 1) / PAGE + 1) + "/" + System.Math.Max(1, (sum + PAGE - 1) / PAGE));
+		}
+
+		/// <summary>The caption with that label comes in; its back button leaves the scene.</summary>
+		protected void CaptionIn(string bank, string key)
+		{
+			BelratorGlobal.Instance.Caption.SetDelegate(new ActionDelegate(this, Leave));
+			BelratorGlobal.Instance.Caption.ChangeText(bank, key);
+			BelratorGlobal.Instance.Caption.In();
 		}
 
 		#endregion

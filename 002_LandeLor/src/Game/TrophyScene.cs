@@ -33,15 +33,7 @@ namespace LandeLor.Game
 
 		public override void DoUpdate()
 		{
-			if (SceneState == STATE.eState_Awake && m_async_func == null)
-			{
-				DoAwake();
-			}
-			else if (m_async_func != null && !m_async_func.MoveNext())
-			{
-				m_async_func = null;
-				SceneState = STATE.eState_Update;
-			}
+			UpdateAsync(ref m_async_func);
 		}
 
 		private IEnumerator AsyncInit()
@@ -73,9 +65,7 @@ namespace LandeLor.Game
 				m_panels[i].SetText("sw_list_name", info.Name);
 				m_panels[i].SetText("sw_list_txt", (info.Achieve != 0) ? GetMessage(BANK, "mm_trophy_done") : GetMessage(BANK, "mm_trophy_goal", info.Proviso_1));
 			}
-			BelratorGlobal.Instance.Caption.SetDelegate(new ActionDelegate(this, Leave));
-			BelratorGlobal.Instance.Caption.ChangeText(BANK, "mm_trophy_lbl_biglbl");
-			BelratorGlobal.Instance.Caption.In();
+			CaptionIn(BANK, "mm_trophy_lbl_biglbl");
 			m_gui.In();
 			m_panels.ForEach(p => p.In());
 			SetPermitBtnTouch(true);
