@@ -185,7 +185,9 @@ namespace LandeLor.Tests
 			GameRun.UntilOn(() => share);
 			string text = scene.GetSNSPostQuizText();
 			QuestDataManager.QuizData quiz = (QuestDataManager.QuizData)Play.Field<LuaInterface.Lua>(scene, "m_lua")["gQuizData"];
-			Assert.StartsWith(quiz.Question, text);
+			// A long question is cut at a space and ends in "...".
+			int cut = text.IndexOf("...");
+			Assert.True(text.StartsWith(quiz.Question) || (cut > 0 && quiz.Question.StartsWith(text.Substring(0, cut))));
 			Assert.Contains("LDL4242", text);
 			clQGuiBase buttons = Play.Field<clQGuiBase>(share, "m_anim");
 			GameRun.UntilOn(() => Play.Field<clQGuiBase>(buttons, "m_twitter"));
