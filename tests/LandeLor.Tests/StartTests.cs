@@ -106,6 +106,10 @@ namespace LandeLor.Tests
 		// over, as in a new process.
 		private static void Clear()
 		{
+			// What the last test sent has been answered, so that no late request takes an answer
+			// the next test gives the server.
+			Dictionary<LanbeTix.Net.UrlRequestRawHandler, WWW> sent = Play.Field<Dictionary<LanbeTix.Net.UrlRequestRawHandler, WWW>>(LanbeTix.Net.UrlRequestManager.Instance, "m_entries");
+			Play.Until(() => sent.Values.All(www => www.isDone), 300);
 			// A scene switch the last test left pending (a scene leaving for the quest scene) is
 			// made in the same frame, after this one: the empty scene is loaded until it stays.
 			for (int i = 0; i < 3 && (i == 0 || Application.loadedLevelName != typeof(EmptyScene).Name); i++)
