@@ -214,6 +214,33 @@ namespace LandeLor.Game
 
 		#endregion
 
+		#region Pop-ups
+
+		/// <summary>Yes (button 0) or no: the answer of the last AsyncPopup.</summary>
+		protected bool m_answer;
+
+		/// <summary>
+		/// A notice in the one-button pop-up (GetPopupWindow1) or a question in the two-button one,
+		/// until it has gone.
+		/// </summary>
+		protected System.Collections.IEnumerator AsyncPopup(clQGuiPopWin01 pop, string text)
+		{
+			pop.SetText(text);
+			pop.In();
+			while (pop.GetTouchButton() < 0)
+			{
+				yield return null;
+			}
+			m_answer = pop.GetTouchButton() == 0;
+			pop.Out();
+			while (pop.IsAnim())
+			{
+				yield return null;
+			}
+		}
+
+		#endregion
+
 		#region Lua
 
 		/// <summary>

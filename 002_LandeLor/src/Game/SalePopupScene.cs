@@ -55,18 +55,6 @@ namespace LandeLor.Game
 			}
 		}
 
-		private static IEnumerator Run<TSelf, TReq, TResp>(CommandBase<TSelf, TReq, TResp> command)
-			where TSelf : CommandBase<TSelf, TReq, TResp>
-			where TReq : RequestBase, new()
-			where TResp : ResponseBase, new()
-		{
-			command.Send();
-			while (command.IsRun())
-			{
-				yield return null;
-			}
-		}
-
 		private IEnumerator AsyncMain()
 		{
 			SetPermitBtnTouch(false);
@@ -75,7 +63,7 @@ namespace LandeLor.Game
 			if (((MapScene)Parent.Owner).MapInfo.SalePopupType == SALE_START)
 			{
 				Auth48Sale start = new Auth48Sale();
-				run = Run(start);
+				run = start.Run();
 				while (run.MoveNext())
 				{
 					yield return null;
@@ -87,7 +75,7 @@ namespace LandeLor.Game
 				}
 			}
 			Auth48PopupShow show = new Auth48PopupShow();
-			run = Run(show);
+			run = show.Run();
 			while (run.MoveNext())
 			{
 				yield return null;

@@ -155,22 +155,10 @@ namespace LandeLor.Game
 			GameManager.Instance.QguiManager.OnGUI();
 		}
 
-		private static IEnumerator Run<TSelf, TReq, TResp>(CommandBase<TSelf, TReq, TResp> command)
-			where TSelf : CommandBase<TSelf, TReq, TResp>
-			where TReq : RequestBase, new()
-			where TResp : ResponseBase, new()
-		{
-			command.Send();
-			while (command.IsRun())
-			{
-				yield return null;
-			}
-		}
-
 		private IEnumerator AsyncMain()
 		{
 			ShopShow show = new ShopShow();
-			IEnumerator run = Run(show);
+			IEnumerator run = show.Run();
 			while (run.MoveNext())
 			{
 				yield return null;
@@ -327,7 +315,7 @@ namespace LandeLor.Game
 			{
 				yield break;
 			}
-			IEnumerator run = Run(command);
+			IEnumerator run = command.Run();
 			while (run.MoveNext())
 			{
 				yield return null;
@@ -354,7 +342,7 @@ namespace LandeLor.Game
 		{
 			permitBtnTouch = false;
 			ShopSpfreeCfm cfm = new ShopSpfreeCfm();
-			IEnumerator run = Run(cfm);
+			IEnumerator run = cfm.Run();
 			while (run.MoveNext())
 			{
 				yield return null;
@@ -383,7 +371,7 @@ namespace LandeLor.Game
 				yield break;
 			}
 			ShopSpfree spfree = new ShopSpfree();
-			run = Run(spfree);
+			run = spfree.Run();
 			while (run.MoveNext())
 			{
 				yield return null;
@@ -391,27 +379,6 @@ namespace LandeLor.Game
 			if (spfree.GetResponseCode() >= 0)
 			{
 				GetGlobal().PlayerInfo.Jems += (int)cfm.response_.GemsLimit;
-			}
-		}
-
-		// Yes (button 0) or no, in m_answer.
-		private bool m_answer;
-
-		// A notice in the one-button pop-up (GetPopupWindow1) or a question in the two-button one,
-		// until it has gone.
-		private IEnumerator AsyncPopup(clQGuiPopWin01 pop, string text)
-		{
-			pop.SetText(text);
-			pop.In();
-			while (pop.GetTouchButton() < 0)
-			{
-				yield return null;
-			}
-			m_answer = pop.GetTouchButton() == 0;
-			pop.Out();
-			while (pop.IsAnim())
-			{
-				yield return null;
 			}
 		}
 
@@ -427,7 +394,7 @@ namespace LandeLor.Game
 			permitBtnTouch = false;
 			ShopTrxstart start = new ShopTrxstart();
 			start.request_.ItemId = item.ID;
-			IEnumerator run = Run(start);
+			IEnumerator run = start.Run();
 			while (run.MoveNext())
 			{
 				yield return null;
@@ -451,7 +418,7 @@ namespace LandeLor.Game
 			{
 				ShopTrxcancel cancel = new ShopTrxcancel();
 				cancel.request_.TransactionId = transaction;
-				run = Run(cancel);
+				run = cancel.Run();
 				while (run.MoveNext())
 				{
 					yield return null;

@@ -109,18 +109,6 @@ namespace LandeLor.Game
 			}
 		}
 
-		private static IEnumerator Run<TSelf, TReq, TResp>(CommandBase<TSelf, TReq, TResp> command)
-			where TSelf : CommandBase<TSelf, TReq, TResp>
-			where TReq : RequestBase, new()
-			where TResp : ResponseBase, new()
-		{
-			command.Send();
-			while (command.IsRun())
-			{
-				yield return null;
-			}
-		}
-
 		private IEnumerator AsyncMain()
 		{
 			if (GetGlobal().GachaPending)
@@ -132,7 +120,7 @@ namespace LandeLor.Game
 				}
 			}
 			GachaList list = new GachaList();
-			IEnumerator run = Run(list);
+			IEnumerator run = list.Run();
 			while (run.MoveNext())
 			{
 				yield return null;
@@ -232,7 +220,7 @@ namespace LandeLor.Game
 			permitBtnTouch = false;
 			GachaDetail detail = new GachaDetail();
 			detail.request_.GachaId = info.Id;
-			IEnumerator run = Run(detail);
+			IEnumerator run = detail.Run();
 			while (run.MoveNext())
 			{
 				yield return null;
@@ -347,7 +335,7 @@ namespace LandeLor.Game
 			play.request_.Free = IsFree(button) ? 1 : 0;
 			play.request_.BtnNo = button;
 			play.request_.FriendTimes = m_gacha.FriendPtTimes;
-			IEnumerator run = Run(play);
+			IEnumerator run = play.Run();
 			while (run.MoveNext())
 			{
 				yield return null;
@@ -395,7 +383,7 @@ namespace LandeLor.Game
 						GachaFix fix = new GachaFix();
 						fix.request_.Id = m_gacha.Id;
 						fix.request_.UniqueId = play.response_.ResultList[0].UniqueId;
-						run = Run(fix);
+						run = fix.Run();
 					}
 					else
 					{
@@ -403,7 +391,7 @@ namespace LandeLor.Game
 						replay.request_.Id = m_gacha.Id;
 						replay.request_.BtnNo = button;
 						replay.request_.FriendTimes = m_gacha.FriendPtTimes;
-						run = Run(replay);
+						run = replay.Run();
 						while (run.MoveNext())
 						{
 							yield return null;
@@ -431,7 +419,7 @@ namespace LandeLor.Game
 		private IEnumerator AsyncRedisplay()
 		{
 			GachaRedisplay redisplay = new GachaRedisplay();
-			IEnumerator run = Run(redisplay);
+			IEnumerator run = redisplay.Run();
 			while (run.MoveNext())
 			{
 				yield return null;
@@ -511,27 +499,6 @@ namespace LandeLor.Game
 			m_detail = null;
 			m_effect.Delete();
 			m_effect = null;
-		}
-
-		// Yes (button 0) or no, in m_answer.
-		private bool m_answer;
-
-		// A notice in the one-button pop-up (GetPopupWindow1) or a question in the two-button one,
-		// until it has gone.
-		private IEnumerator AsyncPopup(clQGuiPopWin01 pop, string text)
-		{
-			pop.SetText(text);
-			pop.In();
-			while (pop.GetTouchButton() < 0)
-			{
-				yield return null;
-			}
-			m_answer = pop.GetTouchButton() == 0;
-			pop.Out();
-			while (pop.IsAnim())
-			{
-				yield return null;
-			}
 		}
 
 		private class TapDelegate : InputDelegate

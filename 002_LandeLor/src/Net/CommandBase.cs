@@ -35,6 +35,16 @@ namespace LandeLor.Net
 			UrlRequestManager.Instance.SetReceiver(m_handler, Receive);
 		}
 
+		/// <summary>Sends the command: a coroutine that runs until its reply (or its error) has come.</summary>
+		public System.Collections.IEnumerator Run()
+		{
+			Send();
+			while (IsRun())
+			{
+				yield return null;
+			}
+		}
+
 		public override bool IsRun()
 		{
 			if (m_handler == null)
