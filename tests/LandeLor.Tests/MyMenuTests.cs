@@ -306,6 +306,8 @@ namespace LandeLor.Tests
 				Assert.True(Play.Until(() => run.Scene is MyMenuScene && run.Scene != menu, 900));
 				Local<SerialCodeScene>((MyMenuScene)run.Scene);
 				Assert.Equal(0, Singleton<BelratorGlobal>.Instance.BunnerData._type);
+				// The old board went with its scene.
+				Assert.False(GameRun.Running(GameRun.Panel(menu, "m_gui")));
 			}
 		}
 

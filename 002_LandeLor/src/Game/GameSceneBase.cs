@@ -90,6 +90,8 @@ namespace LandeLor.Game
 						list.FinalizePopped();
 					}
 					ReleaseLua();
+					// The scene's panels go with it; the static pieces stay (ManagerCanDestroy).
+					GameManager.Instance.QguiManager.DeleteAll(false);
 					if (enableFade)
 					{
 						SetFade(false);

@@ -206,6 +206,7 @@ namespace LandeLor.Game
 			{
 				GetPopupWindow2().Out();
 			}
+			this.m_qgui_caption.Out();
 			return is_end;
 		}
 
