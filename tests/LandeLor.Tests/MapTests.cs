@@ -160,6 +160,13 @@ namespace LandeLor.Tests
 				GameRun.TapButton(Play.Field<List<clQGuiMenuButton>>(menu, "m_menu_button_list")[0]);
 				Assert.True(Play.Until(() => Play.Field<string>(map, "m_next_scene") != null, 120));
 				Assert.Equal("MapScene", Play.Field<string>(map, "m_next_scene"));
+				// On the map it opened, the menu answers again.
+				Assert.True(Play.Until(() => run.Scene != map && run.Scene is MapScene, 300));
+				map = (MapScene)run.Scene;
+				GameRun.UntilOn(() => Map(map));
+				GameRun.UntilOn(() => Play.Field<List<clQGuiMenuButton>>(menu, "m_menu_button_list")[0]);
+				GameRun.TapButton(Play.Field<List<clQGuiMenuButton>>(menu, "m_menu_button_list")[0]);
+				Assert.True(Play.Until(() => Play.Field<string>(map, "m_next_scene") != null, 120));
 			}
 		}
 

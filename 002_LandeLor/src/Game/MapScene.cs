@@ -201,6 +201,7 @@ namespace LandeLor.Game
 				return false;
 			}
 			menu.In();
+			Singleton<BelratorGlobal>.Instance.SetMainMenuEnableTouchCheck( true );
 			clPlayerInfo player = Singleton<BelratorGlobal>.Instance.PlayerInfo;
 			menu.ChangeLevel( player.Level );
 			menu.ChangeGemNum( player.Jems );

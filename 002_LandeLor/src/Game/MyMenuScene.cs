@@ -97,6 +97,9 @@ namespace LandeLor.Game
 			if( LanbeTix.Singleton<BelratorGlobal>.Instance.CreateMainMenu() ) {
 				this.m_func_enum = this.LoadMainMenuInSubScene();
 			}
+			else {
+				LanbeTix.Singleton<BelratorGlobal>.Instance.SetMainMenuEnableTouchCheck( true );
+			}
 
             this.m_bg = LanbeTix.Singleton<BelratorGlobal>.Instance.BackGround;
 		}

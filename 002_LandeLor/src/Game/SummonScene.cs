@@ -47,6 +47,11 @@ namespace LandeLor.Game
 		{
 			base.DoStart();
 			InitializeCommonGui();
+			// The main menu's buttons call this scene, and take touches again.
+			if (!Singleton<BelratorGlobal>.Instance.CreateMainMenu())
+			{
+				Singleton<BelratorGlobal>.Instance.SetMainMenuEnableTouchCheck(true);
+			}
 			m_caption = new clQGuiMenuCaption(PostRenderManager.emGuiLayer.POPUP4);
 			m_caption.SetDelegate(new BackDelegate(this));
 			m_caption.Load();
