@@ -107,6 +107,8 @@ namespace LandeLor.Tests
 			GameRun.TapButton(Button(pause, "m_btn_in"));
 			Assert.True(Play.Until(() => scene.StepName == "answer"));
 			Assert.True(Play.Until(() => InputManager.Instance.BackKeyAble));
+			// The question waits for its answer as before the pause.
+			Assert.False(Play.Until(() => scene.StepName != "answer", 90));
 
 			// The back key pauses again; retire sends the quest as failed.
 			Input.QueueKeyDown(KeyCode.Escape);
@@ -115,6 +117,8 @@ namespace LandeLor.Tests
 			Assert.True(Play.Until(() => scene.StepName.StartsWith("result")));
 			Assert.Equal(QuestData.eQuestStatus.FAILED, QuestDataManager.Instance.QuestData.Result.Status);
 			Assert.True(Play.Until(() => Play.Server().Api.Requests.Any(r => r.Key == "/quiz/quest/result")));
+			// Its result comes up.
+			GameRun.UntilOn(() => scene.GetResultPop00());
 		}
 
 		[Fact]
