@@ -95,6 +95,7 @@ namespace LandeLor.Tests
 		public void TheRetireButtonPausesTheBattleResumeGoesOnTheBackKeyPausesAgainAndRetireEndsTheQuestFailed()
 		{
 			QuestScene scene = UntilQuestion();
+			GameRun.UntilOn(() => scene.GetAnswerUI());
 			GameRun.TapButton(Play.Field<clQGuiBase>(scene.GetBtlInfoUI(), "m_button"));
 			Assert.True(Play.Until(() => scene.StepName == "pause"));
 			QuestInterrupt pause = (QuestInterrupt)Play.Field<LuaInterface.Lua>(scene, "m_lua")["gPause"];
