@@ -85,10 +85,19 @@ namespace LandeLor.Tests
 			Assert.Equal(quiz.Answer, Enumerable.Range(0, 4).Select(i => scene.GetAnswerUI().GetAnswerText(i)));
 			int partyHp = PartyHp(scene);
 
-			// Right: the first members' blows fell the first enemy (380), the others hit the second (420).
+			// Right: the first members' blows fell the first enemy (380), the others hit the second
+			// (420); each blow's damage shows over the enemy hit, whose bar shows the HP left. The
+			// fallen enemy leaves as the turn ends.
 			Answer(scene, scene.GetCurrentQuizCorrectNo() - 1);
 			Assert.Equal(1, scene.ChainNum);
-			Assert.Equal(new[] { 58 }, EnemyHp(scene));
+			Assert.Equal(new[] { 0, 58 }, EnemyHp(scene));
+			Func<Enemy, int[]> shown = e => Play.Field<clQGuiBtlDmgNum[]>(e, "m_damageUI").Where(n => Play.Field<Layout>(n, "layout").Root.enabled).Select(n => n.GetDmgNum()).ToArray();
+			Assert.Equal(new[] { 135, 149, 163 }, shown(scene.GetEnemy(0)));
+			Assert.Equal(new[] { 185, 177 }, shown(scene.GetEnemy(1)));
+			clQGuiBase info = Play.Field<clQGuiBase>(scene.GetEnemy(1), "m_infoUI");
+			GameRun.UntilOn(() => info);
+			Assert.Equal(100f * 58 / 420, Play.Field<float>(Play.Field<clQGuiBase>(info, "m_bar"), "m_target"), 3);
+			Assert.True(Play.Until(() => scene.GetNumEnemys() == 1));
 
 			// Wrong: no blow, the chain is broken; the enemy's turn comes and it strikes.
 			Assert.True(Play.Until(() => scene.StepName == "answer"));
