@@ -71,6 +71,12 @@ namespace LandeLor.Tests
 			return Enumerable.Range(0, scene.GetNumEnemys()).Select(i => scene.GetEnemy(i).HP).ToArray();
 		}
 
+		// The party panel's HP bars, in percent.
+		private static float[] DeckHp(QuestScene scene)
+		{
+			return Play.Field<clQGuiBtlCardHpBar[]>(scene.GetDeckUI(), "m_hpBar").Select(b => Play.Field<float>(b, "m_target")).ToArray();
+		}
+
 		private static int PartyHp(QuestScene scene)
 		{
 			return Enumerable.Range(0, scene.GetNumPartyMembers()).Sum(i => scene.GetPartyMember(i).HP);
@@ -106,6 +112,9 @@ namespace LandeLor.Tests
 			Assert.Equal(0, scene.ChainNum);
 			Assert.Equal(new[] { 58 }, EnemyHp(scene));
 			Assert.True(PartyHp(scene) < partyHp);
+			// The party panel's bars follow the members' HP.
+			Assert.Equal(Enumerable.Range(0, 5).Select(i => 100f * scene.GetPartyMember(i).HP / scene.GetPartyMember(i).HPMAX), DeckHp(scene));
+			Assert.Contains(DeckHp(scene), p => p < 100f);
 
 			// A time-out is a wrong answer.
 			Assert.True(Play.Until(() => scene.StepName == "answer"));
@@ -155,6 +164,7 @@ namespace LandeLor.Tests
 			}
 			Answer(scene, scene.GetCurrentQuizCorrectNo() % 4);
 			Assert.Equal("continue", scene.StepName);
+			Assert.True(Enumerable.Range(0, 5).All(i => scene.GetDeckUI().IsDead(i) && DeckHp(scene)[i] == 0f));
 			clQGuiBase ask = scene.GetPopupWindowContinue();
 			GameRun.UntilOn(() => ask);
 			Assert.Equal("Your party has fallen. Continue for 5 gems?", Singleton<MessageManager>.Instance.GetMessage("T_Map_Quest", "quest_continue_txt"));
@@ -169,6 +179,7 @@ namespace LandeLor.Tests
 			GameRun.TapButton(Play.Field<clQGuiButton>(Wipe(scene), "m_btn_01"));
 			Assert.True(Play.Until(() => scene.StepName == "answer"));
 			Assert.True(Enumerable.Range(0, scene.GetNumPartyMembers()).All(i => scene.GetPartyMember(i).HP == scene.GetPartyMember(i).HPMAX));
+			Assert.True(Enumerable.Range(0, 5).All(i => !scene.GetDeckUI().IsDead(i) && DeckHp(scene)[i] == 100f));
 			Assert.Equal(7, Singleton<BelratorGlobal>.Instance.PlayerInfo.Jems);
 			Assert.Contains("/quiz/shop/continue", Play.Server().Api.Requests.Select(r => r.Key));
 		}
@@ -229,6 +240,7 @@ namespace LandeLor.Tests
 			Assert.True(Play.Until(() => scene.StepName == "start"));
 			Assert.Equal("ST002(Clone)", ((GameObject)Play.Field<LuaInterface.Lua>(scene, "m_lua")["gStage"]).name);
 			Assert.Equal(new[] { 10001, 10002, 10003, 10004, 10005 }, Enumerable.Range(0, scene.GetNumPartyMembers()).Select(i => scene.GetPartyMember(i).CardData.ID));
+			Assert.Equal(5, scene.GetDeckUI().GetMemberNum());
 			Assert.Equal(new[] { 380, 420 }, Enumerable.Range(0, scene.GetNumEnemys()).Select(i => scene.GetEnemy(i).HP));
 			Assert.True(GameRun.Running(scene.GetStartUI()));
 		}
