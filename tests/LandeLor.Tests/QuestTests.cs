@@ -209,6 +209,18 @@ namespace LandeLor.Tests
 			Assert.True(GameRun.Running(scene.GetVictoryUI()));
 			Assert.True(Play.Until(() => Play.Server().Api.Requests.Any(r => r.Key == "/quiz/quest/result")));
 			Assert.Equal(QuestData.eQuestStatus.SUCCESS, QuestDataManager.Instance.QuestData.Result.Status);
+
+			// It carries each question's log (four choices, the treasure room's two; all right), the
+			// best chain (the four-choice answers in a row) and each genre's right answers.
+			byte[] body = Play.Server().Api.Requests.Last(r => r.Key == "/quiz/quest/result").Value;
+			List<object> sent = (List<object>)new MiniMessagePack.MiniMessagePacker().Unpack(body.Skip(Array.IndexOf(body, (byte)'\n') + 1).ToArray());
+			List<object> four = (List<object>)sent[7], two = (List<object>)sent[8];
+			Assert.Single(two);
+			Assert.All(four.Concat(two), q => Assert.Equal(1L, Convert.ToInt64(((List<object>)q)[2])));
+			int answered = four.Count + two.Count;
+			Assert.True(four.Count >= 3);
+			Assert.Equal(four.Count, Convert.ToInt64(sent[12]));
+			Assert.Equal(answered, sent.Skip(13).Take(6).Sum(Convert.ToInt64));
 		}
 
 		[Fact]
