@@ -560,6 +560,19 @@ namespace LandeLor
 			return (int)m_phase > 30 && (int)m_phase < 56;
 		}
 
+		/// <summary>In an animating phase, the panel or a child placed in it.</summary>
+		public bool IsAnimTree()
+		{
+			foreach (clQGuiBase child in m_attached)
+			{
+				if (child.IsAnimTree())
+				{
+					return true;
+				}
+			}
+			return IsAnim();
+		}
+
 		public bool IsOff()
 		{
 			return m_phase == emPhase.OFF_00;

@@ -84,7 +84,7 @@ namespace LandeLor.Tests
 				Singleton<clSaveData>.Instance.SetApperIslandDrama(true);
 				MapScene map = OpenMap(run);
 				clQGuiBase root = Play.Field<clQGuiBase>(map, "m_root");
-				Assert.True(Singleton<clSaveData>.Instance.IsMapAnimEnd(BelratorGlobal.MAP_ID_KINGDOM + 1));
+				Assert.True(Play.Until(() => Singleton<clSaveData>.Instance.IsMapAnimEnd(BelratorGlobal.MAP_ID_KINGDOM + 1), 60));
 				Assert.Equal("ANIM_IN", Play.Field<object>(Play.Field<clQGuiBase>(Map(map), "m_island"), "m_phase").ToString());
 				Assert.True(Play.Field<clQGuiBase>(root, "m_arrow_left_btn").nouse);
 				Assert.Equal(BelratorGlobal.MAP_ID_FLOAT_ISLAND, map.NextMap(MapScene.BTN_UP));
@@ -249,12 +249,16 @@ namespace LandeLor.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				run.Server.Api.AnswerNext("/quiz/quest/map", GameDataTests.MapReply(4, GameDataTests.Areas(3, 3, 3, 3, 3, 2, 1)));
+				// The tornado's clearing has played; area 6 cleared makes the castle's due.
+				run.Server.Api.AnswerNext("/quiz/quest/map", GameDataTests.MapReply(4, GameDataTests.Areas(3, 3, 3, 3, 3, 3, 1)));
+				Singleton<clSaveData>.Instance.SetMapAnimEnd(BelratorGlobal.MAP_ANIM_ID_04_00);
 				MapScene map = OpenMap(run);
 				Assert.IsType<clQGuiMap04>(Map(map));
-				// The tornado's clearing (area 5 cleared) is due and played; the castle's is not.
-				Assert.True(Singleton<clSaveData>.Instance.IsMapAnimEnd(BelratorGlobal.MAP_ANIM_ID_04_00));
-				Assert.False(Singleton<clSaveData>.Instance.IsMapAnimEnd(BelratorGlobal.MAP_ANIM_ID_04_01));
+				// Once the castle has come in, its unlock clip (go_00_01) plays and is marked played.
+				clQGuiBase castle = Play.Field<clQGuiBase>(Map(map), "m_castle");
+				Assert.True(Play.Until(() => Play.Field<emPhase>(castle, "m_phase") == emPhase.ANIM_GO, 120));
+				Assert.True(Play.Field<Layout>(castle, "layout").Root.CheckAnimation());
+				Assert.True(Singleton<clSaveData>.Instance.IsMapAnimEnd(BelratorGlobal.MAP_ANIM_ID_04_01));
 				Assert.Equal(BelratorGlobal.MAP_ID_FLOAT_ISLAND, map.NextMap(MapScene.BTN_LEFT));
 				Assert.Equal(0, map.NextMap(MapScene.BTN_RIGHT));
 			}
@@ -269,7 +273,7 @@ namespace LandeLor.Tests
 				MapScene map = OpenMap(run);
 				Assert.IsType<clQGuiMap3b>(Map(map));
 				// Sub map 1's piece plays; the island's barriers (sub map 0) are not asked for.
-				Assert.True(Singleton<clSaveData>.Instance.IsMapAnimEnd(BelratorGlobal.MAP_ANIM_ID_3b_00));
+				Assert.True(Play.Until(() => Singleton<clSaveData>.Instance.IsMapAnimEnd(BelratorGlobal.MAP_ANIM_ID_3b_00), 60));
 				Assert.False(Singleton<clSaveData>.Instance.IsMapAnimEnd(BelratorGlobal.MAP_ANIM_ID_03_00));
 				Assert.Equal("ANIM_IN", Play.Field<object>(Play.Field<clQGuiBase>(Map(map), "m_icon"), "m_phase").ToString());
 				Assert.Equal(7, Play.Field<List<clQGuiCommonArea>>(Map(map), "m_btn_list").Count);

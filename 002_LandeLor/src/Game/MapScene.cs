@@ -51,6 +51,9 @@ namespace LandeLor.Game
 
 		private bool m_banners_asked = false;
 
+		// The unlock animation due on the map shown (0: none), played once its parts are in.
+		private int m_anim_id = 0;
+
 		// The quests of the area chosen, their list (the plain map base's named buttons, one a
 		// quest) under the caption, the key being used on one of them, and the quest being started.
 		private QuestShow m_quest_show = null;
@@ -255,20 +258,30 @@ namespace LandeLor.Game
 			return 0;
 		}
 
-		// The unlock animation due on this map, played once and marked in the save.
+		// The unlock animation due on this map, played once the map and its parts have come in (a
+		// part moves on from its ON_00 look) and marked in the save.
 		private void PlayMapAnim()
 		{
 			BelratorGlobal global = Singleton<BelratorGlobal>.Instance;
+			m_anim_id = 0;
 			if( m_proto.response_.MapAreaInfoList.Count < 6 ) {
 				return;
 			}
 			int id = global.GetNeadToDoMapAnimId( m_map_id, SubId( m_map ), m_proto.response_.MapAreaInfoList );
-			if( id <= 0 || global.m_map_anim_info[ id - 1 ].MapId != m_map_id ) {
+			if( id > 0 && global.m_map_anim_info[ id - 1 ].MapId == m_map_id ) {
+				m_anim_id = id;
+			}
+		}
+
+		private void UpdateMapAnim()
+		{
+			if( m_anim_id <= 0 || m_map.IsAnimTree() ) {
 				return;
 			}
-			m_map.PartsAction( global.m_map_anim_info[ id - 1 ].AnimIdx );
-			Singleton<clSaveData>.Instance.SetMapAnimEnd( id );
+			m_map.PartsAction( Singleton<BelratorGlobal>.Instance.m_map_anim_info[ m_anim_id - 1 ].AnimIdx );
+			Singleton<clSaveData>.Instance.SetMapAnimEnd( m_anim_id );
 			Singleton<clSaveData>.Instance.Export();
+			m_anim_id = 0;
 		}
 
 		/// <summary>
@@ -380,6 +393,7 @@ namespace LandeLor.Game
 
 		protected override void DoUpdateMain()
 		{
+			UpdateMapAnim();
 			if( m_quest != null ) {
 				int status = m_quest.Wait();
 				if( status == 1 ) {
