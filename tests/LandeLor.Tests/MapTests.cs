@@ -13,7 +13,7 @@ namespace LandeLor.Tests
 	public class MapTests
 	{
 		// A returning player behind the licence check taps start: the map scene, once in.
-		private static MapScene OpenMap(GameRun run)
+		private static MapScene OpenMap(GameRun run, System.Action onEntering = null)
 		{
 			GameRun.SaveReturningPlayer();
 			run.StartBehindTheCheck();
@@ -23,6 +23,7 @@ namespace LandeLor.Tests
 			GameRun.TapButton(Play.Field<clQGuiButton[]>(GameRun.Panel(title, "m_qgui_title"), "m_buttons")[clQGuiTitle.BTN_START]);
 			Assert.True(run.UntilScene("MapScene", 900));
 			MapScene map = (MapScene)run.Scene;
+			onEntering?.Invoke();
 			GameRun.UntilOn(() => Map(map));
 			return map;
 		}
@@ -47,8 +48,14 @@ namespace LandeLor.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				MapScene map = OpenMap(run);
-				Assert.Contains("/quiz/quest/map", run.Commands);
+				// The first reply fails: once the error's OK is pressed, the map is asked for again.
+				run.Server.Api.AnswerNext("/quiz/quest/map", GameRun.CodeOnly(ResponseCode.ERROR_CL_CODE_103));
+				MapScene map = OpenMap(run, () =>
+				{
+					Assert.Equal(GameRun.InApp("SV_RESP_CODE_-103"), run.SessionPopUpShows());
+					GameRun.TapPopUpOk();
+				});
+				Assert.Equal(2, run.Commands.FindAll(c => c == "/quiz/quest/map").Count);
 				Assert.Equal(1, map.MapId);
 				Assert.IsType<clQGuiMap01>(Map(map));
 
@@ -78,8 +85,9 @@ namespace LandeLor.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				// The kingdom with the island's appearance due, then the underground below it.
+				// The kingdom with the island's appearance due, a failed reply, then the underground below it.
 				run.Server.Api.AnswerNext("/quiz/quest/map", GameDataTests.MapReply(1, GameDataTests.Areas(3, 3, 3, 3, 3, 2, 1)));
+				run.Server.Api.AnswerNext("/quiz/quest/map", GameRun.CodeOnly(ResponseCode.ERROR_CL_CODE_103));
 				run.Server.Api.AnswerNext("/quiz/quest/map", GameDataTests.MapReply(2, GameDataTests.Areas(3, 2, 1, 1, 1, 1, 1)));
 				Singleton<clSaveData>.Instance.SetApperIslandDrama(true);
 				MapScene map = OpenMap(run);
@@ -89,13 +97,23 @@ namespace LandeLor.Tests
 				Assert.True(Play.Field<clQGuiBase>(root, "m_arrow_left_btn").nouse);
 				Assert.Equal(BelratorGlobal.MAP_ID_FLOAT_ISLAND, map.NextMap(MapScene.BTN_UP));
 
+				// A failed reply to an arrow: after the error's OK the kingdom stays and answers.
+				GameRun.TapButton(Play.Field<clQGuiBase>(root, "m_arrow_lower_btn"));
+				run.SessionPopUpShows();
+				GameRun.TapPopUpOk();
+				Assert.True(Play.Until(() => Play.Field<clQGuiBase>(map, "m_container").GetEnableTouchCheckState()));
+				GameRun.TapButton(Area(map, 5));
+				Assert.True(Play.Until(() => map.SelectedArea == 5 && map.Quests != null, 300));
+				Assert.Equal(1, map.MapId);
+				map.CloseQuests();
+
 				GameRun.TapButton(Play.Field<clQGuiBase>(root, "m_arrow_lower_btn"));
 				Assert.True(Play.Until(() => map.MapId == 2, 300));
 				Assert.IsType<clQGuiMap02>(Map(map));
 				clQGuiBase container = Play.Field<clQGuiBase>(map, "m_container");
 				Assert.Same(Map(map), Play.Field<clQGuiBase>(container, "m_now_map"));
 				Assert.Null(Play.Field<clQGuiBase>(container, "m_next_map"));
-				Assert.Equal(2, run.Commands.FindAll(c => c == "/quiz/quest/map").Count);
+				Assert.Equal(3, run.Commands.FindAll(c => c == "/quiz/quest/map").Count);
 				Assert.True(Area(map, 2).IsLocked);
 				// Below the underground there is nothing; back up leads to the kingdom.
 				Assert.True(Play.Field<clQGuiBase>(root, "m_arrow_lower_btn").nouse);

@@ -39,6 +39,9 @@ namespace LandeLor.Game
 
 		private QuestMap m_proto = null;
 
+		// The reply of the map shown, kept while another map is asked for.
+		private QuestMap m_shown = null;
+
 		private clQGuiMapRootEx m_root = null;
 		private clQGuiMapContainerEx m_container = null;
 		private clQGuiMapBaseEx m_map = null;
@@ -140,16 +143,31 @@ namespace LandeLor.Game
 		// Asks for a map (0: the home map the server keeps).
 		private void SendMap( int mapId )
 		{
+			if( m_proto != null && m_proto.GetResponseCode() >= 0 ) {
+				m_shown = m_proto;
+			}
 			m_proto = new QuestMap();
 			m_proto.request_.MapId = mapId;
 			m_proto.Send();
 		}
 
 		// The map of the reply, once it has come and its panel has loaded, with its areas set: a
-		// lock is taken on In. Null until then (the session shows a failed reply's error).
+		// lock is taken on In. Null until then. A failed reply's error the session has shown (its
+		// OK goes on): the map goes on with the reply it showed, or asks again with none shown.
 		private clQGuiMapBaseEx LoadedMap( ref clQGuiMapBaseEx map, ref int mapId )
 		{
-			if( m_proto.IsRun() || m_proto.GetResponseCode() < 0 ) {
+			if( m_proto.IsRun() ) {
+				return null;
+			}
+			if( m_proto.GetResponseCode() < 0 ) {
+				if( m_shown == null ) {
+					SendMap( mapId );
+				}
+				else {
+					m_proto = m_shown;
+					m_move_btn = -1;
+					m_container.SetContainerInput( true );
+				}
 				return null;
 			}
 			if( map == null ) {
