@@ -187,10 +187,10 @@ namespace LandeLor.Tests
 			return status;
 		}
 
-		// A status/show reply of a player whom the player follows and blocks.
+		// A status/show reply of a player whom the player follows and blocks, led by monster 10003.
 		private static byte[] FollowedAndBlocked()
 		{
-			object[] values = { 0L, "Mia", 12L, "Hi", "LDL5151", 1L, 1L, 10001L, 5L, 420L, 135L };
+			object[] values = { 0L, "Mia", 12L, "Hi", "LDL5151", 1L, 1L, 10003L, 5L, 420L, 135L };
 			Dictionary<object, object> reply = new Dictionary<object, object>();
 			for (int i = 0; i < values.Length; i++)
 			{

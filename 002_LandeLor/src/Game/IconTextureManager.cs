@@ -6,8 +6,8 @@ using LanbeTix.Gfx;
 namespace LandeLor.Game
 {
 	/// <summary>
-	/// The icons of the monsters, downloaded as they are asked for: the icon of monster id N is the
-	/// pack icon_(N, five digits) (UV list and texture) in the bundle Dl_Tex_Icon_(N, five
+	/// The icons of the monsters, downloaded as they are asked for: the icon of monster id N (or
+	/// N + 10000, as the tables number monsters) is the pack icon_(N, five digits) (UV list and texture) in the bundle Dl_Tex_Icon_(N, five
 	/// digits).xab, whose sprite has the pack's name. A lookup of an icon that is not in yet
 	/// starts its download, moves the downloads on and answers null; the caller asks again on a
 	/// later frame.
@@ -37,6 +37,7 @@ namespace LandeLor.Game
 		/// <summary>The pack of the monster's icon; null while it is not in.</summary>
 		public TexUVList GetIconTexList(int id)
 		{
+			id %= 10000;
 			if (m_requests == null)
 			{
 				return null;
@@ -54,6 +55,7 @@ namespace LandeLor.Game
 		/// <summary>The sprite of the monster's icon in its pack; null while it is not in.</summary>
 		public TexUVData GetIconTexData(int id)
 		{
+			id %= 10000;
 			TexUVList list = GetIconTexList(id);
 			return list == null ? null : list.GetUVData(GetIconName(id));
 		}
