@@ -6,7 +6,7 @@ using LandeLor.Game;
 namespace LandeLor
 {
 	/// <summary>
-	/// My Menu board of eight buttons. A release calls the delegate's OffEdgeFunc with the
+	/// My Menu board of nine buttons. A release calls the delegate's OffEdgeFunc with the
 	/// button's index and blocks touch; once the button's animation is over AnimeEndFunc gets
 	/// the index (the scene's script opens what it names) and touch comes back.
 	/// </summary>
@@ -21,7 +21,8 @@ namespace LandeLor
 		public const int BTN_SERIAL = 5;
 		public const int BTN_OPTION = 6;
 		public const int BTN_SUPPORT = 7;
-		private const int BTN_NUM = 8;
+		public const int BTN_FORUM = 8;
+		private const int BTN_NUM = 9;
 
 		private List<clQGuiButton> m_buttons;
 		private clQGuiButton m_push_button;
@@ -59,7 +60,7 @@ namespace LandeLor
 
 		protected override void Initialize()
 		{
-			// Each button shows its own label: mymenu_btn_txt_00 to _07.
+			// Each button shows its own label: mymenu_btn_txt_00 to _08.
 			for (int i = 0; i < m_buttons.Count; i++)
 			{
 				m_buttons[i].SetTexture("sw_btn_txt", "mymenu_pack", "mymenu_btn_txt_" + i.ToString("D2"));

@@ -68,6 +68,14 @@ namespace LandeLor.Tests
 				menu.ReleaseLocalScene();
 				GameRun.UntilOn(() => GameRun.Panel(menu, "m_gui"));
 
+				// The forum button: the player's own forum page in the web view, under the caption.
+				Press(menu, clQGuiMyMenu.BTN_FORUM);
+				Local<UserForumScene>(menu);
+				Assert.EndsWith("'s forum", GameRun.Shows(() => Singleton<BelratorGlobal>.Instance.Caption, "sw_midasi_midasil"));
+				Assert.Equal(AppEnvAlt.ForumBaseUrl + Singleton<BelratorGlobal>.Instance.PlayerInfo.m_user_id + ".html", Play.Field<WWW>(WebView(), "m_page").url);
+				menu.ReleaseLocalScene();
+				GameRun.UntilOn(() => GameRun.Panel(menu, "m_gui"));
+
 				// The information page opens in the web view.
 				Assert.False(GameManager.Instance.IsVisiblityWebView());
 				Press(menu, clQGuiMyMenu.BTN_INFORMATION);
@@ -83,6 +91,7 @@ namespace LandeLor.Tests
 		[InlineData("EVENT,12", "MapScene", 3, 12)]
 		[InlineData("GACHA,7", "SummonScene", 2, 7)]
 		[InlineData("NEWS,3", null, 0, 0)]
+		[InlineData("FORUM,http://127.0.0.1/forum", null, 0, 0)]
 		public void TheInformationPagesMessagesGoWhereTheyName(string message, string next, int type, long id)
 		{
 			using (GameRun run = new GameRun())
@@ -225,10 +234,8 @@ namespace LandeLor.Tests
 				Assert.Equal("You unblocked Mia. /quiz/user_forum/unblock", Toggle(run, GameRun.Panel(gui, "m_blockButton")));
 				Assert.Equal(51L, Singleton<BelratorGlobal>.Instance.InStatusSceneInfo.UserId);
 
-				// The forum: the player's forum page in place of the profile, under their name. The
-				// profile's menu hides its forum button on another player's page (SelectStatusType(0)),
-				// so the delegate the profile gives it runs as the button's end of press runs it.
-				Play.Field<InputDelegate>(gui, "m_comDelegate").AnimeEndFunc();
+				// The forum button: the player's forum page in place of the profile, under their name.
+				GameRun.TapButton(GameRun.Panel(gui, "m_comButton"));
 				Local<UserForumScene>(menu);
 				Assert.Equal("Ren's forum", GameRun.Shows(() => Singleton<BelratorGlobal>.Instance.Caption, "sw_midasi_midasil"));
 				Assert.True(GameManager.Instance.IsVisiblityWebView());

@@ -277,6 +277,14 @@ namespace LandeLor.Game
 
 
             string type = parse[0];
+            if (type.IndexOf("FORUM") >= 0)
+            {
+                // 掲示板: the link after the comma goes to the Lua forum transition.
+                GetLuaFunction("ForumTransition").Call(msg.Substring(msg.IndexOf(',') + 1));
+                GameManager.Instance.DestroyWebView();
+                GameManager.Instance.CreateWebView(CallbackWebView);
+                return;
+            }
             long   id   = long.Parse(parse[1]);
                 
             Debug.Log("type : " + type + " id[" + id + "]");

@@ -29,7 +29,8 @@ namespace LandeLor.Game
 		private IEnumerator AsyncInit()
 		{
 			SetPermitBtnTouch(false);
-			while (!IsReady())
+			// The caption that My Menu's board sent out is let finish going out first.
+			while (!IsReady() || BelratorGlobal.Instance.Caption.IsAnim())
 			{
 				yield return null;
 			}
