@@ -60,6 +60,11 @@ namespace LandeLor.Tests
 				Assert.True(map.response_.MessageNum > 0);
 				Assert.Equal(map.response_.MessageNum, Singleton<BelratorGlobal>.Instance.m_new_official_mes_num);
 				Assert.Equal(map.response_.InformationPageNumber, Singleton<BelratorGlobal>.Instance.m_login_info_page_no);
+				// The count shows on the bottom menu's My Menu button.
+				clQGuiBase badge = Play.Field<clQGuiBase>(Play.Field<List<clQGuiMenuButton>>(Singleton<BelratorGlobal>.Instance.MainMenu, "m_menu_button_list")[4], "of_num");
+				ImageView digit = (ImageView)Play.Field<Layout>(badge, "layout").FindViewByExId("sw_num_num_1");
+				Assert.True(digit.enabled);
+				Assert.Equal("main_num_" + map.response_.MessageNum.ToString("D2"), digit.UVData.name);
 
 				// Support is a local scene over the board, which goes out.
 				Press(menu, clQGuiMyMenu.BTN_SUPPORT);

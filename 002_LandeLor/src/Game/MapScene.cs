@@ -207,6 +207,7 @@ namespace LandeLor.Game
 			menu.ChangeCoinNum( player.Coin );
 			QuestMap.Response reply = m_proto.response_;
 			m_root.SetGiftNum( (int)reply.GiftNum );
+			menu.SetMyMenuMessageNum( (int)reply.MessageNum );
 			m_root.SetMissionNum( (int)reply.IncompleteMissionNum );
 			m_root.SetNoUseEventBtn( reply.Event == 0 );
 			// The event button opens the running event's top, of the kind the reply names.
