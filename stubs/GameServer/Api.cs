@@ -2,7 +2,8 @@
 // "//belrator:<user>:<session>:<count>:<hash>\r\n", then its MessagePack payload; the answer is a
 // MessagePack map of positional values keyed 0, 1, 2..., the response code first, read from the
 // plain data file Data/<path after /quiz/>.json (a JSON array; an array inside it is a list or a
-// record, sent as a map keyed the same way). The hash must be the Blake2b-16 of the payload and the
+// record, sent as a map keyed the same way); the replies that change the player's own values end in
+// the record of Data/player.json. The hash must be the Blake2b-16 of the payload and the
 // count. Auth requests carry the licence block, which this stand-in holds no key to verify: they
 // are refused with ERROR_AUTH_LVL_FAILED, unless a test's own call has it answer the next one as a
 // server that verified the licence would.
@@ -23,6 +24,15 @@ namespace GameServer
 		private const long ERROR_AUTH_LVL_FAILED = -20002;
 		private const long ERROR_REQUEST_ILLEGAL = -40001;
 		private const long ERROR_REQUEST_NOTFOUND = -40002;
+
+		// The replies that change the player's own values end in them, as an extension object: the
+		// record of Data/player.json.
+		private static readonly string[] PlayerReplies =
+		{
+			"/quiz/auth/login", "/quiz/quest/result", "/quiz/arena/result", "/quiz/shop/continue",
+			"/quiz/shop/recovery", "/quiz/shop/holder_up", "/quiz/shop/spfree", "/quiz/shop/purchase",
+			"/quiz/gacha/play", "/quiz/monster/enhance", "/quiz/monster/sell", "/quiz/party/select_list",
+		};
 
 		private readonly string m_dataRoot;
 		private readonly object m_lock = new object();
@@ -112,7 +122,17 @@ namespace GameServer
 			}
 			using (JsonDocument data = JsonDocument.Parse(File.ReadAllText(file)))
 			{
-				return Pack(Read(data.RootElement));
+				object reply = Read(data.RootElement);
+				string player = Path.Combine(m_dataRoot, "player.json");
+				if (Array.IndexOf(PlayerReplies, path) >= 0 && File.Exists(player))
+				{
+					using (JsonDocument values = JsonDocument.Parse(File.ReadAllText(player)))
+					{
+						Dictionary<object, object> map = (Dictionary<object, object>)reply;
+						map[(long)map.Count] = Read(values.RootElement);
+					}
+				}
+				return Pack(reply);
 			}
 		}
 

@@ -157,6 +157,8 @@ namespace LandeLor.Tests
 		{
 			QuestScene scene = UntilQuestion();
 			Singleton<BelratorGlobal>.Instance.PlayerInfo.Jems = 12;
+			// The reply's player values (level, EXP, next, coins, MP, max, seconds, gems, ...) hold the gems left.
+			Play.Server().Api.AnswerNext("/quiz/shop/continue", GameDataTests.Reply(0, new object[] { 12, 340, 600, 2500, 30, 30, 0, 7, 150, 50, 40 }));
 			GameRun.TapButton(Play.Field<clQGuiButton>(Wipe(scene), "m_btn_01"));
 			Assert.True(Play.Until(() => scene.StepName == "answer"));
 			Assert.True(Enumerable.Range(0, scene.GetNumPartyMembers()).All(i => scene.GetPartyMember(i).HP == scene.GetPartyMember(i).HPMAX));

@@ -79,8 +79,7 @@ namespace LandeLor.Tests
 				Assert.IsType<clQGuiSummonMain_00>(top);
 				Assert.Equal(new[] { "/quiz/auth/login", "/quiz/gacha/list", "/quiz/gacha/detail" }, run.Commands);
 
-				// The second button's 50 gems are more than the player holds: refused, nothing sent.
-				Singleton<BelratorGlobal>.Instance.PlayerInfo.Jems = 30;
+				// The second button's 50 gems are more than the 40 of the login's player values: refused, nothing sent.
 				GameRun.TapButton(top.Buttons[1]);
 				Assert.Equal(Summon("summon_short_gem"), PopUpText(Singleton<BelratorGlobal>.Instance.PopWin1));
 				Assert.DoesNotContain("/quiz/gacha/play", run.Commands);
@@ -92,14 +91,14 @@ namespace LandeLor.Tests
 				Assert.True(Play.Until(() => Play.Field<clQGuiSummonEffect>(scene, "m_effect") != null, 600));
 				Assert.Equal(3, Play.Field<clQGuiSummonEffect>(scene, "m_effect").RALITY);
 				Assert.Equal("Grove Titan", Revealed(scene));
-				Assert.Equal(30, Singleton<BelratorGlobal>.Instance.PlayerInfo.Jems);
 				Assert.Equal("/quiz/gacha/play", run.Commands.Last());
 
-				// The free draw is used: the first button now costs its 5 gems.
+				// The free draw is used: the first button now costs its 5 gems; the gems left are the reply's.
 				Assert.True(Play.Until(() => Play.Field<bool>(scene, "permitBtnTouch")));
+				run.Server.Api.AnswerNext("/quiz/gacha/play", GameDataTests.Reply(0, 1, 40, 1, new object[] { new object[] { 1013, 10009, 1 } }, Values(35, 30)));
 				GameRun.TapButton(top.Buttons[0]);
 				Assert.Equal("Grove Titan", Revealed(scene));
-				Assert.Equal(25, Singleton<BelratorGlobal>.Instance.PlayerInfo.Jems);
+				Assert.Equal(35, Singleton<BelratorGlobal>.Instance.PlayerInfo.Jems);
 			}
 		}
 
@@ -133,7 +132,6 @@ namespace LandeLor.Tests
 				SummonScene scene = Open<SummonScene>(run, 2);
 				clQGuiSummonMain top = Top(scene, 0);
 				Assert.IsType<clQGuiSummonMain_01>(top);
-				Singleton<BelratorGlobal>.Instance.PlayerInfo.Jems = 7;
 				GameRun.TapButton(top.Buttons[0]);
 				Assert.Equal("Grove Titan", Revealed(scene));
 
@@ -148,7 +146,6 @@ namespace LandeLor.Tests
 				Assert.Equal(new[] { "/quiz/gacha/play", "/quiz/gacha/replay", "/quiz/gacha/fix" }, run.Commands.Skip(3));
 				// The monster kept is the re-drawn one (unique id 1014, packed as 0xcd 03 f6).
 				Assert.Contains("CD03F6", System.Convert.ToHexString(run.Server.Api.Requests.Last().Value));
-				Assert.Equal(2, Singleton<BelratorGlobal>.Instance.PlayerInfo.Jems);
 			}
 		}
 
@@ -242,7 +239,6 @@ namespace LandeLor.Tests
 			using (GameRun run = new GameRun())
 			{
 				ShopScene scene = Open<ShopScene>(run, 3);
-				Singleton<BelratorGlobal>.Instance.PlayerInfo.Jems = 10;
 				GameRun.TapButton(ShopButton(scene, 0));
 				clQGuiShopGem shop = null;
 				Assert.True(Play.Until(() => On(shop = Play.Field<clQGuiShopGem>(scene, "m_shop")) && shop.PanelNum == 4 && On(Play.Field<List<clQGuiShopButtonGem>>(shop, "m_panels")[3]), 900));
@@ -258,13 +254,14 @@ namespace LandeLor.Tests
 				Assert.Contains("trx-42-1765700000-001", System.Text.Encoding.UTF8.GetString(run.Server.Api.Requests.Last().Value));
 
 				// A purchase that went through: its receipt goes to the server, then is consumed.
+				run.Server.Api.AnswerNext("/quiz/shop/purchase", GameDataTests.Reply(0, Values(70, 30)));
 				Android.BillingManager.QueuePaidReceipt("gem_002");
 				Assert.True(Play.Until(() => Purchase.state == PurchaseState.Purchased, 600));
 				Assert.Equal("/quiz/shop/purchase", run.Commands.Last());
 				Assert.Contains("GPA.0000", System.Text.Encoding.UTF8.GetString(run.Server.Api.Requests.Last().Value));
 				Assert.Equal(0, Purchase.GetUnsentReceiptCount());
-				// The pack's 30 gems are credited.
-				Assert.Equal(40, Singleton<BelratorGlobal>.Instance.PlayerInfo.Jems);
+				// The pack's 30 gems are credited, as the reply's player values say.
+				Assert.Equal(70, Singleton<BelratorGlobal>.Instance.PlayerInfo.Jems);
 			}
 		}
 
@@ -293,6 +290,13 @@ namespace LandeLor.Tests
 				Assert.Equal(0, Purchase.GetUnsentReceiptCount());
 				Assert.Equal(10, Singleton<BelratorGlobal>.Instance.PlayerInfo.Jems);
 			}
+		}
+
+		// A reply's player values: level 12, EXP 340 of 600, 2500 coins, full MP of that max, these gems,
+		// 150 friend points, a box of 50, cost limit 40.
+		private static object[] Values(int gems, int mp)
+		{
+			return new object[] { 12, 340, 600, 2500, mp, mp, 0, gems, 150, 50, 40 };
 		}
 
 		// The shop's buttons are up: the one of that index (0 gems, 1 recovery, 2 box, 3 free gems).
@@ -324,8 +328,9 @@ namespace LandeLor.Tests
 				GameRun.TapButton(ShopButton(scene, 1));
 				Assert.Equal(Shop("shop_short_gem"), PopUpText(Singleton<BelratorGlobal>.Instance.PopWin1));
 				GameRun.TapPopUpOk();
-				// Then asked and paid for: the magic power is full, the gems taken.
+				// Then asked and paid for: the reply's magic power is full, its gems fewer.
 				player.Jems = 12;
+				run.Server.Api.AnswerNext("/quiz/shop/recovery", GameDataTests.Reply(0, Values(7, 20)));
 				GameRun.TapButton(ShopButton(scene, 1));
 				clQGuiPopWin02 ask = Singleton<BelratorGlobal>.Instance.PopWin2;
 				Assert.Equal(Shop("shop_recovery_confirm").Replace("{%num}", "5"), GameRun.Shows(() => ask, "root_pop02_poptxt_00"));
@@ -338,6 +343,7 @@ namespace LandeLor.Tests
 				GameRun.Shows(() => ask, "root_pop02_poptxt_00");
 				GameRun.Tap(150, 580);
 				// Free gems: 5 to take, 3 times left; taken.
+				run.Server.Api.AnswerNext("/quiz/shop/spfree", GameDataTests.Reply(0, Values(12, 20)));
 				GameRun.TapButton(ShopButton(scene, 3));
 				Assert.Equal("Receive 5 free gems? You may receive them 3 more times.", GameRun.Shows(() => ask, "root_pop02_poptxt_00"));
 				GameRun.Tap(390, 580);

@@ -182,6 +182,25 @@ namespace LandeLor.Tests
 				Assert.Equal(new[] { "/quiz/auth/login", "/quiz/auth/agreement" }, run.Commands);
 			}
 		}
+
+		[Fact]
+		public void TheLoginsPlayerValuesAreShownOnTheMenuBar()
+		{
+			using (GameRun run = new GameRun())
+			{
+				// The login's extension object: level, EXP, next, coins, MP, max, seconds to the next MP, gems, friend points, box, cost limit.
+				run.Server.Api.AnswerNext("/quiz/auth/login", GameDataTests.Reply(0, "sess42", 42, 100, 1, 1, 0, 200, 0, 0, 0, "ldl-blake-salt-42", new object[] { 3, 20, 100, 1500, 2, 20, 300, 3, 10, 25, 18 }));
+				GameRun.SaveReturningPlayer();
+				run.StartBehindTheCheck();
+				TitleScene2 title = run.UntilTitle();
+				GameRun.UntilOn(() => GameRun.Panel(title, "m_qgui_title"), 900);
+				Assert.True(Play.Until(() => Play.Field<object>(title, "phase_").ToString() == "FCP_TITLE_ACTIVE_WAIT"));
+				GameRun.TapButton(TitleButton(title, clQGuiTitle.BTN_START));
+				Assert.True(run.UntilScene("MapScene", 900));
+				GameRun.Shows(() => Singleton<BelratorGlobal>.Instance.MainMenu, "sw_pl_pos_lv", 900);
+				Assert.Equal(new[] { "3", "  3", "1,500", "  2/ 20", "05:00" }, new[] { "lv", "gem", "coin", "mp", "kaihuku_num" }.Select(id => Text(Singleton<BelratorGlobal>.Instance.MainMenu, "sw_pl_pos_" + id)));
+			}
+		}
 	}
 }
 

@@ -201,10 +201,7 @@ namespace LandeLor.Game
 				return false;
 			}
 			menu.In();
-			clPlayerInfo player = Singleton<BelratorGlobal>.Instance.PlayerInfo;
-			menu.ChangeLevel( player.Level );
-			menu.ChangeGemNum( player.Jems );
-			menu.ChangeCoinNum( player.Coin );
+			Singleton<BelratorGlobal>.Instance.UpdateMainMenu();
 			QuestMap.Response reply = m_proto.response_;
 			m_root.SetGiftNum( (int)reply.GiftNum );
 			m_root.SetMissionNum( (int)reply.IncompleteMissionNum );

@@ -163,12 +163,6 @@ namespace LandeLor.Game
 				Leave();
 				yield break;
 			}
-			// The reply's first extension value is the party cost limit, by which the server
-			// judges each party's IsCostOver; no other reply carries it.
-			if (m_protocol.response_.ExtraValues.Count > 0)
-			{
-				GetGlobal().PlayerInfo.CostMax = Convert.ToInt32(m_protocol.response_.ExtraValues[0]);
-			}
 			foreach (Net.SelectPartyInfo party in m_protocol.response_.PartyInfoList)
 			{
 				m_decks.Add(CreateDeck(party));

@@ -374,8 +374,8 @@ namespace LandeLor.Game
 			}
 
 			int ExpPar = 50;
-			// Percent of MP, e.g. 30 of 120 gives 25; integer division, 0 while MpMax is unknown.
-			int MgPar = (player.MpMax > 0) ? player.MpNow*100/player.MpMax : 0;
+			// Percent of MP, e.g. 30 of 120 gives 25; integer division, and MpMax of 0 throws.
+			int MgPar = player.MpNow*100/player.MpMax;
 			main.In();
 			main.SetExpGauge(ExpPar,60);
 			main.SetMagicGauge(MgPar,60);

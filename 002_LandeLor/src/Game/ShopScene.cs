@@ -14,7 +14,7 @@ namespace LandeLor.Game
 	/// pack pressed opens a transaction (ShopTrxstart) and the store's purchase flow, and one that
 	/// ends unpaid cancels the transaction (ShopTrxcancel). A paid receipt, whenever the store
 	/// hands one over, goes to the server (ShopPurchaseAndroid); one the server took is consumed
-	/// and its gems credited, one it refused is sent again, and one consumed after the store's
+	/// (its reply holds the gems), one it refused is sent again, and one consumed after the store's
 	/// last try is reported as deficient (ShopDeficient). Recovery (ShopRecovery) and expansion
 	/// (ShopHolderUp) cost gems and are refused while the player holds fewer; special free gems
 	/// (ShopSpfreeCfm, ShopSpfree) are taken while some are left. The caption's back button, or
@@ -289,7 +289,7 @@ namespace LandeLor.Game
 		}
 
 		// A purchase for gems: refused while the player holds fewer, else asked, then sent; the
-		// gems go once the server has taken it, and what was bought with them.
+		// reply's player values show what was paid and bought.
 		private IEnumerator AsyncPayGems<TSelf, TReq, TResp>(int cost, string question, CommandBase<TSelf, TReq, TResp> command)
 			where TSelf : CommandBase<TSelf, TReq, TResp>
 			where TReq : RequestBase, new()
@@ -319,20 +319,6 @@ namespace LandeLor.Game
 			while (run.MoveNext())
 			{
 				yield return null;
-			}
-			if (command.GetResponseCode() < 0)
-			{
-				yield break;
-			}
-			player.Jems -= cost;
-			if (command is ShopRecovery)
-			{
-				player.MpNow = player.MpMax;
-				player.MpRecvTime = 0;
-			}
-			else
-			{
-				player.HolderMax += HOLDER_UP_NUM;
 			}
 		}
 
@@ -375,10 +361,6 @@ namespace LandeLor.Game
 			while (run.MoveNext())
 			{
 				yield return null;
-			}
-			if (spfree.GetResponseCode() >= 0)
-			{
-				GetGlobal().PlayerInfo.Jems += (int)cfm.response_.GemsLimit;
 			}
 		}
 
@@ -446,18 +428,13 @@ namespace LandeLor.Game
 			return m_receipt_send.GetResponseCode() < 0 ? PurchaseReceiptResult.Error : PurchaseReceiptResult.Success;
 		}
 
-		// Purchase's consume checker: a receipt the server took is consumed and its pack's gems
-		// credited; one it refused is kept to be sent again, until Purchase's last try consumes it
+		// Purchase's consume checker: a receipt the server took is consumed (its reply holds the
+		// gems); one it refused is kept to be sent again, until Purchase's last try consumes it
 		// anyway, and then the server hears of it as deficient.
 		private bool ConsumeReceipt(PurchaseReceiptResult result)
 		{
 			if (result == PurchaseReceiptResult.Success)
 			{
-				ItemData item = m_items.Find(i => i.ID == m_receipt.productId);
-				if (item != null)
-				{
-					GetGlobal().PlayerInfo.Jems += (int)item.Jems;
-				}
 				return true;
 			}
 			if (m_receipt.errorCount + 1 >= Purchase.RETRY_COUNT)

@@ -345,15 +345,6 @@ namespace LandeLor.Game
 				permitBtnTouch = true;
 				yield break;
 			}
-			clPlayerInfo player = GetGlobal().PlayerInfo;
-			if (m_gacha.Type == "FRIEND")
-			{
-				player.FriendPoints -= (int)price;
-			}
-			else
-			{
-				player.Jems -= (int)price;
-			}
 			if (IsFree(button))
 			{
 				m_gacha.Free = 0;

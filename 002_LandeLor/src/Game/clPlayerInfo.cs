@@ -1,4 +1,5 @@
 using LanbeTix;
+using LandeLor.Net;
 
 namespace LandeLor.Game
 {
@@ -22,29 +23,43 @@ namespace LandeLor.Game
 		private int		m_jems;
 		private int		m_friend_points;
 		private int		m_holder_max;
+		private int		m_cost_max;
 
 		public clPlayerInfo()
 		{
+			m_level = 1;
 			Init();
 		}
 
 		/// <summary>
-		/// Clears every value, as before a login.
+		/// Clears what the login's own fields set; the title calls it once the reply is read, whose
+		/// extension object has already set the other values (SetValues).
 		/// </summary>
 		public void Init()
 		{
 			m_user_id = 0;
 			m_friend_gacha_price = 0;
-			m_level = 1;
-			m_exp = 0;
-			m_exp_next = 0;
-			m_coin = 0;
-			m_mp_now = 0;
-			m_mp_max = 0;
-			m_mp_recv_time = 0;
-			m_jems = 0;
-			m_friend_points = 0;
-			m_holder_max = 0;
+		}
+
+		/// <summary>
+		/// Takes the values a reply's extension object holds, in this order: level, EXP, next EXP,
+		/// coins, MP, MP max, MP recovery seconds, gems, friend points, box size, cost limit; then
+		/// refreshes the main menu bar.
+		/// </summary>
+		public void SetValues(ResponseBase.PostMessageUnpacker p)
+		{
+			p.Get(ref m_level);
+			p.Get(ref m_exp);
+			p.Get(ref m_exp_next);
+			p.Get(ref m_coin);
+			p.Get(ref m_mp_now);
+			p.Get(ref m_mp_max);
+			p.Get(ref m_mp_recv_time);
+			p.Get(ref m_jems);
+			p.Get(ref m_friend_points);
+			p.Get(ref m_holder_max);
+			p.Get(ref m_cost_max);
+			Singleton<BelratorGlobal>.Instance.UpdateMainMenu();
 		}
 
 		public int Level
@@ -163,8 +178,11 @@ namespace LandeLor.Game
 			set { m_holder_max = value; }
 		}
 
-		/// <summary>The most cost a party may carry; the party select list's reply sets it.</summary>
-		public int CostMax { get; set; }
+		/// <summary>The most cost a party may carry.</summary>
+		public int CostMax
+		{
+			get { return m_cost_max; }
+		}
 
 		private void UpdateExpGauge()
 		{

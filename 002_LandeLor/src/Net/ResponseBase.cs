@@ -30,19 +30,19 @@ namespace LandeLor.Net
 		}
 
 		/// <summary>
-		/// The extension values the server added after the command's own fields, in order (the
-		/// party select list's first is the party cost limit).
+		/// Reads the extension objects the server adds after a command's own fields: a record of
+		/// the player's own values goes to BelratorGlobal.PlayerInfo.
 		/// </summary>
-		public List<object> ExtraValues = new List<object>();
-
-		/// <summary>Reads the extension values the server may add after a command's own fields.</summary>
 		protected void ExtraData(PostMessageUnpacker unpacker)
 		{
 			while (unpacker.HasNext())
 			{
 				object extra = null;
 				unpacker.Get<object>(ref extra);
-				ExtraValues.Add(extra);
+				if (extra is Dictionary<object, object>)
+				{
+					Singleton<LandeLor.Game.BelratorGlobal>.Instance.PlayerInfo.SetValues(new PostMessageUnpacker((Dictionary<object, object>)extra));
+				}
 			}
 		}
 
