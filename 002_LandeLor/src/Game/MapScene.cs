@@ -223,10 +223,7 @@ namespace LandeLor.Game
 			}
 			menu.In();
 			Singleton<BelratorGlobal>.Instance.SetMainMenuEnableTouchCheck( true );
-			clPlayerInfo player = Singleton<BelratorGlobal>.Instance.PlayerInfo;
-			menu.ChangeLevel( player.Level );
-			menu.ChangeGemNum( player.Jems );
-			menu.ChangeCoinNum( player.Coin );
+			Singleton<BelratorGlobal>.Instance.UpdateMainMenu();
 			QuestMap.Response reply = m_proto.response_;
 			m_root.SetGiftNum( (int)reply.GiftNum );
 			menu.SetMyMenuMessageNum( (int)reply.MessageNum );
