@@ -445,6 +445,11 @@ namespace LandeLor
 						child.layout.Root.Parent = anchor;
 					}
 					m_attached.Add(child);
+					// A child ready after the panel's In comes in now.
+					if (m_phase != emPhase.OFF_00 && m_phase != emPhase.ANIM_EN)
+					{
+						child.In();
+					}
 				}
 			}
 		}

@@ -88,6 +88,7 @@ namespace LandeLor.Tests
 				List<clQGuiEventRulePartsRewardIcon> rows = parts.OfType<clQGuiEventRulePartsRewardIcon>().ToList();
 				Assert.Equal(9, rows.Count);
 				Assert.Equal("Wave 5", Text(rows[0], "sw_rulerewa_01_txt_00"));
+				Assert.True(Play.Field<Layout>(rows[0], "layout").Root.IsVisible);
 				Assert.Equal("Total rank 2 to 10", Text(rows[4], "sw_rulerewa_01_txt_00"));
 				// Wave 10's items and first-clear items: an item and a monster.
 				Assert.Equal(2, Play.Field<int>(rows[1], "m_DispNum"));
@@ -157,6 +158,7 @@ namespace LandeLor.Tests
 				Assert.Equal("/quiz/event/inf_dngn_rank", run.Commands.Last());
 				clQGuiInfiniteRankItem first = (clQGuiInfiniteRankItem)shown.List.GetRankingObject(0);
 				Assert.Equal("Ren", Text(first, "sw_rank_pl2_name"));
+				Assert.True(Play.Field<Layout>(first, "layout").Root.IsVisible);
 				Assert.Equal("15", Text(first, "sw_rank_pl2_pt_num"));
 				Assert.Equal("88", Text(first, "sw_rank_pl2_turn_num"));
 				Assert.NotNull(shown.List.GetRankingObject(4));

@@ -62,6 +62,7 @@ namespace LandeLor.Tests
 				List<clQGuiArenaRuleHead> heads = Play.Field<List<clQGuiArenaRuleHead>>(GameRun.Panel(rule, "m_frame"), "m_HeadList");
 				Assert.Equal(3, heads.Count);
 				Assert.Equal("Arena battles", Text(heads[0], "sw_heading_heading"));
+				Assert.True(Play.Field<Layout>(heads[0], "layout").Root.IsVisible);
 				GameRun.Tap(270, 480);
 				Assert.True(Play.Until(() => GameRun.Panel(arena, "m_rule") == null));
 				Assert.False(GameRun.Running(rule));
