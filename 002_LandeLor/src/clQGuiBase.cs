@@ -103,6 +103,8 @@ namespace LandeLor
 		private bool m_enableTouchCheck;
 		private float m_offsetX;
 		private float m_offsetY;
+		// Set by SetOffsetPos; else the layout keeps its own position.
+		private bool m_offset;
 
 
 		public clQGuiBase() : this(PostRenderManager.emGuiLayer.DEFAULT)
@@ -342,8 +344,11 @@ namespace LandeLor
 				SetOutScreenUpdate(pending.Key, pending.Value);
 			}
 			layout.Root.enabled = false;
-			layout.Root.X = m_offsetX;
-			layout.Root.Y = m_offsetY;
+			if (m_offset)
+			{
+				layout.Root.X = m_offsetX;
+				layout.Root.Y = m_offsetY;
+			}
 			m_initialized = true;
 			Initialize();
 			InitializeChild();
@@ -606,6 +611,7 @@ namespace LandeLor
 		{
 			m_offsetX = x;
 			m_offsetY = y;
+			m_offset = true;
 			if (layout != null)
 			{
 				layout.Root.X = x;

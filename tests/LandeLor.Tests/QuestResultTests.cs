@@ -76,7 +76,8 @@ namespace LandeLor.Tests
 				if (scene.StepName == "continue")
 				{
 					GameRun.UntilOn(() => scene.GetPopupWindowContinue());
-					GameRun.TapButton(Play.Field<clQGuiButton>(Play.Field<clQGuiBase>(scene.GetPopupWindowContinue(), "m_popup"), "m_btn_00"));
+					// No, on the left of the pop-up centred on the screen.
+					GameRun.Tap(150, 580);
 					Assert.True(Play.Until(() => scene.StepName.StartsWith("result"), 6000));
 				}
 			}
@@ -104,7 +105,8 @@ namespace LandeLor.Tests
 		{
 			clQGuiResultPop00 exp = scene.GetResultPop00();
 			Assert.True(Play.Until(() => Play.Field<clQGuiBase.emPhase>(exp, "m_phase") == clQGuiBase.emPhase.ON_01, 6000));
-			GameRun.TapButton(Play.Field<clQGuiButton>(exp, "m_ok"));
+			// OK, below the middle of the screen where the pop-up is centred.
+			GameRun.Tap(270, 720);
 			clQGuiResultPop01 rewards = scene.GetResultPop01();
 			GameRun.UntilOn(() => rewards);
 			Assert.Equal("result_reward", scene.StepName);
