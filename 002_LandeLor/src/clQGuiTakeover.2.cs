@@ -47,6 +47,8 @@ namespace LandeLor
 
 		public override void Out()
 		{
+			// As the built-in choice does: its layer's exclusive touch, pushed each time it comes, ends.
+			GameManager.Instance.QguiManager.SetTouchPriority(m_layer, clQGuiManager.emGuiTouchPriority.NORMAL);
 			if (IsOff() || m_phase == emPhase.ANIM_EN)
 			{
 				return;

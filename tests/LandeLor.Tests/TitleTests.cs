@@ -326,6 +326,10 @@ namespace LandeLor.Tests
 				Assert.Equal(255u, save.GetTutorial());
 				Assert.Equal("LDL4242", save.InviteCode);
 				Assert.False(save.IsAdjustTakeOver());
+				// The title takes the start again: the choice's exclusive touch has ended with it.
+				GameRun.UntilOn(() => GameRun.Panel(title, "m_qgui_title"));
+				GameRun.TapButton(TitleButton(title, clQGuiTitle.BTN_START));
+				Assert.True(run.UntilScene("MapScene", 900));
 			}
 		}
 
