@@ -333,17 +333,30 @@ namespace LandeLor.Tests
 			}
 		}
 
-		[Fact]
-		public void AnAccountLinkThatComesBackBeforeTheTitleIsRegistered()
+		[Theory]
+		[InlineData(true, "landelor://zaltevik?type=1&code=link5&redirect_uri=landelor%3A%2F%2Fzaltevik", new[] { "/quiz/auth/login", "/quiz/auth/atid_reg" })]
+		// A carry-over on a first boot goes on as from the choice after the title.
+		[InlineData(false, "landelor://zaltevik?type=2&code=mig77&redirect_uri=landelor%3A%2F%2Fzaltevik", new[] { "/quiz/auth/start", "/quiz/auth/agreement", "/quiz/auth/migration", "/quiz/auth/login", "/quiz/quest/map", "/quiz/quest/show" })]
+		public void AnAccountAnswerThatComesBackBeforeTheTitleIsTakenIn(bool returning, string url, string[] sent)
 		{
 			using (GameRun run = new GameRun())
 			{
-				GameRun.SaveReturningPlayer();
+				if (returning)
+				{
+					GameRun.SaveReturningPlayer();
+				}
 				run.StartBehindTheCheck();
-				OpenedWith("landelor://zaltevik?type=1&code=link5&redirect_uri=landelor%3A%2F%2Fzaltevik");
+				OpenedWith(url);
 				TitleScene2 title = run.UntilTitle();
+				if (!returning)
+				{
+					clQGuiBase agreement = null;
+					GameRun.UntilOn(() => agreement = GameRun.Panel(title, "m_qgui_policy_agree"));
+					run.Server.Api.AnswerNextAuthAsVerified();
+					GameRun.TapButton(GameRun.Panel(agreement, "m_agree"));
+				}
 				GameRun.UntilOn(() => GameRun.Panel(title, "m_qgui_title"), 900);
-				Assert.Equal(new[] { "/quiz/auth/login", "/quiz/auth/atid_reg" }, run.Commands);
+				Assert.Equal(sent, run.Commands);
 				Assert.True(Singleton<clSaveData>.Instance.IsZaltevikIdRegist());
 			}
 		}

@@ -1372,6 +1372,8 @@ errorMessage += "(" + LanbeTix.SingletonMonoBehaviour<NetGameSession>.Instance.L
 				break;
 
 				//アクションと戻ってきた時の処理
+				// A carry-over the account app sent back before the title goes on as one sent to the choice.
+				case emPhase.F_ZALTEVIK_SCHEME_WAIT:
 				case emPhase.F_ZALTEVIK_TAKE_OVER_WAIT:
 				{
 					//いないのであれば URLscheme経由で通知する
