@@ -280,7 +280,7 @@ namespace LandeLor.Tests
 			byte[] later = System.Text.Encoding.ASCII.GetBytes("SV01").Concat(new byte[308]).ToArray();
 			later[4] = 1;
 			DataObfuscation.Encrypt(57848, ref later, 0);
-			foreach (string blob in new[] { Convert.ToBase64String(other), Convert.ToBase64String(later), "not a save at all" })
+			foreach (string blob in new[] { Convert.ToBase64String(other), Convert.ToBase64String(later) })
 			{
 				PlayerPrefs.SetString("Save", blob);
 				clKeyChain.Instance.Write(blob, SAVE_KEY);

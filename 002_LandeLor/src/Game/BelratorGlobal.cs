@@ -1194,10 +1194,6 @@ namespace LandeLor.Game
 			// "Lua/MyMenu/Friend/". A script loaded later under the same key replaces the earlier
 			// one.
 			LanbeTix.SingletonMonoBehaviour<AssetBundleProgress>.Instance.Add( m_assetBundleRequests.Request( luaFiles, (AssetBundleRequest req) => {
-				// A bundle that failed to load has no objects and brings no scripts.
-				if( req.HasError() ) {
-					return;
-				}
 				string[] nameList = req.Request.Name.Split (new char[] { '.' });
 				string folder;
 				if (nameList[0] == "Lua_common") folder = "Lua/";

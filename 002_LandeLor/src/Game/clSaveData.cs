@@ -1400,15 +1400,9 @@ namespace LandeLor.Game
 			/// </summary>
 			public SaveDataDecoder( string src )
 			{
-				// Invalid Base64 leaves data null, so Start refuses it as it refuses a bad header.
-				try
-				{
-					data = System.Convert.FromBase64String( src );
-				}
-				catch( System.FormatException )
-				{
-					return;
-				}
+				// Invalid Base64 throws here, before Start can report failure, so Import has no
+				// guard against it.
+				data = System.Convert.FromBase64String( src );
 				DataObfuscation.Decrypt( 57848, ref data, 0 );
 			}
 			/// <summary>

@@ -1,3 +1,6 @@
+// Replacement for the native plugin's save obfuscation (NativePlugin.DataObfuscation), which the
+// project does not hold: clSaveData calls Encrypt and Decrypt with its key on the save's bytes.
+// A plain reversible XOR stream of its own, not the plugin's scheme.
 namespace NativePlugin
 {
 	/// <summary>
