@@ -192,7 +192,7 @@ namespace LandeLor.Tests
 			clQGuiBase buttons = Play.Field<clQGuiBase>(share, "m_anim");
 			GameRun.UntilOn(() => Play.Field<clQGuiBase>(buttons, "m_twitter"));
 			Assert.Contains("OpenURL http://twitter.com/intent/tweet?text=" + WWW.EscapeURL(text), Output(() => GameRun.TapButton(Play.Field<clQGuiBase>(buttons, "m_twitter"))));
-			Assert.Contains("FB.FeedShare https://play.google.com/", Output(() => GameRun.TapButton(Play.Field<clQGuiBase>(buttons, "m_facebook"))));
+			Assert.Contains("FB.Feed https://play.google.com/", Output(() => GameRun.TapButton(Play.Field<clQGuiBase>(buttons, "m_facebook"))));
 			GameRun.TapButton(Play.Field<clQGuiBase>(buttons, "m_backBtn"));
 			Assert.True(Play.Until(() => Next() == "MapScene"));
 		}

@@ -1,7 +1,0 @@
-// Stand-in for the Facebook SDK (Facebook.Unity.ILoginResult): the result of a log-in.
-namespace Facebook.Unity
-{
-	public interface ILoginResult : IResult
-	{
-	}
-}
