@@ -58,11 +58,6 @@ namespace LandeLor
 			}
 		}
 
-		public string GetAnswerText( int no )
-		{
-			return m_answer[no];
-		}
-
 		void Apply()
 		{
 			for( int i=0; i<NUM_ANSWER; i++ )

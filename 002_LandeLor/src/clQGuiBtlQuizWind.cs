@@ -60,11 +60,6 @@ namespace LandeLor
 			}
 		}
 
-		public string GetText()
-		{
-			return m_text;
-		}
-
 		void Apply()
 		{
 			SetText( TEXT_ID, m_text, true, false );

@@ -12,15 +12,6 @@ namespace LandeLor
 	/// </summary>
 	public class clQGuiMyMenu : clQGuiBase
 	{
-		/// <summary>Button indices, in the order of the board.</summary>
-		public const int BTN_STATUS = 0;
-		public const int BTN_FRIEND = 1;
-		public const int BTN_MESSAGE = 2;
-		public const int BTN_TROPHY = 3;
-		public const int BTN_INFORMATION = 4;
-		public const int BTN_SERIAL = 5;
-		public const int BTN_OPTION = 6;
-		public const int BTN_SUPPORT = 7;
 		private const int BTN_NUM = 8;
 
 		private List<clQGuiButton> m_buttons;

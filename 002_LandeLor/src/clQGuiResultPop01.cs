@@ -91,11 +91,6 @@ namespace LandeLor
 			}
 		}
 
-		public int GetRewardNum()
-		{
-			return m_rewards.Count;
-		}
-
 		public void ClearReward()
 		{
 			foreach( clQGuiInfiniteRewardIcon icon in m_rewards )

@@ -9,8 +9,6 @@ namespace GooglePlayGames
 	{
 		private static PlayGamesPlatform s_instance;
 
-		private bool m_authenticated;
-
 		public static PlayGamesPlatform Instance
 		{
 			get
@@ -34,16 +32,10 @@ namespace GooglePlayGames
 		public void Authenticate(Action<bool> callback)
 		{
 			Console.WriteLine("PlayGamesPlatform Authenticate");
-			m_authenticated = false;
 			if (callback != null)
 			{
-				callback(m_authenticated);
+				callback(false);
 			}
-		}
-
-		public bool IsAuthenticated()
-		{
-			return m_authenticated;
 		}
 	}
 }

@@ -49,12 +49,6 @@ namespace LuaInterface
 			return function == null ? null : new LuaFunction(function);
 		}
 
-		/// <summary>The table at that path; null when it is unset or no table.</summary>
-		public LuaTable GetTable(string fullPath)
-		{
-			return this[fullPath] as LuaTable;
-		}
-
 		public void Dispose()
 		{
 			if (m_state != null)

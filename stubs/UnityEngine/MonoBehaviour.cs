@@ -21,27 +21,5 @@ namespace UnityEngine
 			coroutine.Step();
 			return coroutine;
 		}
-
-		public void StopCoroutine(IEnumerator routine)
-		{
-			foreach (Coroutine coroutine in Engine.s_coroutines)
-			{
-				if (ReferenceEquals(coroutine.m_owner, this) && coroutine.m_routine == routine)
-				{
-					coroutine.m_done = true;
-				}
-			}
-		}
-
-		public void StopAllCoroutines()
-		{
-			foreach (Coroutine coroutine in Engine.s_coroutines)
-			{
-				if (ReferenceEquals(coroutine.m_owner, this))
-				{
-					coroutine.m_done = true;
-				}
-			}
-		}
 	}
 }

@@ -32,6 +32,8 @@ namespace LandeLor.Tests
 			return menu;
 		}
 
+		// The board's buttons: 0 profile, 1 friends, 2 messages, 3 trophies, 4 information, 5 serial
+		// code, 6 options, 7 support.
 		internal static void Press(MyMenuScene menu, int button)
 		{
 			GameRun.TapButton(Play.Field<System.Collections.Generic.List<clQGuiButton>>(GameRun.Panel(menu, "m_gui"), "m_buttons")[button]);
@@ -62,7 +64,7 @@ namespace LandeLor.Tests
 				Assert.Equal(map.response_.InformationPageNumber, Singleton<BelratorGlobal>.Instance.m_login_info_page_no);
 
 				// Support is a local scene over the board, which goes out.
-				Press(menu, clQGuiMyMenu.BTN_SUPPORT);
+				Press(menu, 7);
 				Local<SupportScene>(menu);
 				Assert.True(Play.Until(() => GameRun.Panel(menu, "m_gui").IsOff()));
 				menu.ReleaseLocalScene();
@@ -70,7 +72,7 @@ namespace LandeLor.Tests
 
 				// The information page opens in the web view.
 				Assert.False(GameManager.Instance.IsVisiblityWebView());
-				Press(menu, clQGuiMyMenu.BTN_INFORMATION);
+				Press(menu, 4);
 				Assert.True(Play.Until(() => GameManager.Instance.IsVisiblityWebView()));
 				Assert.Equal(0, menu.GetLocalSceneCnt());
 			}
@@ -88,7 +90,7 @@ namespace LandeLor.Tests
 			using (GameRun run = new GameRun())
 			{
 				MyMenuScene menu = OpenMyMenu(run);
-				Press(menu, clQGuiMyMenu.BTN_INFORMATION);
+				Press(menu, 4);
 				Assert.True(Play.Until(() => GameManager.Instance.IsVisiblityWebView()));
 				WebViewObject page = WebView();
 				page.CallFromJS(message);
@@ -107,7 +109,7 @@ namespace LandeLor.Tests
 			using (GameRun run = new GameRun())
 			{
 				MyMenuScene menu = OpenMyMenu(run);
-				Press(menu, clQGuiMyMenu.BTN_STATUS);
+				Press(menu, 0);
 				StatusScene status = Local<StatusScene>(menu);
 				Assert.Equal("Mia", GameRun.Shows(() => GameRun.Panel(status, "m_gui"), "root_status_pl_name", 900));
 				clQGuiBase gui = GameRun.Panel(status, "m_gui");
@@ -206,7 +208,7 @@ namespace LandeLor.Tests
 			using (GameRun run = new GameRun())
 			{
 				MyMenuScene menu = OpenMyMenu(run);
-				Press(menu, clQGuiMyMenu.BTN_FRIEND);
+				Press(menu, 1);
 				List<clQGuiFriendListPanel> rows = Friends(menu);
 				Assert.Equal("Following 2/50", Text(GameRun.Panel(Local<FriendScene>(menu), "m_gui"), "ninzu_ninzu"));
 				Assert.Equal(new[] { "Ren Lv 15  Quiz fan. Let's team up!", "Oto Lv 9  New here, still learning." }, rows.Select(r => Text(r, "sw_fr_list_name") + " " + Text(r, "sw_fr_list_txt")));
@@ -261,7 +263,7 @@ namespace LandeLor.Tests
 			using (GameRun run = new GameRun())
 			{
 				MyMenuScene menu = OpenMyMenu(run);
-				Press(menu, clQGuiMyMenu.BTN_TROPHY);
+				Press(menu, 3);
 				TrophyScene trophies = Local<TrophyScene>(menu);
 				List<clQGuiTorophyList> rows = Play.Field<List<clQGuiTorophyList>>(trophies, "m_panels");
 				GameRun.UntilOn(() => rows.Count > 3 ? rows[3] : null);
@@ -280,7 +282,7 @@ namespace LandeLor.Tests
 			{
 				MyMenuScene menu = OpenMyMenu(run);
 				int before = run.Commands.Count;
-				Press(menu, clQGuiMyMenu.BTN_SERIAL);
+				Press(menu, 5);
 				Local<SerialCodeScene>(menu);
 				TouchScreenKeyboard.QueueText(typed);
 				if (told != null)
@@ -300,7 +302,7 @@ namespace LandeLor.Tests
 			using (GameRun run = new GameRun())
 			{
 				MyMenuScene menu = OpenMyMenu(run);
-				Press(menu, clQGuiMyMenu.BTN_INFORMATION);
+				Press(menu, 4);
 				Assert.True(Play.Until(() => GameManager.Instance.IsVisiblityWebView()));
 				WebView().CallFromJS("SERIAL,0");
 				Assert.True(Play.Until(() => run.Scene is MyMenuScene && run.Scene != menu, 900));
@@ -315,7 +317,7 @@ namespace LandeLor.Tests
 			using (GameRun run = new GameRun())
 			{
 				MyMenuScene menu = OpenMyMenu(run);
-				Press(menu, clQGuiMyMenu.BTN_OPTION);
+				Press(menu, 6);
 				OptionScene options = Local<OptionScene>(menu);
 				clQGuiBase bgm = null;
 				Assert.Equal("1", GameRun.Shows(() => bgm = GameRun.Panel(options, "m_bgm"), "sw_list1_txt_num"));

@@ -87,6 +87,12 @@ namespace LandeLor.Tests
 			return ((TextView)Play.Field<Layout>(panel, "layout").FindViewByExId(exId)).Text;
 		}
 
+		// The reward icons the rewards pop-up shows.
+		private static int Rewards(clQGuiResultPop01 pop)
+		{
+			return Play.Field<System.Collections.Generic.List<clQGuiBase>>(pop, "child_list").OfType<clQGuiInfiniteRewardIcon>().Count();
+		}
+
 		private static bool Shown(clQGuiBase panel, string id)
 		{
 			return Play.Field<Layout>(panel, "layout").Root.FindViewById(id).enabled;
@@ -158,7 +164,7 @@ namespace LandeLor.Tests
 
 			// The treasure room's two, the clear reward and the rank-up reward.
 			clQGuiResultPop01 rewards = ExpThenRewards(scene);
-			Assert.Equal(4, rewards.GetRewardNum());
+			Assert.Equal(4, Rewards(rewards));
 			Assert.Equal(new[] { "1:2x4" }, Enumerable.Range(0, quest.Result.NumRankupReward).Select(i => quest.Result.GetRankupReward(i)).Select(t => t.Treasure + ":" + t.TreasureType + "x" + t.TreasureNum));
 
 			// Before tutorial 4 nothing is offered to share: back to the map.
@@ -319,7 +325,7 @@ namespace LandeLor.Tests
 				Assert.True(Play.Until(() => Play.Field<clQGuiBase.emPhase>(exp, "m_phase") == clQGuiBase.emPhase.ON_01, 6000));
 				Assert.Equal("180", Text(exp, "root_res_00_exp_num"));
 				Assert.Equal("3", Text(exp, "root_res_00_lv_num"));
-				Assert.Equal(2, ExpThenRewards(scene).GetRewardNum());
+				Assert.Equal(2, Rewards(ExpThenRewards(scene)));
 				Assert.Equal(3, QuestDataManager.Instance.QuestData.GWCInfo.Rank);
 			}
 		}

@@ -55,6 +55,12 @@ namespace LandeLor.Tests
 			return scene;
 		}
 
+		// The question the window shows.
+		private static string Question(QuestScene scene)
+		{
+			return ((TextView)Play.Field<Layout>(scene.GetQuestionUI(), "layout").FindViewByExId("sw_quiz_wind_txt")).Text;
+		}
+
 		// Taps an answer button (0 to 3, or 0 and 1 in a treasure room) once the buttons are in, then
 		// runs until the next question.
 		private static void Answer(QuestScene scene, int no)
@@ -81,8 +87,8 @@ namespace LandeLor.Tests
 		{
 			QuestScene scene = UntilQuestion();
 			QuestDataManager.QuizData quiz = (QuestDataManager.QuizData)Play.Field<LuaInterface.Lua>(scene, "m_lua")["gQuizData"];
-			Assert.Equal(quiz.Question, scene.GetQuestionUI().GetText());
-			Assert.Equal(quiz.Answer, Enumerable.Range(0, 4).Select(i => scene.GetAnswerUI().GetAnswerText(i)));
+			Assert.Equal(quiz.Question, Question(scene));
+			Assert.Equal(quiz.Answer, Play.Field<clQGuiButton[]>(scene.GetAnswerUI(), "m_btn").Select(b => ((TextView)Play.Field<Layout>(b, "layout").FindViewByExId("sw_quiz_btn_anim_txt")).Text));
 			int partyHp = PartyHp(scene);
 
 			// Right: the first members' blows fell the first enemy (380), the others hit the second (420).
@@ -122,7 +128,7 @@ namespace LandeLor.Tests
 
 			// The two-choice questions come in order; two chests stand, shut.
 			Assert.Equal(1, scene.GetCurrentQuizType());
-			Assert.Equal("A marathon is longer than 40 kilometres.", scene.GetQuestionUI().GetText());
+			Assert.Equal("A marathon is longer than 40 kilometres.", Question(scene));
 			LuaInterface.LuaTable chests = (LuaInterface.LuaTable)Play.Field<LuaInterface.Lua>(scene, "m_lua")["gTreasures"];
 			GameObject chest = (GameObject)chests[1];
 			Assert.Equal(2, chests.Values.Count);
