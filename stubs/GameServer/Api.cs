@@ -29,7 +29,7 @@ namespace GameServer
 		// record of Data/player.json.
 		private static readonly string[] PlayerReplies =
 		{
-			"/quiz/auth/login", "/quiz/quest/result", "/quiz/arena/result", "/quiz/shop/continue",
+			"/quiz/auth/regist", "/quiz/auth/login", "/quiz/quest/result", "/quiz/arena/result", "/quiz/shop/continue",
 			"/quiz/shop/recovery", "/quiz/shop/holder_up", "/quiz/shop/spfree", "/quiz/shop/purchase",
 			"/quiz/gacha/play", "/quiz/monster/enhance", "/quiz/monster/sell", "/quiz/party/select_list",
 		};
