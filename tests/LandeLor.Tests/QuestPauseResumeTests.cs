@@ -177,6 +177,8 @@ namespace LandeLor.Tests
 				Assert.Equal(1, scene.GetCurrentQuizType());
 				Assert.Equal(123, scene.GetPartyMember(2).HP);
 				Assert.True(QuestDataManager.Instance.QuestData.BattleDatas[0].Success);
+				// The turns go on from the saved wave's (two questions won the first wave).
+				Assert.Equal(3, Convert.ToInt32(Play.Field<LuaInterface.Lua>(scene, "m_lua")["gTurnNum"]));
 				Assert.Equal(new[] { "/quiz/auth/login", "/quiz/quest/map" }, run.Commands.Skip(sent).Where(c => !c.StartsWith("/quiz/quiz_data")));
 				Assert.Equal(0, Singleton<BelratorGlobal>.Instance.ResumeFlag);
 			}

@@ -200,6 +200,7 @@ namespace LandeLor.Tests
 		public void AQuestWonSendsItsResult()
 		{
 			QuestScene scene = UntilQuestion();
+			float asked = Time.time;
 			while (scene.StepName == "answer")
 			{
 				Answer(scene, scene.GetCurrentQuizCorrectNo() - 1);
@@ -221,6 +222,9 @@ namespace LandeLor.Tests
 			Assert.True(four.Count >= 3);
 			Assert.Equal(four.Count, Convert.ToInt64(sent[12]));
 			Assert.Equal(answered, sent.Skip(13).Take(6).Sum(Convert.ToInt64));
+			// The turns (one a question) and the time (in hundredths) count from the quest's start.
+			Assert.Equal(answered, Convert.ToInt64(sent[5]));
+			Assert.InRange(Convert.ToInt64(sent[6]), 100, (Time.time - asked + 2) * 100);
 		}
 
 		[Fact]
