@@ -212,10 +212,12 @@ namespace LandeLor.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				// A cleared quest, and one behind a key no key has opened yet (asked for twice).
+				// A cleared quest, and one behind a key no key has opened yet (asked for twice); a
+				// helper offered.
 				byte[] quests = GameDataTests.Reply(0, new object[] {
 					new object[] { 101, 1, 0, 1, "Castle Gate Patrol", "", 5, 3, 0, 0 },
-					new object[] { 102, 1, 0, 2, "Sealed Vault", "", 8, 2, 0, 1 } });
+					new object[] { 102, 1, 0, 2, "Sealed Vault", "", 8, 2, 0, 1 } },
+					new object[] { new object[] { 7007, "Ren", 1, 0, 35, 10004, 550001, 30, "" } });
 				run.Server.Api.AnswerNext("/quiz/quest/show", quests);
 				run.Server.Api.AnswerNext("/quiz/quest/show", quests);
 				MapScene map = OpenMap(run);
@@ -241,6 +243,8 @@ namespace LandeLor.Tests
 				Assert.Equal("QuestScene", Play.Field<string>(map, "m_next_scene"));
 				Assert.Equal("/quiz/quest/start", run.Commands.Last());
 				Assert.Equal(102, Singleton<BelratorGlobal>.Instance.QuestData.QuestInfo.QuestId);
+				// It goes with the helper offered.
+				Assert.Equal(7007, Singleton<BelratorGlobal>.Instance.QuestData.HelperUserID);
 			}
 		}
 

@@ -59,6 +59,9 @@ namespace LandeLor.Net
 
 			public List<QuestInfo> QuestInfoLst = new List<QuestInfo>();
 
+			/// <summary>The helpers offered for the area's quests.</summary>
+			public List<HelperInfo> HelperInfoLst = new List<HelperInfo>();
+
 			public override void SetPostMessageUnpack(Dictionary<object, object> objs)
 			{
 				ResponseBase.PostMessageUnpacker unpacker = new ResponseBase.PostMessageUnpacker(objs);
@@ -86,6 +89,25 @@ namespace LandeLor.Net
 						questUnpacker.Get<long>(ref quest.QuestRemainTime);
 						questUnpacker.Get<long>(ref quest.OpenKeyType);
 						QuestInfoLst.Add(quest);
+					}
+				}
+				Dictionary<object, object> helperList = null;
+				if (unpacker.Get<Dictionary<object, object>>(ref helperList))
+				{
+					for (long i = 0; i < helperList.Count; i++)
+					{
+						HelperInfo helper = new HelperInfo();
+						ResponseBase.PostMessageUnpacker helperUnpacker = new ResponseBase.PostMessageUnpacker(helperList[i] as Dictionary<object, object>);
+						helperUnpacker.Get<long>(ref helper.UserId);
+						helperUnpacker.Get<string>(ref helper.UserName);
+						helperUnpacker.Get<long>(ref helper.DispOrder);
+						helperUnpacker.Get<long>(ref helper.FollowKind);
+						helperUnpacker.Get<long>(ref helper.UserLevel);
+						helperUnpacker.Get<long>(ref helper.MonsterId);
+						helperUnpacker.Get<long>(ref helper.MonsterUniqueId);
+						helperUnpacker.Get<long>(ref helper.MonsterLevel);
+						helperUnpacker.Get<string>(ref helper.SelfIntroduction);
+						HelperInfoLst.Add(helper);
 					}
 				}
 				this.ExtraData(unpacker);
