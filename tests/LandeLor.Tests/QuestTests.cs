@@ -85,6 +85,9 @@ namespace LandeLor.Tests
 		[Fact]
 		public void ARightAnswerAttacksWithChainsAWrongOneDoesNotAndEnemiesStrikeOnTheirTurn()
 		{
+			// The first pack holds one question: the next come from the packs asked for after it.
+			Play.Server().Api.AnswerNext("/quiz/quiz_data/quiz_pack4", GameDataTests.Reply(0, new object[] {
+				new object[] { 4009, 5, "Who painted the Mona Lisa?", "Leonardo da Vinci", "Michelangelo", "Raphael", "Donatello", 1, 88, 1 } }));
 			QuestScene scene = UntilQuestion();
 			QuestDataManager.QuizData quiz = (QuestDataManager.QuizData)Play.Field<LuaInterface.Lua>(scene, "m_lua")["gQuizData"];
 			Assert.Equal(quiz.Question, scene.GetQuestionUI().GetText());
@@ -125,6 +128,7 @@ namespace LandeLor.Tests
 			Assert.True(Play.Until(() => scene.StepName == "answer"));
 			Answer(scene, scene.GetCurrentQuizCorrectNo() - 1);
 			Assert.True(Play.Until(() => scene.WaveIndex == 1));
+			Assert.True(Play.Server().Api.Requests.Count(r => r.Key == "/quiz/quiz_data/quiz_pack4") >= 2);
 		}
 
 		[Fact]
