@@ -197,6 +197,8 @@ namespace LandeLor.Tests
 			GameRun.TapButton(Play.Field<clQGuiButton>(Wipe(scene), "m_btn_01"));
 			Assert.True(Play.Until(() => scene.StepName == "gameover"));
 			Assert.True(GameRun.Running(scene.GetGameOverUI()));
+			// The question goes with the battle.
+			Assert.True(Play.Until(() => !scene.GetQuestionUI().IsOn() && !scene.GetAnswerUI().IsOn()));
 			Assert.Equal(0, scene.GetPartyMember(0).HP);
 		}
 
