@@ -207,7 +207,9 @@ namespace LandeLor.Game
 			}
 			else
 			{
-				// The dungeon's best run, which the battle's rating compares against.
+				// The dungeon's best run, which the battle's rating compares against; its name heads
+				// the rating and the rewards.
+				quest.QuestName = quest.AreaName = MessageManager.Instance.GetMessage(BANK, "inf_title");
 				quest.EndlessDungeonInfo = quest.NewEndlessDungeonInfoData();
 				quest.EndlessDungeonInfo.ClearWave = m_info.Count;
 				quest.EndlessDungeonInfo.ClearTurn = m_info.ClearTurn;
