@@ -97,6 +97,9 @@ namespace LandeLor.Game
 			if( LanbeTix.Singleton<BelratorGlobal>.Instance.CreateMainMenu() ) {
 				this.m_func_enum = this.LoadMainMenuInSubScene();
 			}
+			else {
+				LanbeTix.Singleton<BelratorGlobal>.Instance.SetMainMenuEnableTouchCheck( true );
+			}
 
             this.m_bg = LanbeTix.Singleton<BelratorGlobal>.Instance.BackGround;
 		}
@@ -206,6 +209,7 @@ namespace LandeLor.Game
 			{
 				GetPopupWindow2().Out();
 			}
+			this.m_qgui_caption.Out();
 			return is_end;
 		}
 
@@ -277,6 +281,14 @@ namespace LandeLor.Game
 
 
             string type = parse[0];
+            if (type.IndexOf("FORUM") >= 0)
+            {
+                // 掲示板: the link after the comma goes to the Lua forum transition.
+                GetLuaFunction("ForumTransition").Call(msg.Substring(msg.IndexOf(',') + 1));
+                GameManager.Instance.DestroyWebView();
+                GameManager.Instance.CreateWebView(CallbackWebView);
+                return;
+            }
             long   id   = long.Parse(parse[1]);
                 
             Debug.Log("type : " + type + " id[" + id + "]");
