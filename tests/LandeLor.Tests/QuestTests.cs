@@ -91,6 +91,9 @@ namespace LandeLor.Tests
 		[Fact]
 		public void ARightAnswerAttacksWithChainsAWrongOneDoesNotAndEnemiesStrikeOnTheirTurn()
 		{
+			// The first pack holds one question: the next come from the packs asked for after it.
+			Play.Server().Api.AnswerNext("/quiz/quiz_data/quiz_pack4", GameDataTests.Reply(0, new object[] {
+				new object[] { 4009, 5, "Who painted the Mona Lisa?", "Leonardo da Vinci", "Michelangelo", "Raphael", "Donatello", 1, 88, 1 } }));
 			QuestScene scene = UntilQuestion();
 			QuestDataManager.QuizData quiz = (QuestDataManager.QuizData)Play.Field<LuaInterface.Lua>(scene, "m_lua")["gQuizData"];
 			Assert.Equal(quiz.Question, Question(scene));
@@ -131,6 +134,7 @@ namespace LandeLor.Tests
 			Assert.True(Play.Until(() => scene.StepName == "answer"));
 			Answer(scene, scene.GetCurrentQuizCorrectNo() - 1);
 			Assert.True(Play.Until(() => scene.WaveIndex == 1));
+			Assert.True(Play.Server().Api.Requests.Count(r => r.Key == "/quiz/quiz_data/quiz_pack4") >= 2);
 		}
 
 		[Fact]
@@ -201,6 +205,8 @@ namespace LandeLor.Tests
 			GameRun.TapButton(Play.Field<clQGuiButton>(Wipe(scene), "m_btn_01"));
 			Assert.True(Play.Until(() => scene.StepName == "gameover"));
 			Assert.True(GameRun.Running(scene.GetGameOverUI()));
+			// The question goes with the battle.
+			Assert.True(Play.Until(() => !scene.GetQuestionUI().IsOn() && !scene.GetAnswerUI().IsOn()));
 			Assert.Equal(0, scene.GetPartyMember(0).HP);
 		}
 
@@ -208,6 +214,7 @@ namespace LandeLor.Tests
 		public void AQuestWonSendsItsResult()
 		{
 			QuestScene scene = UntilQuestion();
+			float asked = Time.time;
 			while (scene.StepName == "answer")
 			{
 				Answer(scene, scene.GetCurrentQuizCorrectNo() - 1);
@@ -229,6 +236,9 @@ namespace LandeLor.Tests
 			Assert.True(four.Count >= 3);
 			Assert.Equal(four.Count, Convert.ToInt64(sent[12]));
 			Assert.Equal(answered, sent.Skip(13).Take(6).Sum(Convert.ToInt64));
+			// The turns (one a question) and the time (in hundredths) count from the quest's start.
+			Assert.Equal(answered, Convert.ToInt64(sent[5]));
+			Assert.InRange(Convert.ToInt64(sent[6]), 100, (Time.time - asked + 2) * 100);
 		}
 
 		[Fact]
