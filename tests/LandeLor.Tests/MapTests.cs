@@ -127,7 +127,7 @@ namespace LandeLor.Tests
 			using (GameRun run = new GameRun())
 			{
 				object[] maps = { new object[] { 1, "Kingdom", 2 } };
-				object[] banners = { new object[] { 2, "summon", 5, 0, 0, 2 }, new object[] { 1, "shop", 0, 0, 0, 1 } };
+				object[] banners = { new object[] { 2, "summon", 2, 0, 0, 2 }, new object[] { 1, "shop", 0, 0, 0, 1 } };
 				run.Server.Api.AnswerNext("/quiz/quest/map", GameDataTests.Reply(0, maps, 1, GameDataTests.Areas(3, 3, 3, 3, 3, 2, 1), 0, 0, banners, new object[0],
 					0, 0, 0, new object[0], 0, new object[0], new object[0], 0, 0, 0, 0, 0, 0, 0));
 				MapScene map = OpenMap(run);
@@ -136,7 +136,7 @@ namespace LandeLor.Tests
 				Assert.Equal(0, banners2.ListIndex);
 				Assert.Equal("shop", Play.Field<List<QuestMap.Response.BannerInfo>>(banners2, "m_BunnerInfo")[0].Type);
 
-				// The right arrow turns to the next banner; a tap on it leads to the summon scene.
+				// The right arrow turns to the next banner; a tap on it leads to the top of its summon (2).
 				GameRun.UntilOn(() => Play.Field<clQGuiBase>(board, "m_yaji_right"));
 				GameRun.TapButton(Play.Field<clQGuiBase>(board, "m_yaji_right"));
 				Assert.True(Play.Until(() => banners2.ListIndex == 1 && Play.Field<emPhase>(banners2, "m_phase") == emPhase.ON_00, 120));
@@ -144,6 +144,9 @@ namespace LandeLor.Tests
 				Assert.True(Play.Until(() => Play.Field<string>(map, "m_next_scene") != null, 120));
 				Assert.Equal("SummonScene", Play.Field<string>(map, "m_next_scene"));
 				Assert.Equal(-1, map.SelectedArea);
+				Assert.True(run.UntilScene("SummonScene", 900));
+				GameRun.UntilOn(() => Play.Field<clQGuiBase>(run.Scene, "m_top"), 900);
+				Assert.Equal(2L, OverTheMapTests.Sent(run, "/quiz/gacha/detail")[0]);
 			}
 		}
 

@@ -138,10 +138,19 @@ namespace LandeLor.Game
 				yield return null;
 			}
 			permitBtnTouch = true;
+			// A summon banner (the map's, or My Menu's GACHA: BunnerData type 2) opens that summon's top.
+			BelratorGlobal.BunnerAccessData banner = GetGlobal().BunnerData;
+			int opened = -1;
+			if (banner._type == 2)
+			{
+				opened = m_gachas.FindIndex(g => g.Id == banner._id);
+				banner._type = 0;
+			}
 			while (true)
 			{
 				// The list: a banner opens its summon's top; back leaves for the map.
-				m_tapped = -1;
+				m_tapped = opened;
+				opened = -1;
 				m_back = false;
 				while (m_tapped < 0 && !m_back)
 				{
