@@ -60,11 +60,24 @@ namespace LandeLor.Tests
 				Assert.True(map.response_.MessageNum > 0);
 				Assert.Equal(map.response_.MessageNum, Singleton<BelratorGlobal>.Instance.m_new_official_mes_num);
 				Assert.Equal(map.response_.InformationPageNumber, Singleton<BelratorGlobal>.Instance.m_login_info_page_no);
+				// The count shows on the bottom menu's My Menu button.
+				clQGuiBase badge = Play.Field<clQGuiBase>(Play.Field<List<clQGuiMenuButton>>(Singleton<BelratorGlobal>.Instance.MainMenu, "m_menu_button_list")[4], "of_num");
+				ImageView digit = (ImageView)Play.Field<Layout>(badge, "layout").FindViewByExId("sw_num_num_1");
+				Assert.True(digit.enabled);
+				Assert.Equal("main_num_" + map.response_.MessageNum.ToString("D2"), digit.UVData.name);
 
 				// Support is a local scene over the board, which goes out.
 				Press(menu, clQGuiMyMenu.BTN_SUPPORT);
 				Local<SupportScene>(menu);
 				Assert.True(Play.Until(() => GameRun.Panel(menu, "m_gui").IsOff()));
+				menu.ReleaseLocalScene();
+				GameRun.UntilOn(() => GameRun.Panel(menu, "m_gui"));
+
+				// The forum button: the player's own forum page in the web view, under the caption.
+				Press(menu, clQGuiMyMenu.BTN_FORUM);
+				Local<UserForumScene>(menu);
+				Assert.EndsWith("'s forum", GameRun.Shows(() => Singleton<BelratorGlobal>.Instance.Caption, "sw_midasi_midasil"));
+				Assert.Equal(AppEnvAlt.ForumBaseUrl + Singleton<BelratorGlobal>.Instance.PlayerInfo.m_user_id + ".html", Play.Field<WWW>(WebView(), "m_page").url);
 				menu.ReleaseLocalScene();
 				GameRun.UntilOn(() => GameRun.Panel(menu, "m_gui"));
 
@@ -83,6 +96,7 @@ namespace LandeLor.Tests
 		[InlineData("EVENT,12", "MapScene", 3, 12)]
 		[InlineData("GACHA,7", "SummonScene", 2, 7)]
 		[InlineData("NEWS,3", null, 0, 0)]
+		[InlineData("FORUM,http://127.0.0.1/forum", null, 0, 0)]
 		public void TheInformationPagesMessagesGoWhereTheyName(string message, string next, int type, long id)
 		{
 			using (GameRun run = new GameRun())
@@ -187,10 +201,10 @@ namespace LandeLor.Tests
 			return status;
 		}
 
-		// A status/show reply of a player whom the player follows and blocks.
+		// A status/show reply of a player whom the player follows and blocks, led by monster 10003.
 		private static byte[] FollowedAndBlocked()
 		{
-			object[] values = { 0L, "Mia", 12L, "Hi", "LDL5151", 1L, 1L, 10001L, 5L, 420L, 135L };
+			object[] values = { 0L, "Mia", 12L, "Hi", "LDL5151", 1L, 1L, 10003L, 5L, 420L, 135L };
 			Dictionary<object, object> reply = new Dictionary<object, object>();
 			for (int i = 0; i < values.Length; i++)
 			{
@@ -225,10 +239,8 @@ namespace LandeLor.Tests
 				Assert.Equal("You unblocked Mia. /quiz/user_forum/unblock", Toggle(run, GameRun.Panel(gui, "m_blockButton")));
 				Assert.Equal(51L, Singleton<BelratorGlobal>.Instance.InStatusSceneInfo.UserId);
 
-				// The forum: the player's forum page in place of the profile, under their name. The
-				// profile's menu hides its forum button on another player's page (SelectStatusType(0)),
-				// so the delegate the profile gives it runs as the button's end of press runs it.
-				Play.Field<InputDelegate>(gui, "m_comDelegate").AnimeEndFunc();
+				// The forum button: the player's forum page in place of the profile, under their name.
+				GameRun.TapButton(GameRun.Panel(gui, "m_comButton"));
 				Local<UserForumScene>(menu);
 				Assert.Equal("Ren's forum", GameRun.Shows(() => Singleton<BelratorGlobal>.Instance.Caption, "sw_midasi_midasil"));
 				Assert.True(GameManager.Instance.IsVisiblityWebView());
@@ -306,6 +318,8 @@ namespace LandeLor.Tests
 				Assert.True(Play.Until(() => run.Scene is MyMenuScene && run.Scene != menu, 900));
 				Local<SerialCodeScene>((MyMenuScene)run.Scene);
 				Assert.Equal(0, Singleton<BelratorGlobal>.Instance.BunnerData._type);
+				// The old board went with its scene.
+				Assert.False(GameRun.Running(GameRun.Panel(menu, "m_gui")));
 			}
 		}
 

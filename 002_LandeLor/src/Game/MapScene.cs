@@ -222,12 +222,11 @@ namespace LandeLor.Game
 				return false;
 			}
 			menu.In();
-			clPlayerInfo player = Singleton<BelratorGlobal>.Instance.PlayerInfo;
-			menu.ChangeLevel( player.Level );
-			menu.ChangeGemNum( player.Jems );
-			menu.ChangeCoinNum( player.Coin );
+			Singleton<BelratorGlobal>.Instance.SetMainMenuEnableTouchCheck( true );
+			Singleton<BelratorGlobal>.Instance.UpdateMainMenu();
 			QuestMap.Response reply = m_proto.response_;
 			m_root.SetGiftNum( (int)reply.GiftNum );
+			menu.SetMyMenuMessageNum( (int)reply.MessageNum );
 			m_root.SetMissionNum( (int)reply.IncompleteMissionNum );
 			m_root.SetNoUseEventBtn( reply.Event == 0 );
 			// The event button opens the running event's top, of the kind the reply names.
