@@ -240,14 +240,14 @@ namespace LandeLor.Tests
 			}
 		}
 
-		// The GWC top over the map, as the map opens a local scene by name.
+		// The GWC top over the map, as the map's tournament button opens it while the cup runs
+		// (the reply's Tournament 2).
 		private static GWCScene OpenGWC(GameRun run)
 		{
-			MapScene map = OpenMap(run);
-			Assert.True(map.OpenLocalScene("GWCScene"));
-			GWCScene gwc = (GWCScene)Play.Field<LocalSceneList>(map, "m_local_scene").Current;
-			GameRun.UntilOn(() => GameRun.Panel(gwc, "m_top"), 900);
-			return gwc;
+			object[] maps = { new object[] { 1, "Kingdom", 2 } };
+			run.Server.Api.AnswerNext("/quiz/quest/map", GameDataTests.Reply(0, maps, 1, GameDataTests.Areas(3, 3, 3, 3, 3, 2, 1), 0, 2, new object[0], new object[0],
+				0, 0, 0, new object[0], 0, new object[0], new object[0], 0, 0, 0, 0, 0, 3, 0));
+			return OpenFromMap<GWCScene>(run, "m_arena_btn", "m_top");
 		}
 
 		[Fact]
@@ -329,7 +329,7 @@ namespace LandeLor.Tests
 		}
 
 		[Fact]
-		public void TheCupsEntryShowsTheLeagueRankAndPlaceRewardsAndThePodiumCount()
+		public void TheCupsEntryShowsTheLeagueRankAndPlaceRewardsItsRankingAndThePodiumCount()
 		{
 			using (GameRun run = new GameRun())
 			{
@@ -346,7 +346,24 @@ namespace LandeLor.Tests
 				Assert.Equal("Gem x2", ((TextView)Play.Field<Layout>(places[2], "layout").Root.FindViewById("coin_num")).Text);
 				Assert.Equal("10", Text(GameRun.Panel(entry, "m_Decide"), "sw_mp_mp_num"));
 
+				// The second button: the cup's ranking (gwc/rank), the player's own row marked.
+				Singleton<BelratorGlobal>.Instance.PlayerInfo.m_user_id = 53;
 				GameRun.TapButton(GameRun.Panel(entry, "m_Change"));
+				clQGuiTournamentRanking ranking = null;
+				GameRun.UntilOn(() => ranking = (clQGuiTournamentRanking)GameRun.Panel(gwc, "m_tour_rank"));
+				Assert.Equal(1L, Sent(run, "/quiz/gwc/rank")[1]);
+				List<clQGuiTournamentRankingObjectBase> rows = Play.Field<List<clQGuiTournamentRankingObjectBase>>(ranking, "m_List");
+				Assert.Equal(5, rows.Count);
+				Assert.True(rows.All(row => Play.Field<Layout>(row, "layout").Root.IsVisible));
+				Assert.Equal("Kai", Text(rows[2], "sw_tour_player_a_p_name"));
+				Assert.Equal("5020", Text(rows[2], "sw_tour_player_a_time_num"));
+				Assert.Equal("tour_rank_base00_s", ((ImageView)Play.Field<Layout>(rows[2], "layout").Root.FindViewById("base")).UVData.name);
+				Assert.Equal("tour_rank_base01_s", ((ImageView)Play.Field<Layout>(rows[0], "layout").Root.FindViewById("base")).UVData.name);
+				clQGuiBase keep = Play.Field<clQGuiBase>(rows[2], "m_RankKeep");
+				Assert.Equal("tour_ranking_03", ((ImageView)Play.Field<Layout>(keep, "layout").FindViewByExId("tour_sanka_rank_pic_pic")).UVData.name);
+
+				// Its button: the podium count over it.
+				GameRun.TapButton(GameRun.Panel(ranking, "m_Decide"));
 				clQGuiBase win = null;
 				GameRun.UntilOn(() => win = GameRun.Panel(gwc, "m_win"));
 				Layout podium = Play.Field<Layout>(win, "layout");
@@ -354,6 +371,9 @@ namespace LandeLor.Tests
 				GameRun.TapButton(GameRun.Panel(win, "m_Button"));
 				Assert.True(Play.Until(() => GameRun.Panel(gwc, "m_win") == null, 120));
 				Assert.False(GameRun.Running(win));
+				gwc.PushBackKey();
+				Assert.Null(GameRun.Panel(gwc, "m_tour_rank"));
+				Assert.False(GameRun.Running(ranking));
 				gwc.PushBackKey();
 				Assert.Null(GameRun.Panel(gwc, "m_tour"));
 				Assert.Null(Play.Field<string>(run.Scene, "m_next_scene"));

@@ -5,13 +5,15 @@ using LandeLor.Core;
 namespace LandeLor.Game
 {
 	/// <summary>
-	/// The GWC event's top, opened from the map's event button while the GWC runs: gwc/show
+	/// The GWC event's top, opened from the map's tournament button while the cup runs (the map
+	/// reply's Tournament 2) or from a "gwc" banner: gwc/show
 	/// (through GWCData) gives the time left, the player's title and points, the total rank (a
 	/// dash with none yet), the magic power a battle costs and the banner. Decide opens the cup's
 	/// entry (the tournament top: the player's league rank, points and points to the next rank,
 	/// the magic power a battle costs and the rewards for places 1 to 3), whose Decide starts a
-	/// GWC battle (quest 0 in the GWC) and whose placings button shows how often the player has
-	/// finished first, second and third (the podium count); Rules opens the rules pop-up (its tabs: the rewards for points
+	/// GWC battle (quest 0 in the GWC) and whose second button shows the cup's ranking
+	/// (clQGuiTournamentRanking), whose button shows how often the player has finished first,
+	/// second and third (the podium count); Rules opens the rules pop-up (its tabs: the rewards for points
 	/// reached and for rank bands); Ranking the ranking (gwc/rank through GWCRankingData, a page of
 	/// ten: Top, My rank and the arrows move it; an empty ranking says so); Past rank the past
 	/// rankings (PastRankingScene, with the cup's past results). The back key closes a
@@ -34,6 +36,7 @@ namespace LandeLor.Game
 		private clQGuiEventRank m_rank;
 		private clQGuiTournamentTop m_tour;
 		private clQGuiTournamentWinNum m_win;
+		private clQGuiTournamentRanking m_tour_rank;
 
 		/// <summary>The tournament top's look: the cup's league rank (1: the arena's class).</summary>
 		private const int MODE_CUP = 0;
@@ -100,6 +103,10 @@ namespace LandeLor.Game
 			{
 				CloseWinNum();
 			}
+			else if (m_tour_rank != null)
+			{
+				CloseTourRanking();
+			}
 			else if (m_rule != null || m_rank != null || m_tour != null)
 			{
 				ClosePopUp();
@@ -134,6 +141,7 @@ namespace LandeLor.Game
 				m_rank = null;
 			}
 			CloseWinNum();
+			CloseTourRanking();
 			if (m_tour != null)
 			{
 				m_tour.Delete();
@@ -142,6 +150,15 @@ namespace LandeLor.Game
 			m_async_func = null;
 			// The pop-ups reach over the bottom menu, which takes no touches while one is up.
 			Singleton<BelratorGlobal>.Instance.SetMainMenuEnableTouchCheck(true);
+		}
+
+		private void CloseTourRanking()
+		{
+			if (m_tour_rank != null)
+			{
+				m_tour_rank.Delete();
+				m_tour_rank = null;
+			}
 		}
 
 		private void CloseWinNum()
@@ -155,8 +172,9 @@ namespace LandeLor.Game
 
 		/// <summary>
 		/// The cup's entry: the league rank and points, the place rewards (a monster as its icon,
-		/// else the item with its count). Decide starts the battle; placings opens the podium count
-		/// over it, its button closes it.
+		/// else the item with its count). Decide starts the battle; the second button (btn_nyusho)
+		/// opens the cup's ranking over it, whose button opens the podium count, whose button
+		/// closes it.
 		/// </summary>
 		private IEnumerator OpenTournament()
 		{
@@ -197,7 +215,7 @@ namespace LandeLor.Game
 			m_tour.In();
 			while (true)
 			{
-				if (m_win == null && m_tour.IsPushDecide())
+				if (m_tour_rank == null && m_tour.IsPushDecide())
 				{
 					// Quest 0 in the GWC: its request sends gwc/start with the current party; the
 					// battle the server set up goes to the quest scene.
@@ -215,9 +233,17 @@ namespace LandeLor.Game
 						yield break;
 					}
 				}
-				if (m_win == null && m_tour.IsPushChange())
+				if (m_tour_rank == null && m_tour.IsPushChange())
 				{
-					m_win = new clQGuiTournamentWinNum();
+					IEnumerator ranking = OpenTourRanking();
+					while (ranking.MoveNext())
+					{
+						yield return null;
+					}
+				}
+				else if (m_tour_rank != null && m_win == null && m_tour_rank.IsPushDecide())
+				{
+					m_win = new clQGuiTournamentWinNum(LanbeTix.Gfx.PostRenderManager.emGuiLayer.POPUP5);
 					m_win.Load();
 					while (!m_win.IsReady())
 					{
@@ -234,6 +260,59 @@ namespace LandeLor.Game
 				}
 				yield return null;
 			}
+		}
+
+		/// <summary>
+		/// The tournament ranking pop-up over the cup's entry: a row a player of the cup's ranking
+		/// (gwc/rank from rank 1): rank, name, level, monster, turns and answer time, the player's
+		/// own row marked and scrolled to.
+		/// </summary>
+		private IEnumerator OpenTourRanking()
+		{
+			m_tour_rank = new clQGuiTournamentRanking(LanbeTix.Gfx.PostRenderManager.emGuiLayer.POPUP4);
+			m_tour_rank.Load();
+			GWCRankingData ranking = m_data.RequestRankingData(RANKING_TYPE, 1);
+			int status;
+			while ((status = ranking.Wait()) == 0 || !m_tour_rank.IsReady())
+			{
+				yield return null;
+			}
+			m_tour_rank.SetSituation(0);
+			long me = Singleton<BelratorGlobal>.Instance.PlayerInfo.m_user_id;
+			int mine = -1;
+			System.Collections.Generic.List<clQGuiTournamentRankingObjectA> rows = new System.Collections.Generic.List<clQGuiTournamentRankingObjectA>();
+			for (long rank = 1; status > 0 && rank <= PAGE && rank <= ranking.RankingDataNum; rank++)
+			{
+				GWCRankingData.RankingNode node = ranking.GetRankingData(rank);
+				if (node == null || !node.HasData)
+				{
+					continue;
+				}
+				clQGuiTournamentRankingObjectA row = new clQGuiTournamentRankingObjectA();
+				m_tour_rank.AddRankingObject(row);
+				while (!row.IsReady())
+				{
+					yield return null;
+				}
+				row.SetRank((int)node.Rank);
+				// The reply holds no earlier rank: each row shows its rank as kept.
+				row.SetRankTransition(3);
+				row.SetPlayerInfo(node.Level.ToString(), node.UserName);
+				row.SetCharaTextureById((int)node.MonsterId);
+				row.SetTurnNum((int)node.Turn);
+				row.SetTimeNum(node.AnswerTime.ToString());
+				row.SetBaseType(node.UserId == me ? 0 : 1);
+				if (node.UserId == me)
+				{
+					mine = rows.Count;
+				}
+				rows.Add(row);
+			}
+			// The list places the rows that have loaded as it is polled.
+			m_tour_rank.IsReady();
+			m_tour_rank.In();
+			rows.ForEach(row => row.PlayRankTransition());
+			m_tour_rank.SetScrollPos(mine);
 		}
 
 		/// <summary>
