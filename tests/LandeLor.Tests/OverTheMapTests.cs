@@ -29,7 +29,7 @@ namespace LandeLor.Tests
 		}
 
 		// The map's side button of that field tapped: the local scene it opens, once its panel is on.
-		private static T OpenFromMap<T>(GameRun run, string button, string panel) where T : LocalSceneBase
+		internal static T OpenFromMap<T>(GameRun run, string button, string panel) where T : LocalSceneBase
 		{
 			MapScene map = OpenMap(run);
 			GameRun.TapButton(GameRun.Panel(Play.Field<clQGuiBase>(map, "m_root"), button));

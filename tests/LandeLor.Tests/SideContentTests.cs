@@ -140,11 +140,15 @@ namespace LandeLor.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				EventTopScene.Kind = EventTopScene.KIND_ENDLESS_DUNGEON;
-				EventTopScene.QuestId = 6005;
-				EventTopScene dungeon = Open<EventTopScene>(run);
-				clQGuiInfiniteTop top = null;
-				GameRun.UntilOn(() => top = (clQGuiInfiniteTop)GameRun.Panel(dungeon, "m_top"), 900);
+				// The map's event button, while the dungeon runs (the reply's Event 2) with its banner on quest 6005.
+				EventTopScene.QuestId = 0;
+				object[] maps = { new object[] { 1, "Kingdom", 2 } };
+				object[] banners = { new object[] { 1, "event", 6005, 0, 0, 1 } };
+				run.Server.Api.AnswerNext("/quiz/quest/map", GameDataTests.Reply(0, maps, 1, GameDataTests.Areas(3, 3, 3, 3, 3, 2, 1), EventTopScene.KIND_ENDLESS_DUNGEON, 1, banners, new object[0],
+					0, 0, 0, new object[0], 0, new object[0], new object[0], 0, 0, 0, 0, 0, 3, 0));
+				EventTopScene dungeon = OverTheMapTests.OpenFromMap<EventTopScene>(run, "m_event_btn", "m_top");
+				clQGuiInfiniteTop top = (clQGuiInfiniteTop)GameRun.Panel(dungeon, "m_top");
+				Assert.Equal(6005L, OverTheMapTests.Sent(run, "/quiz/event/inf_dngn_show")[0]);
 				Assert.Equal("The Endless Dungeon", Text(top, "sw_evtop_02_title_txt"));
 				Assert.Equal("3 days left", Text(top, "sw_evtop_02_txt_02"));
 				Assert.Equal("7", Text(top, "sw_evtop_02_txt_03_num"));
@@ -154,6 +158,7 @@ namespace LandeLor.Tests
 
 				GameRun.TapButton(GameRun.Panel(top, "m_Challenge"));
 				Assert.True(Play.Until(() => Play.Field<string>(run.Scene, "m_next_scene") == "QuestScene"));
+				Assert.Equal(6005L, OverTheMapTests.Sent(run, "/quiz/quest/start")[0]);
 				// The dungeon's best run goes with the quest: 7 waves in 42 turns and 615 seconds.
 				QuestData.EndlessDungeonInfoData best = Singleton<BelratorGlobal>.Instance.QuestData.EndlessDungeonInfo;
 				Assert.Equal(new long[] { 7, 42, 615, 17 }, new[] { best.ClearWave, best.ClearTurn, best.ClearTime, best.TotalRank });

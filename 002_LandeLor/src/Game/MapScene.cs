@@ -357,6 +357,16 @@ namespace LandeLor.Game
 			return true;
 		}
 
+		/// <summary>The running event's quest: the sub id of its banner (0 while none shows).</summary>
+		public long EventQuestId
+		{
+			get
+			{
+				QuestMap.Response.BannerInfo banner = m_proto.response_.BannerList.Find( b => b.Type == "event" );
+				return ( banner == null ) ? 0 : banner.SubId;
+			}
+		}
+
 		/// <summary>Opens the running event's top for that event quest (an event banner's sub id).</summary>
 		public bool OpenEvent( long questId )
 		{
