@@ -100,6 +100,11 @@ namespace LandeLor.Tests
 				GameRun.TapButton(top.Buttons[0]);
 				Assert.Equal("Grove Titan", Revealed(scene));
 				Assert.Equal(25, Singleton<BelratorGlobal>.Instance.PlayerInfo.Jems);
+
+				// The caption's back leaves the top for the list.
+				Assert.True(Play.Until(() => Play.Field<bool>(scene, "permitBtnTouch")));
+				GameRun.Tap(70, 50);
+				Assert.True(Play.Until(() => Play.Field<clQGuiSummonMain>(scene, "m_top") == null && On(Play.Field<clQGuiSummonMenu>(scene, "m_menu")), 600));
 			}
 		}
 
