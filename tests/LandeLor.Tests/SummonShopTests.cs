@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using LanbeTix;
@@ -75,6 +76,11 @@ namespace LandeLor.Tests
 			using (GameRun run = new GameRun())
 			{
 				SummonScene scene = Open<SummonScene>(run, 2);
+				// Each banner shows the picture of its size: large, medium, small.
+				clQGuiSummonMenu list = null;
+				Func<int, string> picture = i => Play.Field<ImageView>(list.GetButton(i), "m_Picture").UVData?.name;
+				Assert.True(Play.Until(() => (list = Play.Field<clQGuiSummonMenu>(scene, "m_menu")) != null && list.GetButton(2) != null && list.GetButton(2).IsReady() && picture(2) != null, 900));
+				Assert.Equal(new[] { "sum_btn_list_pic_2000", "sum_btn_list_pic_1000", "sum_btn_list_pic_0000" }, Enumerable.Range(0, 3).Select(picture));
 				clQGuiSummonMain top = Top(scene, 0);
 				Assert.IsType<clQGuiSummonMain_00>(top);
 				Assert.Equal(new[] { "/quiz/auth/login", "/quiz/gacha/list", "/quiz/gacha/detail" }, run.Commands);
