@@ -13,7 +13,7 @@ namespace LandeLor.Tests
 	public class MapTests
 	{
 		// A returning player behind the licence check taps start: the map scene, once in.
-		private static MapScene OpenMap(GameRun run)
+		private static MapScene OpenMap(GameRun run, System.Action onEntering = null)
 		{
 			GameRun.SaveReturningPlayer();
 			run.StartBehindTheCheck();
@@ -23,6 +23,7 @@ namespace LandeLor.Tests
 			GameRun.TapButton(Play.Field<clQGuiButton[]>(GameRun.Panel(title, "m_qgui_title"), "m_buttons")[clQGuiTitle.BTN_START]);
 			Assert.True(run.UntilScene("MapScene", 900));
 			MapScene map = (MapScene)run.Scene;
+			onEntering?.Invoke();
 			GameRun.UntilOn(() => Map(map));
 			return map;
 		}
@@ -47,8 +48,14 @@ namespace LandeLor.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				MapScene map = OpenMap(run);
-				Assert.Contains("/quiz/quest/map", run.Commands);
+				// The first reply fails: once the error's OK is pressed, the map is asked for again.
+				run.Server.Api.AnswerNext("/quiz/quest/map", GameRun.CodeOnly(ResponseCode.ERROR_CL_CODE_103));
+				MapScene map = OpenMap(run, () =>
+				{
+					Assert.Equal(GameRun.InApp("SV_RESP_CODE_-103"), run.SessionPopUpShows());
+					GameRun.TapPopUpOk();
+				});
+				Assert.Equal(2, run.Commands.FindAll(c => c == "/quiz/quest/map").Count);
 				Assert.Equal(1, map.MapId);
 				Assert.IsType<clQGuiMap01>(Map(map));
 
@@ -78,16 +85,27 @@ namespace LandeLor.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				// The kingdom with the island's appearance due, then the underground below it.
+				// The kingdom with the island's appearance due, a failed reply, then the underground below it.
 				run.Server.Api.AnswerNext("/quiz/quest/map", GameDataTests.MapReply(1, GameDataTests.Areas(3, 3, 3, 3, 3, 2, 1)));
+				run.Server.Api.AnswerNext("/quiz/quest/map", GameRun.CodeOnly(ResponseCode.ERROR_CL_CODE_103));
 				run.Server.Api.AnswerNext("/quiz/quest/map", GameDataTests.MapReply(2, GameDataTests.Areas(3, 2, 1, 1, 1, 1, 1)));
 				Singleton<clSaveData>.Instance.SetApperIslandDrama(true);
 				MapScene map = OpenMap(run);
 				clQGuiBase root = Play.Field<clQGuiBase>(map, "m_root");
-				Assert.True(Singleton<clSaveData>.Instance.IsMapAnimEnd(BelratorGlobal.MAP_ID_KINGDOM + 1));
+				Assert.True(Play.Until(() => Singleton<clSaveData>.Instance.IsMapAnimEnd(BelratorGlobal.MAP_ID_KINGDOM + 1), 60));
 				Assert.Equal("ANIM_IN", Play.Field<object>(Play.Field<clQGuiBase>(Map(map), "m_island"), "m_phase").ToString());
 				Assert.True(Play.Field<clQGuiBase>(root, "m_arrow_left_btn").nouse);
 				Assert.Equal(BelratorGlobal.MAP_ID_FLOAT_ISLAND, map.NextMap(MapScene.BTN_UP));
+
+				// A failed reply to an arrow: after the error's OK the kingdom stays and answers.
+				GameRun.TapButton(Play.Field<clQGuiBase>(root, "m_arrow_lower_btn"));
+				run.SessionPopUpShows();
+				GameRun.TapPopUpOk();
+				Assert.True(Play.Until(() => Play.Field<clQGuiBase>(map, "m_container").GetEnableTouchCheckState()));
+				GameRun.TapButton(Area(map, 5));
+				Assert.True(Play.Until(() => map.SelectedArea == 5 && map.Quests != null, 300));
+				Assert.Equal(1, map.MapId);
+				map.CloseQuests();
 
 				GameRun.TapButton(Play.Field<clQGuiBase>(root, "m_arrow_lower_btn"));
 				Assert.True(Play.Until(() => map.MapId == 2, 300));
@@ -95,7 +113,7 @@ namespace LandeLor.Tests
 				clQGuiBase container = Play.Field<clQGuiBase>(map, "m_container");
 				Assert.Same(Map(map), Play.Field<clQGuiBase>(container, "m_now_map"));
 				Assert.Null(Play.Field<clQGuiBase>(container, "m_next_map"));
-				Assert.Equal(2, run.Commands.FindAll(c => c == "/quiz/quest/map").Count);
+				Assert.Equal(3, run.Commands.FindAll(c => c == "/quiz/quest/map").Count);
 				Assert.True(Area(map, 2).IsLocked);
 				// Below the underground there is nothing; back up leads to the kingdom.
 				Assert.True(Play.Field<clQGuiBase>(root, "m_arrow_lower_btn").nouse);
@@ -160,6 +178,13 @@ namespace LandeLor.Tests
 				GameRun.TapButton(Play.Field<List<clQGuiMenuButton>>(menu, "m_menu_button_list")[0]);
 				Assert.True(Play.Until(() => Play.Field<string>(map, "m_next_scene") != null, 120));
 				Assert.Equal("MapScene", Play.Field<string>(map, "m_next_scene"));
+				// On the map it opened, the menu answers again.
+				Assert.True(Play.Until(() => run.Scene != map && run.Scene is MapScene, 300));
+				map = (MapScene)run.Scene;
+				GameRun.UntilOn(() => Map(map));
+				GameRun.UntilOn(() => Play.Field<List<clQGuiMenuButton>>(menu, "m_menu_button_list")[0]);
+				GameRun.TapButton(Play.Field<List<clQGuiMenuButton>>(menu, "m_menu_button_list")[0]);
+				Assert.True(Play.Until(() => Play.Field<string>(map, "m_next_scene") != null, 120));
 			}
 		}
 
@@ -249,12 +274,16 @@ namespace LandeLor.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				run.Server.Api.AnswerNext("/quiz/quest/map", GameDataTests.MapReply(4, GameDataTests.Areas(3, 3, 3, 3, 3, 2, 1)));
+				// The tornado's clearing has played; area 6 cleared makes the castle's due.
+				run.Server.Api.AnswerNext("/quiz/quest/map", GameDataTests.MapReply(4, GameDataTests.Areas(3, 3, 3, 3, 3, 3, 1)));
+				Singleton<clSaveData>.Instance.SetMapAnimEnd(BelratorGlobal.MAP_ANIM_ID_04_00);
 				MapScene map = OpenMap(run);
 				Assert.IsType<clQGuiMap04>(Map(map));
-				// The tornado's clearing (area 5 cleared) is due and played; the castle's is not.
-				Assert.True(Singleton<clSaveData>.Instance.IsMapAnimEnd(BelratorGlobal.MAP_ANIM_ID_04_00));
-				Assert.False(Singleton<clSaveData>.Instance.IsMapAnimEnd(BelratorGlobal.MAP_ANIM_ID_04_01));
+				// Once the castle has come in, its unlock clip (go_00_01) plays and is marked played.
+				clQGuiBase castle = Play.Field<clQGuiBase>(Map(map), "m_castle");
+				Assert.True(Play.Until(() => Play.Field<emPhase>(castle, "m_phase") == emPhase.ANIM_GO, 120));
+				Assert.True(Play.Field<Layout>(castle, "layout").Root.CheckAnimation());
+				Assert.True(Singleton<clSaveData>.Instance.IsMapAnimEnd(BelratorGlobal.MAP_ANIM_ID_04_01));
 				Assert.Equal(BelratorGlobal.MAP_ID_FLOAT_ISLAND, map.NextMap(MapScene.BTN_LEFT));
 				Assert.Equal(0, map.NextMap(MapScene.BTN_RIGHT));
 			}
@@ -269,7 +298,7 @@ namespace LandeLor.Tests
 				MapScene map = OpenMap(run);
 				Assert.IsType<clQGuiMap3b>(Map(map));
 				// Sub map 1's piece plays; the island's barriers (sub map 0) are not asked for.
-				Assert.True(Singleton<clSaveData>.Instance.IsMapAnimEnd(BelratorGlobal.MAP_ANIM_ID_3b_00));
+				Assert.True(Play.Until(() => Singleton<clSaveData>.Instance.IsMapAnimEnd(BelratorGlobal.MAP_ANIM_ID_3b_00), 60));
 				Assert.False(Singleton<clSaveData>.Instance.IsMapAnimEnd(BelratorGlobal.MAP_ANIM_ID_03_00));
 				Assert.Equal("ANIM_IN", Play.Field<object>(Play.Field<clQGuiBase>(Map(map), "m_icon"), "m_phase").ToString());
 				Assert.Equal(7, Play.Field<List<clQGuiCommonArea>>(Map(map), "m_btn_list").Count);

@@ -71,6 +71,12 @@ namespace LandeLor.Tests
 			return Enumerable.Range(0, scene.GetNumEnemys()).Select(i => scene.GetEnemy(i).HP).ToArray();
 		}
 
+		// The party panel's HP bars, in percent.
+		private static float[] DeckHp(QuestScene scene)
+		{
+			return Play.Field<clQGuiBtlCardHpBar[]>(scene.GetDeckUI(), "m_hpBar").Select(b => Play.Field<float>(b, "m_target")).ToArray();
+		}
+
 		private static int PartyHp(QuestScene scene)
 		{
 			return Enumerable.Range(0, scene.GetNumPartyMembers()).Sum(i => scene.GetPartyMember(i).HP);
@@ -85,10 +91,19 @@ namespace LandeLor.Tests
 			Assert.Equal(quiz.Answer, Enumerable.Range(0, 4).Select(i => scene.GetAnswerUI().GetAnswerText(i)));
 			int partyHp = PartyHp(scene);
 
-			// Right: the first members' blows fell the first enemy (380), the others hit the second (420).
+			// Right: the first members' blows fell the first enemy (380), the others hit the second
+			// (420); each blow's damage shows over the enemy hit, whose bar shows the HP left. The
+			// fallen enemy leaves as the turn ends.
 			Answer(scene, scene.GetCurrentQuizCorrectNo() - 1);
 			Assert.Equal(1, scene.ChainNum);
-			Assert.Equal(new[] { 58 }, EnemyHp(scene));
+			Assert.Equal(new[] { 0, 58 }, EnemyHp(scene));
+			Func<Enemy, int[]> shown = e => Play.Field<clQGuiBtlDmgNum[]>(e, "m_damageUI").Where(n => Play.Field<Layout>(n, "layout").Root.enabled).Select(n => n.GetDmgNum()).ToArray();
+			Assert.Equal(new[] { 135, 149, 163 }, shown(scene.GetEnemy(0)));
+			Assert.Equal(new[] { 185, 177 }, shown(scene.GetEnemy(1)));
+			clQGuiBase info = Play.Field<clQGuiBase>(scene.GetEnemy(1), "m_infoUI");
+			GameRun.UntilOn(() => info);
+			Assert.Equal(100f * 58 / 420, Play.Field<float>(Play.Field<clQGuiBase>(info, "m_bar"), "m_target"), 3);
+			Assert.True(Play.Until(() => scene.GetNumEnemys() == 1));
 
 			// Wrong: no blow, the chain is broken; the enemy's turn comes and it strikes.
 			Assert.True(Play.Until(() => scene.StepName == "answer"));
@@ -97,6 +112,9 @@ namespace LandeLor.Tests
 			Assert.Equal(0, scene.ChainNum);
 			Assert.Equal(new[] { 58 }, EnemyHp(scene));
 			Assert.True(PartyHp(scene) < partyHp);
+			// The party panel's bars follow the members' HP.
+			Assert.Equal(Enumerable.Range(0, 5).Select(i => 100f * scene.GetPartyMember(i).HP / scene.GetPartyMember(i).HPMAX), DeckHp(scene));
+			Assert.Contains(DeckHp(scene), p => p < 100f);
 
 			// A time-out is a wrong answer.
 			Assert.True(Play.Until(() => scene.StepName == "answer"));
@@ -146,6 +164,7 @@ namespace LandeLor.Tests
 			}
 			Answer(scene, scene.GetCurrentQuizCorrectNo() % 4);
 			Assert.Equal("continue", scene.StepName);
+			Assert.True(Enumerable.Range(0, 5).All(i => scene.GetDeckUI().IsDead(i) && DeckHp(scene)[i] == 0f));
 			clQGuiBase ask = scene.GetPopupWindowContinue();
 			GameRun.UntilOn(() => ask);
 			Assert.Equal("Your party has fallen. Continue for 5 gems?", Singleton<MessageManager>.Instance.GetMessage("T_Map_Quest", "quest_continue_txt"));
@@ -157,9 +176,12 @@ namespace LandeLor.Tests
 		{
 			QuestScene scene = UntilQuestion();
 			Singleton<BelratorGlobal>.Instance.PlayerInfo.Jems = 12;
+			// The reply's player values (level, EXP, next, coins, MP, max, seconds, gems, ...) hold the gems left.
+			Play.Server().Api.AnswerNext("/quiz/shop/continue", GameDataTests.Reply(0, new object[] { 12, 340, 600, 2500, 30, 30, 0, 7, 150, 50, 40 }));
 			GameRun.TapButton(Play.Field<clQGuiButton>(Wipe(scene), "m_btn_01"));
 			Assert.True(Play.Until(() => scene.StepName == "answer"));
 			Assert.True(Enumerable.Range(0, scene.GetNumPartyMembers()).All(i => scene.GetPartyMember(i).HP == scene.GetPartyMember(i).HPMAX));
+			Assert.True(Enumerable.Range(0, 5).All(i => !scene.GetDeckUI().IsDead(i) && DeckHp(scene)[i] == 100f));
 			Assert.Equal(7, Singleton<BelratorGlobal>.Instance.PlayerInfo.Jems);
 			Assert.Contains("/quiz/shop/continue", Play.Server().Api.Requests.Select(r => r.Key));
 		}
@@ -189,6 +211,18 @@ namespace LandeLor.Tests
 			Assert.True(GameRun.Running(scene.GetVictoryUI()));
 			Assert.True(Play.Until(() => Play.Server().Api.Requests.Any(r => r.Key == "/quiz/quest/result")));
 			Assert.Equal(QuestData.eQuestStatus.SUCCESS, QuestDataManager.Instance.QuestData.Result.Status);
+
+			// It carries each question's log (four choices, the treasure room's two; all right), the
+			// best chain (the four-choice answers in a row) and each genre's right answers.
+			byte[] body = Play.Server().Api.Requests.Last(r => r.Key == "/quiz/quest/result").Value;
+			List<object> sent = (List<object>)new MiniMessagePack.MiniMessagePacker().Unpack(body.Skip(Array.IndexOf(body, (byte)'\n') + 1).ToArray());
+			List<object> four = (List<object>)sent[7], two = (List<object>)sent[8];
+			Assert.Single(two);
+			Assert.All(four.Concat(two), q => Assert.Equal(1L, Convert.ToInt64(((List<object>)q)[2])));
+			int answered = four.Count + two.Count;
+			Assert.True(four.Count >= 3);
+			Assert.Equal(four.Count, Convert.ToInt64(sent[12]));
+			Assert.Equal(answered, sent.Skip(13).Take(6).Sum(Convert.ToInt64));
 		}
 
 		[Fact]
@@ -220,6 +254,7 @@ namespace LandeLor.Tests
 			Assert.True(Play.Until(() => scene.StepName == "start"));
 			Assert.Equal("ST002(Clone)", ((GameObject)Play.Field<LuaInterface.Lua>(scene, "m_lua")["gStage"]).name);
 			Assert.Equal(new[] { 10001, 10002, 10003, 10004, 10005 }, Enumerable.Range(0, scene.GetNumPartyMembers()).Select(i => scene.GetPartyMember(i).CardData.ID));
+			Assert.Equal(5, scene.GetDeckUI().GetMemberNum());
 			Assert.Equal(new[] { 380, 420 }, Enumerable.Range(0, scene.GetNumEnemys()).Select(i => scene.GetEnemy(i).HP));
 			Assert.True(GameRun.Running(scene.GetStartUI()));
 		}
