@@ -94,6 +94,11 @@ namespace UnityEngine
 
 		internal virtual Object Clone()
 		{
+			GameObject go = this as GameObject;
+			if (go != null)
+			{
+				return go.Clone(null, null);
+			}
 			Component component = this as Component;
 			if (component != null)
 			{

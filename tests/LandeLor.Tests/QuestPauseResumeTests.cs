@@ -134,6 +134,10 @@ namespace LandeLor.Tests
 			Assert.True(scene.IsRunTalk());
 			clQGuiTalk talk = Singleton<BelratorGlobal>.Instance.TalkFrame;
 			GameRun.UntilOn(() => talk);
+			// The talk camera, a copy of its prefab with its own camera, is on.
+			GameObject camera = Singleton<BelratorGlobal>.Instance.TalkCamera;
+			Assert.True(camera.activeInHierarchy);
+			Assert.Same(camera, camera.GetComponent<Camera>().gameObject);
 			Assert.StartsWith("A cold wind blows", Play.Field<TextView>(talk, "m_text_view").Text);
 			// The battle waits under the talk.
 			Assert.False(Play.Until(() => scene.WaveIndex != 1, 300));
