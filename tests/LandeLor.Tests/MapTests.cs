@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using LanbeTix;
@@ -122,6 +123,22 @@ namespace LandeLor.Tests
 				GameRun.UntilOn(() => Play.Field<clQGuiBase>(board, "m_yaji_right"));
 				GameRun.TapButton(Play.Field<clQGuiBase>(board, "m_yaji_right"));
 				Assert.True(Play.Until(() => banners2.ListIndex == 1 && Play.Field<emPhase>(banners2, "m_phase") == emPhase.ON_00, 120));
+				// A swipe over the board turns one page, however long the finger stays; two swipes, two pages.
+				int turns = 0, at = banners2.ListIndex;
+				Func<bool> count = () => { turns += (banners2.ListIndex != at) ? 1 : 0; at = banners2.ListIndex; return false; };
+				for (int swipe = 0; swipe < 2; swipe++)
+				{
+					Play.Touch(UnityEngine.TouchPhase.Began, 330, 170);
+					for (int i = 0; i < 40; i++)
+					{
+						Play.Touch(UnityEngine.TouchPhase.Moved, 250, 170);
+						count();
+					}
+					Play.Touch(UnityEngine.TouchPhase.Ended, 250, 170);
+					Play.Until(count, 60);
+				}
+				Assert.Equal(2, turns);
+				Assert.True(Play.Until(() => Play.Field<emPhase>(banners2, "m_phase") == emPhase.ON_00, 120));
 				GameRun.TapButton(Play.Field<clQGuiBase>(banners2, "m_kokuti_01"));
 				Assert.True(Play.Until(() => Play.Field<string>(map, "m_next_scene") != null, 120));
 				Assert.Equal("SummonScene", Play.Field<string>(map, "m_next_scene"));

@@ -38,11 +38,14 @@ namespace LanbeTix
 		/// <summary>Where the finger first touched.</summary>
 		public Vector2 startPosition;
 
-		/// <summary>Side the finger has moved to since it touched, once it is 40 or more away.</summary>
+		/// <summary>
+		/// Side the finger has moved to since it touched, 40 or more away: told once a touch, in
+		/// the frame it lifts.
+		/// </summary>
 		public TouchSwipeDirection GetSwipeDirection()
 		{
 			float dx = renderPosition.x - startPosition.x;
-			if (System.Math.Abs(dx) < 40f)
+			if (state != TouchState.ENDED || System.Math.Abs(dx) < 40f)
 			{
 				return TouchSwipeDirection.None;
 			}
