@@ -250,6 +250,9 @@ namespace LandeLor.Tests
 				QuestScene scene = ArenaBattle(run, 4);
 				Play_(scene, true);
 				Assert.True(Play.Until(() => run.Commands.Contains("/quiz/arena/result"), 3000));
+				// A tournament battle: the player's ghost goes with the result, in first place.
+				Assert.True(QuestDataManager.Instance.QuestData.IsTournament);
+				Assert.Equal(1L, Convert.ToInt64(((System.Collections.Generic.List<object>)Assert.Single((System.Collections.Generic.List<object>)Sent("/quiz/arena/result")[4]))[0]));
 
 				// Ahead of every ghost: first place, 1350 to 1395 points, one reward, not retired.
 				clQGuiArenaResultRoot panel = ArenaResult(scene);
@@ -313,6 +316,7 @@ namespace LandeLor.Tests
 				Assert.Equal(new[] { 1, 1 }, QuestDataManager.Instance.QuestData.GhostDatas.Select(g => g.Rank));
 				Play_(scene, true);
 				Assert.True(Play.Until(() => run.Commands.Contains("/quiz/gwc/result"), 3000));
+				Assert.Single((System.Collections.Generic.List<object>)Sent("/quiz/gwc/result")[4]);
 
 				// The cup's points as the EXP pop-up's gain (180, rank level 3), then its two rewards.
 				clQGuiResultPop00 exp = scene.GetResultPop00();

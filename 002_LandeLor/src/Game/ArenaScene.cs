@@ -224,8 +224,9 @@ namespace LandeLor.Game
 			}
 			global.GWC = 0;
 			BattleClass = Show.CurrentClass;
+			// A tournament battle (type 3): its questions and the player's ghost go as the arena's.
 			QuestData quest = new QuestData();
-			quest.Request(0, 0, 0, Singleton<clSaveData>.Instance.CurrentPartyNo, -1, -1, -1);
+			quest.Request(0, 3, 0, Singleton<clSaveData>.Instance.CurrentPartyNo, -1, -1, -1);
 			while (quest.Wait() == 0)
 			{
 				yield return null;

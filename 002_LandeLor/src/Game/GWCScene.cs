@@ -199,11 +199,12 @@ namespace LandeLor.Game
 			{
 				if (m_win == null && m_tour.IsPushDecide())
 				{
-					// Quest 0 in the GWC: its request sends gwc/start with the current party; the
+					// Quest 0 in the GWC, a tournament battle (type 3: its questions and the player's
+					// ghost go as the cup's): its request sends gwc/start with the current party; the
 					// battle the server set up goes to the quest scene.
 					Singleton<BelratorGlobal>.Instance.GWC = 1;
 					QuestData quest = new QuestData();
-					quest.Request(0, 0, 0, Singleton<clSaveData>.Instance.CurrentPartyNo, -1, -1, -1);
+					quest.Request(0, 3, 0, Singleton<clSaveData>.Instance.CurrentPartyNo, -1, -1, -1);
 					while (quest.Wait() == 0)
 					{
 						yield return null;
