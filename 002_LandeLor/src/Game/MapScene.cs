@@ -612,6 +612,10 @@ namespace LandeLor.Game
 			public override bool AnimeEndFunc( params object[] param )
 			{
 				MapScene scene = (MapScene)ParentScene;
+				// A screen over the map takes the touches, as the side buttons and areas wait for it.
+				if( scene.m_local_scene.Count > 0 ) {
+					return true;
+				}
 				LuaFunction func = scene.m_lua.GetFunction( "BannerSelected" );
 				if( func != null ) {
 					func.Call( param[ 0 ], param[ 1 ] );
