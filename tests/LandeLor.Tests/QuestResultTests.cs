@@ -76,7 +76,8 @@ namespace LandeLor.Tests
 				if (scene.StepName == "continue")
 				{
 					GameRun.UntilOn(() => scene.GetPopupWindowContinue());
-					GameRun.TapButton(Play.Field<clQGuiButton>(Play.Field<clQGuiBase>(scene.GetPopupWindowContinue(), "m_popup"), "m_btn_00"));
+					// No, on the left of the pop-up centred on the screen.
+					GameRun.Tap(150, 580);
 					Assert.True(Play.Until(() => scene.StepName.StartsWith("result"), 6000));
 				}
 			}
@@ -85,6 +86,12 @@ namespace LandeLor.Tests
 		private static string Text(clQGuiBase panel, string exId)
 		{
 			return ((TextView)Play.Field<Layout>(panel, "layout").FindViewByExId(exId)).Text;
+		}
+
+		// The reward icons the rewards pop-up shows.
+		private static int Rewards(clQGuiResultPop01 pop)
+		{
+			return Play.Field<System.Collections.Generic.List<clQGuiBase>>(pop, "child_list").OfType<clQGuiInfiniteRewardIcon>().Count();
 		}
 
 		private static bool Shown(clQGuiBase panel, string id)
@@ -104,7 +111,8 @@ namespace LandeLor.Tests
 		{
 			clQGuiResultPop00 exp = scene.GetResultPop00();
 			Assert.True(Play.Until(() => Play.Field<clQGuiBase.emPhase>(exp, "m_phase") == clQGuiBase.emPhase.ON_01, 6000));
-			GameRun.TapButton(Play.Field<clQGuiButton>(exp, "m_ok"));
+			// OK, below the middle of the screen where the pop-up is centred.
+			GameRun.Tap(270, 720);
 			clQGuiResultPop01 rewards = scene.GetResultPop01();
 			GameRun.UntilOn(() => rewards);
 			Assert.Equal("result_reward", scene.StepName);
@@ -158,7 +166,7 @@ namespace LandeLor.Tests
 
 			// The treasure room's two, the clear reward and the rank-up reward.
 			clQGuiResultPop01 rewards = ExpThenRewards(scene);
-			Assert.Equal(4, rewards.GetRewardNum());
+			Assert.Equal(4, Rewards(rewards));
 			Assert.Equal(new[] { "1:2x4" }, Enumerable.Range(0, quest.Result.NumRankupReward).Select(i => quest.Result.GetRankupReward(i)).Select(t => t.Treasure + ":" + t.TreasureType + "x" + t.TreasureNum));
 
 			// Before tutorial 4 nothing is offered to share: back to the map.
@@ -192,7 +200,7 @@ namespace LandeLor.Tests
 			clQGuiBase buttons = Play.Field<clQGuiBase>(share, "m_anim");
 			GameRun.UntilOn(() => Play.Field<clQGuiBase>(buttons, "m_twitter"));
 			Assert.Contains("OpenURL http://twitter.com/intent/tweet?text=" + WWW.EscapeURL(text), Output(() => GameRun.TapButton(Play.Field<clQGuiBase>(buttons, "m_twitter"))));
-			Assert.Contains("FB.FeedShare https://play.google.com/", Output(() => GameRun.TapButton(Play.Field<clQGuiBase>(buttons, "m_facebook"))));
+			Assert.Contains("FB.Feed https://play.google.com/", Output(() => GameRun.TapButton(Play.Field<clQGuiBase>(buttons, "m_facebook"))));
 			GameRun.TapButton(Play.Field<clQGuiBase>(buttons, "m_backBtn"));
 			Assert.True(Play.Until(() => Next() == "MapScene"));
 		}
@@ -319,7 +327,7 @@ namespace LandeLor.Tests
 				Assert.True(Play.Until(() => Play.Field<clQGuiBase.emPhase>(exp, "m_phase") == clQGuiBase.emPhase.ON_01, 6000));
 				Assert.Equal("180", Text(exp, "root_res_00_exp_num"));
 				Assert.Equal("3", Text(exp, "root_res_00_lv_num"));
-				Assert.Equal(2, ExpThenRewards(scene).GetRewardNum());
+				Assert.Equal(2, Rewards(ExpThenRewards(scene)));
 				Assert.Equal(3, QuestDataManager.Instance.QuestData.GWCInfo.Rank);
 			}
 		}

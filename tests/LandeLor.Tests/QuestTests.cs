@@ -55,6 +55,12 @@ namespace LandeLor.Tests
 			return scene;
 		}
 
+		// The question the window shows.
+		private static string Question(QuestScene scene)
+		{
+			return ((TextView)Play.Field<Layout>(scene.GetQuestionUI(), "layout").FindViewByExId("sw_quiz_wind_txt")).Text;
+		}
+
 		// Taps an answer button (0 to 3, or 0 and 1 in a treasure room) once the buttons are in, then
 		// runs until the next question.
 		private static void Answer(QuestScene scene, int no)
@@ -85,10 +91,13 @@ namespace LandeLor.Tests
 		[Fact]
 		public void ARightAnswerAttacksWithChainsAWrongOneDoesNotAndEnemiesStrikeOnTheirTurn()
 		{
+			// The first pack holds one question: the next come from the packs asked for after it.
+			Play.Server().Api.AnswerNext("/quiz/quiz_data/quiz_pack4", GameDataTests.Reply(0, new object[] {
+				new object[] { 4009, 5, "Who painted the Mona Lisa?", "Leonardo da Vinci", "Michelangelo", "Raphael", "Donatello", 1, 88, 1 } }));
 			QuestScene scene = UntilQuestion();
 			QuestDataManager.QuizData quiz = (QuestDataManager.QuizData)Play.Field<LuaInterface.Lua>(scene, "m_lua")["gQuizData"];
-			Assert.Equal(quiz.Question, scene.GetQuestionUI().GetText());
-			Assert.Equal(quiz.Answer, Enumerable.Range(0, 4).Select(i => scene.GetAnswerUI().GetAnswerText(i)));
+			Assert.Equal(quiz.Question, Question(scene));
+			Assert.Equal(quiz.Answer, Play.Field<clQGuiButton[]>(scene.GetAnswerUI(), "m_btn").Select(b => ((TextView)Play.Field<Layout>(b, "layout").FindViewByExId("sw_quiz_btn_anim_txt")).Text));
 			int partyHp = PartyHp(scene);
 
 			// Right: the first members' blows fell the first enemy (380), the others hit the second
@@ -125,6 +134,7 @@ namespace LandeLor.Tests
 			Assert.True(Play.Until(() => scene.StepName == "answer"));
 			Answer(scene, scene.GetCurrentQuizCorrectNo() - 1);
 			Assert.True(Play.Until(() => scene.WaveIndex == 1));
+			Assert.True(Play.Server().Api.Requests.Count(r => r.Key == "/quiz/quiz_data/quiz_pack4") >= 2);
 		}
 
 		[Fact]
@@ -140,7 +150,7 @@ namespace LandeLor.Tests
 
 			// The two-choice questions come in order; two chests stand, shut.
 			Assert.Equal(1, scene.GetCurrentQuizType());
-			Assert.Equal("A marathon is longer than 40 kilometres.", scene.GetQuestionUI().GetText());
+			Assert.Equal("A marathon is longer than 40 kilometres.", Question(scene));
 			LuaInterface.LuaTable chests = (LuaInterface.LuaTable)Play.Field<LuaInterface.Lua>(scene, "m_lua")["gTreasures"];
 			GameObject chest = (GameObject)chests[1];
 			Assert.Equal(2, chests.Values.Count);
@@ -195,6 +205,8 @@ namespace LandeLor.Tests
 			GameRun.TapButton(Play.Field<clQGuiButton>(Wipe(scene), "m_btn_01"));
 			Assert.True(Play.Until(() => scene.StepName == "gameover"));
 			Assert.True(GameRun.Running(scene.GetGameOverUI()));
+			// The question goes with the battle.
+			Assert.True(Play.Until(() => !scene.GetQuestionUI().IsOn() && !scene.GetAnswerUI().IsOn()));
 			Assert.Equal(0, scene.GetPartyMember(0).HP);
 		}
 
@@ -202,6 +214,7 @@ namespace LandeLor.Tests
 		public void AQuestWonSendsItsResult()
 		{
 			QuestScene scene = UntilQuestion();
+			float asked = Time.time;
 			while (scene.StepName == "answer")
 			{
 				Answer(scene, scene.GetCurrentQuizCorrectNo() - 1);
@@ -223,6 +236,9 @@ namespace LandeLor.Tests
 			Assert.True(four.Count >= 3);
 			Assert.Equal(four.Count, Convert.ToInt64(sent[12]));
 			Assert.Equal(answered, sent.Skip(13).Take(6).Sum(Convert.ToInt64));
+			// The turns (one a question) and the time (in hundredths) count from the quest's start.
+			Assert.Equal(answered, Convert.ToInt64(sent[5]));
+			Assert.InRange(Convert.ToInt64(sent[6]), 100, (Time.time - asked + 2) * 100);
 		}
 
 		[Fact]
