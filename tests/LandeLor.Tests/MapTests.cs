@@ -110,7 +110,8 @@ namespace LandeLor.Tests
 			using (GameRun run = new GameRun())
 			{
 				object[] maps = { new object[] { 1, "Kingdom", 2 } };
-				object[] banners = { new object[] { 2, "summon", 5, 0, 0, 2 }, new object[] { 1, "shop", 0, 0, 0, 1 } };
+				// The summon banner's picture (9) is missing: it shows the white placeholder.
+				object[] banners = { new object[] { 9, "summon", 5, 0, 0, 2 }, new object[] { 1, "shop", 0, 0, 0, 1 } };
 				run.Server.Api.AnswerNext("/quiz/quest/map", GameDataTests.Reply(0, maps, 1, GameDataTests.Areas(3, 3, 3, 3, 3, 2, 1), 0, 0, banners, new object[0],
 					0, 0, 0, new object[0], 0, new object[0], new object[0], 0, 0, 0, 0, 0, 0, 0));
 				MapScene map = OpenMap(run);

@@ -7,7 +7,8 @@ namespace LanbeTix.Gfx
 {
 	/// <summary>
 	/// A texture pack: the texture and its sprites by name. The UV list is UTF-8 text, a sprite a
-	/// line as "name x y width height" in pixels; empty lines and lines starting with '#' are skipped.
+	/// line as "name x y width height" in pixels, and a line "pack NAME" may name the pack; empty
+	/// lines and lines starting with '#' are skipped.
 	/// </summary>
 	public class TexUVList
 	{
@@ -36,6 +37,10 @@ namespace LanbeTix.Gfx
 			foreach (string line in Encoding.UTF8.GetString(uvText).Split('\n'))
 			{
 				string[] f = line.Trim().Split((char[])null, System.StringSplitOptions.RemoveEmptyEntries);
+				if (f.Length == 2 && f[0] == "pack")
+				{
+					this.name = f[1];
+				}
 				if (f.Length < 5 || f[0][0] == '#')
 				{
 					continue;

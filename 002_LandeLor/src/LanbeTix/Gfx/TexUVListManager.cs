@@ -11,11 +11,13 @@ namespace LanbeTix.Gfx
 		private Dictionary<string, TexUVList> m_lists = new Dictionary<string, TexUVList>();
 
 		/// <summary>
-		/// Adds a pack from its UV list text and texture; the pack takes the texture's name.
+		/// Adds a pack from its UV list text and texture; the pack takes the name the list gives
+		/// (a line "pack NAME"), else the texture's, so a placeholder texture serves the same pack.
 		/// </summary>
 		public void Initialize(byte[] uvText, Texture2D texture)
 		{
-			m_lists[texture.name] = new TexUVList(texture.name, uvText, texture);
+			TexUVList list = new TexUVList(texture.name, uvText, texture);
+			m_lists[list.name] = list;
 		}
 
 		/// <summary>Adds a pack of one sprite, the whole texture, both named by the id.</summary>
