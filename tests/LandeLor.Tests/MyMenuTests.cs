@@ -98,6 +98,13 @@ namespace LandeLor.Tests
 				// The page is closed: a fresh hidden view waits for the next one.
 				Assert.False(GameManager.Instance.IsVisiblityWebView());
 				Assert.NotSame(page, WebView());
+				// Gone to another scene, My Menu's board and caption have gone with it.
+				if (next != null && next != "MyMenuScene")
+				{
+					Assert.True(run.UntilScene(next, 600));
+					Assert.False(GameRun.Running(GameRun.Panel(menu, "m_gui")));
+					Assert.False(Play.Field<Layout>(Singleton<BelratorGlobal>.Instance.Caption, "layout").Root.IsVisible);
+				}
 			}
 		}
 

@@ -209,7 +209,7 @@ namespace LandeLor.Game
 			{
 				GetPopupWindow2().Out();
 			}
-			this.m_qgui_caption.Out();
+			this.m_qgui_caption.Off();
 			return is_end;
 		}
 
