@@ -14,7 +14,7 @@ namespace LandeLor.Tests
 	public class MapTests
 	{
 		// A returning player behind the licence check taps start: the map scene, once in.
-		private static MapScene OpenMap(GameRun run)
+		private static MapScene OpenMap(GameRun run, System.Action onEntering = null)
 		{
 			GameRun.SaveReturningPlayer();
 			run.StartBehindTheCheck();
@@ -24,6 +24,7 @@ namespace LandeLor.Tests
 			GameRun.TapButton(Play.Field<clQGuiButton[]>(GameRun.Panel(title, "m_qgui_title"), "m_buttons")[clQGuiTitle.BTN_START]);
 			Assert.True(run.UntilScene("MapScene", 900));
 			MapScene map = (MapScene)run.Scene;
+			onEntering?.Invoke();
 			GameRun.UntilOn(() => Map(map));
 			return map;
 		}
@@ -48,8 +49,14 @@ namespace LandeLor.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				MapScene map = OpenMap(run);
-				Assert.Contains("/quiz/quest/map", run.Commands);
+				// The first reply fails: once the error's OK is pressed, the map is asked for again.
+				run.Server.Api.AnswerNext("/quiz/quest/map", GameRun.CodeOnly(ResponseCode.ERROR_CL_CODE_103));
+				MapScene map = OpenMap(run, () =>
+				{
+					Assert.Equal(GameRun.InApp("SV_RESP_CODE_-103"), run.SessionPopUpShows());
+					GameRun.TapPopUpOk();
+				});
+				Assert.Equal(2, run.Commands.FindAll(c => c == "/quiz/quest/map").Count);
 				Assert.Equal(1, map.MapId);
 				Assert.IsType<clQGuiMap01>(Map(map));
 
@@ -79,16 +86,27 @@ namespace LandeLor.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				// The kingdom with the island's appearance due, then the underground below it.
+				// The kingdom with the island's appearance due, a failed reply, then the underground below it.
 				run.Server.Api.AnswerNext("/quiz/quest/map", GameDataTests.MapReply(1, GameDataTests.Areas(3, 3, 3, 3, 3, 2, 1)));
+				run.Server.Api.AnswerNext("/quiz/quest/map", GameRun.CodeOnly(ResponseCode.ERROR_CL_CODE_103));
 				run.Server.Api.AnswerNext("/quiz/quest/map", GameDataTests.MapReply(2, GameDataTests.Areas(3, 2, 1, 1, 1, 1, 1)));
 				Singleton<clSaveData>.Instance.SetApperIslandDrama(true);
 				MapScene map = OpenMap(run);
 				clQGuiBase root = Play.Field<clQGuiBase>(map, "m_root");
-				Assert.True(Singleton<clSaveData>.Instance.IsMapAnimEnd(BelratorGlobal.MAP_ID_KINGDOM + 1));
+				Assert.True(Play.Until(() => Singleton<clSaveData>.Instance.IsMapAnimEnd(BelratorGlobal.MAP_ID_KINGDOM + 1), 60));
 				Assert.Equal("ANIM_IN", Play.Field<object>(Play.Field<clQGuiBase>(Map(map), "m_island"), "m_phase").ToString());
 				Assert.True(Play.Field<clQGuiBase>(root, "m_arrow_left_btn").nouse);
 				Assert.Equal(BelratorGlobal.MAP_ID_FLOAT_ISLAND, map.NextMap(MapScene.BTN_UP));
+
+				// A failed reply to an arrow: after the error's OK the kingdom stays and answers.
+				GameRun.TapButton(Play.Field<clQGuiBase>(root, "m_arrow_lower_btn"));
+				run.SessionPopUpShows();
+				GameRun.TapPopUpOk();
+				Assert.True(Play.Until(() => Play.Field<clQGuiBase>(map, "m_container").GetEnableTouchCheckState()));
+				GameRun.TapButton(Area(map, 5));
+				Assert.True(Play.Until(() => map.SelectedArea == 5 && map.Quests != null, 300));
+				Assert.Equal(1, map.MapId);
+				map.CloseQuests();
 
 				GameRun.TapButton(Play.Field<clQGuiBase>(root, "m_arrow_lower_btn"));
 				Assert.True(Play.Until(() => map.MapId == 2, 300));
@@ -96,7 +114,7 @@ namespace LandeLor.Tests
 				clQGuiBase container = Play.Field<clQGuiBase>(map, "m_container");
 				Assert.Same(Map(map), Play.Field<clQGuiBase>(container, "m_now_map"));
 				Assert.Null(Play.Field<clQGuiBase>(container, "m_next_map"));
-				Assert.Equal(2, run.Commands.FindAll(c => c == "/quiz/quest/map").Count);
+				Assert.Equal(3, run.Commands.FindAll(c => c == "/quiz/quest/map").Count);
 				Assert.True(Area(map, 2).IsLocked);
 				// Below the underground there is nothing; back up leads to the kingdom.
 				Assert.True(Play.Field<clQGuiBase>(root, "m_arrow_lower_btn").nouse);
@@ -111,7 +129,7 @@ namespace LandeLor.Tests
 			{
 				object[] maps = { new object[] { 1, "Kingdom", 2 } };
 				// The summon banner's picture (9) is missing: it shows the white placeholder.
-				object[] banners = { new object[] { 9, "summon", 5, 0, 0, 2 }, new object[] { 1, "shop", 0, 0, 0, 1 } };
+				object[] banners = { new object[] { 9, "summon", 2, 0, 0, 2 }, new object[] { 1, "shop", 0, 0, 0, 1 } };
 				run.Server.Api.AnswerNext("/quiz/quest/map", GameDataTests.Reply(0, maps, 1, GameDataTests.Areas(3, 3, 3, 3, 3, 2, 1), 0, 0, banners, new object[0],
 					0, 0, 0, new object[0], 0, new object[0], new object[0], 0, 0, 0, 0, 0, 0, 0));
 				MapScene map = OpenMap(run);
@@ -120,7 +138,7 @@ namespace LandeLor.Tests
 				Assert.Equal(0, banners2.ListIndex);
 				Assert.Equal("shop", Play.Field<List<QuestMap.Response.BannerInfo>>(banners2, "m_BunnerInfo")[0].Type);
 
-				// The right arrow turns to the next banner; a tap on it leads to the summon scene.
+				// The right arrow turns to the next banner; a tap on it leads to the top of its summon (2).
 				GameRun.UntilOn(() => Play.Field<clQGuiBase>(board, "m_yaji_right"));
 				GameRun.TapButton(Play.Field<clQGuiBase>(board, "m_yaji_right"));
 				Assert.True(Play.Until(() => banners2.ListIndex == 1 && Play.Field<emPhase>(banners2, "m_phase") == emPhase.ON_00, 120));
@@ -144,6 +162,9 @@ namespace LandeLor.Tests
 				Assert.True(Play.Until(() => Play.Field<string>(map, "m_next_scene") != null, 120));
 				Assert.Equal("SummonScene", Play.Field<string>(map, "m_next_scene"));
 				Assert.Equal(-1, map.SelectedArea);
+				Assert.True(run.UntilScene("SummonScene", 900));
+				GameRun.UntilOn(() => Play.Field<clQGuiBase>(run.Scene, "m_top"), 900);
+				Assert.Equal(2L, OverTheMapTests.Sent(run, "/quiz/gacha/detail")[0]);
 			}
 		}
 
@@ -237,10 +258,12 @@ namespace LandeLor.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				// A cleared quest, and one behind a key no key has opened yet (asked for twice).
+				// A cleared quest, and one behind a key no key has opened yet (asked for twice); a
+				// helper offered.
 				byte[] quests = GameDataTests.Reply(0, new object[] {
 					new object[] { 101, 1, 0, 1, "Castle Gate Patrol", "", 5, 3, 0, 0 },
-					new object[] { 102, 1, 0, 2, "Sealed Vault", "", 8, 2, 0, 1 } });
+					new object[] { 102, 1, 0, 2, "Sealed Vault", "", 8, 2, 0, 1 } },
+					new object[] { new object[] { 7007, "Ren", 1, 0, 35, 10004, 550001, 30, "" } });
 				run.Server.Api.AnswerNext("/quiz/quest/show", quests);
 				run.Server.Api.AnswerNext("/quiz/quest/show", quests);
 				MapScene map = OpenMap(run);
@@ -266,6 +289,8 @@ namespace LandeLor.Tests
 				Assert.Equal("QuestScene", Play.Field<string>(map, "m_next_scene"));
 				Assert.Equal("/quiz/quest/start", run.Commands.Last());
 				Assert.Equal(102, Singleton<BelratorGlobal>.Instance.QuestData.QuestInfo.QuestId);
+				// It goes with the helper offered.
+				Assert.Equal(7007, Singleton<BelratorGlobal>.Instance.QuestData.HelperUserID);
 			}
 		}
 
@@ -274,12 +299,16 @@ namespace LandeLor.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
-				run.Server.Api.AnswerNext("/quiz/quest/map", GameDataTests.MapReply(4, GameDataTests.Areas(3, 3, 3, 3, 3, 2, 1)));
+				// The tornado's clearing has played; area 6 cleared makes the castle's due.
+				run.Server.Api.AnswerNext("/quiz/quest/map", GameDataTests.MapReply(4, GameDataTests.Areas(3, 3, 3, 3, 3, 3, 1)));
+				Singleton<clSaveData>.Instance.SetMapAnimEnd(BelratorGlobal.MAP_ANIM_ID_04_00);
 				MapScene map = OpenMap(run);
 				Assert.IsType<clQGuiMap04>(Map(map));
-				// The tornado's clearing (area 5 cleared) is due and played; the castle's is not.
-				Assert.True(Singleton<clSaveData>.Instance.IsMapAnimEnd(BelratorGlobal.MAP_ANIM_ID_04_00));
-				Assert.False(Singleton<clSaveData>.Instance.IsMapAnimEnd(BelratorGlobal.MAP_ANIM_ID_04_01));
+				// Once the castle has come in, its unlock clip (go_00_01) plays and is marked played.
+				clQGuiBase castle = Play.Field<clQGuiBase>(Map(map), "m_castle");
+				Assert.True(Play.Until(() => Play.Field<emPhase>(castle, "m_phase") == emPhase.ANIM_GO, 120));
+				Assert.True(Play.Field<Layout>(castle, "layout").Root.CheckAnimation());
+				Assert.True(Singleton<clSaveData>.Instance.IsMapAnimEnd(BelratorGlobal.MAP_ANIM_ID_04_01));
 				Assert.Equal(BelratorGlobal.MAP_ID_FLOAT_ISLAND, map.NextMap(MapScene.BTN_LEFT));
 				Assert.Equal(0, map.NextMap(MapScene.BTN_RIGHT));
 			}
@@ -294,7 +323,7 @@ namespace LandeLor.Tests
 				MapScene map = OpenMap(run);
 				Assert.IsType<clQGuiMap3b>(Map(map));
 				// Sub map 1's piece plays; the island's barriers (sub map 0) are not asked for.
-				Assert.True(Singleton<clSaveData>.Instance.IsMapAnimEnd(BelratorGlobal.MAP_ANIM_ID_3b_00));
+				Assert.True(Play.Until(() => Singleton<clSaveData>.Instance.IsMapAnimEnd(BelratorGlobal.MAP_ANIM_ID_3b_00), 60));
 				Assert.False(Singleton<clSaveData>.Instance.IsMapAnimEnd(BelratorGlobal.MAP_ANIM_ID_03_00));
 				Assert.Equal("ANIM_IN", Play.Field<object>(Play.Field<clQGuiBase>(Map(map), "m_icon"), "m_phase").ToString());
 				Assert.Equal(7, Play.Field<List<clQGuiCommonArea>>(Map(map), "m_btn_list").Count);

@@ -32,6 +32,8 @@ namespace LandeLor.Tests
 			return menu;
 		}
 
+		// The board's buttons: 0 profile, 1 friends, 2 messages, 3 trophies, 4 information, 5 serial
+		// code, 6 options, 7 support, 8 forum.
 		internal static void Press(MyMenuScene menu, int button)
 		{
 			GameRun.TapButton(Play.Field<System.Collections.Generic.List<clQGuiButton>>(GameRun.Panel(menu, "m_gui"), "m_buttons")[button]);
@@ -60,17 +62,30 @@ namespace LandeLor.Tests
 				Assert.True(map.response_.MessageNum > 0);
 				Assert.Equal(map.response_.MessageNum, Singleton<BelratorGlobal>.Instance.m_new_official_mes_num);
 				Assert.Equal(map.response_.InformationPageNumber, Singleton<BelratorGlobal>.Instance.m_login_info_page_no);
+				// The count shows on the bottom menu's My Menu button.
+				clQGuiBase badge = Play.Field<clQGuiBase>(Play.Field<List<clQGuiMenuButton>>(Singleton<BelratorGlobal>.Instance.MainMenu, "m_menu_button_list")[4], "of_num");
+				ImageView digit = (ImageView)Play.Field<Layout>(badge, "layout").FindViewByExId("sw_num_num_1");
+				Assert.True(digit.enabled);
+				Assert.Equal("main_num_" + map.response_.MessageNum.ToString("D2"), digit.UVData.name);
 
 				// Support is a local scene over the board, which goes out.
-				Press(menu, clQGuiMyMenu.BTN_SUPPORT);
+				Press(menu, 7);
 				Local<SupportScene>(menu);
 				Assert.True(Play.Until(() => GameRun.Panel(menu, "m_gui").IsOff()));
 				menu.ReleaseLocalScene();
 				GameRun.UntilOn(() => GameRun.Panel(menu, "m_gui"));
 
+				// The forum button: the player's own forum page in the web view, under the caption.
+				Press(menu, 8);
+				Local<UserForumScene>(menu);
+				Assert.EndsWith("'s forum", GameRun.Shows(() => Singleton<BelratorGlobal>.Instance.Caption, "sw_midasi_midasil"));
+				Assert.Equal(AppEnvAlt.ForumBaseUrl + Singleton<BelratorGlobal>.Instance.PlayerInfo.m_user_id + ".html", Play.Field<WWW>(WebView(), "m_page").url);
+				menu.ReleaseLocalScene();
+				GameRun.UntilOn(() => GameRun.Panel(menu, "m_gui"));
+
 				// The information page opens in the web view.
 				Assert.False(GameManager.Instance.IsVisiblityWebView());
-				Press(menu, clQGuiMyMenu.BTN_INFORMATION);
+				Press(menu, 4);
 				Assert.True(Play.Until(() => GameManager.Instance.IsVisiblityWebView()));
 				Assert.Equal(0, menu.GetLocalSceneCnt());
 			}
@@ -83,12 +98,13 @@ namespace LandeLor.Tests
 		[InlineData("EVENT,12", "MapScene", 3, 12)]
 		[InlineData("GACHA,7", "SummonScene", 2, 7)]
 		[InlineData("NEWS,3", null, 0, 0)]
+		[InlineData("FORUM,http://127.0.0.1/forum", null, 0, 0)]
 		public void TheInformationPagesMessagesGoWhereTheyName(string message, string next, int type, long id)
 		{
 			using (GameRun run = new GameRun())
 			{
 				MyMenuScene menu = OpenMyMenu(run);
-				Press(menu, clQGuiMyMenu.BTN_INFORMATION);
+				Press(menu, 4);
 				Assert.True(Play.Until(() => GameManager.Instance.IsVisiblityWebView()));
 				WebViewObject page = WebView();
 				page.CallFromJS(message);
@@ -114,7 +130,7 @@ namespace LandeLor.Tests
 			using (GameRun run = new GameRun())
 			{
 				MyMenuScene menu = OpenMyMenu(run);
-				Press(menu, clQGuiMyMenu.BTN_STATUS);
+				Press(menu, 0);
 				StatusScene status = Local<StatusScene>(menu);
 				Assert.Equal("Mia", GameRun.Shows(() => GameRun.Panel(status, "m_gui"), "root_status_pl_name", 900));
 				clQGuiBase gui = GameRun.Panel(status, "m_gui");
@@ -194,10 +210,10 @@ namespace LandeLor.Tests
 			return status;
 		}
 
-		// A status/show reply of a player whom the player follows and blocks.
+		// A status/show reply of a player whom the player follows and blocks, led by monster 10003.
 		private static byte[] FollowedAndBlocked()
 		{
-			object[] values = { 0L, "Mia", 12L, "Hi", "LDL5151", 1L, 1L, 10001L, 5L, 420L, 135L };
+			object[] values = { 0L, "Mia", 12L, "Hi", "LDL5151", 1L, 1L, 10003L, 5L, 420L, 135L };
 			Dictionary<object, object> reply = new Dictionary<object, object>();
 			for (int i = 0; i < values.Length; i++)
 			{
@@ -213,7 +229,7 @@ namespace LandeLor.Tests
 			using (GameRun run = new GameRun())
 			{
 				MyMenuScene menu = OpenMyMenu(run);
-				Press(menu, clQGuiMyMenu.BTN_FRIEND);
+				Press(menu, 1);
 				List<clQGuiFriendListPanel> rows = Friends(menu);
 				Assert.Equal("Following 2/50", Text(GameRun.Panel(Local<FriendScene>(menu), "m_gui"), "ninzu_ninzu"));
 				Assert.Equal(new[] { "Ren Lv 15  Quiz fan. Let's team up!", "Oto Lv 9  New here, still learning." }, rows.Select(r => Text(r, "sw_fr_list_name") + " " + Text(r, "sw_fr_list_txt")));
@@ -232,10 +248,8 @@ namespace LandeLor.Tests
 				Assert.Equal("You unblocked Mia. /quiz/user_forum/unblock", Toggle(run, GameRun.Panel(gui, "m_blockButton")));
 				Assert.Equal(51L, Singleton<BelratorGlobal>.Instance.InStatusSceneInfo.UserId);
 
-				// The forum: the player's forum page in place of the profile, under their name. The
-				// profile's menu hides its forum button on another player's page (SelectStatusType(0)),
-				// so the delegate the profile gives it runs as the button's end of press runs it.
-				Play.Field<InputDelegate>(gui, "m_comDelegate").AnimeEndFunc();
+				// The forum button: the player's forum page in place of the profile, under their name.
+				GameRun.TapButton(GameRun.Panel(gui, "m_comButton"));
 				Local<UserForumScene>(menu);
 				Assert.Equal("Ren's forum", GameRun.Shows(() => Singleton<BelratorGlobal>.Instance.Caption, "sw_midasi_midasil"));
 				Assert.True(GameManager.Instance.IsVisiblityWebView());
@@ -268,7 +282,7 @@ namespace LandeLor.Tests
 			using (GameRun run = new GameRun())
 			{
 				MyMenuScene menu = OpenMyMenu(run);
-				Press(menu, clQGuiMyMenu.BTN_TROPHY);
+				Press(menu, 3);
 				TrophyScene trophies = Local<TrophyScene>(menu);
 				List<clQGuiTorophyList> rows = Play.Field<List<clQGuiTorophyList>>(trophies, "m_panels");
 				GameRun.UntilOn(() => rows.Count > 3 ? rows[3] : null);
@@ -287,7 +301,7 @@ namespace LandeLor.Tests
 			{
 				MyMenuScene menu = OpenMyMenu(run);
 				int before = run.Commands.Count;
-				Press(menu, clQGuiMyMenu.BTN_SERIAL);
+				Press(menu, 5);
 				Local<SerialCodeScene>(menu);
 				TouchScreenKeyboard.QueueText(typed);
 				if (told != null)
@@ -307,7 +321,7 @@ namespace LandeLor.Tests
 			using (GameRun run = new GameRun())
 			{
 				MyMenuScene menu = OpenMyMenu(run);
-				Press(menu, clQGuiMyMenu.BTN_INFORMATION);
+				Press(menu, 4);
 				Assert.True(Play.Until(() => GameManager.Instance.IsVisiblityWebView()));
 				WebView().CallFromJS("SERIAL,0");
 				Assert.True(Play.Until(() => run.Scene is MyMenuScene && run.Scene != menu, 900));
@@ -324,7 +338,7 @@ namespace LandeLor.Tests
 			using (GameRun run = new GameRun())
 			{
 				MyMenuScene menu = OpenMyMenu(run);
-				Press(menu, clQGuiMyMenu.BTN_OPTION);
+				Press(menu, 6);
 				OptionScene options = Local<OptionScene>(menu);
 				clQGuiBase bgm = null;
 				Assert.Equal("1", GameRun.Shows(() => bgm = GameRun.Panel(options, "m_bgm"), "sw_list1_txt_num"));

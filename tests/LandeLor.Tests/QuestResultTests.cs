@@ -88,6 +88,12 @@ namespace LandeLor.Tests
 			return ((TextView)Play.Field<Layout>(panel, "layout").FindViewByExId(exId)).Text;
 		}
 
+		// The reward icons the rewards pop-up shows.
+		private static int Rewards(clQGuiResultPop01 pop)
+		{
+			return Play.Field<System.Collections.Generic.List<clQGuiBase>>(pop, "child_list").OfType<clQGuiInfiniteRewardIcon>().Count();
+		}
+
 		private static bool Shown(clQGuiBase panel, string id)
 		{
 			return Play.Field<Layout>(panel, "layout").Root.FindViewById(id).enabled;
@@ -160,7 +166,7 @@ namespace LandeLor.Tests
 
 			// The treasure room's two, the clear reward and the rank-up reward.
 			clQGuiResultPop01 rewards = ExpThenRewards(scene);
-			Assert.Equal(4, rewards.GetRewardNum());
+			Assert.Equal(4, Rewards(rewards));
 			Assert.Equal(new[] { "1:2x4" }, Enumerable.Range(0, quest.Result.NumRankupReward).Select(i => quest.Result.GetRankupReward(i)).Select(t => t.Treasure + ":" + t.TreasureType + "x" + t.TreasureNum));
 
 			// Before tutorial 4 nothing is offered to share: back to the map.
@@ -194,7 +200,7 @@ namespace LandeLor.Tests
 			clQGuiBase buttons = Play.Field<clQGuiBase>(share, "m_anim");
 			GameRun.UntilOn(() => Play.Field<clQGuiBase>(buttons, "m_twitter"));
 			Assert.Contains("OpenURL http://twitter.com/intent/tweet?text=" + WWW.EscapeURL(text), Output(() => GameRun.TapButton(Play.Field<clQGuiBase>(buttons, "m_twitter"))));
-			Assert.Contains("FB.FeedShare https://play.google.com/", Output(() => GameRun.TapButton(Play.Field<clQGuiBase>(buttons, "m_facebook"))));
+			Assert.Contains("FB.Feed https://play.google.com/", Output(() => GameRun.TapButton(Play.Field<clQGuiBase>(buttons, "m_facebook"))));
 			GameRun.TapButton(Play.Field<clQGuiBase>(buttons, "m_backBtn"));
 			Assert.True(Play.Until(() => Next() == "MapScene"));
 		}
@@ -252,6 +258,9 @@ namespace LandeLor.Tests
 				QuestScene scene = ArenaBattle(run, 4);
 				Play_(scene, true);
 				Assert.True(Play.Until(() => run.Commands.Contains("/quiz/arena/result"), 3000));
+				// A tournament battle: the player's ghost goes with the result, in first place.
+				Assert.True(QuestDataManager.Instance.QuestData.IsTournament);
+				Assert.Equal(1L, Convert.ToInt64(((System.Collections.Generic.List<object>)Assert.Single((System.Collections.Generic.List<object>)Sent("/quiz/arena/result")[4]))[0]));
 
 				// Ahead of every ghost: first place, 1350 to 1395 points, one reward, not retired.
 				clQGuiArenaResultRoot panel = ArenaResult(scene);
@@ -315,13 +324,14 @@ namespace LandeLor.Tests
 				Assert.Equal(new[] { 1, 1 }, QuestDataManager.Instance.QuestData.GhostDatas.Select(g => g.Rank));
 				Play_(scene, true);
 				Assert.True(Play.Until(() => run.Commands.Contains("/quiz/gwc/result"), 3000));
+				Assert.Single((System.Collections.Generic.List<object>)Sent("/quiz/gwc/result")[4]);
 
 				// The cup's points as the EXP pop-up's gain (180, rank level 3), then its two rewards.
 				clQGuiResultPop00 exp = scene.GetResultPop00();
 				Assert.True(Play.Until(() => Play.Field<clQGuiBase.emPhase>(exp, "m_phase") == clQGuiBase.emPhase.ON_01, 6000));
 				Assert.Equal("180", Text(exp, "root_res_00_exp_num"));
 				Assert.Equal("3", Text(exp, "root_res_00_lv_num"));
-				Assert.Equal(2, ExpThenRewards(scene).GetRewardNum());
+				Assert.Equal(2, Rewards(ExpThenRewards(scene)));
 				Assert.Equal(3, QuestDataManager.Instance.QuestData.GWCInfo.Rank);
 			}
 		}

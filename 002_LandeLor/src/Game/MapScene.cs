@@ -39,6 +39,9 @@ namespace LandeLor.Game
 
 		private QuestMap m_proto = null;
 
+		// The reply of the map shown, kept while another map is asked for.
+		private QuestMap m_shown = null;
+
 		private clQGuiMapRootEx m_root = null;
 		private clQGuiMapContainerEx m_container = null;
 		private clQGuiMapBaseEx m_map = null;
@@ -50,6 +53,9 @@ namespace LandeLor.Game
 		private bool m_sliding = false;
 
 		private bool m_banners_asked = false;
+
+		// The unlock animation due on the map shown (0: none), played once its parts are in.
+		private int m_anim_id = 0;
 
 		// The quests of the area chosen, their list (the plain map base's named buttons, one a
 		// quest) under the caption, the key being used on one of them, and the quest being started.
@@ -137,16 +143,31 @@ namespace LandeLor.Game
 		// Asks for a map (0: the home map the server keeps).
 		private void SendMap( int mapId )
 		{
+			if( m_proto != null && m_proto.GetResponseCode() >= 0 ) {
+				m_shown = m_proto;
+			}
 			m_proto = new QuestMap();
 			m_proto.request_.MapId = mapId;
 			m_proto.Send();
 		}
 
 		// The map of the reply, once it has come and its panel has loaded, with its areas set: a
-		// lock is taken on In. Null until then (the session shows a failed reply's error).
+		// lock is taken on In. Null until then. A failed reply's error the session has shown (its
+		// OK goes on): the map goes on with the reply it showed, or asks again with none shown.
 		private clQGuiMapBaseEx LoadedMap( ref clQGuiMapBaseEx map, ref int mapId )
 		{
-			if( m_proto.IsRun() || m_proto.GetResponseCode() < 0 ) {
+			if( m_proto.IsRun() ) {
+				return null;
+			}
+			if( m_proto.GetResponseCode() < 0 ) {
+				if( m_shown == null ) {
+					SendMap( mapId );
+				}
+				else {
+					m_proto = m_shown;
+					m_move_btn = -1;
+					m_container.SetContainerInput( true );
+				}
 				return null;
 			}
 			if( map == null ) {
@@ -202,12 +223,10 @@ namespace LandeLor.Game
 			}
 			menu.In();
 			Singleton<BelratorGlobal>.Instance.SetMainMenuEnableTouchCheck( true );
-			clPlayerInfo player = Singleton<BelratorGlobal>.Instance.PlayerInfo;
-			menu.ChangeLevel( player.Level );
-			menu.ChangeGemNum( player.Jems );
-			menu.ChangeCoinNum( player.Coin );
+			Singleton<BelratorGlobal>.Instance.UpdateMainMenu();
 			QuestMap.Response reply = m_proto.response_;
 			m_root.SetGiftNum( (int)reply.GiftNum );
+			menu.SetMyMenuMessageNum( (int)reply.MessageNum );
 			m_root.SetMissionNum( (int)reply.IncompleteMissionNum );
 			m_root.SetNoUseEventBtn( reply.Event == 0 );
 			// The event button opens the running event's top, of the kind the reply names.
@@ -256,20 +275,30 @@ namespace LandeLor.Game
 			return 0;
 		}
 
-		// The unlock animation due on this map, played once and marked in the save.
+		// The unlock animation due on this map, played once the map and its parts have come in (a
+		// part moves on from its ON_00 look) and marked in the save.
 		private void PlayMapAnim()
 		{
 			BelratorGlobal global = Singleton<BelratorGlobal>.Instance;
+			m_anim_id = 0;
 			if( m_proto.response_.MapAreaInfoList.Count < 6 ) {
 				return;
 			}
 			int id = global.GetNeadToDoMapAnimId( m_map_id, SubId( m_map ), m_proto.response_.MapAreaInfoList );
-			if( id <= 0 || global.m_map_anim_info[ id - 1 ].MapId != m_map_id ) {
+			if( id > 0 && global.m_map_anim_info[ id - 1 ].MapId == m_map_id ) {
+				m_anim_id = id;
+			}
+		}
+
+		private void UpdateMapAnim()
+		{
+			if( m_anim_id <= 0 || m_map.IsAnimTree() ) {
 				return;
 			}
-			m_map.PartsAction( global.m_map_anim_info[ id - 1 ].AnimIdx );
-			Singleton<clSaveData>.Instance.SetMapAnimEnd( id );
+			m_map.PartsAction( Singleton<BelratorGlobal>.Instance.m_map_anim_info[ m_anim_id - 1 ].AnimIdx );
+			Singleton<clSaveData>.Instance.SetMapAnimEnd( m_anim_id );
 			Singleton<clSaveData>.Instance.Export();
+			m_anim_id = 0;
 		}
 
 		/// <summary>
@@ -328,6 +357,16 @@ namespace LandeLor.Game
 			return true;
 		}
 
+		/// <summary>The running event's quest: the sub id of its banner (0 while none shows).</summary>
+		public long EventQuestId
+		{
+			get
+			{
+				QuestMap.Response.BannerInfo banner = m_proto.response_.BannerList.Find( b => b.Type == "event" );
+				return ( banner == null ) ? 0 : banner.SubId;
+			}
+		}
+
 		/// <summary>Opens the running event's top for that event quest (an event banner's sub id).</summary>
 		public bool OpenEvent( long questId )
 		{
@@ -381,6 +420,7 @@ namespace LandeLor.Game
 
 		protected override void DoUpdateMain()
 		{
+			UpdateMapAnim();
 			if( m_quest != null ) {
 				int status = m_quest.Wait();
 				if( status == 1 ) {
@@ -572,6 +612,10 @@ namespace LandeLor.Game
 			public override bool AnimeEndFunc( params object[] param )
 			{
 				MapScene scene = (MapScene)ParentScene;
+				// A screen over the map takes the touches, as the side buttons and areas wait for it.
+				if( scene.m_local_scene.Count > 0 ) {
+					return true;
+				}
 				LuaFunction func = scene.m_lua.GetFunction( "BannerSelected" );
 				if( func != null ) {
 					func.Call( param[ 0 ], param[ 1 ] );
