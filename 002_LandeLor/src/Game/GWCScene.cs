@@ -308,8 +308,6 @@ namespace LandeLor.Game
 				}
 				rows.Add(row);
 			}
-			// The list places the rows that have loaded as it is polled.
-			m_tour_rank.IsReady();
 			m_tour_rank.In();
 			rows.ForEach(row => row.PlayRankTransition());
 			m_tour_rank.SetScrollPos(mine);
