@@ -203,6 +203,8 @@ namespace LandeLor.Tests
 				Assert.Equal(new[] { "Evolution Stone 4", "Magic Potion 12", "Quiz Medal 30" },
 					Enumerable.Range(0, 3).Select(i => Text(panels[i], "sw_item_name_txt") + " " + Text(panels[i], "sw_item_num_txt")));
 				Assert.Equal("Items", GameRun.Shows(() => GameRun.Panel(items, "m_caption"), "sw_midasi_midasil2"));
+				// The rows come in with the list.
+				GameRun.UntilOn(() => panels[2]);
 				Input.QueueKeyDown(KeyCode.Escape);
 				Menu(party);
 
