@@ -303,6 +303,7 @@ namespace LandeLor.Tests
 				int before = run.Commands.Count;
 				Press(menu, 5);
 				Local<SerialCodeScene>(menu);
+				Assert.Equal("Serial code", GameRun.Shows(() => Singleton<BelratorGlobal>.Instance.Caption, "sw_midasi_midasil2"));
 				TouchScreenKeyboard.QueueText(typed);
 				if (told != null)
 				{

@@ -41,7 +41,8 @@ namespace LandeLor.Game
 		private IEnumerator AsyncInput()
 		{
 			SetPermitBtnTouch(false);
-			while (!IsReady())
+			// The caption that My Menu's board sent out is let finish going out first.
+			while (!IsReady() || BelratorGlobal.Instance.Caption.IsAnim())
 			{
 				yield return null;
 			}
