@@ -153,7 +153,7 @@ namespace LandeLor.Tests
 		}
 
 		/// <summary>Runs frames until the scene of that name is loaded and awake.</summary>
-		public bool UntilScene(string name, int frameLimit = 3000)
+		public bool UntilScene(string name, int frameLimit = 300)
 		{
 			return Play.Until(() => Application.loadedLevelName == name && Scene != null && Scene.GetType().Name == name, frameLimit);
 		}
@@ -167,7 +167,7 @@ namespace LandeLor.Tests
 		}
 
 		/// <summary>Runs frames until the panel is in and still; its text in the view of that extended id.</summary>
-		public static string Shows(Func<clQGuiBase> panel, string textId, int frameLimit = 3000)
+		public static string Shows(Func<clQGuiBase> panel, string textId, int frameLimit = 300)
 		{
 			clQGuiBase p = null;
 			Assert.True(Play.Until(() => (p = panel()) != null && p.IsReady() && Play.Field<emPhase>(p, "m_phase") == emPhase.ON_00, frameLimit));

@@ -191,7 +191,7 @@ namespace LandeLor.Tests
 				// The login's extension object: level, EXP, next, coins, MP, max, seconds to the next MP, gems, friend points, box, cost limit.
 				run.Server.Api.AnswerNext("/quiz/auth/login", GameDataTests.Reply(0, "sess42", 42, 100, 1, 1, 0, 200, 0, 0, 0, "ldl-blake-salt-42", new object[] { 3, 20, 100, 1500, 2, 20, 300, 3, 10, 25, 18 }));
 				GameRun.SaveReturningPlayer();
-				run.StartBehindTheCheck();
+				run.Start();
 				TitleScene2 title = run.UntilTitle();
 				GameRun.UntilOn(() => GameRun.Panel(title, "m_qgui_title"), 900);
 				Assert.True(Play.Until(() => Play.Field<object>(title, "phase_").ToString() == "FCP_TITLE_ACTIVE_WAIT"));
