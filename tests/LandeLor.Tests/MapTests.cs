@@ -291,6 +291,9 @@ namespace LandeLor.Tests
 				Assert.Equal(102, Singleton<BelratorGlobal>.Instance.QuestData.QuestInfo.QuestId);
 				// It goes with the helper offered.
 				Assert.Equal(7007, Singleton<BelratorGlobal>.Instance.QuestData.HelperUserID);
+				// The battle shows no bottom menu.
+				Assert.True(run.UntilScene("QuestScene", 900));
+				Assert.True(Play.Until(() => Singleton<BelratorGlobal>.Instance.MainMenu.IsOff(), 900));
 			}
 		}
 
