@@ -121,6 +121,14 @@ namespace LandeLor.Tests
 					Assert.False(GameRun.Running(GameRun.Panel(menu, "m_gui")));
 					Assert.False(Play.Field<Layout>(Singleton<BelratorGlobal>.Instance.Caption, "layout").Root.IsVisible);
 				}
+				// An event's map opens the top of that event quest (the running event, 1: subjugation).
+				if (next == "MapScene")
+				{
+					LocalSceneList list = Play.Field<LocalSceneList>(run.Scene, "m_local_scene");
+					Assert.True(Play.Until(() => list.Current is EventTopScene, 900));
+					GameRun.UntilOn(() => GameRun.Panel(list.Current, "m_top"), 900);
+					Assert.Equal(id, OverTheMapTests.Sent(run, "/quiz/event/subjugation_show")[0]);
+				}
 			}
 		}
 

@@ -244,6 +244,12 @@ namespace LandeLor.Game
 			SetArrows();
 			PlayMapAnim();
 			GameManager.Instance.LoadingInfo = false;
+			// My Menu's EVENT message (BunnerData type 3) opens the top of its event quest, as the banner does.
+			BelratorGlobal.BunnerAccessData banner = Singleton<BelratorGlobal>.Instance.BunnerData;
+			if( banner._type == 3 ) {
+				banner._type = 0;
+				OpenEvent( banner._id );
+			}
 			// The 48-hour sale pop-up, when the reply asks for it; it comes after the login bonus.
 			if( reply.SalePopupType != 0 ) {
 				OpenLocalScene( "SalePopupScene" );
