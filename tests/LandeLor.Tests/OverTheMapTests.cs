@@ -356,7 +356,7 @@ namespace LandeLor.Tests
 				Assert.Equal(5, rows.Count);
 				Assert.True(rows.All(row => Play.Field<Layout>(row, "layout").Root.IsVisible));
 				Assert.Equal("Kai", Text(rows[2], "sw_tour_player_a_p_name"));
-				Assert.Equal("5020", Text(rows[2], "sw_tour_player_a_time_num"));
+				Assert.Equal("5020s", Text(rows[2], "sw_tour_player_a_time_num"));
 				Assert.Equal("tour_rank_base00_s", ((ImageView)Play.Field<Layout>(rows[2], "layout").Root.FindViewById("base")).UVData.name);
 				Assert.Equal("tour_rank_base01_s", ((ImageView)Play.Field<Layout>(rows[0], "layout").Root.FindViewById("base")).UVData.name);
 				clQGuiBase keep = Play.Field<clQGuiBase>(rows[2], "m_RankKeep");

@@ -301,7 +301,8 @@ namespace LandeLor.Game
 				row.SetPlayerInfo(node.Level.ToString(), node.UserName);
 				row.SetCharaTextureById((int)node.MonsterId);
 				row.SetTurnNum((int)node.Turn);
-				row.SetTimeNum(node.AnswerTime.ToString());
+				// The answer time in the cup's format, as its ranking rows show it.
+				row.SetTimeNum(MessageManager.Instance.GetMessage(EVENT_BANK, "ev_gwc_ran_time_value").Replace("{%num}", node.AnswerTime.ToString()));
 				row.SetBaseType(node.UserId == me ? 0 : 1);
 				if (node.UserId == me)
 				{
