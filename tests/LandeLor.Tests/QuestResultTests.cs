@@ -292,6 +292,8 @@ namespace LandeLor.Tests
 				clQGuiArenaResultRoot panel = ArenaResult(scene);
 				Assert.IsType<clQGuiArenaRankDefResult>(panel);
 				Assert.Equal(4, scene.Rank);
+				// The ghosts' panel shows the player last too.
+				Assert.Equal("battle_ghost_rank_4", ((ImageView)Play.Field<Layout>(scene.GetGhostInfoGUI(), "layout").FindViewByExId("sw_ghost_info_my_rank")).UVData.name);
 				Assert.True(Shown(Play.Field<clQGuiBase>(panel, "m_res"), "retire"));
 				GameRun.TapButton(Play.Field<clQGuiBase>(Play.Field<clQGuiBase>(panel, "m_res"), "m_ok_btn"));
 				Assert.Equal("MapScene", Next());
