@@ -147,6 +147,8 @@ namespace LandeLor.Tests
 				Assert.Equal("Lv 12", Text(gui, "root_status_pl_lv"));
 				Assert.Equal("Science and sports are my best genres!", Text(gui, "root_status_pl_msg"));
 				Assert.Equal("Lv 5", Text(gui, "root_status_ch_lv"));
+				// Under the caption, whose back button leaves it.
+				Assert.Equal("Profile", GameRun.Shows(() => Singleton<BelratorGlobal>.Instance.Caption, "sw_midasi_midasil2"));
 				Assert.Equal(new[] { "72%", "65%", "58%", "81%", "49%", "63%" }, Play.Field<List<clQGuiPerformancePanel>>(status, "m_panels").Select(p => Text(p, "sw_list_percent_txt")));
 
 				// Rename: an empty name is refused, then the new one is sent and shown.
