@@ -332,8 +332,10 @@ namespace LandeLor.Tests
 				Assert.Equal("Puddle Sprite", GameRun.Shows(() => GameRun.Panel(detail, "m_gui"), "root_sum_en2_name_txt"));
 				CardData card = Singleton<BelratorGlobal>.Instance.InfomationCard;
 				Assert.Equal(new[] { 1002, 5, 30, 420, 135, 1 }, new[] { card.UniqueID, card.Lv, card.MaxLv, card.HP, card.STR, card.Favorite });
-				// The HP shows in the pack's digits.
-				ViewBase hp = Play.Field<Layout>(GameRun.Panel(detail, "m_gui"), "layout").FindViewByExId("root_sum_en2_hp_num");
+				// Its type's mark (water) and the HP in the packs' sprites.
+				Layout shown = Play.Field<Layout>(GameRun.Panel(detail, "m_gui"), "layout");
+				Assert.Equal("common_icon_type_l_02", ((ImageView)shown.FindViewByExId("root_sum_en2_type")).UVData?.name);
+				ViewBase hp = shown.FindViewByExId("root_sum_en2_hp_num");
 				Assert.Equal(new[] { "summon_num_a_04", "summon_num_a_02", "summon_num_a_00" }, new[] { "num_a_000100", "num_a_000010", "num_a_000001" }.Select(id => ((ImageView)((AbsoluteLayout)hp).FindViewById(id)).UVData?.name));
 
 				// The caption's detail button clears the mark the reply gave, then sets it again.
