@@ -85,6 +85,9 @@ namespace LandeLor.Tests
 				Assert.IsType<clQGuiSummonMain_00>(top);
 				Assert.Equal(new[] { "/quiz/auth/login", "/quiz/gacha/list", "/quiz/gacha/detail" }, run.Commands);
 
+				// The second button's 50 gems as its digits show them, left to right.
+				Layout second = Play.Field<Layout>(top.Buttons[1], "layout");
+				Assert.Equal("50", string.Concat(Enumerable.Range(1, 5).Select(i => (ImageView)second.Root.FindViewById("num5_" + i)).Where(v => v.Show && v.UVData != null).OrderBy(v => v.AbsoluteX).Select(v => v.UVData.name.Substring(v.UVData.name.Length - 1))));
 				// The second button's 50 gems are more than the 40 of the login's player values: refused, nothing sent.
 				GameRun.TapButton(top.Buttons[1]);
 				Assert.Equal(Summon("summon_short_gem"), PopUpText(Singleton<BelratorGlobal>.Instance.PopWin1));
