@@ -100,6 +100,18 @@ namespace LandeLor.Tests
 				Assert.True(Play.Until(() => Text(box, "ninzu_ninzu") == "  7/  7"));
 				Assert.Equal("", Text(box.m_panels[0], "sw_gift_list_limit"));
 
+				// A finger that comes down on a row and drags the list takes nothing.
+				ViewBase row = Play.Field<Layout>(box.m_panels[4], "layout").Root;
+				float x = row.AbsoluteX + row.Width / 2, y = row.AbsoluteY + row.Height / 2;
+				Play.Touch(UnityEngine.TouchPhase.Began, x, y);
+				for (int i = 1; i <= 4; i++)
+				{
+					Play.Touch(UnityEngine.TouchPhase.Moved, x, y - 40 * i);
+				}
+				Play.Touch(UnityEngine.TouchPhase.Ended, x, y - 160);
+				Play.Until(() => false, 30);
+				Assert.DoesNotContain("/quiz/present_box/get", run.Commands);
+
 				run.Server.Api.AnswerNext("/quiz/present_box/get", Reply(0, new object[0], 0, 1));
 				GameRun.TapButton(box.m_allButton);
 				GameRun.Shows(() => gifts.GetPopupWindow1(), "root_pop01_poptxt_00");

@@ -35,6 +35,7 @@ namespace LandeLor.Game
 		private long m_total;
 		private bool m_take_all;
 		private int m_pressed = -1;
+		private float m_pressed_pos;
 		private float m_second;
 		private IEnumerator m_async_func;
 
@@ -67,14 +68,18 @@ namespace LandeLor.Game
 				int pushing = m_box.GetPushingButtonNo();
 				if (pushing >= 0)
 				{
+					if (m_pressed < 0)
+					{
+						m_pressed_pos = m_box.GetScrollPos();
+					}
 					m_pressed = pushing;
 				}
 				else if (m_pressed >= 0)
 				{
-					// A row let go: its gift is taken.
+					// A row let go: its gift is taken, unless the finger dragged the list.
 					int row = m_pressed;
 					m_pressed = -1;
-					if (row < m_gifts.Count)
+					if (row < m_gifts.Count && m_box.GetScrollPos() == m_pressed_pos)
 					{
 						m_async_func = Take(m_gifts[row].PresentId);
 					}

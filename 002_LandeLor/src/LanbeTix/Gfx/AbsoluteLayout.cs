@@ -137,7 +137,20 @@ namespace LanbeTix.Gfx
 		/// </summary>
 		public ViewBase TouchUpdate(TouchInfo info)
 		{
-			return (m_touchCheck && info != null) ? HitTest(info.renderPosition.x, info.renderPosition.y) : null;
+			return (m_touchCheck && info != null && InScrollFrames(info.renderPosition.x, info.renderPosition.y)) ? HitTest(info.renderPosition.x, info.renderPosition.y) : null;
+		}
+
+		// A view scrolled out of the frame of a scroll view holding it takes no touch.
+		private bool InScrollFrames(float x, float y)
+		{
+			for (ViewBase p = Parent; p != null; p = p.Parent)
+			{
+				if (p is ScrollView && !p.LayoutHitCheck(x, y))
+				{
+					return false;
+				}
+			}
+			return true;
 		}
 
 		/// <summary>
