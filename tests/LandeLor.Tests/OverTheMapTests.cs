@@ -154,6 +154,8 @@ namespace LandeLor.Tests
 				Assert.Equal("/quiz/mission/show", run.Commands.Last());
 				Assert.Equal("Clear quest 105 on map 1", Text(MissionPanel(top, 0), "sw_list_txt"));
 				Assert.Equal("12/15", ((TextView)Play.Field<Layout>(MissionPanel(top, 1), "layout").Root.FindViewById("num")).Text);
+				// Its reward's count (1 gem) in the item digits.
+				Assert.Equal(new[] { "com_ch_item_num1" }, Play.Field<clQGuiBase[]>(MissionPanel(top, 0), "m_Item").Select(i => Play.Field<ImageView>(i, "m_Num01")?.UVData?.name).Where(n => n != null));
 
 				GameRun.TapButton(GameRun.Panel(MissionPanel(top, 0), "m_ExchangeButton"));
 				Assert.Equal("Mission complete! The reward has been sent to your gift box.", GameRun.Shows(() => missions.GetPopupWindow1(), "root_pop01_poptxt_00"));
