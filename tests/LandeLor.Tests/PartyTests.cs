@@ -180,8 +180,23 @@ namespace LandeLor.Tests
 				Deck deck = Play.Field<List<Deck>>(edit, "m_decks")[0];
 				Assert.Equal(1009, deck.Cards[0].MainCard.Data.UniqueID);
 
-				// Removing the second member moves the later slots up, and its support goes.
 				select = OpenPlace(party, 3);
+				// Sorted and filtered: the filter's last button, None, is asked for once Decide is tapped.
+				ViewBase sortButton = Play.Field<Layout>(GameRun.Panel(select, "m_gui"), "layout").Root.FindViewById("btn_sort");
+				GameRun.Tap(sortButton.AbsoluteX + sortButton.Width / 2, sortButton.AbsoluteY + sortButton.Height / 2);
+				clQGuiBase sort = select.SortPopup;
+				Assert.True(Play.Until(() => sort.IsOn() && Play.Field<List<clQGuiSortButton>>(sort, "m_refine_buttons").All(b => b.IsOn()), 300));
+				List<clQGuiSortButton> refine = Play.Field<List<clQGuiSortButton>>(sort, "m_refine_buttons");
+				Assert.Equal("None", ((TextView)Play.Field<Layout>(refine[4], "layout").Root.FindViewByExId("sw_sort_txt_sort_txt")).Text);
+				GameRun.TapButton(refine[4]);
+				Play.Until(() => false, 20);
+				Assert.True(sort.IsOn());
+				ViewBase decide = Play.Field<Layout>(sort, "layout").Root.FindViewById("btn_decide");
+				GameRun.Tap(decide.AbsoluteX + decide.Width / 2, decide.AbsoluteY + decide.Height / 2);
+				Assert.True(Play.Until(() => run.Commands.Last() == "/quiz/party/monster_list" && !sort.IsOn() && select.ViewChara.Count > 1 && select.ViewChara[0]._info.ID == -1, 300));
+				Assert.Equal(new object[] { new List<object> { 4L }, 0L }, OverTheMapTests.Sent(run, "/quiz/party/monster_list"));
+
+				// Removing the second member moves the later slots up, and its support goes.
 				Pick(select, -1);
 				Top<PartyEditScene>(party);
 				Assert.Equal(new[] { 1009, 1003, 1004, 1005 }, deck.Cards.Take(4).Select(c => c.MainCard.Data.UniqueID));
