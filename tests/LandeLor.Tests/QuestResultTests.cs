@@ -201,6 +201,9 @@ namespace LandeLor.Tests
 			GameRun.UntilOn(() => Play.Field<clQGuiBase>(buttons, "m_twitter"));
 			Assert.Contains("OpenURL http://twitter.com/intent/tweet?text=" + WWW.EscapeURL(text), Output(() => GameRun.TapButton(Play.Field<clQGuiBase>(buttons, "m_twitter"))));
 			Assert.Contains("FB.Feed https://play.google.com/", Output(() => GameRun.TapButton(Play.Field<clQGuiBase>(buttons, "m_facebook"))));
+			// The pop-up stands on the screen (540x960).
+			ViewBase back = Play.Field<Layout>(Play.Field<clQGuiBase>(buttons, "m_backBtn"), "layout").Root;
+			Assert.True(back.AbsoluteX >= 0 && back.AbsoluteY >= 0 && back.AbsoluteX + back.Width <= 540 && back.AbsoluteY + back.Height <= 960);
 			GameRun.TapButton(Play.Field<clQGuiBase>(buttons, "m_backBtn"));
 			Assert.True(Play.Until(() => Next() == "MapScene"));
 		}
