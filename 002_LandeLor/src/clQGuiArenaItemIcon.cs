@@ -54,6 +54,15 @@ namespace LandeLor {
 
 		}
 
+		protected override void DoUpdate()
+		{
+			// A monster's icon that was still loading is set once it is in.
+			if( m_ItemTexWait != ITEMTEXWAIT_NOACTION && SetItemById( (int)tbl.QuestRewardTable.emRewardKind.Monster, m_ItemTexWait ) ) {
+				m_ItemTexWait = ITEMTEXWAIT_NOACTION;
+			}
+			base.DoUpdate();
+		}
+
 		public void SetItemNum(int num)
 		{
 			// デフォルト

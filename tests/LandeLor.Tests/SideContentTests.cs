@@ -75,6 +75,11 @@ namespace LandeLor.Tests
 				Assert.Equal("Grand Wizard", reward.GetReward(5).ClassName);
 				Assert.Equal("3%", reward.GetReward(5).Rate);
 				Assert.Null(reward.GetReward(6));
+				// Its monster's icon once it is in, beside the item.
+				List<clQGuiArenaItemIcon> icons = Play.Field<List<clQGuiArenaItemIcon>>(Play.Field<clQGuiBase>(reward.GetReward(5), "m_item_ic"), "m_ic4");
+				System.Func<int, string> picture = i => ((ImageView)Play.Field<Layout>(icons[i], "layout").FindViewByExId("sw_item3_item_tex")).UVData?.name;
+				Assert.True(Play.Until(() => picture(1) == "icon_00012"));
+				Assert.Equal("item_3_3", picture(2));
 
 				// The back key closes the pop-up, then leaves the arena.
 				Back(arena);
