@@ -41,8 +41,7 @@ namespace LandeLor.Game
 		private IEnumerator AsyncInput()
 		{
 			SetPermitBtnTouch(false);
-			// The caption that My Menu's board sent out is let finish going out first.
-			while (!IsReady() || BelratorGlobal.Instance.Caption.IsAnim())
+			while (!IsReady())
 			{
 				yield return null;
 			}
