@@ -298,7 +298,7 @@ namespace LandeLor.Tests
 					GameRun.TapPopUpOk();
 					Assert.True(Play.Until(() => !On(Play.Field<clQGuiBase>(run.Session, "PopWinBtn1_"))));
 				}
-				Assert.True(Play.Until(() => Purchase.state == PurchaseState.Purchased, 600));
+				Assert.True(Play.Until(() => Purchase.state == PurchaseState.Purchased && run.Commands.Last() == "/quiz/shop/deficient", 600));
 				Assert.Equal(Enumerable.Repeat("/quiz/shop/purchase", Purchase.RETRY_COUNT).Append("/quiz/shop/deficient"), run.Commands.Skip(2));
 				Assert.Contains("GPA.0000", System.Text.Encoding.UTF8.GetString(run.Server.Api.Requests.Last().Value));
 				Assert.Equal(0, Purchase.GetUnsentReceiptCount());
