@@ -213,6 +213,7 @@ namespace LandeLor.Tests
 		[Fact]
 		public void AQuestWonSendsItsResult()
 		{
+			int sentBefore = Play.Server().Api.Requests.Count(r => r.Key == "/quiz/quest/result");
 			QuestScene scene = UntilQuestion();
 			float asked = Time.time;
 			while (scene.StepName == "answer")
@@ -222,7 +223,7 @@ namespace LandeLor.Tests
 			}
 			Assert.True(Play.Until(() => scene.StepName == "result_send"));
 			Assert.True(GameRun.Running(scene.GetVictoryUI()));
-			Assert.True(Play.Until(() => Play.Server().Api.Requests.Any(r => r.Key == "/quiz/quest/result")));
+			Assert.True(Play.Until(() => Play.Server().Api.Requests.Count(r => r.Key == "/quiz/quest/result") > sentBefore));
 			Assert.Equal(QuestData.eQuestStatus.SUCCESS, QuestDataManager.Instance.QuestData.Result.Status);
 
 			// It carries each question's log (four choices, the treasure room's two; all right), the
