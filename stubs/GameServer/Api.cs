@@ -124,7 +124,7 @@ namespace GameServer
 			{
 				object reply = Read(data.RootElement);
 				string player = Path.Combine(m_dataRoot, "player.json");
-				if (Array.IndexOf(PlayerReplies, path) >= 0 && File.Exists(player))
+				if (Array.IndexOf(PlayerReplies, path) >= 0)
 				{
 					using (JsonDocument values = JsonDocument.Parse(File.ReadAllText(player)))
 					{

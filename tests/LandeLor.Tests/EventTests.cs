@@ -96,12 +96,6 @@ namespace LandeLor.Tests
 				GameRun.Tap(270, 480);
 				Assert.True(Play.Until(() => GameRun.Panel(top, "m_rule") == null));
 				Assert.False(GameRun.Running(rule));
-
-				// Challenge starts the dungeon's quest; the dungeon's name heads its rating and rewards.
-				GameRun.TapButton(GameRun.Panel(panel, "m_Challenge"));
-				Assert.True(Play.Until(() => Play.Field<string>(map, "m_next_scene") == "QuestScene"));
-				Assert.Equal("The Endless Dungeon", Singleton<BelratorGlobal>.Instance.QuestData.QuestName);
-				Assert.Equal("The Endless Dungeon", Singleton<BelratorGlobal>.Instance.QuestData.AreaName);
 			}
 		}
 

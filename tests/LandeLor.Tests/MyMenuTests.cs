@@ -107,8 +107,10 @@ namespace LandeLor.Tests
 				Press(menu, 4);
 				Assert.True(Play.Until(() => GameManager.Instance.IsVisiblityWebView()));
 				WebViewObject page = WebView();
-				page.CallFromJS(message);
+				string said = TitleMenuTests.Output(() => page.CallFromJS(message));
 				Assert.Equal(next, Play.Field<string>(menu, "m_next_scene"));
+				// A forum link opens its URL (OpenAteamForum).
+				Assert.Equal(message.StartsWith("FORUM"), said.Contains("OpenURL http://127.0.0.1/forum"));
 				Assert.Equal(type, Singleton<BelratorGlobal>.Instance.BunnerData._type);
 				Assert.Equal(id, Singleton<BelratorGlobal>.Instance.BunnerData._id);
 				// The page is closed: a fresh hidden view waits for the next one.

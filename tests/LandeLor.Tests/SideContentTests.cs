@@ -168,6 +168,9 @@ namespace LandeLor.Tests
 				// The dungeon's best run goes with the quest: 7 waves in 42 turns and 615 seconds.
 				QuestData.EndlessDungeonInfoData best = Singleton<BelratorGlobal>.Instance.QuestData.EndlessDungeonInfo;
 				Assert.Equal(new long[] { 7, 42, 615, 17 }, new[] { best.ClearWave, best.ClearTurn, best.ClearTime, best.TotalRank });
+				// The dungeon's name heads its rating and rewards.
+				Assert.Equal("The Endless Dungeon", Singleton<BelratorGlobal>.Instance.QuestData.QuestName);
+				Assert.Equal("The Endless Dungeon", Singleton<BelratorGlobal>.Instance.QuestData.AreaName);
 			}
 		}
 

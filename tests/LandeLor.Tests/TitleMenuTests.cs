@@ -61,7 +61,7 @@ namespace LandeLor.Tests
 		}
 
 		// Captures what the game writes to standard output (OpenURL) while the action runs.
-		private static string Output(Action action)
+		internal static string Output(Action action)
 		{
 			StringWriter output = new StringWriter();
 			TextWriter stdout = Console.Out;
