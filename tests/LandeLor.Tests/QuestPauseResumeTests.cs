@@ -59,6 +59,7 @@ namespace LandeLor.Tests
 			Assert.True(Play.Until(() => quest.Wait() != 0, 30000));
 			setUp?.Invoke(quest);
 			global.QuestData = quest;
+			global.CreateMainMenu();
 			Application.LoadLevel("QuestScene");
 			return UntilAnswer();
 		}

@@ -47,6 +47,7 @@ namespace LandeLor.Tests
 			quest.Request(questId, 1, 0, 1, 10001, helper, followKind);
 			Assert.True(Play.Until(() => quest.Wait() != 0, 30000));
 			global.QuestData = quest;
+			global.CreateMainMenu();
 			Application.LoadLevel("QuestScene");
 			return UntilQuestion();
 		}
@@ -236,6 +237,7 @@ namespace LandeLor.Tests
 			GameRun.UntilOn(() => root = GameRun.Panel(arena, "m_top"), 900);
 			run.Server.Api.AnswerNext("/quiz/arena/show", GameDataTests.Reply(0, 400000, 4, 10, classAfter, "Class", 1395));
 			Singleton<BelratorGlobal>.Instance.PlayerInfo.MpNow = 10;
+			Singleton<BelratorGlobal>.Instance.CreateMainMenu();
 			GameRun.TapButton(GameRun.Panel(GameRun.Panel(root, "m_top"), "m_btl_btn"));
 			Assert.True(run.UntilScene("QuestScene", 3000));
 			Assert.Equal(3, ArenaScene.BattleClass);
@@ -320,6 +322,7 @@ namespace LandeLor.Tests
 				GameRun.TapButton(GameRun.Panel(top.Info, "m_Decide"));
 				clQGuiTournamentTop entry = null;
 				GameRun.UntilOn(() => entry = (clQGuiTournamentTop)GameRun.Panel(gwc, "m_tour"));
+				Singleton<BelratorGlobal>.Instance.CreateMainMenu();
 				GameRun.TapButton(GameRun.Panel(entry, "m_Decide"));
 				Assert.True(run.UntilScene("QuestScene", 3000));
 				QuestScene scene = UntilQuestion();

@@ -41,6 +41,8 @@ namespace LandeLor.Tests
 			quest.Request(101, 1, 0, 1, -1, -1, -1);
 			Assert.True(Play.Until(() => quest.Wait() != 0, 30000));
 			global.QuestData = quest;
+			// The bottom menu the map made before the battle.
+			global.CreateMainMenu();
 			return quest;
 		}
 
