@@ -350,7 +350,6 @@ namespace LandeLor.Game
 			m_qgui_quest_continue.Load();
 			m_qgui_quest_continue_pop = new clQGuiPopWinContinue(PostRenderManager.emGuiLayer.POPUP1);
 			m_qgui_quest_continue_pop.Load();
-			m_qgui_quest_continue_pop.SetOffsetPos(270f, 480f);
 			m_qgui_quest_result_pop00 = new clQGuiResultPop00(PostRenderManager.emGuiLayer.POPUP1);
 			m_qgui_quest_result_pop00.Load();
 			m_qgui_quest_result_pop01 = new clQGuiResultPop01(PostRenderManager.emGuiLayer.POPUP1);
