@@ -60,11 +60,6 @@ namespace LandeLor
 			}
 		}
 
-		public int GetDmgNum()
-		{
-			return m_value;
-		}
-
 		void ApplyNum()
 		{
 			m_num.SetTextureName( m_isHeal ? "battle_heal_num_" : "battle_dmg_num_", string.Empty );

@@ -92,11 +92,6 @@ namespace LandeLor
 			m_bUpdate = true;
 		}
 
-		public int GetMemberNum()
-		{
-			return m_memberNum;
-		}
-
 		/// <summary>
 		/// Moves member no's HP bar to the percent, over the frames given (0: at once).
 		/// </summary>
@@ -116,11 +111,6 @@ namespace LandeLor
 			{
 				ApplyState( no );
 			}
-		}
-
-		public bool IsDead( int no )
-		{
-			return m_dead[no];
 		}
 
 		public void SetChargeReady( int no, bool isReady )

@@ -71,10 +71,10 @@ namespace LandeLor.Tests
 
 				GameRun.TapButton(Area(map, 6));
 				Play.Until(() => false, 20);
-				Assert.Equal(-1, map.SelectedArea);
+				Assert.Equal(-1, Play.Field<int>(map, "m_area"));
 
 				GameRun.TapButton(Area(map, 5));
-				Assert.True(Play.Until(() => map.SelectedArea == 5, 60));
+				Assert.True(Play.Until(() => Play.Field<int>(map, "m_area") == 5, 60));
 				// Its quests' reply comes before the run ends (the server is shared: a request still on
 				// its way would take the answer the next test queues).
 				Assert.True(Play.Until(() => map.Quests != null, 300));
@@ -104,7 +104,7 @@ namespace LandeLor.Tests
 				GameRun.TapPopUpOk();
 				Assert.True(Play.Until(() => Play.Field<clQGuiBase>(map, "m_container").GetEnableTouchCheckState()));
 				GameRun.TapButton(Area(map, 5));
-				Assert.True(Play.Until(() => map.SelectedArea == 5 && map.Quests != null, 300));
+				Assert.True(Play.Until(() => Play.Field<int>(map, "m_area") == 5 && map.Quests != null, 300));
 				Assert.Equal(1, map.MapId);
 				map.CloseQuests();
 
@@ -161,7 +161,7 @@ namespace LandeLor.Tests
 				GameRun.TapButton(Play.Field<clQGuiBase>(banners2, "m_kokuti_01"));
 				Assert.True(Play.Until(() => Play.Field<string>(map, "m_next_scene") != null, 120));
 				Assert.Equal("SummonScene", Play.Field<string>(map, "m_next_scene"));
-				Assert.Equal(-1, map.SelectedArea);
+				Assert.Equal(-1, Play.Field<int>(map, "m_area"));
 				Assert.True(run.UntilScene("SummonScene", 900));
 				GameRun.UntilOn(() => Play.Field<clQGuiBase>(run.Scene, "m_top"), 900);
 				Assert.Equal(2L, OverTheMapTests.Sent(run, "/quiz/gacha/detail")[0]);

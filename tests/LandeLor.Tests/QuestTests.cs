@@ -108,7 +108,7 @@ namespace LandeLor.Tests
 			Answer(scene, scene.GetCurrentQuizCorrectNo() - 1);
 			Assert.Equal(1, scene.ChainNum);
 			Assert.Equal(new[] { 0, 58 }, EnemyHp(scene));
-			Func<Enemy, int[]> shown = e => Play.Field<clQGuiBtlDmgNum[]>(e, "m_damageUI").Where(n => Play.Field<Layout>(n, "layout").Root.enabled).Select(n => n.GetDmgNum()).ToArray();
+			Func<Enemy, int[]> shown = e => Play.Field<clQGuiBtlDmgNum[]>(e, "m_damageUI").Where(n => Play.Field<Layout>(n, "layout").Root.enabled).Select(n => Play.Field<int>(n, "m_value")).ToArray();
 			Assert.Equal(new[] { 135, 149, 163 }, shown(scene.GetEnemy(0)));
 			Assert.Equal(new[] { 185, 177 }, shown(scene.GetEnemy(1)));
 			clQGuiBase info = Play.Field<clQGuiBase>(scene.GetEnemy(1), "m_infoUI");
@@ -176,7 +176,7 @@ namespace LandeLor.Tests
 			}
 			Answer(scene, scene.GetCurrentQuizCorrectNo() % 4);
 			Assert.Equal("continue", scene.StepName);
-			Assert.True(Enumerable.Range(0, 5).All(i => scene.GetDeckUI().IsDead(i) && DeckHp(scene)[i] == 0f));
+			Assert.True(Enumerable.Range(0, 5).All(i => Play.Field<bool[]>(scene.GetDeckUI(), "m_dead")[i] && DeckHp(scene)[i] == 0f));
 			clQGuiBase ask = scene.GetPopupWindowContinue();
 			GameRun.UntilOn(() => ask);
 			Assert.Equal("Your party has fallen. Continue for 5 gems?", Singleton<MessageManager>.Instance.GetMessage("T_Map_Quest", "quest_continue_txt"));
@@ -193,7 +193,7 @@ namespace LandeLor.Tests
 			GameRun.TapButton(Play.Field<clQGuiButton>(Wipe(scene), "m_btn_01"));
 			Assert.True(Play.Until(() => scene.StepName == "answer"));
 			Assert.True(Enumerable.Range(0, scene.GetNumPartyMembers()).All(i => scene.GetPartyMember(i).HP == scene.GetPartyMember(i).HPMAX));
-			Assert.True(Enumerable.Range(0, 5).All(i => !scene.GetDeckUI().IsDead(i) && DeckHp(scene)[i] == 100f));
+			Assert.True(Enumerable.Range(0, 5).All(i => !Play.Field<bool[]>(scene.GetDeckUI(), "m_dead")[i] && DeckHp(scene)[i] == 100f));
 			Assert.Equal(7, Singleton<BelratorGlobal>.Instance.PlayerInfo.Jems);
 			Assert.Contains("/quiz/shop/continue", Play.Server().Api.Requests.Select(r => r.Key));
 		}
@@ -272,7 +272,7 @@ namespace LandeLor.Tests
 			Assert.True(Play.Until(() => scene.StepName == "start"));
 			Assert.Equal("ST002(Clone)", ((GameObject)Play.Field<LuaInterface.Lua>(scene, "m_lua")["gStage"]).name);
 			Assert.Equal(new[] { 10001, 10002, 10003, 10004, 10005 }, Enumerable.Range(0, scene.GetNumPartyMembers()).Select(i => scene.GetPartyMember(i).CardData.ID));
-			Assert.Equal(5, scene.GetDeckUI().GetMemberNum());
+			Assert.Equal(5, Play.Field<int>(scene.GetDeckUI(), "m_memberNum"));
 			Assert.Equal(new[] { 380, 420 }, Enumerable.Range(0, scene.GetNumEnemys()).Select(i => scene.GetEnemy(i).HP));
 			Assert.True(GameRun.Running(scene.GetStartUI()));
 		}

@@ -82,11 +82,6 @@ namespace LandeLor.Game
 			get { return m_map_id; }
 		}
 
-		public int SelectedArea
-		{
-			get { return m_area; }
-		}
-
 		public QuestMap.Response MapInfo
 		{
 			get { return m_proto.response_; }
