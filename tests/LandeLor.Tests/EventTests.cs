@@ -116,7 +116,7 @@ namespace LandeLor.Tests
 				EventPastRankScene past = Pushed<EventPastRankScene>(top);
 				clQGuiEventPastRank shown = (clQGuiEventPastRank)GameRun.Panel(past, "m_past");
 				GameRun.UntilOn(() => shown);
-				Assert.Equal(1, past.Rows);
+				Assert.Equal(1, Play.Field<int>(past, "m_rows"));
 				clQGuiEventPastRankItem item = shown.List.GetRankingObject(0);
 				Assert.Equal("Slime King Subjugation", Text(item, "sw_evkakorank_lo_text_01"));
 				Assert.Equal("2025/11/30", Text(item, "sw_evkakorank_lo_ydm_num"));
@@ -127,8 +127,8 @@ namespace LandeLor.Tests
 				// The next page, empty: it says the player took part in none; no page after it.
 				run.Server.Api.AnswerNext("/quiz/event/subjugation_rank_past", SideContentTests.Reply(0L, 2L, Map()));
 				GameRun.TapButton(GameRun.Panel(shown.List, "m_NextPage"));
-				Assert.True(Play.Until(() => past.Page == 2 && Text(shown.List, "sw_num_txt_num_txt") == "2/2", 900));
-				Assert.Equal(0, past.Rows);
+				Assert.True(Play.Until(() => Play.Field<long>(past, "m_page") == 2 && Text(shown.List, "sw_num_txt_num_txt") == "2/2", 900));
+				Assert.Equal(0, Play.Field<int>(past, "m_rows"));
 				Assert.True(Play.Field<Layout>(shown.List, "layout").Root.FindViewById("ev_announce").enabled);
 				Assert.False(Play.Field<Layout>(shown.List, "layout").Root.FindViewById("btn_f_1").enabled);
 				Assert.True(Play.Field<Layout>(shown.List, "layout").Root.FindViewById("btn_f_0").enabled);
@@ -167,7 +167,7 @@ namespace LandeLor.Tests
 				// The next page; then the border + moves to the band of ranks 11 to 100, on page 10.
 				GameRun.TapButton(GameRun.Panel(shown, "m_NextPage"));
 				Assert.True(Play.Until(() => Text(shown, "sw_num_txt_num_txt") == "2/10", 900));
-				Assert.Equal(11, rank.Order);
+				Assert.Equal(11, Play.Field<long>(rank, "m_order"));
 				GameRun.TapButton(GameRun.Panel(shown, "m_AddRank"));
 				Assert.True(Play.Until(() => Text(shown, "sw_num_txt_num_txt") == "1/10", 900));
 				GameRun.TapButton(GameRun.Panel(shown, "m_AddRank"));
@@ -184,7 +184,7 @@ namespace LandeLor.Tests
 				// Daily, with no one ranked yet: the first page, empty, says so.
 				run.Server.Api.AnswerNext("/quiz/event/inf_dngn_rank", SideContentTests.Reply(0L, 0L, Map()));
 				GameRun.TapButton(GameRun.Panel(shown, "m_DailyRank"));
-				Assert.True(Play.Until(() => rank.Type == EventRankScene.TYPE_DAILY && Text(shown, "sw_num_txt_num_txt") == "1/1", 900));
+				Assert.True(Play.Until(() => Play.Field<long>(rank, "m_type") == EventRankScene.TYPE_DAILY && Text(shown, "sw_num_txt_num_txt") == "1/1", 900));
 				Assert.Null(shown.List.GetRankingObject(0));
 				Assert.True(Play.Field<Layout>(shown.List, "layout").Root.FindViewById("ev_announce").Show);
 				Assert.Equal("No one is ranked yet.", Text(shown.List, "sw_evrank_ev_announce"));
@@ -207,7 +207,7 @@ namespace LandeLor.Tests
 				GameRun.TapButton(GameRun.Panel(GameRun.Panel(ranking, "m_madou"), "m_btn"));
 				EventPastRankScene gwc = Pushed<EventPastRankScene>(past);
 				Assert.Equal("/quiz/past_rank/show", run.Commands.Last());
-				Assert.Equal(2, gwc.Rows);
+				Assert.Equal(2, Play.Field<int>(gwc, "m_rows"));
 				clQGuiEventPastRankItem item = ((clQGuiEventPastRank)GameRun.Panel(gwc, "m_past")).List.GetRankingObject(1);
 				Assert.Equal("Autumn Quiz Cup", Text(item, "sw_evkakorank_lo_text_01"));
 				Assert.Equal("Points", Text(item, "sw_evkakorank_lo_clear"));
@@ -220,7 +220,7 @@ namespace LandeLor.Tests
 				GameRun.TapButton(GameRun.Panel(GameRun.Panel(ranking, "m_mugen"), "m_btn"));
 				EventPastRankScene inf = Pushed<EventPastRankScene>(past);
 				Assert.Equal("/quiz/event/inf_dngn_rank_past", run.Commands.Last());
-				Assert.Equal(0, inf.Rows);
+				Assert.Equal(0, Play.Field<int>(inf, "m_rows"));
 				clQGuiBase list = ((clQGuiEventPastRank)GameRun.Panel(inf, "m_past")).List;
 				Assert.True(Play.Field<Layout>(list, "layout").Root.FindViewById("ev_announce").enabled);
 				Assert.Equal("1/1", Text(list, "sw_num_txt_num_txt"));
@@ -292,7 +292,7 @@ namespace LandeLor.Tests
 				run.SessionPopUpShows();
 				GameRun.TapPopUpOk();
 				Assert.True(Play.Until(() => top.Parent.Count == 0));
-				Assert.Null(top.Info);
+				Assert.Null(Play.Field<EventInfo>(top, "m_info"));
 			}
 		}
 

@@ -57,7 +57,7 @@ namespace LandeLor.Tests
 					GameRun.TapPopUpOk();
 				});
 				Assert.Equal(2, run.Commands.FindAll(c => c == "/quiz/quest/map").Count);
-				Assert.Equal(1, map.MapId);
+				Assert.Equal(1, Play.Field<int>(map, "m_map_id"));
 				Assert.IsType<clQGuiMap01>(Map(map));
 
 				// Areas 1-5 cleared, 6 open and new, 7 locked (the stand-in's reply).
@@ -105,11 +105,11 @@ namespace LandeLor.Tests
 				Assert.True(Play.Until(() => Play.Field<clQGuiBase>(map, "m_container").GetEnableTouchCheckState()));
 				GameRun.TapButton(Area(map, 5));
 				Assert.True(Play.Until(() => Play.Field<int>(map, "m_area") == 5 && map.Quests != null, 300));
-				Assert.Equal(1, map.MapId);
+				Assert.Equal(1, Play.Field<int>(map, "m_map_id"));
 				map.CloseQuests();
 
 				GameRun.TapButton(Play.Field<clQGuiBase>(root, "m_arrow_lower_btn"));
-				Assert.True(Play.Until(() => map.MapId == 2, 300));
+				Assert.True(Play.Until(() => Play.Field<int>(map, "m_map_id") == 2, 300));
 				Assert.IsType<clQGuiMap02>(Map(map));
 				clQGuiBase container = Play.Field<clQGuiBase>(map, "m_container");
 				Assert.Same(Map(map), Play.Field<clQGuiBase>(container, "m_now_map"));

@@ -79,7 +79,7 @@ namespace LandeLor.Tests
 				GameRun.TapButton(box.m_panels[0]);
 				Assert.Equal("You have received your gifts.", GameRun.Shows(() => gifts.GetPopupWindow1(), "root_pop01_poptxt_00"));
 				Assert.Equal(new object[] { 9003L, 9001L }, Sent(run, "/quiz/present_box/get"));
-				Assert.Equal(new[] { 9002L, 9001L }, gifts.Gifts.Select(g => g.PresentId));
+				Assert.Equal(new[] { 9002L, 9001L }, Play.Field<List<PresentInfo>>(gifts, "m_gifts").Select(g => g.PresentId));
 				Assert.Equal(2, box.PanelNum);
 			}
 		}
@@ -95,7 +95,7 @@ namespace LandeLor.Tests
 				GiftBoxScene gifts = OpenFromMap<GiftBoxScene>(run, "m_gift_box_btn", "m_box");
 				clQGuiGiftBox box = (clQGuiGiftBox)GameRun.Panel(gifts, "m_box");
 				// Five rows do not fill the list: the gifts after the last id are asked for.
-				Assert.True(Play.Until(() => box.PanelNum == 7 && gifts.Gifts.Count == 7));
+				Assert.True(Play.Until(() => box.PanelNum == 7 && Play.Field<List<PresentInfo>>(gifts, "m_gifts").Count == 7));
 				Assert.Equal(new object[] { GiftBoxScene.DIR_OLDER, 16L }, Sent(run, "/quiz/present_box/show"));
 				Assert.True(Play.Until(() => Text(box, "ninzu_ninzu") == "  7/  7"));
 				Assert.Equal("", Text(box.m_panels[0], "sw_gift_list_limit"));
@@ -133,7 +133,7 @@ namespace LandeLor.Tests
 				Assert.True(Play.Until(() => box.PanelNum == 2));
 				Assert.Equal("00:00", Text(box.m_panels[0], "sw_gift_list_limit"));
 				Assert.True(Play.Until(() => box.PanelNum == 1, 120));
-				Assert.Equal(1L, gifts.Gifts.Single().PresentId);
+				Assert.Equal(1L, Play.Field<List<PresentInfo>>(gifts, "m_gifts").Single().PresentId);
 				Assert.Equal("  1/  1", Text(box, "ninzu_ninzu"));
 			}
 		}
@@ -163,9 +163,9 @@ namespace LandeLor.Tests
 				GameRun.TapPopUpOk();
 				// The next mission slides in and takes the row; the reply's is the one after it.
 				Assert.True(Play.Until(() => Text(MissionPanel(top, 0), "sw_list_txt") == "Clear quest 107 on map 1", 300));
-				Assert.Equal("Seasoned Hunter", missions.Data.Missions[0].Name);
-				Assert.Equal("Master Hunter", missions.Data.Missions[0].NextMission.Name);
-				Assert.Equal(0, missions.ExchangeRemain);
+				Assert.Equal("Seasoned Hunter", Play.Field<ChallengeMissionData>(missions, "m_data").Missions[0].Name);
+				Assert.Equal("Master Hunter", Play.Field<ChallengeMissionData>(missions, "m_data").Missions[0].NextMission.Name);
+				Assert.Equal(0, Play.Field<long>(missions, "m_remain"));
 				Assert.False(Play.Field<bool>(GameRun.Panel(MissionPanel(top, 0), "m_ExchangeButton"), "m_is_active"));
 			}
 		}
@@ -315,13 +315,13 @@ namespace LandeLor.Tests
 				Assert.Equal("1/3", Text(rank, "sw_num_txt_num_txt"));
 
 				GameRun.TapButton(GameRun.Panel(rank, "m_NextPage"));
-				Assert.True(Play.Until(() => gwc.Order == 11 && Text(rank, "sw_num_txt_num_txt") == "2/3", 300));
+				Assert.True(Play.Until(() => Play.Field<long>(gwc, "m_order") == 11 && Text(rank, "sw_num_txt_num_txt") == "2/3", 300));
 				Assert.Equal(11L, Sent(run, "/quiz/gwc/rank")[1]);
 				Assert.Equal("P11", Text(Play.Field<List<clQGuiEventRankListItemBase>>(rank.List, "m_List")[0], "sw_rank_pl2_name"));
 				// My rank (100 in the top's reply) is on page 10.
 				run.Server.Api.AnswerNext("/quiz/gwc/rank", Reply(0, 25, new object[0]));
 				GameRun.TapButton(GameRun.Panel(rank, "m_MyRank"));
-				Assert.True(Play.Until(() => gwc.Order == 91, 300));
+				Assert.True(Play.Until(() => Play.Field<long>(gwc, "m_order") == 91, 300));
 			}
 		}
 

@@ -272,7 +272,7 @@ namespace LandeLor.Tests
 			// Then the field: the stage, the party of the start reply, the first wave's enemies.
 			Assert.True(Play.Until(() => scene.StepName == "start"));
 			Assert.Equal("ST002(Clone)", ((GameObject)Play.Field<LuaInterface.Lua>(scene, "m_lua")["gStage"]).name);
-			Assert.Equal(new[] { 10001, 10002, 10003, 10004, 10005 }, Enumerable.Range(0, scene.GetNumPartyMembers()).Select(i => scene.GetPartyMember(i).CardData.ID));
+			Assert.Equal(new[] { 10001, 10002, 10003, 10004, 10005 }, Enumerable.Range(0, scene.GetNumPartyMembers()).Select(i => Play.Field<CardData>(scene.GetPartyMember(i), "m_cardData").ID));
 			Assert.Equal(5, Play.Field<int>(scene.GetDeckUI(), "m_memberNum"));
 			Assert.Equal(new[] { 380, 420 }, Enumerable.Range(0, scene.GetNumEnemys()).Select(i => scene.GetEnemy(i).HP));
 			Assert.True(GameRun.Running(scene.GetStartUI()));

@@ -34,18 +34,6 @@ namespace LandeLor.Game
 		{
 		}
 
-		/// <summary>The missions shown (a row's mission is replaced by the next once exchanged).</summary>
-		public ChallengeMissionData Data
-		{
-			get { return m_data; }
-		}
-
-		/// <summary>Reward exchanges left.</summary>
-		public long ExchangeRemain
-		{
-			get { return m_remain; }
-		}
-
 		public override void DoAwake()
 		{
 			InitializeCommonGui();

@@ -34,11 +34,6 @@ namespace LandeLor.Game
 			m_source = source;
 		}
 
-		/// <summary>The page shown (from 1), the pages in all and the results on the page.</summary>
-		public long Page { get { return m_page; } }
-		public long Pages { get { return m_pages; } }
-		public int Rows { get { return m_rows; } }
-
 		public override void DoAwake()
 		{
 			m_past = new clQGuiEventPastRank();

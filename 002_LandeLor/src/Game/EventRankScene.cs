@@ -37,11 +37,6 @@ namespace LandeLor.Game
 			m_info = info;
 		}
 
-		/// <summary>The ranking shown: its type, the first rank of its page and the ranks in all.</summary>
-		public long Type { get { return m_type; } }
-		public long Order { get { return m_order; } }
-		public long Sum { get { return m_sum; } }
-
 		public override void DoAwake()
 		{
 			m_rank = new clQGuiEventRank();

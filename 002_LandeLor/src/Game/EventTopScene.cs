@@ -41,12 +41,6 @@ namespace LandeLor.Game
 		{
 		}
 
-		/// <summary>The event as its show reply gave it; null until it has come.</summary>
-		public EventInfo Info
-		{
-			get { return m_info; }
-		}
-
 		public override void DoAwake()
 		{
 			InitializeCommonGui();

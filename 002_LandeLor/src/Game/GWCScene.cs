@@ -85,17 +85,6 @@ namespace LandeLor.Game
 			}
 		}
 
-		/// <summary>The data gwc/show gave, and the ranking's first rank shown.</summary>
-		public GWCData Data
-		{
-			get { return m_data; }
-		}
-
-		public long Order
-		{
-			get { return m_order; }
-		}
-
 		/// <summary>Closes the open pop-up first; with none, leaves.</summary>
 		public override void PushBackKey()
 		{

@@ -43,12 +43,6 @@ namespace LandeLor.Game
 		{
 		}
 
-		/// <summary>The gifts shown, in order.</summary>
-		public List<Net.PresentInfo> Gifts
-		{
-			get { return m_gifts; }
-		}
-
 		public override void DoAwake()
 		{
 			InitializeCommonGui();

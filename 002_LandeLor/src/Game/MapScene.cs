@@ -77,11 +77,6 @@ namespace LandeLor.Game
 		private int m_map_id = 0;
 		private int m_area = -1;
 
-		public int MapId
-		{
-			get { return m_map_id; }
-		}
-
 		public QuestMap.Response MapInfo
 		{
 			get { return m_proto.response_; }
