@@ -28,19 +28,6 @@ namespace LandeLor
 			ApplyNum();
 		}
 
-		/// <summary>
-		/// The wave (1 up) and the count of waves, 0 to 99 each; set before ready, it applies once ready.
-		/// </summary>
-		public void SetBattleNum( int now, int max )
-		{
-			m_now = System.Math.Min( System.Math.Max( now, 0 ), 99 );
-			m_max = System.Math.Min( System.Math.Max( max, 0 ), 99 );
-			if( IsReady() )
-			{
-				ApplyNum();
-			}
-		}
-
 		void ApplyNum()
 		{
 			SetDigits( "now", m_now );

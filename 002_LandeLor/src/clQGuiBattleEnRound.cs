@@ -27,18 +27,6 @@ namespace LandeLor
 			ApplyNum();
 		}
 
-		/// <summary>
-		/// The round, 0 to 99; set before ready, it applies once ready.
-		/// </summary>
-		public void SetRoundNum( int round )
-		{
-			m_round = System.Math.Min( System.Math.Max( round, 0 ), 99 );
-			if( IsReady() )
-			{
-				ApplyNum();
-			}
-		}
-
 		void ApplyNum()
 		{
 			TexUVList list = uvMan.GetTexUVList( "battle_en_pack" );

@@ -5,10 +5,9 @@ using LandeLor.Game;
 namespace LandeLor
 {
 	/// <summary>
-	/// The frame of the question, with the answer time gauge. StartTimer starts the count once
-	/// the question is shown; the gauge shrinks with the time left, the frame plays its hurry
-	/// loop "lo_01" for the last HURRY_TIME seconds, and IsTimeUp turns true when it runs out.
-	/// GetAnswerTime gives the time taken when the player answered (StopTimer).
+	/// The frame of the question, with the answer time gauge: while the count runs the gauge
+	/// shrinks with the time left and the frame plays its hurry loop "lo_01" for the last
+	/// HURRY_TIME seconds.
 	/// </summary>
 	public class clQGuiBattleQuestionBase : clQGuiBase
 	{
@@ -68,51 +67,6 @@ namespace LandeLor
 					base.DoUpdate();
 					break;
 			}
-		}
-
-		/// <summary>
-		/// Starts the count from zero with the limit in seconds; the gauge is full.
-		/// </summary>
-		public void StartTimer( float limit )
-		{
-			m_limit = ( limit > 0f ) ? limit : 0f;
-			m_time = 0f;
-			m_timeUp = ( m_limit <= 0f );
-			m_run = !m_timeUp;
-			if( m_hurry && IsReady() )
-			{
-				layout.Root.StartAllAnimLoop( HEAD_LOOP );
-			}
-			m_hurry = false;
-			UpdateGauge();
-		}
-
-		/// <summary>Stops the count where it is (the player answered).</summary>
-		public void StopTimer()
-		{
-			m_run = false;
-		}
-
-		/// <summary>Goes on counting after StopTimer, unless the time is up.</summary>
-		public void ResumeTimer()
-		{
-			m_run = !m_timeUp && m_limit > 0f;
-		}
-
-		public bool IsTimerRun()
-		{
-			return m_run;
-		}
-
-		public bool IsTimeUp()
-		{
-			return m_timeUp;
-		}
-
-		/// <summary>Seconds counted since StartTimer.</summary>
-		public float GetAnswerTime()
-		{
-			return m_time;
 		}
 
 		public float GetRemainTime()

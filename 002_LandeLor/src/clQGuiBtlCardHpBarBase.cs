@@ -42,11 +42,6 @@ namespace LandeLor
 			}
 		}
 
-		public bool IsBossMode()
-		{
-			return m_isBoss;
-		}
-
 		private void ApplyMode()
 		{
 			string uv = "battle_" + PartName + (m_isBoss ? "_boss" : string.Empty);

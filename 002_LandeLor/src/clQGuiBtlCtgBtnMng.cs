@@ -55,15 +55,6 @@ namespace LandeLor
 			return m_quiz[no];
 		}
 
-		/// <summary>
-		/// The genre of the chosen panel; 0 while none is chosen.
-		/// </summary>
-		public long GetSelectGenre()
-		{
-			int no = GetSelect();
-			return ( no >= 0 && m_quiz[no] != null ) ? m_quiz[no].Genre : 0;
-		}
-
 		void Apply( int no )
 		{
 			QuestDataManager.QuizData quiz = m_quiz[no];

@@ -49,15 +49,6 @@ namespace LandeLor
 			}
 		}
 
-		public void SetAnswerText( int no, string text )
-		{
-			m_answer[no] = text;
-			if( IsReady() )
-			{
-				Apply();
-			}
-		}
-
 		void Apply()
 		{
 			for( int i=0; i<NUM_ANSWER; i++ )

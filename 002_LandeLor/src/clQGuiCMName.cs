@@ -42,11 +42,6 @@ namespace LandeLor
 			}
 		}
 
-		public string GetText()
-		{
-			return m_text;
-		}
-
 		/// <summary>
 		/// In also while the name is leaving, so a new magic right after the last one shows.
 		/// </summary>

@@ -10,7 +10,6 @@ namespace LandeLor
 	/// </summary>
 	public class clQGuiDataDownload : clQGuiBase
 	{
-		public const int MODE_FIRST = 0;
 		public const int MODE_OPTION = 1;
 
 		private int m_mode;

@@ -59,20 +59,5 @@ namespace LandeLor
 			}
 			return true;
 		}
-
-		/// <summary>Takes every part away and deletes it, and scrolls back to the top.</summary>
-		public void ClearParts()
-		{
-			foreach (clQGuiEventRulePartsBase part in m_parts)
-			{
-				RemoveFromScrollView(LIST_ID, part, true);
-			}
-			m_parts.Clear();
-			ScrollView list = (layout == null) ? null : layout.Root.FindViewById(LIST_ID) as ScrollView;
-			if (list != null)
-			{
-				list.ScrollPosY = 0f;
-			}
-		}
 	}
 }

@@ -7,8 +7,7 @@ namespace LandeLor
 	/// <summary>
 	/// The party at the foot of the battle screen: one card a member (the character icon at
 	/// "chara_0N" and its HP bar at "hp_0N"), a member's glow "cm_0N" while its charge magic
-	/// is ready. A card tapped while the deck is on is reported once by GetPushMember (the
-	/// member whose charge magic to fire). Slots past the party's size stay hidden.
+	/// is ready. Slots past the party's size stay hidden.
 	/// </summary>
 	public class clQGuiPartyDeck : clQGuiBase
 	{
@@ -111,33 +110,6 @@ namespace LandeLor
 			{
 				ApplyState( no );
 			}
-		}
-
-		public void SetChargeReady( int no, bool isReady )
-		{
-			m_chargeReady[no] = isReady && !m_dead[no];
-			if( IsReady() )
-			{
-				ApplyState( no );
-			}
-		}
-
-		/// <summary>
-		/// The member tapped since the last call, from 0; -1 when none. Reading clears it.
-		/// </summary>
-		public int GetPushMember()
-		{
-			int push = m_push;
-			m_push = -1;
-			return push;
-		}
-
-		/// <summary>
-		/// Where member no's card sits on the canvas, to aim effects and enemy attacks at it.
-		/// </summary>
-		public Vector2 GetMemberPos( int no )
-		{
-			return GetViewPos( "chara_" + no.ToString( "D02" ) );
 		}
 
 		void ApplyDeck()

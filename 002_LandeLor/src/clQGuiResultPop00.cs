@@ -163,24 +163,6 @@ namespace LandeLor
 			return m_pushOK;
 		}
 
-		/// <summary>True while the gauge runs.</summary>
-		public bool IsCountUp()
-		{
-			return m_phase == emPhase.ON_00;
-		}
-
-		public bool IsLevelUp()
-		{
-			for( int i=0; i<m_steps.Length; i++ )
-			{
-				if( m_steps[i].result >= m_steps[i].need && m_steps[i].need > 0 )
-				{
-					return true;
-				}
-			}
-			return false;
-		}
-
 		// Shows step no at the rate (0 to 1) of its run: the gauge between its before and result
 		// EXP, and the level reached so far.
 		void ShowStep( int no, float rate )

@@ -52,16 +52,6 @@ namespace LandeLor
 			m_next_mark.Show = false;
 		}
 
-		/// <summary>The speaker's name; empty hides the name plate text.</summary>
-		public void SetName(string name)
-		{
-			m_name = name ?? string.Empty;
-			if (m_name_view != null)
-			{
-				m_name_view.Text = m_name;
-			}
-		}
-
 		/// <summary>The line shown; a new line waits for a new tap.</summary>
 		public void SetText(string text)
 		{
@@ -71,27 +61,6 @@ namespace LandeLor
 			{
 				m_text_view.Text = m_text;
 				m_text_view.FadeStop();
-			}
-		}
-
-		/// <summary>The line of that key in that message bank.</summary>
-		public void SetMessage(string bank, string key)
-		{
-			SetText(MessageManager.Instance.GetMessage(bank, key));
-		}
-
-		/// <summary>Whether the skip button is offered; tutorials that must be seen turn it off.</summary>
-		public void SetSkipEnable(bool flag)
-		{
-			m_skip_enable = flag;
-			m_skip.nouse = !flag;
-			if (!flag)
-			{
-				m_skip.Off();
-			}
-			else if (!IsOff() && m_skip.IsOff())
-			{
-				m_skip.In();
 			}
 		}
 

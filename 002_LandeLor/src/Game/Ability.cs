@@ -27,34 +27,5 @@ namespace LandeLor.Game
 		{
 			get { return m_id; }
 		}
-
-		public int Level
-		{
-			get { return m_level; }
-		}
-
-		/// <summary>Kind of effect; -1 when the table has no such ability.</summary>
-		public int Type
-		{
-			get { return (m_table != null) ? m_table.m_type : -1; }
-		}
-
-		/// <summary>Param 1 to 5 of the table row; 0 when the table has no such ability.</summary>
-		public int GetParam(int no)
-		{
-			if (m_table == null)
-			{
-				return 0;
-			}
-			switch (no)
-			{
-			case 1: return m_table.m_param_1;
-			case 2: return m_table.m_param_2;
-			case 3: return m_table.m_param_3;
-			case 4: return m_table.m_param_4;
-			case 5: return m_table.m_param_5;
-			}
-			return 0;
-		}
 	}
 }

@@ -52,11 +52,6 @@ namespace LandeLor.Game
 			get { return m_damageArray; }
 		}
 
-		public BelratorGlobal.emAttackType AttackType
-		{
-			get { return m_attackType; }
-		}
-
 		/// <summary>True while the blow is on its way.</summary>
 		public bool IsLaunch()
 		{

@@ -18,7 +18,6 @@ namespace LandeLor.Game
 		private Enemy m_owner;
 		private int m_remainTurn = -1;
 		private int m_turn;
-		private float m_value;
 		private ChargeMagic m_cmInstance;
 
 		private LuaFunction m_funcUpdate;
@@ -40,11 +39,6 @@ namespace LandeLor.Game
 			get { return m_id; }
 		}
 
-		public Enemy Owner
-		{
-			get { return m_owner; }
-		}
-
 		/// <summary>
 		/// Turns it still lasts; negative for no end. At 0 the owner takes it off.
 		/// </summary>
@@ -52,19 +46,6 @@ namespace LandeLor.Game
 		{
 			get { return m_remainTurn; }
 			set { m_remainTurn = value; }
-		}
-
-		/// <summary>Turns it has lasted so far.</summary>
-		public int Turn
-		{
-			get { return m_turn; }
-		}
-
-		/// <summary>Its strength (a ratio, a shell size...), as the script sets it.</summary>
-		public float Value
-		{
-			get { return m_value; }
-			set { m_value = value; }
 		}
 
 		/// <summary>The charge magic that laid it, when one did; null otherwise.</summary>

@@ -52,11 +52,6 @@ namespace LandeLor.Game
 			get { return (m_table != null) ? m_table.m_type : -1; }
 		}
 
-		public Enemy Owner
-		{
-			get { return m_owner; }
-		}
-
 		/// <summary>Points charged so far; the owner keeps it at Cost or below.</summary>
 		public int Charge
 		{
@@ -68,29 +63,6 @@ namespace LandeLor.Game
 		public int Cost
 		{
 			get { return m_cost; }
-		}
-
-		public int Interval
-		{
-			get { return m_interval; }
-		}
-
-		/// <summary>Param 1 to 5 of the table row; 0 when it has no such row.</summary>
-		public int GetParam(int no)
-		{
-			if (m_table == null)
-			{
-				return 0;
-			}
-			switch (no)
-			{
-			case 1: return m_table.m_param_1;
-			case 2: return m_table.m_param_2;
-			case 3: return m_table.m_param_3;
-			case 4: return m_table.m_param_4;
-			case 5: return m_table.m_param_5;
-			}
-			return 0;
 		}
 
 		/// <summary>

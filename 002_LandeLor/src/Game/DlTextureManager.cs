@@ -54,12 +54,6 @@ namespace LandeLor.Game
 			SingletonMonoBehaviour<AssetBundleProgress>.Instance.Add(started);
 		}
 
-		/// <summary>Moves the downloads on; true while any is not done.</summary>
-		public bool IsLoadingAssetBundleData()
-		{
-			return m_requests.IsTrying();
-		}
-
 		/// <summary>
 		/// The picture of an item (the sprite "item_(type)_(id)", e.g. "item_3_12") with its pack;
 		/// both null while it is not in.

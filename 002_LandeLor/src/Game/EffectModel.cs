@@ -31,12 +31,6 @@ namespace LandeLor.Game
 			}
 		}
 
-		public bool AutoDestroy
-		{
-			get { return m_autoDestroy; }
-			set { m_autoDestroy = value; }
-		}
-
 		/// <summary>
 		/// True until the effect has run its course; an effect kept alive stays "done" after that.
 		/// </summary>

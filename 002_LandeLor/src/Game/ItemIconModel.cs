@@ -42,14 +42,5 @@ namespace LandeLor.Game
 			}
 			return item;
 		}
-
-		public void Release()
-		{
-			if (m_model != null)
-			{
-				Object.Destroy(m_model);
-				m_model = null;
-			}
-		}
 	}
 }

@@ -71,25 +71,5 @@ namespace LandeLor.Game
 				m_model.SetActive(enable);
 			}
 		}
-
-		/// <summary>
-		/// True while an animation clip of the model plays.
-		/// </summary>
-		public bool IsPlaying()
-		{
-			return m_model != null && m_model.animation != null && m_model.animation.isPlaying;
-		}
-
-		/// <summary>
-		/// Plays the clip of that name; false when the model has no such clip.
-		/// </summary>
-		public bool PlayMotion(string clipName)
-		{
-			if (m_model == null || m_model.animation == null || m_model.animation.GetClip(clipName) == null)
-			{
-				return false;
-			}
-			return m_model.animation.Play(clipName);
-		}
 	}
 }

@@ -92,30 +92,6 @@ namespace LandeLor.Game
 			}
 		}
 
-		/// <summary>
-		/// Binds the script's CalcDamageFromEnemy(partyMember, enemy) as the damage formula.
-		/// </summary>
-		public void SetupLua(Lua lua)
-		{
-			m_luaCalcDamageFunc = (lua != null) ? lua.GetFunction("CalcDamageFromEnemy") : null;
-		}
-
-		/// <summary>Place in the party, from 0.</summary>
-		public int No
-		{
-			get { return m_no; }
-		}
-
-		public CardData CardData
-		{
-			get { return m_cardData; }
-		}
-
-		public Ability[] Ability
-		{
-			get { return m_ability; }
-		}
-
 		public BelratorGlobal.emElement Attribute
 		{
 			get { return m_cardData.Attribute; }
@@ -145,14 +121,6 @@ namespace LandeLor.Game
 			}
 		}
 
-		/// <summary>
-		/// HP as the field shows it: behind HP while a blow is on its way.
-		/// </summary>
-		public int HPView
-		{
-			get { return m_hpView; }
-		}
-
 		public int STR
 		{
 			get { return m_str; }
@@ -162,26 +130,6 @@ namespace LandeLor.Game
 		public bool IsAlive
 		{
 			get { return m_hp > 0; }
-		}
-
-		/// <summary>Multiplies the damage it deals; the script applies it.</summary>
-		public float AttackRatio
-		{
-			get { return m_attackRatio; }
-			set { m_attackRatio = value; }
-		}
-
-		/// <summary>Multiplies the damage it takes.</summary>
-		public float DamageRatio
-		{
-			get { return m_damageRatio; }
-			set { m_damageRatio = value; }
-		}
-
-		public bool Invincible
-		{
-			get { return m_invincible; }
-			set { m_invincible = value; }
 		}
 
 		/// <summary>

@@ -113,11 +113,6 @@ namespace LandeLor.Game
 			m_rumbleWidth = width;
 		}
 
-		public bool IsRumble()
-		{
-			return m_rumbleTime > 0f;
-		}
-
 		void LateUpdate()
 		{
 			if (m_rumbleTime <= 0f)

@@ -37,12 +37,6 @@ namespace LandeLor.Game
 			return "Tutorial_" + id.ToString("D2") + "_" + sub.ToString("D2");
 		}
 
-		/// <summary>The talk's name, which is its script's.</summary>
-		public string TalkName
-		{
-			get { return m_talk_name; }
-		}
-
 		/// <summary>Ends the talk; the scene leaves on its next update.</summary>
 		public void End()
 		{

@@ -23,11 +23,6 @@ namespace LandeLor.Game
 			m_modelNo = modelNo;
 		}
 
-		public int CharaId
-		{
-			get { return m_charaId; }
-		}
-
 		public string BundleName
 		{
 			get { return "MdlCH" + m_charaId.ToString("D5") + ".xab"; }
@@ -36,12 +31,6 @@ namespace LandeLor.Game
 		public string ObjectName
 		{
 			get { return "CH" + m_charaId.ToString("D5") + "_" + m_modelNo.ToString("D2"); }
-		}
-
-		/// <summary>The placed model; null until loaded.</summary>
-		public GameObject Model
-		{
-			get { return m_model; }
 		}
 
 		/// <summary>
@@ -86,11 +75,6 @@ namespace LandeLor.Game
 		public bool IsReady()
 		{
 			return m_model != null;
-		}
-
-		public bool HasError()
-		{
-			return m_error;
 		}
 
 		/// <summary>

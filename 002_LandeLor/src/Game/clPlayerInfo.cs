@@ -87,17 +87,6 @@ namespace LandeLor.Game
 			}
 		}
 
-		/// <summary>Experience the current level needs to reach the next one.</summary>
-		public int ExpNext
-		{
-			get { return m_exp_next; }
-			set
-			{
-				m_exp_next = value;
-				UpdateExpGauge();
-			}
-		}
-
 		public int Coin
 		{
 			get { return m_coin; }
