@@ -35,11 +35,6 @@ namespace LuaInterface
 			return LuaValue.FromNLua(m_state.DoString(chunk, chunkName));
 		}
 
-		public object[] DoString(string chunk)
-		{
-			return DoString(chunk, "chunk");
-		}
-
 		/// <summary>The function at that path; null when it is unset or no function.</summary>
 		public LuaFunction GetFunction(string fullPath)
 		{

@@ -21,17 +21,6 @@ namespace LuaInterface
 			set { m_table[LuaValue.ToNLua(key)] = LuaValue.ToNLua(value); }
 		}
 
-		public object this[string field]
-		{
-			get { return LuaValue.FromNLua(m_table[field]); }
-			set { m_table[field] = LuaValue.ToNLua(value); }
-		}
-
-		public ICollection Keys
-		{
-			get { return Convert(m_table.Keys); }
-		}
-
 		public ICollection Values
 		{
 			get { return Convert(m_table.Values); }

@@ -22,11 +22,6 @@ namespace UnityEngine
 			get { return m_gameObject.transform; }
 		}
 
-		public Renderer renderer
-		{
-			get { return m_gameObject.renderer; }
-		}
-
 		public Collider collider
 		{
 			get { return m_gameObject.GetComponent<Collider>(); }

@@ -46,11 +46,6 @@ namespace UnityEngine
 			AddComponent(typeof(Transform));
 		}
 
-		public GameObject gameObject
-		{
-			get { return this; }
-		}
-
 		public Transform transform
 		{
 			get { return (Transform)m_components[0]; }

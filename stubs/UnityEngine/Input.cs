@@ -34,7 +34,7 @@ namespace UnityEngine
 		// Host side: a touch for a coming frame, in screen pixels with the origin at the bottom left.
 		public static void QueueTouch(TouchPhase phase, float x, float y)
 		{
-			s_queue.Enqueue(new Touch(0, new Vector2(x, y), phase));
+			s_queue.Enqueue(new Touch(new Vector2(x, y), phase));
 		}
 
 		// True in the frame the key went down.

@@ -3,20 +3,13 @@ namespace UnityEngine
 {
 	public struct Touch
 	{
-		private readonly int m_fingerId;
 		private readonly Vector2 m_position;
 		private readonly TouchPhase m_phase;
 
-		internal Touch(int fingerId, Vector2 position, TouchPhase phase)
+		internal Touch(Vector2 position, TouchPhase phase)
 		{
-			m_fingerId = fingerId;
 			m_position = position;
 			m_phase = phase;
-		}
-
-		public int fingerId
-		{
-			get { return m_fingerId; }
 		}
 
 		// Screen pixels, origin at the bottom left.

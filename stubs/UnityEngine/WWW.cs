@@ -24,19 +24,12 @@ namespace UnityEngine
 
 		private byte[] m_bytes = new byte[0];
 
-		private readonly Dictionary<string, string> m_responseHeaders = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-
 		private AssetBundle m_assetBundle;
 
 		private bool m_assetBundleMade;
 
 		// GET.
 		public WWW(string url) : this(url, null, null)
-		{
-		}
-
-		// POST of the data (GET when it is null).
-		public WWW(string url, byte[] postData) : this(url, postData, null)
 		{
 		}
 
@@ -72,12 +65,6 @@ namespace UnityEngine
 		public string text
 		{
 			get { return Encoding.UTF8.GetString(bytes); }
-		}
-
-		// Keys as the server sent them, looked up without regard to case.
-		public Dictionary<string, string> responseHeaders
-		{
-			get { return m_isDone ? m_responseHeaders : new Dictionary<string, string>(); }
 		}
 
 		// The body read as a bundle, made once; null until done, on an error, or when it is no bundle.
@@ -147,14 +134,6 @@ namespace UnityEngine
 				using (HttpResponseMessage response = await s_client.SendAsync(request, m_cancel.Token))
 				{
 					m_bytes = await response.Content.ReadAsByteArrayAsync(m_cancel.Token);
-					foreach (KeyValuePair<string, IEnumerable<string>> header in response.Headers)
-					{
-						m_responseHeaders[header.Key] = string.Join(", ", header.Value);
-					}
-					foreach (KeyValuePair<string, IEnumerable<string>> header in response.Content.Headers)
-					{
-						m_responseHeaders[header.Key] = string.Join(", ", header.Value);
-					}
 					int code = (int)response.StatusCode;
 					if (code >= 400)
 					{
