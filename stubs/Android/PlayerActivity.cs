@@ -17,8 +17,10 @@ namespace Android
 		// 1 NOT_LICENSED, 2 LICENSED_OLD_KEY, 4 and 5 server errors, 0x101 no contact).
 		public const int LVL_NOT_LICENSED = 1;
 
+		// The notifications set with the system, in order; they outlive the activity.
 		private static readonly List<LocalNotification> s_notifications = new List<LocalNotification>();
 
+		// The text on the device's clipboard.
 		private static string s_clipboard;
 
 		private bool m_isLvlReceived;
@@ -38,18 +40,6 @@ namespace Android
 		internal PlayerActivity()
 		{
 			s_notifications.Clear();
-		}
-
-		// The notifications set with the system, in order; they outlive the activity.
-		public static IReadOnlyList<LocalNotification> Notifications
-		{
-			get { return s_notifications; }
-		}
-
-		// The text on the device's clipboard.
-		public static string Clipboard
-		{
-			get { return s_clipboard; }
 		}
 
 		// The app is closed and started again: a new activity (UnityPlayer.currentActivity).

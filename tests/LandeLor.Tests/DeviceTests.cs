@@ -55,22 +55,22 @@ namespace LandeLor.Tests
 			Assert.Equal(SystemInfo.deviceUniqueIdentifier, Platform.GetDeviceUniqueId());
 
 			Platform.SetTextToClipboard("trivia", "Q-0042");
-			Assert.Equal("Q-0042", PlayerActivity.Clipboard);
+			Assert.Equal("Q-0042", Play.StaticField<string>(typeof(PlayerActivity), "s_clipboard"));
 
 			// A notification whose time has passed is not set.
 			long now = Utility.GetCurrentUnixTime();
 			Platform.LocalNotify("stamina", "Stamina is full", "Come back", 60);
 			Platform.LocalNotifyByDate("event", "Event ended", "", now - 1);
 			Platform.LocalNotifyByDate("event", "Event starts", "", now + 3600);
-			Assert.Equal(new[] { "Stamina is full", "Event starts" }, PlayerActivity.Notifications.Select(n => n.main));
-			Assert.Equal(60, PlayerActivity.Notifications[0].seconds);
+			Assert.Equal(new[] { "Stamina is full", "Event starts" }, Play.StaticField<List<LocalNotification>>(typeof(PlayerActivity), "s_notifications").Select(n => n.main));
+			Assert.Equal(60, Play.StaticField<List<LocalNotification>>(typeof(PlayerActivity), "s_notifications")[0].seconds);
 
 			// The game leaves clearing to the activity, which clears them when the app starts again.
 			Platform.ClearLocalNotification();
-			Assert.Equal(2, PlayerActivity.Notifications.Count);
+			Assert.Equal(2, Play.StaticField<List<LocalNotification>>(typeof(PlayerActivity), "s_notifications").Count);
 			PlayerActivity.Restart();
 			Platform.Create();
-			Assert.Empty(PlayerActivity.Notifications);
+			Assert.Empty(Play.StaticField<List<LocalNotification>>(typeof(PlayerActivity), "s_notifications"));
 		}
 
 		[Fact]

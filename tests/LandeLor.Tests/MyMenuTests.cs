@@ -170,7 +170,7 @@ namespace LandeLor.Tests
 				GameRun.TapButton(GameRun.Panel(gui, "m_invCodeButton"));
 				Assert.Equal("Your invite code is LDL4242.\nCopy it?", GameRun.Shows(() => Singleton<BelratorGlobal>.Instance.PopWin2, "root_pop02_poptxt_00"));
 				GameRun.Tap(390, 580);
-				Assert.True(Play.Until(() => PlayerActivity.Clipboard == "LDL4242"));
+				Assert.True(Play.Until(() => Play.StaticField<string>(typeof(PlayerActivity), "s_clipboard") == "LDL4242"));
 
 				// The comment typed is cut to 30 characters and sent.
 				Play.Until(() => false, 20);
