@@ -3,8 +3,7 @@ using LanbeTix;
 namespace LandeLor.Game
 {
 	/// <summary>
-	/// An ability a battler has, with the row of the Ability table that gives its values. The
-	/// battle scripts read its type and params to apply it.
+	/// An ability a battler has, with the row of the Ability table that gives its values.
 	/// </summary>
 	public class Ability
 	{
@@ -21,11 +20,6 @@ namespace LandeLor.Game
 
 		public Ability(int id) : this(id, 1)
 		{
-		}
-
-		public int ID
-		{
-			get { return m_id; }
 		}
 	}
 }

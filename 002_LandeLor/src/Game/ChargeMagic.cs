@@ -5,8 +5,7 @@ namespace LandeLor.Game
 	/// <summary>
 	/// An enemy's charge magic. It charges one point a turn (Enemy.IncreaseTurn) and can be cast
 	/// once the charge reaches its cost: first after the first-turn count, then after each
-	/// interval. The battle scripts cast it through Enemy.ExecuteChargeMagic and play its effect
-	/// from its type and params.
+	/// interval. It is cast through Enemy.ExecuteChargeMagic.
 	/// </summary>
 	public class ChargeMagic
 	{
@@ -39,11 +38,6 @@ namespace LandeLor.Game
 			cm.m_owner = owner;
 			cm.m_table = FindTable(id);
 			return cm;
-		}
-
-		public int ID
-		{
-			get { return m_id; }
 		}
 
 		/// <summary>Kind of effect from the enemy charge magic table; -1 when it has no such row.</summary>
