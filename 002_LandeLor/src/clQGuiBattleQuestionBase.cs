@@ -19,7 +19,6 @@ namespace LandeLor
 		float m_limit;
 		float m_time;
 		bool m_run;
-		bool m_timeUp;
 		bool m_hurry;
 
 		public clQGuiBattleQuestionBase() : base( PostRenderManager.emGuiLayer.DEFAULT ) { }
@@ -53,7 +52,6 @@ namespace LandeLor
 						{
 							m_time = m_limit;
 							m_run = false;
-							m_timeUp = true;
 						}
 						if( !m_hurry && GetRemainTime() <= HURRY_TIME )
 						{

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using LuaInterface;
 
 namespace LandeLor.Game
 {
@@ -8,7 +7,7 @@ namespace LandeLor.Game
 	/// A party member on the battle field: the model of one party card, with the card's HP,
 	/// attack and abilities. Enemies hit it through Damage, the enemy's attack effect shows the
 	/// hit through DamageEffect when it lands, and the quest script is told when it falls
-	/// (PartyMemberDead). The script may bind a damage formula with SetupLua; see CalcDamage.
+	/// (PartyMemberDead).
 	/// </summary>
 	public class PartyMember : ModelBase
 	{
@@ -22,14 +21,11 @@ namespace LandeLor.Game
 		private int			m_hpView;
 		private int			m_str;
 		private Ability[]	m_ability = new Ability[ABILITY_NUM];
-		private float		m_attackRatio = 1f;
 		private float		m_damageRatio = 1f;
-		private bool		m_invincible;
 		private float		m_customDamage = -1f;
 		private string		m_customHitEffect;
 		private float		m_hpSuctionRatio;
 		private Transform	m_effNode;
-		private LuaFunction	m_luaCalcDamageFunc;
 
 		/// <summary>
 		/// Places the card's model and makes it a party member; null when the model cannot be
@@ -62,7 +58,6 @@ namespace LandeLor.Game
 		{
 			if (obj)
 			{
-				obj.m_luaCalcDamageFunc = null;
 				if (obj.m_model != null)
 				{
 					UnityEngine.Object.Destroy(obj.m_model);
@@ -177,7 +172,7 @@ namespace LandeLor.Game
 		public int Damage(Enemy attacker, bool effectEnable)
 		{
 			int damage = CalcDamage(attacker);
-			if (damage < 0 || m_invincible)
+			if (damage < 0)
 			{
 				damage = 0;
 			}
@@ -197,7 +192,7 @@ namespace LandeLor.Game
 
 		/// <summary>
 		/// The damage an enemy's blow deals: the enemy's forced damage when it has one, else the
-		/// script's CalcDamageFromEnemy, else the enemy's attack times its ratios, its ratio
+		/// enemy's attack times its ratios, its ratio
 		/// against this member's element and this member's damage ratio.
 		/// </summary>
 		public int CalcDamage(Enemy attacker)
@@ -205,10 +200,6 @@ namespace LandeLor.Game
 			if (attacker.CustomDamage >= 0)
 			{
 				return (int)attacker.CustomDamage;
-			}
-			if (m_luaCalcDamageFunc != null)
-			{
-				return Convert.ToInt32(m_luaCalcDamageFunc.Call(this, attacker)[0]);
 			}
 			float damage = attacker.STR * attacker.AttackRatio * attacker.AttackRatioBase
 						 * attacker.GetAttributeAttackRatio(Attribute) * m_damageRatio;

@@ -14,7 +14,6 @@ namespace LandeLor.Game
 		private GameObject m_model;
 		private bool m_dontDestroy;
 		private bool m_loading;
-		private bool m_error;
 		private bool m_released;
 
 		public clCharaModel(int charaId, int modelNo)
@@ -61,7 +60,6 @@ namespace LandeLor.Game
 			if (prefab == null)
 			{
 				Debug.LogError("clCharaModel: no " + ObjectName + " in " + BundleName);
-				m_error = true;
 				return;
 			}
 			m_model = Object.Instantiate(prefab) as GameObject;
