@@ -13,10 +13,8 @@ namespace UnityEngine
 
 		internal bool m_done;
 
-		// What the last step yielded, and for WaitForSeconds the time to go on at.
+		// What the last step yielded.
 		private object m_wait;
-
-		private float m_resumeAt;
 
 		private int m_steppedFrame;
 
@@ -33,10 +31,6 @@ namespace UnityEngine
 			if (m_done || m_steppedFrame == Time.frameCount)
 			{
 				return false;
-			}
-			if (m_wait is WaitForSeconds)
-			{
-				return Time.time >= m_resumeAt;
 			}
 			WWW www = m_wait as WWW;
 			if (www != null)
@@ -81,11 +75,6 @@ namespace UnityEngine
 				return;
 			}
 			m_wait = m_routine.Current;
-			WaitForSeconds seconds = m_wait as WaitForSeconds;
-			if (seconds != null)
-			{
-				m_resumeAt = Time.time + seconds.m_Seconds;
-			}
 		}
 	}
 }
