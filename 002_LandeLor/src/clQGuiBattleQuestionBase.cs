@@ -67,6 +67,32 @@ namespace LandeLor
 			}
 		}
 
+		/// <summary>Starts the count from zero with the limit in seconds; the gauge is full.</summary>
+		public void StartTimer( float limit )
+		{
+			m_limit = limit;
+			m_time = 0f;
+			m_run = true;
+			if( m_hurry )
+			{
+				layout.Root.StartAllAnimLoop( HEAD_LOOP );
+			}
+			m_hurry = false;
+			UpdateGauge();
+		}
+
+		/// <summary>Stops the count where it is (answered, or paused).</summary>
+		public void StopTimer()
+		{
+			m_run = false;
+		}
+
+		/// <summary>Goes on counting after StopTimer, unless the time is up.</summary>
+		public void ResumeTimer()
+		{
+			m_run = m_time < m_limit;
+		}
+
 		public float GetRemainTime()
 		{
 			return m_limit - m_time;

@@ -103,11 +103,16 @@ namespace LandeLor.Tests
 			Assert.Equal("The battle is paused. Retire from the quest? A retired quest counts as failed.",
 				GameRun.Shows(() => Play.Field<clQGuiBase>(Play.Field<clQGuiInterrupt>(pause, "m_pop"), "m_anim"), "sw_interrupt_poptxt_00"));
 
-			// The time stands still (a question's limit is 15 s) and the back key is held.
+			// The time stands still (a question's limit is 15 s), its gauge too, and the back key is held.
+			ViewBase gauge = Play.Field<Layout>(scene.GetQuestionBaseUI(), "layout").FindViewById("time_gauge");
+			float left = gauge.Width;
+			Assert.InRange(left, 1, 499);
 			Input.QueueKeyDown(KeyCode.Escape);
 			Assert.False(Play.Until(() => scene.StepName != "pause", 600));
+			Assert.Equal(left, gauge.Width);
 			GameRun.TapButton(Button(pause, "m_btn_in"));
 			Assert.True(Play.Until(() => scene.StepName == "answer"));
+			Assert.True(Play.Until(() => gauge.Width < left));
 			Assert.True(Play.Until(() => InputManager.Instance.BackKeyAble));
 			// The question waits for its answer as before the pause.
 			Assert.False(Play.Until(() => scene.StepName != "answer", 90));
