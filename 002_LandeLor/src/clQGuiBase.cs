@@ -468,7 +468,8 @@ namespace LandeLor
 			{
 				return;
 			}
-			layout.Root.UpdateScroll(LanbeTix.InputManager.Instance.GetTouchInfo(0));
+			// A layer that takes no touch now scrolls nothing, as it taps nothing.
+			layout.Root.UpdateScroll(LandeLor.Game.GameManager.Instance.QguiManager.LayerTouchEnable((int)Layer) ? LanbeTix.InputManager.Instance.GetTouchInfo(0) : null);
 			if (!nouse)
 			{
 				DoUpdate();

@@ -87,8 +87,23 @@ namespace LandeLor
 
 		public override void In()
 		{
+			emPhase before = m_phase;
 			base.In();
+			// While it is up, the pop-up alone takes touches, as the other pop-ups do.
+			if (before == emPhase.OFF_00 && m_phase != emPhase.OFF_00)
+			{
+				GameManager.Instance.QguiManager.PushTouchPriority(Layer, clQGuiManager.emGuiTouchPriority.EXCLUSIVE);
+			}
 			m_apply = true;
+		}
+
+		public override void Off()
+		{
+			if (m_phase != emPhase.OFF_00)
+			{
+				GameManager.Instance.QguiManager.PopTouchPriority();
+			}
+			base.Off();
 		}
 
 		protected override void DoUpdate()

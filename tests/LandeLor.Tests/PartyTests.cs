@@ -120,27 +120,31 @@ namespace LandeLor.Tests
 		}
 
 		// A finger drawn up the list.
-		private static void Drag()
+		private static void Drag(int from = 800, int to = 240)
 		{
-			Play.Touch(TouchPhase.Began, 270, 800);
-			for (int y = 760; y >= 240; y -= 40)
+			Play.Touch(TouchPhase.Began, 270, from);
+			for (int y = from - 40; y >= to; y -= 40)
 			{
 				Play.Touch(TouchPhase.Moved, 270, y);
 			}
-			Play.Touch(TouchPhase.Ended, 270, 240);
+			Play.Touch(TouchPhase.Ended, 270, to);
 		}
 
-		private static PartyEditCharaSelectScene OpenPlace(PartyScene party, int panel)
+		private static PartyEditCharaSelectScene OpenPlace(PartyScene party, int panel, bool talkFirst)
 		{
 			PartyEditScene edit = Top<PartyEditScene>(party);
 			GameRun.TapButton(Play.Field<List<clQGuiCharaListPanel>>(edit, "m_panels")[panel].Icon);
 			PartyEditCharaSelectScene select = Top<PartyEditCharaSelectScene>(party);
-			// The choice's tutorial talk (26) comes first; a tap ends it.
-			Assert.True(Play.Until(() => Play.Field<LocalSceneList>(party, "m_local_scene").Current is TalkSubScene, 600));
-			clQGuiTalk talk = Singleton<BelratorGlobal>.Instance.TalkFrame;
-			GameRun.UntilOn(() => talk);
-			GameRun.TapButton(talk);
+			// The choice's tutorial talk (26) comes the first time only; a tap ends it.
+			if (talkFirst)
+			{
+				Assert.True(Play.Until(() => Play.Field<LocalSceneList>(party, "m_local_scene").Current is TalkSubScene, 600));
+				clQGuiTalk talk = Singleton<BelratorGlobal>.Instance.TalkFrame;
+				GameRun.UntilOn(() => talk);
+				GameRun.TapButton(talk);
+			}
 			Assert.True(Play.Until(() => Play.Field<object>(select, "m_tuto_func") == null, 600));
+			GameRun.UntilOn(() => GameRun.Panel(select, "m_gui"));
 			return Top<PartyEditCharaSelectScene>(party);
 		}
 
@@ -158,7 +162,7 @@ namespace LandeLor.Tests
 				Assert.Equal("Party 1/3", GameRun.Shows(() => gui, "sw_list_num_txt"));
 				Assert.Equal(40, Singleton<BelratorGlobal>.Instance.PlayerInfo.CostMax);
 
-				PartyEditCharaSelectScene select = OpenPlace(party, 0);
+				PartyEditCharaSelectScene select = OpenPlace(party, 0, true);
 				Assert.Equal(new[] { "/quiz/party/select_list", "/quiz/party/monster_list", "/quiz/auth/tutorial" }, run.Commands.Skip(run.Commands.IndexOf("/quiz/party/select_list")));
 				Assert.Equal(new[] { -1, 1002, 1003, 1004, 1005, 1006 }, select.ViewChara.Select(c => c._info.ID == -1 ? -1 : c._info.UniqueID));
 				Pick(select, 1002);
@@ -180,12 +184,22 @@ namespace LandeLor.Tests
 				Deck deck = Play.Field<List<Deck>>(edit, "m_decks")[0];
 				Assert.Equal(1009, deck.Cards[0].MainCard.Data.UniqueID);
 
-				select = OpenPlace(party, 3);
+				select = OpenPlace(party, 3, false);
 				// Sorted and filtered: the filter's last button, None, is asked for once Decide is tapped.
 				ViewBase sortButton = Play.Field<Layout>(GameRun.Panel(select, "m_gui"), "layout").Root.FindViewById("btn_sort");
 				GameRun.Tap(sortButton.AbsoluteX + sortButton.Width / 2, sortButton.AbsoluteY + sortButton.Height / 2);
 				clQGuiBase sort = select.SortPopup;
 				Assert.True(Play.Until(() => sort.IsOn() && Play.Field<List<clQGuiSortButton>>(sort, "m_refine_buttons").All(b => b.IsOn()), 300));
+				// A drag on the pop-up's sort list scrolls that list alone (not the hidden one of the first
+				// pop-up): the pick list under it stays as it was, asking for nothing.
+				ScrollView list = (ScrollView)Play.Field<Layout>(GameRun.Panel(select, "m_gui"), "layout").Root.FindViewById("list");
+				ScrollView sorts = (ScrollView)Play.Field<Layout>(GameRun.Panel(sort, "m_sort_area"), "layout").Root.FindViewById("sort_area");
+				int sent = run.Commands.Count;
+				Drag(440, 200);
+				Play.Until(() => false, 30);
+				Assert.True(sorts.ScrollPosY > 0);
+				Assert.Equal(0f, list.ScrollPosY);
+				Assert.Equal(sent, run.Commands.Count);
 				List<clQGuiSortButton> refine = Play.Field<List<clQGuiSortButton>>(sort, "m_refine_buttons");
 				Assert.Equal("None", ((TextView)Play.Field<Layout>(refine[4], "layout").Root.FindViewByExId("sw_sort_txt_sort_txt")).Text);
 				GameRun.TapButton(refine[4]);
@@ -193,7 +207,7 @@ namespace LandeLor.Tests
 				Assert.True(sort.IsOn());
 				ViewBase decide = Play.Field<Layout>(sort, "layout").Root.FindViewById("btn_decide");
 				GameRun.Tap(decide.AbsoluteX + decide.Width / 2, decide.AbsoluteY + decide.Height / 2);
-				Assert.True(Play.Until(() => run.Commands.Last() == "/quiz/party/monster_list" && !sort.IsOn() && select.ViewChara.Count > 1 && select.ViewChara[0]._info.ID == -1, 300));
+				Assert.True(Play.Until(() => run.Commands.Count > sent && run.Commands.Last() == "/quiz/party/monster_list" && !sort.IsOn() && select.ViewChara.Count > 1 && select.ViewChara[0]._info.ID == -1, 300));
 				Assert.Equal(new object[] { new List<object> { 4L }, 0L }, OverTheMapTests.Sent(run, "/quiz/party/monster_list"));
 
 				// Removing the second member moves the later slots up, and its support goes.

@@ -1268,9 +1268,7 @@ namespace LandeLor.Game
 		{
 			if (GetSaveDataInstance().IsEndTutorial(id))
 			{
-				// yield return true does not stop the coroutine, so the talk scene below still
-				// runs after this step.
-				yield return true;
+				yield break;
 			}
 			CreateTalkSubScene(id, sub, Parent);
 			while (true)

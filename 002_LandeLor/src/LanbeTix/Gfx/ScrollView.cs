@@ -114,7 +114,7 @@ namespace LanbeTix.Gfx
 				return;
 			}
 			float p = (info == null) ? 0f : (m_horizontal ? info.renderPosition.x : info.renderPosition.y);
-			if (info != null && info.state == TouchState.BEGAN && LayoutHitCheck(info.renderPosition.x, info.renderPosition.y))
+			if (info != null && info.state == TouchState.BEGAN && IsVisible && LayoutHitCheck(info.renderPosition.x, info.renderPosition.y))
 			{
 				m_touching = true;
 				m_dragging = false;
