@@ -372,8 +372,7 @@ namespace LandeLor
             layout.Root.FindViewByExId("root_status_pl_code").Show = false;
 
             // Type 1 is the own page: the edit buttons get new captions and follow/block are
-            // turned off. Any other type turns off the edit buttons; its comment button opens the
-            // player's forum.
+            // turned off. Any other type turns off the edit buttons and the comment button.
             if (type == 1)
             {
                 m_invCodeButton.ChangeTextImage("status_pack", "status_btn_txt7");
@@ -386,6 +385,8 @@ namespace LandeLor
             {
                 m_invCodeButton.nouse = true;
                 m_renameButton.nouse = true;
+
+                m_comButton.nouse = true;
             }
         }
 

@@ -236,7 +236,7 @@ namespace LandeLor.Tests
 		}
 
 		[Fact]
-		public void AFollowedPlayersProfileFollowsUnfollowsBlocksUnblocksAndOpensTheirForum()
+		public void AFollowedPlayersProfileFollowsUnfollowsBlocksAndUnblocks()
 		{
 			using (GameRun run = new GameRun())
 			{
@@ -260,21 +260,8 @@ namespace LandeLor.Tests
 				Assert.Equal("You unblocked Mia. /quiz/user_forum/unblock", Toggle(run, GameRun.Panel(gui, "m_blockButton")));
 				Assert.Equal(51L, Singleton<BelratorGlobal>.Instance.InStatusSceneInfo.UserId);
 
-				// The forum button: the player's forum page in place of the profile, under their name.
-				GameRun.TapButton(GameRun.Panel(gui, "m_comButton"));
-				Local<UserForumScene>(menu);
-				Assert.Equal("Ren's forum", GameRun.Shows(() => Singleton<BelratorGlobal>.Instance.Caption, "sw_midasi_midasil"));
-				Assert.True(GameManager.Instance.IsVisiblityWebView());
-				Assert.Equal(AppEnvAlt.ForumBaseUrl + "51.html", Play.Field<WWW>(WebView(), "m_page").url);
-				// Back hides it and shows the list under its own caption.
+				// Back to the list, whose button switches to the followers.
 				Input.QueueKeyDown(KeyCode.Escape);
-				Local<FriendScene>(menu);
-				Assert.False(GameManager.Instance.IsVisiblityWebView());
-				ViewBase caption = Play.Field<Layout>(Singleton<BelratorGlobal>.Instance.Caption, "layout").FindViewByExId("sw_midasi_midasil2");
-				Assert.True(Play.Until(() => caption.enabled && ((TextView)caption).Text == "Friends"));
-				Assert.Equal(1, menu.GetLocalSceneCnt());
-
-				// The list's button switches to the followers.
 				FriendScene friends = Local<FriendScene>(menu);
 				clQGuiBase switcher = GameRun.Panel(GameRun.Panel(friends, "m_gui"), "<Switch>k__BackingField");
 				GameRun.UntilOn(() => switcher);

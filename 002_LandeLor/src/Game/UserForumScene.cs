@@ -3,9 +3,9 @@ using System.Collections;
 namespace LandeLor.Game
 {
 	/// <summary>
-	/// A player's forum, opened from their profile's forum button once the profile has left: the
-	/// caption names the player (BelratorGlobal.FriendInfo) and their forum page shows in My
-	/// Menu's web view. Back hides the page and shows what was under the profile.
+	/// The player's forum, opened from My Menu's forum (Forum.lua): the caption names the player
+	/// (BelratorGlobal.FriendInfo) and their forum page shows in My Menu's web view. Back hides
+	/// the page.
 	/// </summary>
 	public class UserForumScene : LocalSceneBase
 	{
