@@ -3,9 +3,8 @@ using UnityEngine;
 namespace LandeLor.Game
 {
 	/// <summary>
-	/// Receives the events of an enemy model's clips: the attack event launches the attack
-	/// effect at the frame the blow lands, and the rumbling event shakes the camera unless the
-	/// script has turned it off.
+	/// On an enemy model: whether its rumbling event is on, which the script sets through
+	/// Enemy.IsRumblingMotionEventEnabled.
 	/// </summary>
 	public class AnimationCallback : MonoBehaviour
 	{
@@ -15,30 +14,6 @@ namespace LandeLor.Game
 		{
 			get { return m_rumblingEventEnabled; }
 			set { m_rumblingEventEnabled = value; }
-		}
-
-		/// <summary>Clip event: the blow of the attack motion.</summary>
-		void AttackEvent()
-		{
-			Enemy enemy = GetComponent<Enemy>();
-			if (enemy != null)
-			{
-				enemy.LaunchAttackEffect();
-			}
-		}
-
-		/// <summary>Clip event: a heavy step or landing, shaking the camera for the time given.</summary>
-		void RumblingEvent(float time)
-		{
-			if (!m_rumblingEventEnabled)
-			{
-				return;
-			}
-			QuestScene scene = QuestScene.Instance;
-			if (scene != null && scene.CameraScript != null)
-			{
-				scene.CameraScript.Rumble(time);
-			}
 		}
 	}
 }

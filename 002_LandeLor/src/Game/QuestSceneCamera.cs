@@ -6,7 +6,7 @@ namespace LandeLor.Game
 	/// The cameras of the quest scene, a component on its "Main Camera" object: the main camera
 	/// that films the field, and the top camera that films the TopCamera layer over it (charge
 	/// magic close-ups). The top camera is the serialized one, else a child named "TopCamera";
-	/// a scene without one gets one made here. Rumble shakes the main camera.
+	/// a scene without one gets one made here.
 	/// </summary>
 	public class QuestSceneCamera : MonoBehaviour
 	{
@@ -46,11 +46,6 @@ namespace LandeLor.Game
 
 		Camera m_mainCamera;
 
-		Vector3 m_basePosition;
-		float m_rumbleTime;
-		float m_rumbleWidth;
-		bool m_rumbleDir;
-
 		public Camera MainCamera
 		{
 			get { return m_mainCamera; }
@@ -87,7 +82,6 @@ namespace LandeLor.Game
 				m_topCamera = obj.AddComponent<Camera>();
 				m_topCamera.cullingMask = 1 << BelratorGlobal.Layer.TopCamera;
 			}
-			m_basePosition = transform.position;
 		}
 
 		/// <summary>
@@ -97,38 +91,6 @@ namespace LandeLor.Game
 		{
 			m_mainCamera.enabled = mainEnable;
 			m_topCamera.enabled = topEnable;
-		}
-
-		/// <summary>
-		/// Shakes the main camera sideways for the time given, narrowing as it ends; a new shake
-		/// replaces one still running.
-		/// </summary>
-		public void Rumble(float time, float width = 0.05f)
-		{
-			if (m_rumbleTime <= 0f)
-			{
-				m_basePosition = transform.position;
-			}
-			m_rumbleTime = time;
-			m_rumbleWidth = width;
-		}
-
-		void LateUpdate()
-		{
-			if (m_rumbleTime <= 0f)
-			{
-				return;
-			}
-			m_rumbleTime -= Time.deltaTime;
-			if (m_rumbleTime <= 0f)
-			{
-				m_rumbleTime = 0f;
-				transform.position = m_basePosition;
-				return;
-			}
-			float x = Mathf.Min(m_rumbleWidth, m_rumbleTime * m_rumbleWidth * 4f);
-			m_rumbleDir = !m_rumbleDir;
-			transform.position = m_basePosition + new Vector3(m_rumbleDir ? x : -x, 0f, 0f);
 		}
 	}
 }
