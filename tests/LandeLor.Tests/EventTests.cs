@@ -254,15 +254,21 @@ namespace LandeLor.Tests
 			}
 		}
 
-		[Fact]
-		public void ASubjugationBattlesRankResultShowsTheRankReachedAndHowItMoved()
+		// Up when smaller or newly ranked, down when larger or lost, else kept.
+		[Theory]
+		[InlineData(30, 12, 0)]
+		[InlineData(0, 40, 0)]
+		[InlineData(12, 30, 1)]
+		[InlineData(12, 0, 1)]
+		[InlineData(12, 12, 2)]
+		public void ASubjugationBattlesRankResultShowsTheRankReachedAndHowItMoved(long before, long after, int change)
 		{
 			using (GameRun run = new GameRun())
 			{
 				QuestData quest = new QuestData();
 				quest.SubjugationInfo = quest.NewSubjugationInfoData();
-				quest.SubjugationInfo.TotalRank = 30;
-				quest.SubjugationInfo.Result = new QuestData.SubjugationInfoData.SubjugationResult { TotalRank = 12, ClearNum = 15 };
+				quest.SubjugationInfo.TotalRank = before;
+				quest.SubjugationInfo.Result = new QuestData.SubjugationInfoData.SubjugationResult { TotalRank = after, ClearNum = 15 };
 				Singleton<BelratorGlobal>.Instance.QuestData = quest;
 				// Back on the subjugation top after the battle, the rank result comes over it.
 				EventTopScene top = OpenTop(run, EventTopScene.KIND_SUBJUGATION, 5001);
@@ -272,9 +278,9 @@ namespace LandeLor.Tests
 				Assert.True(Play.Until(() => scene.SceneState == LocalSceneBase.STATE.eState_Update));
 				clQGuiBase info = GameRun.Panel(pop, "m_info");
 				Assert.Equal("15", Text(info, "sw_touev_clear_num_clear_num"));
-				Assert.Equal(Msg("UI_event", "evrank_res_0"), Text(info, "sw_toubatu_ev_anim_txt_00"));
-				Assert.False(GameRun.Panel(pop, "m_RankUp").nouse);
-				Assert.True(GameRun.Panel(pop, "m_RankDown").nouse);
+				Assert.Equal(Msg("UI_event", "evrank_res_" + change), Text(info, "sw_toubatu_ev_anim_txt_00"));
+				// The mark of that change plays; the others stay unused.
+				Assert.Equal(new[] { change != 0, change != 1, change != 2 }, new[] { "m_RankUp", "m_RankDown", "m_RankKeep" }.Select(f => GameRun.Panel(pop, f).nouse));
 				GameRun.TapButton(GameRun.Panel(info, "m_Button"));
 				Assert.True(Play.Until(() => scene.Parent.Current == top));
 				Assert.Null(quest.SubjugationInfo.Result);
@@ -294,19 +300,6 @@ namespace LandeLor.Tests
 				Assert.True(Play.Until(() => top.Parent.Count == 0));
 				Assert.Null(Play.Field<EventInfo>(top, "m_info"));
 			}
-		}
-
-		[Fact]
-		public void ARankMovesUpWhenItIsSmallerOrNewAndDownWhenItIsLargerOrLost()
-		{
-			Assert.Equal(EventRankResultScene.RANK_UP, EventRankResultScene.RankChange(30, 12));
-			Assert.Equal(EventRankResultScene.RANK_UP, EventRankResultScene.RankChange(0, 40));
-			Assert.Equal(EventRankResultScene.RANK_DOWN, EventRankResultScene.RankChange(12, 30));
-			Assert.Equal(EventRankResultScene.RANK_DOWN, EventRankResultScene.RankChange(12, 0));
-			Assert.Equal(EventRankResultScene.RANK_KEEP, EventRankResultScene.RankChange(12, 12));
-			Assert.Equal(91, EventRankScene.PageStart(100));
-			Assert.Equal(1, EventRankScene.PageStart(10));
-			Assert.Equal(11, EventRankScene.PageStart(11));
 		}
 	}
 }

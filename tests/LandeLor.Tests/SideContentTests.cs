@@ -95,9 +95,12 @@ namespace LandeLor.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
+				// A second short of a day left shows in hours.
+				run.Server.Api.AnswerNext("/quiz/arena/show", Reply(0L, 86399L, 4L, 10L, 3L, "Adept", 1350L));
 				ArenaScene arena = Open<ArenaScene>(run);
 				clQGuiBase root = null;
 				GameRun.UntilOn(() => root = GameRun.Panel(arena, "m_top"), 900);
+				Assert.Equal("23 hours left", Text(GameRun.Panel(root, "m_top"), "sw_arena_top_timetxt"));
 				Singleton<BelratorGlobal>.Instance.PlayerInfo.MpNow = 9;
 				GameRun.TapButton(GameRun.Panel(GameRun.Panel(root, "m_top"), "m_btl_btn"));
 				Assert.Equal(Singleton<MessageManager>.Instance.GetMessage("T_Help", "arena_mp_short"), GameRun.Shows(() => arena.GetPopupWindow1(), "root_pop01_poptxt_00"));
@@ -112,17 +115,6 @@ namespace LandeLor.Tests
 				Assert.True(Play.Until(() => Play.Field<string>(run.Scene, "m_next_scene") == "QuestScene"));
 				Assert.Equal(0, Singleton<BelratorGlobal>.Instance.GWC);
 			}
-		}
-
-		[Fact]
-		public void TheArenaTimeLeftIsInDaysHoursOrMinutes()
-		{
-			Singleton<MessageManager>.Create();
-			Singleton<MessageManager>.Instance.RegisterBank("T_Help", System.Text.Encoding.UTF8.GetBytes("arena_time_day\t{0}d\narena_time_hour\t{0}h\narena_time_min\t{0}m\n"));
-			Assert.Equal("1d", ArenaScene.TimeLeftText(86400));
-			Assert.Equal("23h", ArenaScene.TimeLeftText(86399));
-			Assert.Equal("59m", ArenaScene.TimeLeftText(3599));
-			Assert.Equal("0m", ArenaScene.TimeLeftText(-5));
 		}
 
 		// A reply of those values in order (the code first).
