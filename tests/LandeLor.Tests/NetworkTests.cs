@@ -106,32 +106,6 @@ namespace LandeLor.Tests
 		}
 
 		[Fact]
-		public void AuthCarriesTheRefusedLicenceAndIsRefusedAsFatal()
-		{
-			global::GameServer.GameServer server = Play.Server();
-			Platform.Create();
-			Assert.True(Session.Lvl());
-			Assert.True(Play.Until(() => Session.IsLvlReceived));
-			Assert.Equal(1, Session.LvlReason);
-			Assert.Equal(string.Empty, Session.LvlSigned);
-
-			AuthStart start = Session.CreateAuthStart("auth01", AppEnvAlt.AppVer, AppEnvAlt.DataVer, false);
-			Assert.Equal("SV_RESP_CODE_-20002", PopUpShows(1));
-			byte[] body = server.Api.Requests.Last(r => r.Key == "/quiz/auth/start").Value;
-			int end = Array.IndexOf(body, (byte)'\n');
-			Assert.StartsWith("//belrator:0::1:", Encoding.ASCII.GetString(body, 0, end));
-			// The licence block: no signed data (Base64 of nothing), "x" for no signature, then
-			// the payload encrypted with the 2048-bit key.
-			Assert.Equal("\tx\t", Encoding.ASCII.GetString(body, end + 1, 3));
-			Assert.Equal(256, body.Length - end - 4);
-
-			Tap(270);
-			Assert.True(Play.Until(() => !start.IsRun()));
-			Assert.Equal((long)ResponseCode.ERROR_AUTH_LVL_FAILED, start.GetResponseCode());
-			Assert.Same(start, Singleton<BelratorGlobal>.Instance.LastNetErrProto);
-		}
-
-		[Fact]
 		public void NegativeCodesAreJudgedByTheirClass()
 		{
 			global::GameServer.GameServer server = Play.Server();

@@ -265,7 +265,15 @@ namespace LandeLor.Tests
 				// auth/start, and the server refuses it.
 				Assert.Equal(GameRun.InApp("SV_RESP_CODE_-20002"), run.SessionPopUpShows());
 				Assert.Equal(1, run.Session.LvlReason);
+				Assert.Equal(string.Empty, run.Session.LvlSigned);
 				Assert.Equal(new[] { "/quiz/auth/start" }, run.Commands);
+				byte[] body = run.Server.Api.Requests.Last().Value;
+				int end = Array.IndexOf(body, (byte)'\n');
+				Assert.StartsWith("//belrator:0::1:", System.Text.Encoding.ASCII.GetString(body, 0, end));
+				// The licence block: no signed data (Base64 of nothing), "x" for no signature, then
+				// the payload encrypted with the 2048-bit key.
+				Assert.Equal("\tx\t", System.Text.Encoding.ASCII.GetString(body, end + 1, 3));
+				Assert.Equal(256, body.Length - end - 4);
 				NetBase start = Play.Field<NetBase>(title, "req_");
 				Assert.IsType<AuthStart>(start);
 
