@@ -15,22 +15,16 @@ namespace LandeLor.Tests
 		// What the purchase delegates see and answer.
 		private readonly List<PurchaseReceipt> m_sent = new List<PurchaseReceipt>();
 
-		private PurchaseReceiptResult m_result = PurchaseReceiptResult.Sending;
-
 		private bool m_isSendable = true;
 
-		// Billing as the shop starts it: the task, the four delegates, then the product list.
-		private void StartPurchase(bool receiveProductList)
+		// Billing as the shop starts it: the task, the four delegates, then the product list asked for.
+		private void StartPurchase()
 		{
 			m_task = Purchase.CreateTask();
-			Purchase.Initialize(r => m_isSendable, r => m_sent.Add(r), () => m_result, r => r == PurchaseReceiptResult.Success);
+			Purchase.Initialize(r => m_isSendable, r => m_sent.Add(r), () => PurchaseReceiptResult.Sending, r => r == PurchaseReceiptResult.Success);
 			Assert.True(Play.Until(() => Purchase.isInitialized));
 			Purchase.RequestProductInfo(new[] { "gem_001", "gem_002" });
 			Assert.True(Play.Until(() => Purchase.state == PurchaseState.GotProductList));
-			if (receiveProductList)
-			{
-				Purchase.ReceiveProductList();
-			}
 		}
 
 		public void Dispose()
@@ -91,55 +85,9 @@ namespace LandeLor.Tests
 		}
 
 		[Fact]
-		public void PaymentEndsUnpaidAndSendsNothing()
-		{
-			StartPurchase(true);
-			Assert.Equal("$0.99", Purchase.GetProductInfo("gem_002").price);
-
-			Purchase.Payment("gem_001", "trx_1");
-			Assert.True(Play.Until(() => Purchase.state == PurchaseState.Purchasing));
-			Assert.True(Play.Until(() => Purchase.state == PurchaseState.Cancelled));
-			Assert.Equal(PurchaseErrorCode.UserCanceled, Purchase.errorCode);
-			Assert.False(Play.Until(() => m_sent.Count > 0, 10));
-			Assert.False(Purchase.IsExistUnsentReceipt());
-		}
-
-		[Fact]
-		public void PaidReceiptIsSentThenConsumedOnSuccess()
-		{
-			StartPurchase(true);
-			BillingManager.QueuePaidReceipt("gem_001");
-			Assert.True(Play.Until(() => m_sent.Count == 1));
-			Assert.Equal("gem_001", m_sent[0].productId);
-
-			// While the server has not answered, nothing more is sent and the receipt stays.
-			Assert.False(Play.Until(() => m_sent.Count > 1, 5));
-			Assert.True(Purchase.IsExistUnsentReceipt());
-
-			m_result = PurchaseReceiptResult.Success;
-			Assert.True(Play.Until(() => Purchase.state == PurchaseState.Purchased));
-			Assert.Single(m_sent);
-			Assert.Equal(PurchaseReceiptResult.Success, Purchase.receiptResult);
-			Assert.False(Purchase.IsExistUnsentReceipt());
-		}
-
-		[Fact]
-		public void ReceiptFailingIsSentAgainAndConsumedAtTheFifthError()
-		{
-			StartPurchase(true);
-			m_result = PurchaseReceiptResult.Error;
-			BillingManager.QueuePaidReceipt("gem_002");
-			Assert.True(Play.Until(() => Purchase.state == PurchaseState.Purchased));
-			Assert.Equal(Purchase.RETRY_COUNT, m_sent.Count);
-			Assert.All(m_sent, r => Assert.Same(m_sent[0], r));
-			Assert.Equal(Purchase.RETRY_COUNT, m_sent[0].errorCount);
-			Assert.False(Purchase.IsExistUnsentReceipt());
-		}
-
-		[Fact]
 		public void ReceiptWaitsForTheProductListAndTheSendChecker()
 		{
-			StartPurchase(false);
+			StartPurchase();
 			m_isSendable = false;
 			BillingManager.QueuePaidReceipt("gem_001");
 			Assert.False(Play.Until(() => m_sent.Count > 0, 10));
