@@ -497,6 +497,11 @@ namespace LandeLor
 
 		public virtual void In()
 		{
+			// A panel still going out comes straight back in.
+			if (m_phase == emPhase.ANIM_EN)
+			{
+				Off();
+			}
 			if (m_phase != emPhase.OFF_00 || nouse)
 			{
 				return;
@@ -568,6 +573,12 @@ namespace LandeLor
 		public virtual bool IsAnim()
 		{
 			return (int)m_phase > 30 && (int)m_phase < 56;
+		}
+
+		/// <summary>Whether an animation played once still runs in the panel or a child placed in it.</summary>
+		public bool CheckAnimation()
+		{
+			return layout.Root.CheckAnimation() || m_attached.Exists(child => child.CheckAnimation());
 		}
 
 		/// <summary>In an animating phase, the panel or a child placed in it.</summary>

@@ -40,15 +40,6 @@ namespace LandeLor
 			AddChild( "det_btn", m_detail_button );
 		}
 		
-		/** 表示: a caption still going out (a board sent it out) comes straight back in */
-		public override void In()
-		{
-			if( m_phase == emPhase.ANIM_EN ) {
-				base.Off();
-			}
-			base.In();
-		}
-
 		/** 閉じる */
 		public override void Off()
 		{

@@ -115,11 +115,6 @@ namespace LandeLor
 
 
 		    break;
-
-				default:
-					// Going out ends at OFF_00, as every panel's does.
-					base.DoUpdate();
-					break;
 			}
 		}
 

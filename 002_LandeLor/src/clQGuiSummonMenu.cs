@@ -102,10 +102,6 @@ namespace LandeLor
                         }
                     }
                     break;
-                default:
-                    // Going out ends at OFF_00, as every panel's does.
-                    base.DoUpdate();
-                    break;
             }
         }
 

@@ -209,7 +209,6 @@ namespace LandeLor.Game
 			{
 				GetPopupWindow2().Out();
 			}
-			this.m_qgui_caption.Off();
 			return is_end;
 		}
 

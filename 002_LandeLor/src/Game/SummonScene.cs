@@ -278,6 +278,11 @@ namespace LandeLor.Game
 			}
 			m_menu.Out();
 			m_top.In();
+			while (m_menu.CheckAnimation())
+			{
+				yield return null;
+			}
+			m_menu.Off();
 			permitBtnTouch = true;
 			while (true)
 			{
@@ -299,7 +304,7 @@ namespace LandeLor.Game
 				}
 			}
 			m_top.Out();
-			while (m_top.IsAnim())
+			while (m_top.CheckAnimation())
 			{
 				yield return null;
 			}
