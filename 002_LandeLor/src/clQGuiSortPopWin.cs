@@ -90,7 +90,7 @@ namespace LandeLor
 			emPhase before = m_phase;
 			base.In();
 			// While it is up, the pop-up alone takes touches, as the other pop-ups do.
-			if (before == emPhase.OFF_00 && m_phase != emPhase.OFF_00)
+			if (m_phase != before)
 			{
 				GameManager.Instance.QguiManager.PushTouchPriority(Layer, clQGuiManager.emGuiTouchPriority.EXCLUSIVE);
 			}
