@@ -100,15 +100,16 @@ namespace LandeLor.Tests
 				Assert.True(Play.Until(() => Text(box, "ninzu_ninzu") == "  7/  7"));
 				Assert.Equal("", Text(box.m_panels[0], "sw_gift_list_limit"));
 
-				// A finger that comes down on a row and drags the list takes nothing.
-				ViewBase row = Play.Field<Layout>(box.m_panels[4], "layout").Root;
+				// A finger that comes down on a row and drags the list takes nothing, also where the
+				// list can't move (down, at its top).
+				ViewBase row = Play.Field<Layout>(box.m_panels[0], "layout").Root;
 				float x = row.AbsoluteX + row.Width / 2, y = row.AbsoluteY + row.Height / 2;
 				Play.Touch(UnityEngine.TouchPhase.Began, x, y);
 				for (int i = 1; i <= 4; i++)
 				{
-					Play.Touch(UnityEngine.TouchPhase.Moved, x, y - 40 * i);
+					Play.Touch(UnityEngine.TouchPhase.Moved, x, y + 40 * i);
 				}
-				Play.Touch(UnityEngine.TouchPhase.Ended, x, y - 160);
+				Play.Touch(UnityEngine.TouchPhase.Ended, x, y + 160);
 				Play.Until(() => false, 30);
 				Assert.DoesNotContain("/quiz/present_box/get", run.Commands);
 

@@ -35,7 +35,7 @@ namespace LandeLor.Game
 		private long m_total;
 		private bool m_take_all;
 		private int m_pressed = -1;
-		private float m_pressed_pos;
+		private bool m_dragged;
 		private float m_second;
 		private IEnumerator m_async_func;
 
@@ -62,18 +62,17 @@ namespace LandeLor.Game
 				int pushing = m_box.GetPushingButtonNo();
 				if (pushing >= 0)
 				{
-					if (m_pressed < 0)
-					{
-						m_pressed_pos = m_box.GetScrollPos();
-					}
+					m_dragged &= m_pressed >= 0;
 					m_pressed = pushing;
+					// As the rows themselves decide: a finger that dragged the list is no tap.
+					m_dragged |= m_box.m_panels[pushing].m_ParentScroller.Movement;
 				}
 				else if (m_pressed >= 0)
 				{
 					// A row let go: its gift is taken, unless the finger dragged the list.
 					int row = m_pressed;
 					m_pressed = -1;
-					if (row < m_gifts.Count && m_box.GetScrollPos() == m_pressed_pos)
+					if (row < m_gifts.Count && !m_dragged)
 					{
 						m_async_func = Take(m_gifts[row].PresentId);
 					}
