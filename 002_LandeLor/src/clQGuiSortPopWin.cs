@@ -89,10 +89,12 @@ namespace LandeLor
 		{
 			emPhase before = m_phase;
 			base.In();
-			// While it is up, the pop-up alone takes touches, as the other pop-ups do.
+			// While it is up, the pop-up alone takes touches and the back key does nothing, as with
+			// the other pop-ups: its own buttons answer.
 			if (m_phase != before)
 			{
 				GameManager.Instance.QguiManager.PushTouchPriority(Layer, clQGuiManager.emGuiTouchPriority.EXCLUSIVE);
+				InputManager.Instance.BackKeyAble = false;
 			}
 			m_apply = true;
 		}
@@ -102,6 +104,7 @@ namespace LandeLor
 			if (m_phase != emPhase.OFF_00)
 			{
 				GameManager.Instance.QguiManager.PopTouchPriority();
+				InputManager.Instance.BackKeyAble = true;
 			}
 			base.Off();
 		}

@@ -203,8 +203,11 @@ namespace LandeLor.Tests
 				List<clQGuiSortButton> refine = Play.Field<List<clQGuiSortButton>>(sort, "m_refine_buttons");
 				Assert.Equal("None", ((TextView)Play.Field<Layout>(refine[4], "layout").Root.FindViewByExId("sw_sort_txt_sort_txt")).Text);
 				GameRun.TapButton(refine[4]);
+				// The back key does nothing while the pop-up is up: its own Decide answers.
+				Input.QueueKeyDown(KeyCode.Escape);
 				Play.Until(() => false, 20);
 				Assert.True(sort.IsOn());
+				Assert.Same(select, Top<PartyEditCharaSelectScene>(party));
 				ViewBase decide = Play.Field<Layout>(sort, "layout").Root.FindViewById("btn_decide");
 				GameRun.Tap(decide.AbsoluteX + decide.Width / 2, decide.AbsoluteY + decide.Height / 2);
 				Assert.True(Play.Until(() => run.Commands.Count > sent && run.Commands.Last() == "/quiz/party/monster_list" && !sort.IsOn() && select.ViewChara.Count > 1 && select.ViewChara[0]._info.ID == -1, 300));
