@@ -32,6 +32,14 @@ namespace LandeLor
 			AddInScrollViewY("list", panel);
 		}
 
+		/// <summary>Puts the list at that scroll position, at rest.</summary>
+		public void SetScrollPos(float y)
+		{
+			ScrollView scroll = (ScrollView)layout.Root.FindViewById("list");
+			scroll.StopInertia();
+			scroll.ScrollPosY = y;
+		}
+
 		public void SetCount(string text)
 		{
 			SetText("ninzu_ninzu", text);

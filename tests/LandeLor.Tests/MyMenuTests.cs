@@ -260,13 +260,17 @@ namespace LandeLor.Tests
 				Assert.Equal("You unblocked Mia. /quiz/user_forum/unblock", Toggle(run, GameRun.Panel(gui, "m_blockButton")));
 				Assert.Equal(51L, Singleton<BelratorGlobal>.Instance.InStatusSceneInfo.UserId);
 
-				// Back to the list, whose button switches to the followers.
+				// Back to the list, whose button switches to the followers, shown from the top though
+				// the list was scrolled.
 				Input.QueueKeyDown(KeyCode.Escape);
 				FriendScene friends = Local<FriendScene>(menu);
 				clQGuiBase switcher = GameRun.Panel(GameRun.Panel(friends, "m_gui"), "<Switch>k__BackingField");
 				GameRun.UntilOn(() => switcher);
+				ScrollView list = (ScrollView)Play.Field<Layout>(GameRun.Panel(friends, "m_gui"), "layout").Root.FindViewById("list");
+				list.ScrollPosY = 120f;
 				GameRun.TapButton(switcher);
 				Assert.True(Play.Until(() => Text(GameRun.Panel(friends, "m_gui"), "ninzu_ninzu") == "Followers 2/50", 600));
+				Assert.Equal(0f, list.ScrollPosY);
 				GameRun.UntilOn(() => rows.Count > 1 ? rows[1] : null);
 				Assert.Equal("/quiz/friend/follower_list", run.Commands.Last());
 				Assert.Equal(new[] { "Ren", "Kai" }, rows.Select(r => Text(r, "sw_fr_list_name")));

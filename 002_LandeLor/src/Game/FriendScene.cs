@@ -87,6 +87,7 @@ namespace LandeLor.Game
 			}
 			m_panels.ForEach(p => m_gui.RemoveFromScrollView("list", p, true));
 			m_panels.Clear();
+			m_gui.SetScrollPos(0f);
 			m_users.Clear();
 			foreach (FollowUserInfo user in follows.response_.FollowUserInfoLst)
 			{
