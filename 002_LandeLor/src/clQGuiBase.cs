@@ -468,8 +468,9 @@ namespace LandeLor
 			{
 				return;
 			}
-			// A layer that takes no touch now scrolls nothing, as it taps nothing.
-			layout.Root.UpdateScroll(LandeLor.Game.GameManager.Instance.QguiManager.LayerTouchEnable((int)Layer) ? LanbeTix.InputManager.Instance.GetTouchInfo(0) : null);
+			// A layer that takes no touch now, or a panel whose touch is off, scrolls nothing, as it
+			// taps nothing.
+			layout.Root.UpdateScroll(LandeLor.Game.GameManager.Instance.QguiManager.LayerTouchEnable((int)Layer) && layout.Root.IsTouchCheck ? LanbeTix.InputManager.Instance.GetTouchInfo(0) : null);
 			if (!nouse)
 			{
 				DoUpdate();

@@ -54,6 +54,9 @@ namespace LandeLor.Game
 
 		private bool m_banners_asked = false;
 
+		// A screen (a scene of the list, or an area's quests) is over the map.
+		private bool m_over = false;
+
 		// The unlock animation due on the map shown (0: none), played once its parts are in.
 		private int m_anim_id = 0;
 
@@ -447,6 +450,11 @@ namespace LandeLor.Game
 			}
 			// A scene that has left the list lets its panels go even when none is left.
 			m_local_scene.FinalizePopped();
+			// A screen over the map takes the touches: the map's container takes none, drags too.
+			if( m_over != ( m_local_scene.Count > 0 || m_quest_show != null ) ) {
+				m_over = !m_over;
+				m_container.SetContainerInput( !m_over );
+			}
 			if( m_local_scene.Count > 0 ) {
 				m_local_scene.DoUpdate();
 				// The back key goes to the screen over the map.
