@@ -852,9 +852,9 @@ namespace LandeLor.Game
 				break;
 			}
 			int		rate = 0;
-			if (level - 1 >= growupListTable.Length){
+			if (growupListTable != null && level - 1 >= growupListTable.Length){
 			}
-			switch( m_monsterDataTable[ table_index ].m_grow_up_type_no ) {
+			switch( growupListTable == null ? 0 : m_monsterDataTable[ table_index ].m_grow_up_type_no ) {
 			case 1:
 				rate = growupListTable[ level - 1 ].m_rate_1;
 				break;
@@ -908,9 +908,9 @@ namespace LandeLor.Game
 				break;
 			}
 			int		rate = 0;
-			if (level - 1 >= growupListTable.Length){
+			if (growupListTable != null && level - 1 >= growupListTable.Length){
 			}
-			switch( m_monsterDataTable[ table_index ].m_grow_up_type_no ) {
+			switch( growupListTable == null ? 0 : m_monsterDataTable[ table_index ].m_grow_up_type_no ) {
 			case 1:
 				rate = growupListTable[ level - 1 ].m_rate_1;
 				break;
