@@ -1776,12 +1776,18 @@ namespace LandeLor.Game
 		public void StatusOnTurnEnd()
 		{
 			if (m_statusList != null) {
-				for (int i = 0; i < m_statusList.Count; i++) {
-					m_statusList[i].ExecuteTurnEnd();
+				BuffStatus[] statusArray = m_statusList.ToArray();
+				for (int i = 0; i < statusArray.Length; i++) {
+					if (!m_statusList.Contains( statusArray[i] )) {
+						continue;
+					}
+					statusArray[i].ExecuteTurnEnd();
 					// A turn-end callback may have cleared the whole list, so the status turn only
 					// advances if the list still exists.
 					if (m_statusList != null) {
-						m_statusList[i].IncreaseTurn();
+						if (m_statusList.Contains( statusArray[i] )) {
+							statusArray[i].IncreaseTurn();
+						}
 					} else {
 						break;
 					}
