@@ -323,6 +323,11 @@ namespace LandeLor.Tests
 				run.Server.Api.AnswerNext("/quiz/gwc/rank", Reply(0, 25, new object[0]));
 				GameRun.TapButton(GameRun.Panel(rank, "m_MyRank"));
 				Assert.True(Play.Until(() => Play.Field<long>(gwc, "m_order") == 91, 300));
+				// The ranking has shrunk since: the top page comes with the smaller total.
+				Assert.True(Play.Until(() => Text(rank, "sw_num_txt_num_txt") == "10/3", 300));
+				run.Server.Api.AnswerNext("/quiz/gwc/rank", Reply(0, 12, Ranks(1, 10)));
+				GameRun.TapButton(GameRun.Panel(rank, "m_Top"));
+				Assert.True(Play.Until(() => Play.Field<long>(gwc, "m_order") == 1 && Text(rank, "sw_num_txt_num_txt") == "1/2", 300));
 			}
 		}
 

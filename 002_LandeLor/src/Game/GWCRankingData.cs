@@ -91,7 +91,7 @@ namespace LandeLor.Game
       }
       if(data.RankingSum != m_rankingArray.Length){
         RankingNode[] tmp = new RankingNode[data.RankingSum];
-        m_rankingArray.CopyTo(tmp,0);
+        Array.Copy(m_rankingArray, tmp, Math.Min(m_rankingArray.Length, tmp.Length));
         m_rankingArray = tmp;
       }
       m_rankingNum = data.RankingSum;
@@ -134,8 +134,8 @@ namespace LandeLor.Game
       }
       var ret = m_rankingArray[rank-1];
 
-      // A null slot with no request pending triggers a fetch starting at that rank.
-      if(ret == null && m_reqStatus != 0){
+      // A null or unloaded slot with no request pending triggers a fetch starting at that rank.
+      if((ret == null || !ret.HasData) && m_reqStatus != 0){
         Request(rank);
       }
       return  ret;
@@ -148,7 +148,7 @@ namespace LandeLor.Game
       }
       var ret = m_rankingArray[rank-1];
 
-      if(ret == null){
+      if(ret == null || !ret.HasData){
         return  false;
       }
       return  true;
