@@ -240,6 +240,16 @@ namespace LandeLor.Tests
 				Input.QueueKeyDown(KeyCode.Escape);
 				Menu(party);
 
+				// More kinds than the panels built up front: each kind still gets its panel.
+				Dictionary<object, object> many = new Dictionary<object, object> { { 0L, 0L }, { 1L, Enumerable.Range(0, 23).ToDictionary(i => (object)(long)i, i => (object)new Dictionary<object, object> { { 0L, 3L }, { 1L, 1L }, { 2L, i + 1L }, { 3L, (long)i } }) } };
+				run.Server.Api.AnswerNext("/quiz/item/top", new MiniMessagePack.MiniMessagePacker().Pack(many));
+				GameRun.TapButton(Menu(party).GetButton(enPartyMenuContent.eContent_Item));
+				panels = Play.Field<List<clQGuiItemListPanel>>(Top<ItemListScene>(party), "m_panels");
+				GameRun.UntilOn(() => panels.Count > 22 ? panels[22] : null);
+				Assert.Equal("Magic Potion 23", Text(panels[22], "sw_item_name_txt") + " " + Text(panels[22], "sw_item_num_txt"));
+				Input.QueueKeyDown(KeyCode.Escape);
+				Menu(party);
+
 				Dictionary<object, object> empty = new Dictionary<object, object> { { 0L, 0L }, { 1L, new Dictionary<object, object>() } };
 				run.Server.Api.AnswerNext("/quiz/item/top", new MiniMessagePack.MiniMessagePacker().Pack(empty));
 				GameRun.TapButton(Menu(party).GetButton(enPartyMenuContent.eContent_Item));

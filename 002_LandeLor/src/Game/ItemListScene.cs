@@ -15,8 +15,8 @@ namespace LandeLor.Game
 	public class ItemListScene : LocalSceneBase
 	{
 		/// <summary>
-		/// Number of panels built up front; more owned item kinds than this would index past
-		/// m_panels.
+		/// Minimum number of panels built up front; one panel is built for each owned item kind
+		/// beyond this.
 		/// </summary>
 		private const int ITEM_TYPE_MAX = 22;
 
@@ -183,7 +183,8 @@ namespace LandeLor.Game
 			{
 				yield return null;
 			}
-			for (int i = 0; i < ITEM_TYPE_MAX; i++)
+			int panel_num = Math.Max(ITEM_TYPE_MAX, getItemTypeNum());
+			for (int i = 0; i < panel_num; i++)
 			{
 				var panel = new clQGuiItemListPanel();
 				panel.Load();
@@ -233,7 +234,7 @@ namespace LandeLor.Game
 				}
 				else
 				{
-					// Assumes itemtype_num is at most ITEM_TYPE_MAX panels.
+					// m_panels holds at least itemtype_num panels.
 					for (int i = 0; i < itemtype_num; i++)
 					{
 						var item_name = getItemName(i);
