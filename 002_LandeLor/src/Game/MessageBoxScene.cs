@@ -165,8 +165,20 @@ namespace LandeLor.Game {
             m_gui.In();
 
             // Resume runs AsyncDataLoad again to wait for readiness and re-show the UI. Any page
-            // fetch that was in flight is dropped, so m_bIsWaitReq may stay set.
-            m_async_func = AsyncDataLoad();
+            // fetch that was in flight continues after it.
+            m_async_func = ( m_async_func != null ) ? RunInOrder( AsyncDataLoad(), m_async_func ) : AsyncDataLoad();
+        }
+
+        /// <summary>
+        /// 二つの非同期処理を順に実行する.
+        /// </summary>
+        private IEnumerator RunInOrder( IEnumerator first, IEnumerator second ) {
+            while( first.MoveNext() ) {
+                yield return first.Current;
+            }
+            while( second.MoveNext() ) {
+                yield return second.Current;
+            }
         }
 
         /// <summary>
