@@ -905,7 +905,7 @@ namespace LandeLor.Game
 				TreasureInfo treasure = new TreasureInfo();
 				treasure.Treasure = treasureId;
 				treasure.TreasureType = type;
-				treasure.TreasureNum = 0;
+				treasure.TreasureNum = num;
 				m_rewardList.Add( treasure );
 			}
 			public void AddReward( TreasureInfo treasure )
@@ -1204,6 +1204,7 @@ namespace LandeLor.Game
 			m_helperUserName = String.Empty;
 
 			// クエスト開始
+			m_req = null; m_gwc_req = null; m_arena_req = null;
 			if (questId == 0 && BelratorGlobal.Instance.GWC == 1){
 				m_gwc_req = new Net.GWCStart();
 				m_gwc_req.request_.PartyNo = partyNo;
