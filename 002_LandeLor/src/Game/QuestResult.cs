@@ -337,12 +337,12 @@ namespace LandeLor.Game
 		{
 			// A quest ID of 0 means a non-quest match. GWC 1 routes to the GWC result and GWC 0 to
 			// the arena result. Any other GWC value falls through to the normal quest result.
-			if (questData.ID == 0L && Singleton<BelratorGlobal>.Instance.GWC == 1)
+			if (questData != null && questData.ID == 0L && Singleton<BelratorGlobal>.Instance.GWC == 1)
 			{
 				this.SendGWCResult(questData);
 				return;
 			}
-			if (questData.ID == 0L && Singleton<BelratorGlobal>.Instance.GWC == 0)
+			if (questData != null && questData.ID == 0L && Singleton<BelratorGlobal>.Instance.GWC == 0)
 			{
 				this.SendArenaResult(questData);
 				return;
