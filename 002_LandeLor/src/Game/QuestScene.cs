@@ -717,7 +717,7 @@ namespace LandeLor.Game
 			}
 			else
 			{
-				float estimateScreenWidth = screenRatio * baseWidth;
+				float estimateScreenWidth = baseWidth / screenRatio;
 				float ratio = estimateScreenWidth / baseHeight;
 				NormalizedScreenTouchedPosition.y *= ratio;
 			}
