@@ -736,6 +736,22 @@ namespace LandeLor.Game
 			{
 				m_back.Delete();
 			}
+			if( m_comPop != null )
+			{
+				m_comPop.Delete();
+			}
+			if( m_namePop != null )
+			{
+				m_namePop.Delete();
+			}
+			if( m_qgui_overlay != null )
+			{
+				m_qgui_overlay.Delete();
+			}
+			if( m_preload != null )
+			{
+				m_preload.Delete();
+			}
 			if( m_panels != null )
 			{
 				foreach( clQGuiPerformancePanel panel in m_panels )
