@@ -1155,7 +1155,7 @@ errorMessage += "(" + LanbeTix.SingletonMonoBehaviour<NetGameSession>.Instance.L
 						if( first_boot_==true && message_id == 2 && code != "-1")
 						{							
 							//引継ぎ画面						
-							phase_ = emPhase.F_ZALTEVIK_SCHEME_WAIT;
+							phase_ = emPhase.F_ZALTEVIK_TAKE_OVER_TOP;
 						}
 						else
 						{
@@ -1372,8 +1372,6 @@ errorMessage += "(" + LanbeTix.SingletonMonoBehaviour<NetGameSession>.Instance.L
 				break;
 
 				//アクションと戻ってきた時の処理
-				// A carry-over the account app sent back before the title goes on as one sent to the choice.
-				case emPhase.F_ZALTEVIK_SCHEME_WAIT:
 				case emPhase.F_ZALTEVIK_TAKE_OVER_WAIT:
 				{
 					//いないのであれば URLscheme経由で通知する
