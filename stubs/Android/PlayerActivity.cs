@@ -131,8 +131,8 @@ namespace Android
 			});
 		}
 
-		// Without a sender: the registration is dropped.
-		public void RegisterInBackground()
+		// The registration is dropped.
+		public void UnregisterInBackground()
 		{
 			m_registerId = null;
 		}

@@ -175,9 +175,8 @@ namespace LanbeTix
         {
             if (null != mActivity)
             {
-                // Calls the Java method RegisterInBackground with no arguments, so the Java side
-                // must provide an overload without a sender id.
-                mActivity.Call("RegisterInBackground");
+                // Calls the Java method UnregisterInBackground with no arguments.
+                mActivity.Call("UnregisterInBackground");
             }
             else
             {
