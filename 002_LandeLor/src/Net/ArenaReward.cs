@@ -74,12 +74,12 @@ namespace LandeLor.Net
 						info2Unpacker.Get<long>(ref getInfo2.EndClassID );
 						info2Unpacker.Get<string>(ref getInfo2.ClassName );
 						info2Unpacker.Get<long>(ref getInfo2.Distribution );
-						// The inner list is not checked; an absent reward list inside a band
-						// throws on Count.
+						// An absent reward list inside a band leaves its RewardInfoList
+						// empty.
 						System.Collections.Generic.Dictionary<object, object> rewardInfoList = null;
 						info2Unpacker.Get<System.Collections.Generic.Dictionary<object, object>>(ref rewardInfoList);
 						// Inner keys are 0..Count-1, like the outer list.
-						for (long info3Index = 0; info3Index < rewardInfoList.Count; info3Index++) {
+						for (long info3Index = 0; rewardInfoList != null && info3Index < rewardInfoList.Count; info3Index++) {
 							RewardInfo getInfo3 = new RewardInfo();
 							ResponseBase.PostMessageUnpacker info3Unpacker = new ResponseBase.PostMessageUnpacker(rewardInfoList[info3Index] as System.Collections.Generic.Dictionary<object, object>);
 							info3Unpacker.Get<long>(ref getInfo3.ItemKind );
