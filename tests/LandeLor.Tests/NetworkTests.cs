@@ -127,6 +127,12 @@ namespace LandeLor.Tests
 			through.Send();
 			Assert.True(Play.Until(() => !through.IsRun()));
 			Assert.Equal((long)ResponseCode.ERROR_NOT_FIRST_LOGIN, through.GetResponseCode());
+			// So is the code of a reply that keeps a code field of its own.
+			server.Api.AnswerNext("/quiz/monster/enhance_top", CodeOnly(ResponseCode.ERROR_NOT_FIRST_LOGIN));
+			MonsterEnhanceTop box = new MonsterEnhanceTop();
+			box.Send();
+			Assert.True(Play.Until(() => !box.IsRun()));
+			Assert.Equal((long)ResponseCode.ERROR_NOT_FIRST_LOGIN, box.GetResponseCode());
 
 			// Fatal: the pop-up, then the error scene.
 			server.Api.AnswerNext("/quiz/item/top", CodeOnly(ResponseCode.ERROR_SESSION_TIMEOUT));

@@ -102,6 +102,7 @@ namespace LandeLor.Net
 
 				//responseCodeの値をセット
 				unpacker.Get<global::LandeLor.Net.ResponseCode>(ref this.ResponseCode);
+				base.ResponseCode = this.ResponseCode;
 
 				//エラーだったら以降を展開せずに戻る
 				if (this.ResponseCode < 0) {unpacker.Terminate(); return;}
