@@ -171,6 +171,7 @@ namespace LandeLor
 			}
 
 			layout.Root.StartAllAnimGoStop("en_");
+			m_phase = emPhase.ANIM_EN;
 		}
 
 		protected override void Initialize()
