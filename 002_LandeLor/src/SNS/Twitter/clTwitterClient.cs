@@ -75,6 +75,7 @@ public class clTwitterClient
 		}
 
 		// 取得開始
+		m_is_aborted = false;
 		m_monobehaviour.StartCoroutine(API.GetRequestToken(
 			m_consumer_key, 
 			m_consumer_secret, 
@@ -128,6 +129,7 @@ public class clTwitterClient
 			return false;	// リクエストトークンが不正
 		}
 
+		m_is_aborted = false;
 		m_monobehaviour.StartCoroutine(API.GetAccessToken(
 			m_consumer_key, 
 			m_consumer_secret, 
@@ -162,6 +164,7 @@ public class clTwitterClient
 			return false;	// アクセスシークレットが不正
 		}
 
+		m_is_aborted = false;
 		m_monobehaviour.StartCoroutine(API.PostTweet(
 			post,
 			m_consumer_key, 
