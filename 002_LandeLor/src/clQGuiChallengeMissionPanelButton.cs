@@ -100,7 +100,7 @@ namespace LandeLor
 						layout.Root.StartAllAnimLoop("lo_" + m_go_target.ToString("D02"));
 						// Relies on ON_01 and ON_02 being consecutive in emPhase, so Go(1) lands
 						// in ON_01 and Go(2) in ON_02.
-						m_phase = emPhase.ON_01 + m_go_target;
+						m_phase = emPhase.ON_00 + m_go_target;
 					}
 					break;
 
