@@ -228,6 +228,7 @@ namespace LandeLor
 			{
 				SetDispLoading(false);
 				m_chara.SetTexture(list, uvd);
+				m_CharaTexWait = CHARATEXWAIT_NOACTION;
 				ret = true;
 			}
 			else
