@@ -120,6 +120,7 @@ namespace LandeLor
             }
 
             this.layout.Root.StartAllAnimGoStop("en_");
+            m_phase = clQGuiBase.emPhase.ANIM_EN;
         }
 
         /// <summary>
@@ -280,8 +281,9 @@ namespace LandeLor
         /// </summary>
         public void SetParticipantingText(string bank, string label)
         {
-            // Only the main text is set here; the shadow text is left unchanged.
+            // The main text and its shadow are set to the same message.
             this.SetText(PARTICIPANTING_TEXT_ID, bank, label, false, false);
+            this.SetText(PARTICIPANTING_SHADOW_TEXT_ID, bank, label, false, false);
         }
         #endregion PublicMethod
 

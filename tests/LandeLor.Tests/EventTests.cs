@@ -130,6 +130,7 @@ namespace LandeLor.Tests
 				Assert.True(Play.Until(() => Play.Field<long>(past, "m_page") == 2 && Text(shown.List, "sw_num_txt_num_txt") == "2/2", 900));
 				Assert.Equal(0, Play.Field<int>(past, "m_rows"));
 				Assert.True(Play.Field<Layout>(shown.List, "layout").Root.FindViewById("ev_announce").enabled);
+				Assert.Equal(new[] { Msg("UI_event", "evpast_none"), Msg("UI_event", "evpast_none") }, new[] { Text(shown.List, "ev_announce"), Text(shown.List, "ev_announce_shadow") });
 				Assert.False(Play.Field<Layout>(shown.List, "layout").Root.FindViewById("btn_f_1").enabled);
 				Assert.True(Play.Field<Layout>(shown.List, "layout").Root.FindViewById("btn_f_0").enabled);
 
