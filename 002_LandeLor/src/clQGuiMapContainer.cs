@@ -243,7 +243,7 @@ namespace LandeLor
 
         public void MovementMapLeft(clQGuiMapBase next)
         {
-            m_lower_scroller.AddScrollObject(next);
+            m_upper_scroller.RemoveScrollObject(m_now_map);
 			m_lower_scroller.AddScrollObject(m_now_map);
             m_next_map = next;
             m_upper_scroller.AddScrollObject(m_next_map);
