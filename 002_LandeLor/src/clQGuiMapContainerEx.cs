@@ -60,7 +60,7 @@ namespace LandeLor
 						layout.Root.StartAllAnimLoop("lo_");
 						// The maps are swapped only after the go animation ends, so both stay in
 						// their scrollers during the slide.
-						ExchangeMapUpperToLower();
+						if( m_move_x ) ExchangeMapLeftToRight(); else ExchangeMapUpperToLower();
 						m_phase = emPhase.ON_00;
                     }
 					break;
@@ -108,6 +108,7 @@ namespace LandeLor
 			m_next_map = next;
 			m_next_map.In();
 			layout.Root.StartAllAnimGoStop("go_00_01");
+			m_move_x = false;
 			m_phase = emPhase.ANIM_01;
 		}
 		private void ExchangeMapUpperToLower()
@@ -153,6 +154,7 @@ namespace LandeLor
 			m_next_map = next;
 			m_next_map.In();
 			layout.Root.StartAllAnimGoStop("go_00_02");
+			m_move_x = true;
 			m_phase = emPhase.ANIM_01;
 		}
 		private void ExchangeMapLeftToRight()
@@ -207,6 +209,7 @@ namespace LandeLor
 
 		private clQGuiMapBaseEx				m_now_map;
 		private clQGuiMapBaseEx				m_next_map;
+		private bool						m_move_x;
 		private clQGuiMapScrollerEx			m_up_right_scroller;
 		private clQGuiMapScrollerEx			m_low_left_scroller;
 	}
