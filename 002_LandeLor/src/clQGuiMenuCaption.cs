@@ -81,9 +81,9 @@ namespace LandeLor
 					m_phase = emPhase.ANIM_02;
 				
 					// デリゲート
-					if( m_back_delegate != null )
+					if( m_detail_delegate != null )
 					{
-						m_back_delegate.OnEdgeFunc(new object[]{});
+						m_detail_delegate.OnEdgeFunc(new object[]{});
 					}
 				}
 				break;
