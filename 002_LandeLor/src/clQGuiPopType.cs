@@ -46,6 +46,8 @@ namespace LandeLor
                 m_btn_01.AddBundleFileInfo(bf);
             }
 
+            AddChild("btn_01", m_btn_01);
+            AddChild("btn_00", m_btn_00);
         }
 
         protected override void Initialize()
