@@ -141,7 +141,7 @@ namespace LandeLor
 		//=========================================================
 		public void RemovePanel( clQGuiShopButtonGem view )
 		{
-			RemoveFromScrollView( "buyjem", view, true );
+			m_board.RemoveFromScrollView( "buyjem", view, true );
 			m_panels.Remove( view );
 		}
 
