@@ -154,10 +154,10 @@ namespace LandeLor {
 		}
 
 		public void ChangeTexture(string on_bank, string on_key, string of_bank, string of_key){
-			// These look up the "bl" ids, not the "fl" ids this layout uses. Each texture is set
+			// These look up the "fl" ids this layout uses. Each texture is set
 			// only when the view found is an ImageView.
-			ViewBase Btn_ON = layout.Root.FindViewByExId("sw_btn_bl_on_btn");
-			ViewBase Btn_OFF = layout.Root.FindViewByExId("sw_btn_bl_off_btn");
+			ViewBase Btn_ON = layout.Root.FindViewByExId("sw_btn_fl_on_btn");
+			ViewBase Btn_OFF = layout.Root.FindViewByExId("sw_btn_fl_off_btn");
 
 			if(Btn_ON is ImageView) {
 				ImageView btn_on = (ImageView)Btn_ON;
