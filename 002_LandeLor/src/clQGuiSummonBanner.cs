@@ -319,8 +319,8 @@ namespace LandeLor
 
 		public bool CommonLoadedEnd()
 		{
-			// This returns the negation of the banner's CommonLoadedEnd.
-			return !m_bunner.CommonLoadedEnd();
+			// This returns the banner's CommonLoadedEnd.
+			return m_bunner.CommonLoadedEnd();
 		}
 		
 		
