@@ -125,9 +125,8 @@ namespace LandeLor
 
 		public bool CommonLoadedEnd()
 		{
-			// The result is inverted: this returns true while the banner's request is still in
-			// progress.
-			return (m_bunner.CommonLoadedEnd() == false);
+			// Returns true once the banner's request has finished.
+			return m_bunner.CommonLoadedEnd();
 		}
 
 		public bool TextureLoadedEnd()
