@@ -31,7 +31,7 @@ namespace LandeLor
 			layout.Root.enabled = true;
 			// The effect view sits off screen, so it is kept updating there or its animation would
 			// stall.
-			SetOutScreenUpdate( "sw_clear_anim_eff_00", true );
+			SetOutScreenUpdate( "sw_clear_anim_eff_01", true );
 			layout.Root.StartAllAnimGoStop( "in_" );
 			for( int i=0; i<child_list.Count; i++ ){
 				child_list[i].In();
