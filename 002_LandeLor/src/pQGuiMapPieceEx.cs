@@ -112,11 +112,11 @@ namespace LandeLor
 					if ( layout.Root.CheckAnimation() == false )
 						{
 						// The go target picks both the loop and the phase. For example, a target
-						// of 2 loops "lo_02" and sets the phase to ANIM_00+2; "D02" pads the
+						// of 2 loops "lo_02" and sets the phase to ON_00+2; "D02" pads the
 						// number to two digits.
 						layout.Root.StartAllAnimLoop("lo_" + m_go_target.ToString("D02"));
 						m_bIsClear = true;
-						m_phase = emPhase.ANIM_00+m_go_target;
+						m_phase = emPhase.ON_00+m_go_target;
 					}
 					break;
 				//	アウト
