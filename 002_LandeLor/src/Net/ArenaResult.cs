@@ -131,10 +131,9 @@ namespace LandeLor.Net
 				unpacker.Get<long>(ref BeforeArenaPoint);
 				unpacker.Get<long>(ref AfterArenaPoint);
 				System.Collections.Generic.Dictionary<object, object> rewardInfoList = null;
-				// Unlike the other lists, the return value is not checked here; if the list is
-				// missing, rewardInfoList stays null and the loop throws.
+				// A missing list leaves RewardInfoList empty.
 				unpacker.Get<System.Collections.Generic.Dictionary<object, object>>(ref rewardInfoList);
-				for (long info1Index = 0; info1Index < rewardInfoList.Count; info1Index++) {
+				for (long info1Index = 0; rewardInfoList != null && info1Index < rewardInfoList.Count; info1Index++) {
 					RankRewardInfo getInfo1 = new RankRewardInfo();
 					ResponseBase.PostMessageUnpacker info1Unpacker = new ResponseBase.PostMessageUnpacker(rewardInfoList[info1Index] as System.Collections.Generic.Dictionary<object, object>);
 					info1Unpacker.Get<long>(ref getInfo1.ItemKind );
