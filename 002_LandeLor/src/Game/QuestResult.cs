@@ -204,8 +204,8 @@ namespace LandeLor.Game
 					break;
 				}
 			}
-			int num = 0;
-			int num2 = 0;
+			int percent = 0;
+			int frames = 0;
 			switch (this.m_step)
 			{
 			case QuestLoadPercent.eStep.START:
@@ -221,15 +221,15 @@ namespace LandeLor.Game
 			}
 			case QuestLoadPercent.eStep.WATCH:
 			{
-				num = SingletonMonoBehaviour<AssetBundleProgress>.Instance.Per;
+				percent = SingletonMonoBehaviour<AssetBundleProgress>.Instance.Per;
 				// Adds only the change since the last frame. A drop in the watched value lowers
 				// the asset half by the same amount. For example, reading 30 then 70 adds 30 and
 				// then 40.
-				this.m_asset_percent += num - this.m_prev_asset_percent;
-				this.m_prev_asset_percent = num;
+				this.m_asset_percent += percent - this.m_prev_asset_percent;
+				this.m_prev_asset_percent = percent;
 				// Watching stops only on exactly 100. A value that skips past 100 keeps being
 				// watched.
-				if (num == 100)
+				if (percent == 100)
 				{
 					this.m_step = QuestLoadPercent.eStep.NONE;
 				}
@@ -242,15 +242,15 @@ namespace LandeLor.Game
 			{
 				this.m_total_percent = UnityEngine.Mathf.Clamp(this.m_asset_percent + this.m_data_mgr_percent, 0, 200);
 				// The second bar argument is 3 while the total is below half and 2 from half on.
-				num2 = 2;
+				frames = 2;
 				if (this.m_total_percent < 100)
 				{
-					num2 = 3;
+					frames = 3;
 				}
 			}
-			num = this.GetPercent();
-			this.m_qgui_data_download.SetProgressBar(num, num2);
-			this.m_qgui_data_download.SetProgressText(num.ToString() + "%");
+			percent = this.GetPercent();
+			this.m_qgui_data_download.SetProgressBar(percent, frames);
+			this.m_qgui_data_download.SetProgressText(percent.ToString() + "%");
 			this.m_qgui_data_download.SetText00(this.m_title_text);
 			this.m_qgui_data_download.SetText01(this.m_desc_text);
 		}
@@ -355,25 +355,25 @@ namespace LandeLor.Game
 				this.m_reqResult.request_.QuestType = questData.QuestType;
 				this.m_reqResult.request_.EventType = questData.EventType;
 				int turnNum = 0;
-				float num2 = 0f;
-				long num3 = 0L;
+				float clearTime = 0f;
+				long resultBit = 0L;
 				// Bit i is set when battle i succeeded. If battles 0 and 2 succeed, ResultBit is
 				// 5. The shift is done in int.
 				for (int i = 0; i < questData.BattleDatas.Length; i++)
 				{
 					if (questData.BattleDatas[i].Success)
 					{
-						num3 += 1 << i;
+						resultBit += 1 << i;
 						// Turn and time come from the last successful battle. They stay 0 if none
 						// succeeded.
 						turnNum = questData.BattleDatas[i].ClearTurn;
-						num2 = questData.BattleDatas[i].ClearTime;
+						clearTime = questData.BattleDatas[i].ClearTime;
 					}
 				}
-				this.m_reqResult.request_.ResultBit = num3;
+				this.m_reqResult.request_.ResultBit = resultBit;
 				this.m_reqResult.request_.TurnNum = (long)turnNum + (long)questData.ClearTurnOffset;
 				// Time is sent in hundredths. For example, 12.34 + 0.5 seconds gives 1284.
-				this.m_reqResult.request_.TotalTime = (long)((num2 + questData.ClearTimeOffset) * 100f);
+				this.m_reqResult.request_.TotalTime = (long)((clearTime + questData.ClearTimeOffset) * 100f);
 				for (int j = 0; j < questData.Result.NumQuizResult4(); j++)
 				{
 					QuestData.QuestResult.QuizResult quizResult = questData.Result.GetQuizResult4(j);
@@ -389,14 +389,14 @@ namespace LandeLor.Game
 				}
 				for (int k = 0; k < questData.Result.NumQuizResult2(); k++)
 				{
-					QuestData.QuestResult.QuizResult quizResult2 = questData.Result.GetQuizResult2(k);
-					if (quizResult2 != null)
+					QuestData.QuestResult.QuizResult twoChoiceQuizResult = questData.Result.GetQuizResult2(k);
+					if (twoChoiceQuizResult != null)
 					{
 						this.m_reqResult.request_.Result_2.Add(new QuestResult.Request.QuizResult
 						{
-							ID = quizResult2.ID,
-							Category = quizResult2.GenreNo,
-							correct = ((quizResult2.Correct != 0) ? 0 : 1)
+							ID = twoChoiceQuizResult.ID,
+							Category = twoChoiceQuizResult.GenreNo,
+							correct = ((twoChoiceQuizResult.Correct != 0) ? 0 : 1)
 						});
 					}
 				}
@@ -404,23 +404,23 @@ namespace LandeLor.Game
 				// up to the last battle's clear turn.
 				if (questData.IsTournament && QuestScene.Instance != null)
 				{
-					int num4 = questData.BattleDatas.Length;
-					int turnNum2 = questData.BattleDatas[questData.BattleDatas.Length - 1].ClearTurn;
-					QuestData.GhostData ghostData = new QuestData.GhostData(num4, turnNum2);
-					for (int l = 0; l < num4; l++)
+					int battleNum = questData.BattleDatas.Length;
+					int lastTurnNum = questData.BattleDatas[questData.BattleDatas.Length - 1].ClearTurn;
+					QuestData.GhostData ghostData = new QuestData.GhostData(battleNum, lastTurnNum);
+					for (int l = 0; l < battleNum; l++)
 					{
 						ghostData.SetClearWave(l, questData.BattleDatas[l].ClearTurn);
 					}
-					int num5 = questData.Result.NumQuizResult4();
-					for (int m = 0; m < turnNum2; m++)
+					int quizNum = questData.Result.NumQuizResult4();
+					for (int m = 0; m < lastTurnNum; m++)
 					{
 						// When there are more turns than recorded answers, the last answer is
 						// reused for the remaining turns.
-						int num6 = (m < num5) ? m : (num5 - 1);
-						QuestData.QuestResult.QuizResult quizResult3 = questData.Result.GetQuizResult4(num6);
-						if (quizResult3 != null)
+						int quizIndex = (m < quizNum) ? m : (quizNum - 1);
+						QuestData.QuestResult.QuizResult turnQuizResult = questData.Result.GetQuizResult4(quizIndex);
+						if (turnQuizResult != null)
 						{
-							ghostData.SetAnswerTime(m, quizResult3.Correct == 0, quizResult3.AnswerTime);
+							ghostData.SetAnswerTime(m, turnQuizResult.Correct == 0, turnQuizResult.AnswerTime);
 						}
 						else
 						{
@@ -465,17 +465,17 @@ namespace LandeLor.Game
 			this.m_reqGWCResult = new GWCResult();
 			if (this.m_questData != null && this.m_reqGWCResult != null)
 			{
-				long num = 0L;
+				long resultBit = 0L;
 				for (int i = 0; i < questData.BattleDatas.Length; i++)
 				{
 					if (questData.BattleDatas[i].Success)
 					{
-						num += 1 << i;
+						resultBit += 1 << i;
 					}
 				}
-				this.m_reqGWCResult.request_.ResultBit = num;
+				this.m_reqGWCResult.request_.ResultBit = resultBit;
 				// Requires at least one battle, because an empty BattleDatas would index -1.
-				this.m_reqGWCResult.request_.TurnNum = (long)(questData.BattleDatas[questData.BattleDatas.Length - 1].ClearTurn + (int)questData.ClearTurnOffset);
+				this.m_reqGWCResult.request_.TurnNum = (long)(questData.BattleDatas[questData.BattleDatas.Length - 1].ClearTurn + questData.ClearTurnOffset);
 				this.m_reqGWCResult.request_.TotalTime = (long)((questData.BattleDatas[questData.BattleDatas.Length - 1].ClearTime + questData.ClearTimeOffset) * 100f);
 				for (int j = 0; j < questData.Result.NumQuizResult4(); j++)
 				{
@@ -492,21 +492,21 @@ namespace LandeLor.Game
 				}
 				if (questData.IsTournament && QuestScene.Instance != null)
 				{
-					int num2 = questData.BattleDatas.Length;
+					int battleNum = questData.BattleDatas.Length;
 					int turnNum = questData.BattleDatas[questData.BattleDatas.Length - 1].ClearTurn;
-					QuestData.GhostData ghostData = new QuestData.GhostData(num2, turnNum);
-					for (int k = 0; k < num2; k++)
+					QuestData.GhostData ghostData = new QuestData.GhostData(battleNum, turnNum);
+					for (int k = 0; k < battleNum; k++)
 					{
 						ghostData.SetClearWave(k, questData.BattleDatas[k].ClearTurn);
 					}
-					int num3 = questData.Result.NumQuizResult4();
+					int quizNum = questData.Result.NumQuizResult4();
 					for (int l = 0; l < turnNum; l++)
 					{
-						int num4 = (l < num3) ? l : (num3 - 1);
-						QuestData.QuestResult.QuizResult quizResult2 = questData.Result.GetQuizResult4(num4);
-						if (quizResult2 != null)
+						int quizIndex = (l < quizNum) ? l : (quizNum - 1);
+						QuestData.QuestResult.QuizResult turnQuizResult = questData.Result.GetQuizResult4(quizIndex);
+						if (turnQuizResult != null)
 						{
-							ghostData.SetAnswerTime(l, quizResult2.Correct == 0, quizResult2.AnswerTime);
+							ghostData.SetAnswerTime(l, turnQuizResult.Correct == 0, turnQuizResult.AnswerTime);
 						}
 						else
 						{
@@ -546,18 +546,18 @@ namespace LandeLor.Game
 			this.m_reqArenaResult = new ArenaResult();
 			if (this.m_questData != null && this.m_reqArenaResult != null)
 			{
-				long num = 0L;
+				long resultBit = 0L;
 				for (int i = 0; i < questData.BattleDatas.Length; i++)
 				{
 					if (questData.BattleDatas[i].Success)
 					{
-						num += 1 << i;
+						resultBit += 1 << i;
 					}
 				}
-				this.m_reqArenaResult.request_.ResultBit = num;
-				this.m_reqArenaResult.request_.TurnNum = (long)(questData.BattleDatas[questData.BattleDatas.Length - 1].ClearTurn + (int)questData.ClearTurnOffset);
-				long num2 = (long)((questData.BattleDatas[questData.BattleDatas.Length - 1].ClearTime + questData.ClearTimeOffset) * 100f);
-				this.m_reqArenaResult.request_.TotalTime = num2;
+				this.m_reqArenaResult.request_.ResultBit = resultBit;
+				this.m_reqArenaResult.request_.TurnNum = (long)(questData.BattleDatas[questData.BattleDatas.Length - 1].ClearTurn + questData.ClearTurnOffset);
+				long totalTime = (long)((questData.BattleDatas[questData.BattleDatas.Length - 1].ClearTime + questData.ClearTimeOffset) * 100f);
+				this.m_reqArenaResult.request_.TotalTime = totalTime;
 				for (int j = 0; j < questData.Result.NumQuizResult4(); j++)
 				{
 					QuestData.QuestResult.QuizResult quizResult = questData.Result.GetQuizResult4(j);
@@ -573,21 +573,21 @@ namespace LandeLor.Game
 				}
 				if (questData.IsTournament && QuestScene.Instance != null)
 				{
-					int num3 = questData.BattleDatas.Length;
+					int battleNum = questData.BattleDatas.Length;
 					int turnNum = questData.BattleDatas[questData.BattleDatas.Length - 1].ClearTurn;
-					QuestData.GhostData ghostData = new QuestData.GhostData(num3, turnNum);
-					for (int k = 0; k < num3; k++)
+					QuestData.GhostData ghostData = new QuestData.GhostData(battleNum, turnNum);
+					for (int k = 0; k < battleNum; k++)
 					{
 						ghostData.SetClearWave(k, questData.BattleDatas[k].ClearTurn);
 					}
-					int num4 = questData.Result.NumQuizResult4();
+					int quizNum = questData.Result.NumQuizResult4();
 					for (int l = 0; l < turnNum; l++)
 					{
-						int num5 = (l < num4) ? l : (num4 - 1);
-						QuestData.QuestResult.QuizResult quizResult2 = questData.Result.GetQuizResult4(num5);
-						if (quizResult2 != null)
+						int quizIndex = (l < quizNum) ? l : (quizNum - 1);
+						QuestData.QuestResult.QuizResult turnQuizResult = questData.Result.GetQuizResult4(quizIndex);
+						if (turnQuizResult != null)
 						{
-							ghostData.SetAnswerTime(l, quizResult2.Correct == 0, quizResult2.AnswerTime);
+							ghostData.SetAnswerTime(l, turnQuizResult.Correct == 0, turnQuizResult.AnswerTime);
 						}
 						else
 						{
@@ -670,11 +670,11 @@ namespace LandeLor.Game
 							result.ClearRankupReward();
 							for (int j = 0; j < this.m_reqResult.response_.RankupRewardList.Count; j++)
 							{
-								QuestData.TreasureInfo treasureInfo2 = new QuestData.TreasureInfo();
-								treasureInfo2.Treasure = (int)this.m_reqResult.response_.RankupRewardList[j].ItemID;
-								treasureInfo2.TreasureType = (int)this.m_reqResult.response_.RankupRewardList[j].ItemKind;
-								treasureInfo2.TreasureNum = (int)this.m_reqResult.response_.RankupRewardList[j].ItemNum;
-								result.AddRankupReward(treasureInfo2);
+								QuestData.TreasureInfo rankupTreasureInfo = new QuestData.TreasureInfo();
+								rankupTreasureInfo.Treasure = (int)this.m_reqResult.response_.RankupRewardList[j].ItemID;
+								rankupTreasureInfo.TreasureType = (int)this.m_reqResult.response_.RankupRewardList[j].ItemKind;
+								rankupTreasureInfo.TreasureNum = (int)this.m_reqResult.response_.RankupRewardList[j].ItemNum;
+								result.AddRankupReward(rankupTreasureInfo);
 							}
 							// Only the first suppression entry is used. It goes to the subjugation
 							// info if present, or otherwise to the endless dungeon info.
@@ -756,46 +756,46 @@ namespace LandeLor.Game
 						Singleton<BelratorGlobal>.Instance.ResumeFlag = 0;
 						if (this.m_questData != null)
 						{
-							QuestData.QuestResult result2 = this.m_questData.Result;
-							result2.GetTime = Utility.GetCurrentUnixTime();
-							result2.ClearReward();
+							QuestData.QuestResult result = this.m_questData.Result;
+							result.GetTime = Utility.GetCurrentUnixTime();
+							result.ClearReward();
 							for (int m = 0; m < this.m_reqGWCResult.response_.TourRewardList.Count; m++)
 							{
-								QuestData.TreasureInfo treasureInfo3 = new QuestData.TreasureInfo();
-								treasureInfo3.Treasure = (int)this.m_reqGWCResult.response_.TourRewardList[m].ItemID;
-								treasureInfo3.TreasureType = (int)this.m_reqGWCResult.response_.TourRewardList[m].ItemKind;
-								treasureInfo3.TreasureNum = (int)this.m_reqGWCResult.response_.TourRewardList[m].ItemNum;
-								result2.AddReward(treasureInfo3);
+								QuestData.TreasureInfo treasureInfo = new QuestData.TreasureInfo();
+								treasureInfo.Treasure = (int)this.m_reqGWCResult.response_.TourRewardList[m].ItemID;
+								treasureInfo.TreasureType = (int)this.m_reqGWCResult.response_.TourRewardList[m].ItemKind;
+								treasureInfo.TreasureNum = (int)this.m_reqGWCResult.response_.TourRewardList[m].ItemNum;
+								result.AddReward(treasureInfo);
 							}
-							result2.ClearRankupReward();
+							result.ClearRankupReward();
 							for (int n = 0; n < this.m_reqGWCResult.response_.RankupRewardList.Count; n++)
 							{
-								QuestData.TreasureInfo treasureInfo4 = new QuestData.TreasureInfo();
-								treasureInfo4.Treasure = (int)this.m_reqGWCResult.response_.RankupRewardList[n].ItemID;
-								treasureInfo4.TreasureType = (int)this.m_reqGWCResult.response_.RankupRewardList[n].ItemKind;
-								treasureInfo4.TreasureNum = (int)this.m_reqGWCResult.response_.RankupRewardList[n].ItemNum;
-								result2.AddRankupReward(treasureInfo4);
+								QuestData.TreasureInfo rankupTreasureInfo = new QuestData.TreasureInfo();
+								rankupTreasureInfo.Treasure = (int)this.m_reqGWCResult.response_.RankupRewardList[n].ItemID;
+								rankupTreasureInfo.TreasureType = (int)this.m_reqGWCResult.response_.RankupRewardList[n].ItemKind;
+								rankupTreasureInfo.TreasureNum = (int)this.m_reqGWCResult.response_.RankupRewardList[n].ItemNum;
+								result.AddRankupReward(rankupTreasureInfo);
 							}
 							// Each point tier is added even when it has no rewards. Such a tier
 							// keeps its default point value and reward list.
 							QuestData.GWCInfoData gWCInfoData = this.m_questData.NewGWCInfoData();
-							gWCInfoData.GetTime = result2.GetTime;
+							gWCInfoData.GetTime = result.GetTime;
 							gWCInfoData.RewardList = new List<QuestData.GWCInfoData.GWCPointRewards>();
-							for (int num = 0; num < this.m_reqGWCResult.response_.PointRewardList.Count; num++)
+							for (int pointRewardIndex = 0; pointRewardIndex < this.m_reqGWCResult.response_.PointRewardList.Count; pointRewardIndex++)
 							{
 								QuestData.GWCInfoData.GWCPointRewards gWCPointRewards = new QuestData.GWCInfoData.GWCPointRewards();
-								GWCResult.Response.PointRewardInfo pointRewardInfo = this.m_reqGWCResult.response_.PointRewardList[num];
+								GWCResult.Response.PointRewardInfo pointRewardInfo = this.m_reqGWCResult.response_.PointRewardList[pointRewardIndex];
 								if (pointRewardInfo.RewardList.Count > 0)
 								{
 									gWCPointRewards.PointNum = pointRewardInfo.Point;
 									gWCPointRewards.RewardList = new List<QuestData.TreasureInfo>();
-									for (int num2 = 0; num2 < pointRewardInfo.RewardList.Count; num2++)
+									for (int rewardIndex = 0; rewardIndex < pointRewardInfo.RewardList.Count; rewardIndex++)
 									{
 										gWCPointRewards.RewardList.Add(new QuestData.TreasureInfo
 										{
-											Treasure = (int)pointRewardInfo.RewardList[num2].ItemID,
-											TreasureType = (int)pointRewardInfo.RewardList[num2].ItemKind,
-											TreasureNum = (int)pointRewardInfo.RewardList[num2].ItemNum
+											Treasure = (int)pointRewardInfo.RewardList[rewardIndex].ItemID,
+											TreasureType = (int)pointRewardInfo.RewardList[rewardIndex].ItemKind,
+											TreasureNum = (int)pointRewardInfo.RewardList[rewardIndex].ItemNum
 										});
 									}
 								}
@@ -825,23 +825,23 @@ namespace LandeLor.Game
 						Singleton<BelratorGlobal>.Instance.ResumeFlag = 0;
 						if (this.m_questData != null)
 						{
-							QuestData.QuestResult result3 = this.m_questData.Result;
-							result3.GetTime = Utility.GetCurrentUnixTime();
+							QuestData.QuestResult result = this.m_questData.Result;
+							result.GetTime = Utility.GetCurrentUnixTime();
 							QuestData.ArenaInfoData arenaInfoData = this.m_questData.NewArenaInfoData();
-							arenaInfoData.GetTime = result3.GetTime;
+							arenaInfoData.GetTime = result.GetTime;
 							arenaInfoData.RemainTime = (int)this.m_reqArenaResult.response_.TimeLeft;
 							arenaInfoData.BeforePoint = (int)this.m_reqArenaResult.response_.BeforeArenaPoint;
 							arenaInfoData.AfterPoint = (int)this.m_reqArenaResult.response_.AfterArenaPoint;
 							if (this.m_reqArenaResult.response_.RewardInfoList.Count > 0)
 							{
 								arenaInfoData.RewardList = new List<QuestData.TreasureInfo>();
-								for (int num4 = 0; num4 < this.m_reqArenaResult.response_.RewardInfoList.Count; num4++)
+								for (int rewardIndex = 0; rewardIndex < this.m_reqArenaResult.response_.RewardInfoList.Count; rewardIndex++)
 								{
 									arenaInfoData.RewardList.Add(new QuestData.TreasureInfo
 									{
-										Treasure = (int)this.m_reqArenaResult.response_.RewardInfoList[num4].ItemID,
-										TreasureType = (int)this.m_reqArenaResult.response_.RewardInfoList[num4].ItemKind,
-										TreasureNum = (int)this.m_reqArenaResult.response_.RewardInfoList[num4].ItemNum
+										Treasure = (int)this.m_reqArenaResult.response_.RewardInfoList[rewardIndex].ItemID,
+										TreasureType = (int)this.m_reqArenaResult.response_.RewardInfoList[rewardIndex].ItemKind,
+										TreasureNum = (int)this.m_reqArenaResult.response_.RewardInfoList[rewardIndex].ItemNum
 									});
 								}
 							}
