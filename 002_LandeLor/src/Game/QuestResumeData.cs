@@ -213,43 +213,43 @@ namespace LandeLor.Game
 			// Always writes the current version, not m_version, so a save rewritten from older
 			// data takes the new layout.
 			byte[] bytes = BitConverter.GetBytes(QuestResumeData.m_resumeDataVersion);
-			byte[] bytes2 = BitConverter.GetBytes(questId);
-			byte[] bytes3 = BitConverter.GetBytes(questType);
-			byte[] bytes4 = BitConverter.GetBytes(eventType);
-			byte[] bytes5 = BitConverter.GetBytes(continueNum);
-			byte[] bytes6 = BitConverter.GetBytes(battleNumOffset);
-			byte[] bytes7 = BitConverter.GetBytes(clearTurnOffset);
-			byte[] bytes8 = BitConverter.GetBytes(clearTimeOffset);
-			byte[] bytes9 = BitConverter.GetBytes(num);
-			byte[] bytes10 = BitConverter.GetBytes(beginId);
+			byte[] questIdBytes = BitConverter.GetBytes(questId);
+			byte[] questTypeBytes = BitConverter.GetBytes(questType);
+			byte[] eventTypeBytes = BitConverter.GetBytes(eventType);
+			byte[] continueNumBytes = BitConverter.GetBytes(continueNum);
+			byte[] battleNumOffsetBytes = BitConverter.GetBytes(battleNumOffset);
+			byte[] clearTurnOffsetBytes = BitConverter.GetBytes(clearTurnOffset);
+			byte[] clearTimeOffsetBytes = BitConverter.GetBytes(clearTimeOffset);
+			byte[] provisionalBytes = BitConverter.GetBytes(num);
+			byte[] beginIdBytes = BitConverter.GetBytes(beginId);
 			// For the current version this adds up to 60 bytes: 4 marker + 4 version + 8×3 ids +
 			// 4×5 ints/floats + 8 begin id. The field order here must match ResumeHeader exactly.
-			int num2 = array.Length + bytes.Length + bytes2.Length + bytes3.Length + bytes4.Length + bytes5.Length + bytes6.Length + bytes7.Length + bytes8.Length + bytes9.Length + bytes10.Length;
-			byte[] array2 = new byte[num2];
-			int num3 = 0;
-			array.CopyTo(array2, num3);
-			num3 += array.Length;
-			bytes.CopyTo(array2, num3);
-			num3 += bytes.Length;
-			bytes2.CopyTo(array2, num3);
-			num3 += bytes2.Length;
-			bytes3.CopyTo(array2, num3);
-			num3 += bytes3.Length;
-			bytes4.CopyTo(array2, num3);
-			num3 += bytes4.Length;
-			bytes5.CopyTo(array2, num3);
-			num3 += bytes5.Length;
-			bytes6.CopyTo(array2, num3);
-			num3 += bytes6.Length;
-			bytes7.CopyTo(array2, num3);
-			num3 += bytes7.Length;
-			bytes8.CopyTo(array2, num3);
-			num3 += bytes8.Length;
-			bytes9.CopyTo(array2, num3);
-			num3 += bytes9.Length;
-			bytes10.CopyTo(array2, num3);
-			num3 += bytes10.Length;
-			return array2;
+			int headerSize = array.Length + bytes.Length + questIdBytes.Length + questTypeBytes.Length + eventTypeBytes.Length + continueNumBytes.Length + battleNumOffsetBytes.Length + clearTurnOffsetBytes.Length + clearTimeOffsetBytes.Length + provisionalBytes.Length + beginIdBytes.Length;
+			byte[] header = new byte[headerSize];
+			int writeOffset = 0;
+			array.CopyTo(header, writeOffset);
+			writeOffset += array.Length;
+			bytes.CopyTo(header, writeOffset);
+			writeOffset += bytes.Length;
+			questIdBytes.CopyTo(header, writeOffset);
+			writeOffset += questIdBytes.Length;
+			questTypeBytes.CopyTo(header, writeOffset);
+			writeOffset += questTypeBytes.Length;
+			eventTypeBytes.CopyTo(header, writeOffset);
+			writeOffset += eventTypeBytes.Length;
+			continueNumBytes.CopyTo(header, writeOffset);
+			writeOffset += continueNumBytes.Length;
+			battleNumOffsetBytes.CopyTo(header, writeOffset);
+			writeOffset += battleNumOffsetBytes.Length;
+			clearTurnOffsetBytes.CopyTo(header, writeOffset);
+			writeOffset += clearTurnOffsetBytes.Length;
+			clearTimeOffsetBytes.CopyTo(header, writeOffset);
+			writeOffset += clearTimeOffsetBytes.Length;
+			provisionalBytes.CopyTo(header, writeOffset);
+			writeOffset += provisionalBytes.Length;
+			beginIdBytes.CopyTo(header, writeOffset);
+			writeOffset += beginIdBytes.Length;
+			return header;
 		}
 
 		/// <summary>
@@ -306,9 +306,9 @@ namespace LandeLor.Game
 								this.m_clearTimeOffset = BitConverter.ToSingle(buf, offset);
 								offset += 4;
 							}
-							int num2 = BitConverter.ToInt32(buf, offset);
+							int provisionalFlag = BitConverter.ToInt32(buf, offset);
 							offset += 4;
-							this.m_isProvisional = ((num2 & 1) != 0);
+							this.m_isProvisional = ((provisionalFlag & 1) != 0);
 							// Versions below 110 end here. The begin id then keeps whatever value
 							// it already had.
 							result = offset;
@@ -351,25 +351,25 @@ namespace LandeLor.Game
 			// success int). With 3 waves that is 8 + 36 = 44 bytes.
 			int num = 8 + 12 * numWave;
 			byte[] array = new byte[num];
-			int num2 = 0;
+			int writeOffset = 0;
 			byte[] bytes = BitConverter.GetBytes(this.m_numWave);
-			byte[] bytes2 = BitConverter.GetBytes(this.m_continueFlag);
-			bytes.CopyTo(array, num2);
-			num2 += bytes.Length;
-			bytes2.CopyTo(array, num2);
-			num2 += bytes2.Length;
+			byte[] continueFlagBytes = BitConverter.GetBytes(this.m_continueFlag);
+			bytes.CopyTo(array, writeOffset);
+			writeOffset += bytes.Length;
+			continueFlagBytes.CopyTo(array, writeOffset);
+			writeOffset += continueFlagBytes.Length;
 			for (int i = 0; i < numWave; i++)
 			{
 				QuestData.BattleData battleData = questData.BattleDatas[i];
-				byte[] bytes3 = BitConverter.GetBytes(battleData.ClearTurn);
-				byte[] bytes4 = BitConverter.GetBytes(battleData.ClearTime);
-				byte[] bytes5 = BitConverter.GetBytes((!battleData.Success) ? 0 : 1);
-				bytes3.CopyTo(array, num2);
-				num2 += bytes3.Length;
-				bytes4.CopyTo(array, num2);
-				num2 += bytes4.Length;
-				bytes5.CopyTo(array, num2);
-				num2 += bytes5.Length;
+				byte[] clearTurnBytes = BitConverter.GetBytes(battleData.ClearTurn);
+				byte[] clearTimeBytes = BitConverter.GetBytes(battleData.ClearTime);
+				byte[] successBytes = BitConverter.GetBytes((!battleData.Success) ? 0 : 1);
+				clearTurnBytes.CopyTo(array, writeOffset);
+				writeOffset += clearTurnBytes.Length;
+				clearTimeBytes.CopyTo(array, writeOffset);
+				writeOffset += clearTimeBytes.Length;
+				successBytes.CopyTo(array, writeOffset);
+				writeOffset += successBytes.Length;
 			}
 			return array;
 		}
@@ -419,47 +419,47 @@ namespace LandeLor.Game
 		{
 			QuestData questData = QuestDataManager.Instance.QuestData;
 			int num = questData.Result.NumQuizResult4();
-			int num2 = questData.Result.NumQuizResult2();
+			int numQuizResult2 = questData.Result.NumQuizResult2();
 			// Two lists, each a count int plus 16 bytes per entry (id, genre, correct, answer
 			// time). With 2 and 1 entries that is 4 + 32 + 4 + 16 = 56 bytes.
-			int num3 = 4 + num * 16 + 4 + num2 * 16;
-			byte[] array = new byte[num3];
-			int num4 = 0;
+			int dataSize = 4 + num * 16 + 4 + numQuizResult2 * 16;
+			byte[] array = new byte[dataSize];
+			int writeOffset = 0;
 			byte[] bytes = BitConverter.GetBytes(num);
-			bytes.CopyTo(array, num4);
-			num4 += bytes.Length;
+			bytes.CopyTo(array, writeOffset);
+			writeOffset += bytes.Length;
 			for (int i = 0; i < num; i++)
 			{
-				byte[] bytes2 = BitConverter.GetBytes(questData.Result.GetQuizResult4(i).ID);
-				byte[] bytes3 = BitConverter.GetBytes(questData.Result.GetQuizResult4(i).GenreNo);
-				byte[] bytes4 = BitConverter.GetBytes(questData.Result.GetQuizResult4(i).Correct);
-				byte[] bytes5 = BitConverter.GetBytes(questData.Result.GetQuizResult4(i).AnswerTime);
-				bytes2.CopyTo(array, num4);
-				num4 += bytes2.Length;
-				bytes3.CopyTo(array, num4);
-				num4 += bytes3.Length;
-				bytes4.CopyTo(array, num4);
-				num4 += bytes4.Length;
-				bytes5.CopyTo(array, num4);
-				num4 += bytes5.Length;
+				byte[] idBytes = BitConverter.GetBytes(questData.Result.GetQuizResult4(i).ID);
+				byte[] genreNoBytes = BitConverter.GetBytes(questData.Result.GetQuizResult4(i).GenreNo);
+				byte[] correctBytes = BitConverter.GetBytes(questData.Result.GetQuizResult4(i).Correct);
+				byte[] answerTimeBytes = BitConverter.GetBytes(questData.Result.GetQuizResult4(i).AnswerTime);
+				idBytes.CopyTo(array, writeOffset);
+				writeOffset += idBytes.Length;
+				genreNoBytes.CopyTo(array, writeOffset);
+				writeOffset += genreNoBytes.Length;
+				correctBytes.CopyTo(array, writeOffset);
+				writeOffset += correctBytes.Length;
+				answerTimeBytes.CopyTo(array, writeOffset);
+				writeOffset += answerTimeBytes.Length;
 			}
-			byte[] bytes6 = BitConverter.GetBytes(num2);
-			bytes6.CopyTo(array, num4);
-			num4 += bytes6.Length;
-			for (int j = 0; j < num2; j++)
+			byte[] numQuizResult2Bytes = BitConverter.GetBytes(numQuizResult2);
+			numQuizResult2Bytes.CopyTo(array, writeOffset);
+			writeOffset += numQuizResult2Bytes.Length;
+			for (int j = 0; j < numQuizResult2; j++)
 			{
-				byte[] bytes7 = BitConverter.GetBytes(questData.Result.GetQuizResult2(j).ID);
-				byte[] bytes8 = BitConverter.GetBytes(questData.Result.GetQuizResult2(j).GenreNo);
-				byte[] bytes9 = BitConverter.GetBytes(questData.Result.GetQuizResult2(j).Correct);
-				byte[] bytes10 = BitConverter.GetBytes(questData.Result.GetQuizResult2(j).AnswerTime);
-				bytes7.CopyTo(array, num4);
-				num4 += bytes7.Length;
-				bytes8.CopyTo(array, num4);
-				num4 += bytes8.Length;
-				bytes9.CopyTo(array, num4);
-				num4 += bytes9.Length;
-				bytes10.CopyTo(array, num4);
-				num4 += bytes10.Length;
+				byte[] idBytes = BitConverter.GetBytes(questData.Result.GetQuizResult2(j).ID);
+				byte[] genreNoBytes = BitConverter.GetBytes(questData.Result.GetQuizResult2(j).GenreNo);
+				byte[] correctBytes = BitConverter.GetBytes(questData.Result.GetQuizResult2(j).Correct);
+				byte[] answerTimeBytes = BitConverter.GetBytes(questData.Result.GetQuizResult2(j).AnswerTime);
+				idBytes.CopyTo(array, writeOffset);
+				writeOffset += idBytes.Length;
+				genreNoBytes.CopyTo(array, writeOffset);
+				writeOffset += genreNoBytes.Length;
+				correctBytes.CopyTo(array, writeOffset);
+				writeOffset += correctBytes.Length;
+				answerTimeBytes.CopyTo(array, writeOffset);
+				writeOffset += answerTimeBytes.Length;
 			}
 			return array;
 		}
@@ -491,19 +491,19 @@ namespace LandeLor.Game
 				// twice.
 				questData.Result.AddQuizResult4(iD, genreNo, correct, answerTime);
 			}
-			int num2 = BitConverter.ToInt32(buf, offset);
+			int numQuizResult2 = BitConverter.ToInt32(buf, offset);
 			offset += 4;
-			for (int j = 0; j < num2; j++)
+			for (int j = 0; j < numQuizResult2; j++)
 			{
-				int iD2 = BitConverter.ToInt32(buf, offset);
+				int iD = BitConverter.ToInt32(buf, offset);
 				offset += 4;
-				int genreNo2 = BitConverter.ToInt32(buf, offset);
+				int genreNo = BitConverter.ToInt32(buf, offset);
 				offset += 4;
-				int correct2 = BitConverter.ToInt32(buf, offset);
+				int correct = BitConverter.ToInt32(buf, offset);
 				offset += 4;
-				float answerTime2 = BitConverter.ToSingle(buf, offset);
+				float answerTime = BitConverter.ToSingle(buf, offset);
 				offset += 4;
-				questData.Result.AddQuizResult2(iD2, genreNo2, correct2, answerTime2);
+				questData.Result.AddQuizResult2(iD, genreNo, correct, answerTime);
 			}
 			return offset;
 		}
@@ -512,18 +512,18 @@ namespace LandeLor.Game
 		{
 			int num = this.m_partyData.Length;
 			// A count int followed by one 4-byte HP per member. Enemy data uses the same layout.
-			int num2 = 4 + num * 4;
-			byte[] array = new byte[num2];
-			int num3 = 0;
+			int dataSize = 4 + num * 4;
+			byte[] array = new byte[dataSize];
+			int writeOffset = 0;
 			byte[] bytes = BitConverter.GetBytes(num);
-			bytes.CopyTo(array, num3);
-			num3 += bytes.Length;
+			bytes.CopyTo(array, writeOffset);
+			writeOffset += bytes.Length;
 			for (int i = 0; i < num; i++)
 			{
 				QuestResumeData.PartyMemberResumeData partyMemberResumeData = this.m_partyData[i];
-				byte[] bytes2 = BitConverter.GetBytes(partyMemberResumeData.m_currentHp);
-				bytes2.CopyTo(array, num3);
-				num3 += bytes2.Length;
+				byte[] hpBytes = BitConverter.GetBytes(partyMemberResumeData.m_currentHp);
+				hpBytes.CopyTo(array, writeOffset);
+				writeOffset += hpBytes.Length;
 			}
 			return array;
 		}
@@ -547,18 +547,18 @@ namespace LandeLor.Game
 		private byte[] CreateEnemyData()
 		{
 			int num = this.m_enemyData.Length;
-			int num2 = 4 + num * 4;
-			byte[] array = new byte[num2];
-			int num3 = 0;
+			int dataSize = 4 + num * 4;
+			byte[] array = new byte[dataSize];
+			int writeOffset = 0;
 			byte[] bytes = BitConverter.GetBytes(num);
-			bytes.CopyTo(array, num3);
-			num3 += bytes.Length;
+			bytes.CopyTo(array, writeOffset);
+			writeOffset += bytes.Length;
 			for (int i = 0; i < num; i++)
 			{
 				QuestResumeData.EnemyResumeData enemyResumeData = this.m_enemyData[i];
-				byte[] bytes2 = BitConverter.GetBytes(enemyResumeData.m_currentHp);
-				bytes2.CopyTo(array, num3);
-				num3 += bytes2.Length;
+				byte[] hpBytes = BitConverter.GetBytes(enemyResumeData.m_currentHp);
+				hpBytes.CopyTo(array, writeOffset);
+				writeOffset += hpBytes.Length;
 			}
 			return array;
 		}
@@ -584,21 +584,21 @@ namespace LandeLor.Game
 			// A count int plus two longs per mission, 16 bytes each. The count comes from
 			// DailyData but the values come from DailyCountList, so both must be at least that
 			// long.
-			int num2 = 4 + 16 * num;
-			byte[] array = new byte[num2];
-			int num3 = 0;
+			int dataSize = 4 + 16 * num;
+			byte[] array = new byte[dataSize];
+			int writeOffset = 0;
 			byte[] bytes = BitConverter.GetBytes(num);
-			bytes.CopyTo(array, num3);
-			num3 += bytes.Length;
+			bytes.CopyTo(array, writeOffset);
+			writeOffset += bytes.Length;
 			for (int i = 0; i < num; i++)
 			{
 				QuestData.DailyMissionData.DailyCountResult dailyCountResult = questData.DailyCountList[i];
-				byte[] bytes2 = BitConverter.GetBytes(dailyCountResult.contentCode);
-				byte[] bytes3 = BitConverter.GetBytes(dailyCountResult.agglegateValue);
-				bytes2.CopyTo(array, num3);
-				num3 += bytes2.Length;
-				bytes3.CopyTo(array, num3);
-				num3 += bytes3.Length;
+				byte[] contentCodeBytes = BitConverter.GetBytes(dailyCountResult.contentCode);
+				byte[] agglegateValueBytes = BitConverter.GetBytes(dailyCountResult.agglegateValue);
+				contentCodeBytes.CopyTo(array, writeOffset);
+				writeOffset += contentCodeBytes.Length;
+				agglegateValueBytes.CopyTo(array, writeOffset);
+				writeOffset += agglegateValueBytes.Length;
 			}
 			return array;
 		}
@@ -614,12 +614,12 @@ namespace LandeLor.Game
 			offset += 4;
 			for (int i = 0; i < num; i++)
 			{
-				long num2 = BitConverter.ToInt64(buf, offset);
+				long contentCode = BitConverter.ToInt64(buf, offset);
 				offset += 8;
-				long num3 = BitConverter.ToInt64(buf, offset);
+				long agglegateValue = BitConverter.ToInt64(buf, offset);
 				offset += 8;
-				questData.DailyData.DailyCountDataList[i].contentCode = num2;
-				questData.DailyData.DailyCountDataList[i].agglegateValue = num3;
+				questData.DailyData.DailyCountDataList[i].contentCode = contentCode;
+				questData.DailyData.DailyCountDataList[i].agglegateValue = agglegateValue;
 			}
 			return offset;
 		}
@@ -743,30 +743,30 @@ namespace LandeLor.Game
 			QuestData questData = QuestDataManager.Instance.QuestData;
 			this.m_isProvisional = false;
 			byte[] array = this.CreateHeader(this.m_questId, this.m_questBeginId, this.m_questType, this.m_eventType, this.m_continueNum, this.m_battleNumOffset, this.m_clearTurnOffset, this.m_clearTimeOffset, this.m_isProvisional);
-			byte[] array2 = this.CreateWaveData();
-			byte[] array3 = this.CreateQuizStatData();
-			byte[] array4 = this.CreatePartyData();
-			byte[] array5 = this.CreateEnemyData();
-			byte[] array6 = this.CreateDailyData();
+			byte[] waveData = this.CreateWaveData();
+			byte[] quizStatData = this.CreateQuizStatData();
+			byte[] partyData = this.CreatePartyData();
+			byte[] enemyData = this.CreateEnemyData();
+			byte[] dailyData = this.CreateDailyData();
 			int num = 0;
 			// m_questData is set only by the QuestData constructor. An object built from a save
 			// string or a provisional one has it null, and this line throws.
-			int num2 = array.Length + this.m_questData.Length + array2.Length + array3.Length + array4.Length + array5.Length + array6.Length;
-			this.m_buf = new byte[num2];
+			int bufSize = array.Length + this.m_questData.Length + waveData.Length + quizStatData.Length + partyData.Length + enemyData.Length + dailyData.Length;
+			this.m_buf = new byte[bufSize];
 			array.CopyTo(this.m_buf, num);
 			num += array.Length;
 			this.m_questData.CopyTo(this.m_buf, num);
 			num += this.m_questData.Length;
-			array2.CopyTo(this.m_buf, num);
-			num += array2.Length;
-			array3.CopyTo(this.m_buf, num);
-			num += array3.Length;
-			array4.CopyTo(this.m_buf, num);
-			num += array4.Length;
-			array5.CopyTo(this.m_buf, num);
-			num += array5.Length;
-			array6.CopyTo(this.m_buf, num);
-			num += array6.Length;
+			waveData.CopyTo(this.m_buf, num);
+			num += waveData.Length;
+			quizStatData.CopyTo(this.m_buf, num);
+			num += quizStatData.Length;
+			partyData.CopyTo(this.m_buf, num);
+			num += partyData.Length;
+			enemyData.CopyTo(this.m_buf, num);
+			num += enemyData.Length;
+			dailyData.CopyTo(this.m_buf, num);
+			num += dailyData.Length;
 			string saveString = this.Encode();
 			QuestResumeData.SaveToProfile(saveString);
 			// Clearing these makes later SavePartyMember and SaveEnemy calls do nothing until the
@@ -929,9 +929,9 @@ namespace LandeLor.Game
 				this.m_bufReadOffset += 4;
 				this.m_bufReadOffset += 4;
 			}
-			int num2 = BitConverter.ToInt32(this.m_buf, this.m_bufReadOffset);
+			int numQuizResult4 = BitConverter.ToInt32(this.m_buf, this.m_bufReadOffset);
 			this.m_bufReadOffset += 4;
-			for (int j = 0; j < num2; j++)
+			for (int j = 0; j < numQuizResult4; j++)
 			{
 				// Each quiz entry takes 16 bytes, in both quiz lists.
 				this.m_bufReadOffset += 4;
@@ -939,37 +939,37 @@ namespace LandeLor.Game
 				this.m_bufReadOffset += 4;
 				this.m_bufReadOffset += 4;
 			}
-			int num3 = BitConverter.ToInt32(this.m_buf, this.m_bufReadOffset);
+			int numQuizResult2 = BitConverter.ToInt32(this.m_buf, this.m_bufReadOffset);
 			this.m_bufReadOffset += 4;
-			for (int k = 0; k < num3; k++)
+			for (int k = 0; k < numQuizResult2; k++)
 			{
 				this.m_bufReadOffset += 4;
 				this.m_bufReadOffset += 4;
 				this.m_bufReadOffset += 4;
 				this.m_bufReadOffset += 4;
 			}
-			int num4 = BitConverter.ToInt32(this.m_buf, this.m_bufReadOffset);
+			int numPartyMember = BitConverter.ToInt32(this.m_buf, this.m_bufReadOffset);
 			this.m_bufReadOffset += 4;
-			for (int l = 0; l < num4; l++)
+			for (int l = 0; l < numPartyMember; l++)
 			{
 				this.m_bufReadOffset += 4;
 			}
-			int num5 = BitConverter.ToInt32(this.m_buf, this.m_bufReadOffset);
+			int numEnemy = BitConverter.ToInt32(this.m_buf, this.m_bufReadOffset);
 			this.m_bufReadOffset += 4;
-			for (int m = 0; m < num5; m++)
+			for (int m = 0; m < numEnemy; m++)
 			{
 				this.m_bufReadOffset += 4;
 			}
-			int num6 = BitConverter.ToInt32(this.m_buf, this.m_bufReadOffset);
+			int numDailyCount = BitConverter.ToInt32(this.m_buf, this.m_bufReadOffset);
 			this.m_bufReadOffset += 4;
-			for (int n = 0; n < num6; n++)
+			for (int n = 0; n < numDailyCount; n++)
 			{
-				long num7 = BitConverter.ToInt64(this.m_buf, this.m_bufReadOffset);
+				long contentCode = BitConverter.ToInt64(this.m_buf, this.m_bufReadOffset);
 				this.m_bufReadOffset += 8;
-				long num8 = BitConverter.ToInt64(this.m_buf, this.m_bufReadOffset);
+				long agglegateValue = BitConverter.ToInt64(this.m_buf, this.m_bufReadOffset);
 				this.m_bufReadOffset += 8;
-				questData.DailyData.DailyCountDataList[n].contentCode = num7;
-				questData.DailyData.DailyCountDataList[n].agglegateValue = num8;
+				questData.DailyData.DailyCountDataList[n].contentCode = contentCode;
+				questData.DailyData.DailyCountDataList[n].agglegateValue = agglegateValue;
 			}
 		}
 
