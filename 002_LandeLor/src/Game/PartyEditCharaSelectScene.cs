@@ -53,9 +53,9 @@ namespace LandeLor.Game
 				if (param.Length >= 1)
 				{
 					PartyEditCharaSelectScene partyEditCharaSelectScene = (PartyEditCharaSelectScene)base.ParentScene;
-					int num = int.Parse(param[0].ToString());
+					int button_index = int.Parse(param[0].ToString());
 					GameManager.Instance.SoundManager.PlaySE(SoundManager.eSoundID.SE_ENTER, false);
-					if (num == 0)
+					if (button_index == 0)
 					{
 						partyEditCharaSelectScene.SortPopupOpen();
 					}
@@ -79,9 +79,9 @@ namespace LandeLor.Game
 
 			public override bool HoldFunc(params object[] param)
 			{
-				int num = int.Parse(param[0].ToString());
+				int panel_index = int.Parse(param[0].ToString());
 				PartyEditCharaSelectScene partyEditCharaSelectScene = (PartyEditCharaSelectScene)base.ParentScene;
-				CardData info = partyEditCharaSelectScene.ViewChara[num]._info;
+				CardData info = partyEditCharaSelectScene.ViewChara[panel_index]._info;
 				if (info.ID == -1)
 				{
 					return false;
@@ -126,9 +126,9 @@ namespace LandeLor.Game
 				// at the end in either case.
 				if (is_ending)
 				{
-					int num = int.Parse(param[0].ToString());
+					int panel_index = int.Parse(param[0].ToString());
 					PartyEditCharaSelectScene partyEditCharaSelectScene = (PartyEditCharaSelectScene)base.ParentScene;
-					CardData info = partyEditCharaSelectScene.ViewChara[num]._info;
+					CardData info = partyEditCharaSelectScene.ViewChara[panel_index]._info;
 					// ID -1 marks the "remove" panel that is added first when IsRemove is set.
 					if (info.ID == -1)
 					{
@@ -200,14 +200,14 @@ namespace LandeLor.Game
 						}
 						else
 						{
-							int num2 = card.Data.AbilityCost;
-							if (partyEditCharaSelectScene.NowSetCost + num2 - partyEditCharaSelectScene.AbilityCost > partyEditCharaSelectScene.MaxCost)
+							int ability_cost = card.Data.AbilityCost;
+							if (partyEditCharaSelectScene.NowSetCost + ability_cost - partyEditCharaSelectScene.AbilityCost > partyEditCharaSelectScene.MaxCost)
 							{
 								partyEditCharaSelectScene.AwakeErrorDialog(eErrorType.eType_CostOver_Ability);
 							}
 							else
 							{
-								bool flag = false;
+								bool is_in_other_slot = false;
 								int index = -1;
 								int slot = -1;
 								// This looks for the same character used as a support in another
@@ -220,23 +220,23 @@ namespace LandeLor.Game
 									{
 										if (partyEditCharaSelectScene.EditDeck.Cards[j].SupportCard[0] != null && partyEditCharaSelectScene.EditDeck.Cards[j].SupportCard[0].Data.UniqueID == card.Data.UniqueID)
 										{
-											flag = true;
+											is_in_other_slot = true;
 											index = j;
 											slot = 0;
 											break;
 										}
 										if (partyEditCharaSelectScene.EditDeck.Cards[j].SupportCard[1] != null && partyEditCharaSelectScene.EditDeck.Cards[j].SupportCard[1].Data.UniqueID == card.Data.UniqueID)
 										{
-											flag = true;
+											is_in_other_slot = true;
 											index = j;
 											slot = 1;
 											break;
 										}
 									}
 								}
-								if (flag)
+								if (is_in_other_slot)
 								{
-									partyEditCharaSelectScene.AwakeConfirmDialog(num, index, slot);
+									partyEditCharaSelectScene.AwakeConfirmDialog(panel_index, index, slot);
 								}
 								else
 								{
@@ -615,11 +615,11 @@ namespace LandeLor.Game
 			// visit do not show on the reused panels.
 			if (!GameManager.Instance.IsCheapDevice())
 			{
-				foreach (PossessionData item in DataPool)
+				foreach (PossessionData pool_data in DataPool)
 				{
-					item._info.ID = 0;
-					item._inParty = false;
-					item._use = false;
+					pool_data._info.ID = 0;
+					pool_data._inParty = false;
+					pool_data._use = false;
 				}
 			}
 			while (protocol.IsRun())
@@ -689,12 +689,12 @@ namespace LandeLor.Game
 				m_panels.Add(panel);
 			}
 			m_all_monsters = (m_monster_max = (int)protocol.response_.MonsterSum);
-			List<Net.PartyMonsterList.Response.MonsterData> list = protocol.response_.MonsterDataList;
-			foreach (Net.PartyMonsterList.Response.MonsterData item2 in list)
+			List<Net.PartyMonsterList.Response.MonsterData> monster_list = protocol.response_.MonsterDataList;
+			foreach (Net.PartyMonsterList.Response.MonsterData monster_data in monster_list)
 			{
 				// The card being edited is left out of the list but still counted, so
 				// m_monster_count stays in step with the server position used for paging.
-				if (EditCard != null && item2.UniqueId == EditCard.Data.UniqueID)
+				if (EditCard != null && monster_data.UniqueId == EditCard.Data.UniqueID)
 				{
 					m_monster_count++;
 					continue;
@@ -710,29 +710,29 @@ namespace LandeLor.Game
 					pos = DataPool[panel_index];
 				}
 				CardData info = pos._info;
-				info.SetDefaultData((int)item2.MonsterId, 1);
-				info.ID = (int)item2.MonsterId;
-				info.UniqueID = (int)item2.UniqueId;
-				info.Lv = (int)item2.Level;
-				info.HP = (int)item2.Hp;
-				info.STR = (int)item2.Atk;
-				info.Favorite = (int)item2.Favorite;
+				info.SetDefaultData((int)monster_data.MonsterId, 1);
+				info.ID = (int)monster_data.MonsterId;
+				info.UniqueID = (int)monster_data.UniqueId;
+				info.Lv = (int)monster_data.Level;
+				info.HP = (int)monster_data.Hp;
+				info.STR = (int)monster_data.Atk;
+				info.Favorite = (int)monster_data.Favorite;
 				Charas.Add(pos);
 				ViewChara.Add(pos);
-				clQGuiCharaListPanel panel2;
+				clQGuiCharaListPanel panel;
 				if (GameManager.Instance.IsCheapDevice())
 				{
-					panel2 = new clQGuiCharaListPanel(null, Type, LanbeTix.Gfx.PostRenderManager.emGuiLayer.DEFAULT);
+					panel = new clQGuiCharaListPanel(null, Type, LanbeTix.Gfx.PostRenderManager.emGuiLayer.DEFAULT);
 				}
 				else
 				{
-					panel2 = new clQGuiCharaListPanel(LanbeTix.Singleton<BelratorGlobal>.Instance.CharaIconList[panel_index], Type, LanbeTix.Gfx.PostRenderManager.emGuiLayer.DEFAULT);
+					panel = new clQGuiCharaListPanel(LanbeTix.Singleton<BelratorGlobal>.Instance.CharaIconList[panel_index], Type, LanbeTix.Gfx.PostRenderManager.emGuiLayer.DEFAULT);
 				}
-				panel2.Load();
-				panel2.SetDelegate(new PanelButtonDelegate(this));
-				panel2.PanelID = panel_index;
+				panel.Load();
+				panel.SetDelegate(new PanelButtonDelegate(this));
+				panel.PanelID = panel_index;
 				panel_index++;
-				m_panels.Add(panel2);
+				m_panels.Add(panel);
 				m_monster_count++;
 			}
 			// Panels are set up only after the last one is ready; this treats readiness of the
@@ -745,74 +745,74 @@ namespace LandeLor.Game
 				}
 				for (int i = 0; i < m_panels.Count; i++)
 				{
-					CardData info2 = ViewChara[i]._info;
-					clQGuiCharaListPanel panel3 = m_panels[i];
-					panel3.Icon.ClearDispStyle();
-					panel3.In();
-					panel3.Icon.SetFixedAnimation(false);
-					if (info2.ID == -1)
+					CardData info = ViewChara[i]._info;
+					clQGuiCharaListPanel panel = m_panels[i];
+					panel.Icon.ClearDispStyle();
+					panel.In();
+					panel.Icon.SetFixedAnimation(false);
+					if (info.ID == -1)
 					{
-						panel3.HideIconData();
-						panel3.SetDropButton();
-						panel3.HideParamIcon();
-						panel3.SetEnableAbilityText(false);
+						panel.HideIconData();
+						panel.SetDropButton();
+						panel.HideParamIcon();
+						panel.SetEnableAbilityText(false);
 					}
 					else
 					{
-						string text = (info2.AbilityID > 0) ? GetMessage("Ab_name", "ab_id_" + info2.AbilityID) : string.Empty;
-						panel3.SetAbilityText(text);
-						panel3.SetRarity(info2.Rarity);
-						panel3.SetFavorite(info2.Favorite == 1);
-						panel3.SetCheckBox(ViewChara[i]._use);
-						panel3.SetTexture(info2.ID);
-						panel3.Icon.SetViewStatus(info2.Rarity, info2.Lv, info2.HP, info2.STR, info2.Cost);
-						SetViewParamType(panel3.Icon, (clSortMonster.SortType)m_sort_type, info2);
+						string ability_name = (info.AbilityID > 0) ? GetMessage("Ab_name", "ab_id_" + info.AbilityID) : string.Empty;
+						panel.SetAbilityText(ability_name);
+						panel.SetRarity(info.Rarity);
+						panel.SetFavorite(info.Favorite == 1);
+						panel.SetCheckBox(ViewChara[i]._use);
+						panel.SetTexture(info.ID);
+						panel.Icon.SetViewStatus(info.Rarity, info.Lv, info.HP, info.STR, info.Cost);
+						SetViewParamType(panel.Icon, (clSortMonster.SortType)m_sort_type, info);
 						// The panel flags use the same rules as the tap checks, and the first one
 						// that applies wins. In eParty mode: already in party, used as a support,
 						// then cost over. In eAbility mode, a level below max also makes the panel
 						// unselectable.
 						if (Type == clQGuiCharaList.ListType.eParty)
 						{
-							if (EditDeck.IsInParty(info2.UniqueID))
+							if (EditDeck.IsInParty(info.UniqueID))
 							{
-								panel3.SetInParty(true);
+								panel.SetInParty(true);
 							}
-							else if (EditDeck.IsInSupport(info2.UniqueID))
+							else if (EditDeck.IsInSupport(info.UniqueID))
 							{
-								panel3.SetAbilityUse(true);
+								panel.SetAbilityUse(true);
 							}
-							else if (NowSetCost + info2.Cost - EditCost > MaxCost)
+							else if (NowSetCost + info.Cost - EditCost > MaxCost)
 							{
-								panel3.SetCostOver(true);
+								panel.SetCostOver(true);
 							}
 						}
-						else if (EditDeck.IsInParty(info2.UniqueID))
+						else if (EditDeck.IsInParty(info.UniqueID))
 						{
-							panel3.SetInParty(true);
+							panel.SetInParty(true);
 						}
-						else if (EditDeck.IsInSupport(info2.UniqueID))
+						else if (EditDeck.IsInSupport(info.UniqueID))
 						{
-							panel3.SetAbilityUse(true);
+							panel.SetAbilityUse(true);
 						}
-						else if (info2.Lv < info2.MaxLv)
+						else if (info.Lv < info.MaxLv)
 						{
-							panel3.SetSelectable(false);
+							panel.SetSelectable(false);
 						}
-						else if (NowSetCost + info2.AbilityCost - AbilityCost > MaxCost)
+						else if (NowSetCost + info.AbilityCost - AbilityCost > MaxCost)
 						{
-							panel3.SetCostOver(true);
+							panel.SetCostOver(true);
 						}
 					}
-					m_gui.AddPanel(panel3);
+					m_gui.AddPanel(panel);
 				}
 			}
-			int num = m_panels.Count;
+			int chara_count = m_panels.Count;
 			if (IsRemove)
 			{
 				// The remove panel is not a character, so it is left out of the owned count.
-				num--;
+				chara_count--;
 			}
-			m_gui.SetListNum(GetMessage("T_Party", "party_org_chara_num", num, GetGlobal().PlayerInfo.HolderMax));
+			m_gui.SetListNum(GetMessage("T_Party", "party_org_chara_num", chara_count, GetGlobal().PlayerInfo.HolderMax));
 			m_gui.SetCostNum(GetMessage("T_Party", "party_org_partycost", NowSetCost, MaxCost));
 			m_gui.In();
 			m_caption.In();
@@ -835,22 +835,22 @@ namespace LandeLor.Game
 				yield return null;
 			}
 			int panel_index = ViewChara.Count;
-			List<Net.PartyMonsterMore.Response.MonsterData> list = protocol.response_.MonsterDataList;
+			List<Net.PartyMonsterMore.Response.MonsterData> monster_list = protocol.response_.MonsterDataList;
 			// Only the panels added by this page are set up below; the earlier ones stay as they
 			// are.
 			int begin_index = panel_index;
-			foreach (Net.PartyMonsterMore.Response.MonsterData item in list)
+			foreach (Net.PartyMonsterMore.Response.MonsterData monster_data in monster_list)
 			{
 				// Paged results also leave out characters already in the deck, but only when
 				// EditCard is set; this differs from the first page.
 				if (EditCard != null)
 				{
-					if (item.UniqueId == EditCard.Data.UniqueID)
+					if (monster_data.UniqueId == EditCard.Data.UniqueID)
 					{
 						m_monster_count++;
 						continue;
 					}
-					if (EditDeck.IsInParty(item.UniqueId) || EditDeck.IsInSupport(item.UniqueId))
+					if (EditDeck.IsInParty(monster_data.UniqueId) || EditDeck.IsInSupport(monster_data.UniqueId))
 					{
 						m_monster_count++;
 						continue;
@@ -867,13 +867,13 @@ namespace LandeLor.Game
 					pos = DataPool[panel_index];
 				}
 				CardData info = pos._info;
-				info.SetDefaultData((int)item.MonsterId, 1);
-				info.ID = (int)item.MonsterId;
-				info.UniqueID = (int)item.UniqueId;
-				info.Lv = (int)item.Level;
-				info.HP = (int)item.Hp;
-				info.STR = (int)item.Atk;
-				info.Favorite = (int)item.Favorite;
+				info.SetDefaultData((int)monster_data.MonsterId, 1);
+				info.ID = (int)monster_data.MonsterId;
+				info.UniqueID = (int)monster_data.UniqueId;
+				info.Lv = (int)monster_data.Level;
+				info.HP = (int)monster_data.Hp;
+				info.STR = (int)monster_data.Atk;
+				info.Favorite = (int)monster_data.Favorite;
 				Charas.Add(pos);
 				ViewChara.Add(pos);
 				clQGuiCharaListPanel panel;
@@ -902,61 +902,61 @@ namespace LandeLor.Game
 			}
 			for (int i = begin_index; i < m_panels.Count; i++)
 			{
-				CardData info2 = ViewChara[i]._info;
-				clQGuiCharaListPanel panel2 = m_panels[i];
-				panel2.Icon.ClearDispStyle();
-				panel2.In();
-				if (info2.ID == -1)
+				CardData info = ViewChara[i]._info;
+				clQGuiCharaListPanel panel = m_panels[i];
+				panel.Icon.ClearDispStyle();
+				panel.In();
+				if (info.ID == -1)
 				{
-					panel2.HideIconData();
-					panel2.SetDropButton();
-					panel2.HideParamIcon();
-					panel2.SetEnableAbilityText(false);
+					panel.HideIconData();
+					panel.SetDropButton();
+					panel.HideParamIcon();
+					panel.SetEnableAbilityText(false);
 				}
 				else
 				{
-					string text = (info2.AbilityID > 0) ? GetMessage("Ab_name", "ab_id_" + info2.AbilityID) : string.Empty;
-					panel2.SetAbilityText(text);
-					panel2.SetRarity(info2.Rarity);
-					panel2.SetFavorite(info2.Favorite == 1);
-					panel2.SetCheckBox(ViewChara[i]._use);
-					panel2.SetTexture(info2.ID);
-					panel2.Icon.SetViewStatus(info2.Rarity, info2.Lv, info2.HP, info2.STR, info2.Cost);
-					SetViewParamType(panel2.Icon, (clSortMonster.SortType)m_sort_type, info2);
+					string ability_name = (info.AbilityID > 0) ? GetMessage("Ab_name", "ab_id_" + info.AbilityID) : string.Empty;
+					panel.SetAbilityText(ability_name);
+					panel.SetRarity(info.Rarity);
+					panel.SetFavorite(info.Favorite == 1);
+					panel.SetCheckBox(ViewChara[i]._use);
+					panel.SetTexture(info.ID);
+					panel.Icon.SetViewStatus(info.Rarity, info.Lv, info.HP, info.STR, info.Cost);
+					SetViewParamType(panel.Icon, (clSortMonster.SortType)m_sort_type, info);
 					if (Type == clQGuiCharaList.ListType.eParty)
 					{
-						if (EditDeck.IsInParty(info2.UniqueID))
+						if (EditDeck.IsInParty(info.UniqueID))
 						{
-							panel2.SetInParty(true);
+							panel.SetInParty(true);
 						}
-						else if (EditDeck.IsInSupport(info2.UniqueID))
+						else if (EditDeck.IsInSupport(info.UniqueID))
 						{
-							panel2.SetAbilityUse(true);
+							panel.SetAbilityUse(true);
 						}
-						else if (NowSetCost + info2.Cost - EditCost > MaxCost)
+						else if (NowSetCost + info.Cost - EditCost > MaxCost)
 						{
-							panel2.SetCostOver(true);
+							panel.SetCostOver(true);
 						}
 					}
-					else if (EditDeck.IsInParty(info2.UniqueID))
+					else if (EditDeck.IsInParty(info.UniqueID))
 					{
-						panel2.SetInParty(true);
+						panel.SetInParty(true);
 					}
-					else if (EditDeck.IsInSupport(info2.UniqueID))
+					else if (EditDeck.IsInSupport(info.UniqueID))
 					{
-						panel2.SetAbilityUse(true);
+						panel.SetAbilityUse(true);
 					}
-					else if (info2.Lv < info2.MaxLv)
+					else if (info.Lv < info.MaxLv)
 					{
-						panel2.SetSelectable(false);
+						panel.SetSelectable(false);
 					}
-					else if (NowSetCost + info2.AbilityCost - AbilityCost > MaxCost)
+					else if (NowSetCost + info.AbilityCost - AbilityCost > MaxCost)
 					{
-						panel2.SetCostOver(true);
+						panel.SetCostOver(true);
 					}
 				}
-				m_gui.AddPanel(panel2);
-				panel2.In();
+				m_gui.AddPanel(panel);
+				panel.In();
 			}
 		}
 
@@ -1002,23 +1002,23 @@ namespace LandeLor.Game
 				panel_index++;
 				m_panels.Add(panel);
 			}
-			foreach (PossessionData item in sort_data)
+			foreach (PossessionData pos in sort_data)
 			{
-				clQGuiCharaListPanel panel2;
+				clQGuiCharaListPanel panel;
 				if (GameManager.Instance.IsCheapDevice())
 				{
-					panel2 = new clQGuiCharaListPanel(null, Type, LanbeTix.Gfx.PostRenderManager.emGuiLayer.DEFAULT);
+					panel = new clQGuiCharaListPanel(null, Type, LanbeTix.Gfx.PostRenderManager.emGuiLayer.DEFAULT);
 				}
 				else
 				{
-					panel2 = new clQGuiCharaListPanel(LanbeTix.Singleton<BelratorGlobal>.Instance.CharaIconList[panel_index], Type, LanbeTix.Gfx.PostRenderManager.emGuiLayer.DEFAULT);
+					panel = new clQGuiCharaListPanel(LanbeTix.Singleton<BelratorGlobal>.Instance.CharaIconList[panel_index], Type, LanbeTix.Gfx.PostRenderManager.emGuiLayer.DEFAULT);
 				}
-				panel2.Load();
-				ViewChara.Add(item);
-				panel2.SetDelegate(new PanelButtonDelegate(this));
-				panel2.PanelID = panel_index;
+				panel.Load();
+				ViewChara.Add(pos);
+				panel.SetDelegate(new PanelButtonDelegate(this));
+				panel.PanelID = panel_index;
 				panel_index++;
-				m_panels.Add(panel2);
+				m_panels.Add(panel);
 			}
 			if (m_panels.Count <= 0)
 			{
@@ -1031,60 +1031,60 @@ namespace LandeLor.Game
 			for (int i = 0; i < m_panels.Count; i++)
 			{
 				CardData info = ViewChara[i]._info;
-				clQGuiCharaListPanel panel3 = m_panels[i];
-				panel3.Icon.ClearDispStyle();
-				panel3.In();
+				clQGuiCharaListPanel panel = m_panels[i];
+				panel.Icon.ClearDispStyle();
+				panel.In();
 				if (info.ID == -1)
 				{
-					panel3.HideIconData();
-					panel3.SetDropButton();
-					panel3.HideParamIcon();
-					panel3.SetEnableAbilityText(false);
+					panel.HideIconData();
+					panel.SetDropButton();
+					panel.HideParamIcon();
+					panel.SetEnableAbilityText(false);
 				}
 				else
 				{
-					string text = (info.AbilityID > 0) ? GetMessage("Ab_name", "ab_id_" + info.AbilityID) : string.Empty;
-					panel3.SetAbilityText(text);
-					panel3.SetRarity(info.Rarity);
-					panel3.SetFavorite(info.Favorite == 1);
-					panel3.SetCheckBox(ViewChara[i]._use);
-					panel3.SetTexture(info.ID);
-					panel3.Icon.SetViewStatus(info.Rarity, info.Lv, info.HP, info.STR, info.Cost);
-					SetViewParamType(panel3.Icon, (clSortMonster.SortType)m_sort_type, info);
+					string ability_name = (info.AbilityID > 0) ? GetMessage("Ab_name", "ab_id_" + info.AbilityID) : string.Empty;
+					panel.SetAbilityText(ability_name);
+					panel.SetRarity(info.Rarity);
+					panel.SetFavorite(info.Favorite == 1);
+					panel.SetCheckBox(ViewChara[i]._use);
+					panel.SetTexture(info.ID);
+					panel.Icon.SetViewStatus(info.Rarity, info.Lv, info.HP, info.STR, info.Cost);
+					SetViewParamType(panel.Icon, (clSortMonster.SortType)m_sort_type, info);
 					if (Type == clQGuiCharaList.ListType.eParty)
 					{
 						if (EditDeck.IsInParty(info.UniqueID))
 						{
-							panel3.SetInParty(true);
+							panel.SetInParty(true);
 						}
 						else if (EditDeck.IsInSupport(info.UniqueID))
 						{
-							panel3.SetAbilityUse(true);
+							panel.SetAbilityUse(true);
 						}
 						else if (NowSetCost + info.Cost - EditCost > MaxCost)
 						{
-							panel3.SetCostOver(true);
+							panel.SetCostOver(true);
 						}
 					}
 					else if (EditDeck.IsInParty(info.UniqueID))
 					{
-						panel3.SetInParty(true);
+						panel.SetInParty(true);
 					}
 					else if (EditDeck.IsInSupport(info.UniqueID))
 					{
-						panel3.SetAbilityUse(true);
+						panel.SetAbilityUse(true);
 					}
 					else if (info.Lv < info.MaxLv)
 					{
-						panel3.SetSelectable(false);
+						panel.SetSelectable(false);
 					}
 					else if (NowSetCost + info.AbilityCost - AbilityCost > MaxCost)
 					{
-						panel3.SetCostOver(true);
+						panel.SetCostOver(true);
 					}
 				}
-				m_gui.AddPanel(panel3);
-				panel3.In();
+				m_gui.AddPanel(panel);
+				panel.In();
 			}
 		}
 
@@ -1140,43 +1140,43 @@ namespace LandeLor.Game
 				panel_index++;
 				m_panels.Add(panel);
 			}
-			List<Net.PartyMonsterList.Response.MonsterData> list = protocol.response_.MonsterDataList;
-			foreach (Net.PartyMonsterList.Response.MonsterData item in list)
+			List<Net.PartyMonsterList.Response.MonsterData> monster_list = protocol.response_.MonsterDataList;
+			foreach (Net.PartyMonsterList.Response.MonsterData monster_data in monster_list)
 			{
-				PossessionData pos2;
+				PossessionData pos;
 				if (GameManager.Instance.IsCheapDevice())
 				{
-					pos2 = new PossessionData();
-					pos2._info = new CardData();
+					pos = new PossessionData();
+					pos._info = new CardData();
 				}
 				else
 				{
-					pos2 = DataPool[panel_index];
+					pos = DataPool[panel_index];
 				}
-				CardData info = pos2._info;
-				info.SetDefaultData((int)item.MonsterId, 1);
-				info.ID = (int)item.MonsterId;
-				info.UniqueID = (int)item.UniqueId;
-				info.Lv = (int)item.Level;
-				info.HP = (int)item.Hp;
-				info.STR = (int)item.Atk;
-				info.Favorite = (int)item.Favorite;
-				Charas.Add(pos2);
-				ViewChara.Add(pos2);
-				clQGuiCharaListPanel panel2;
+				CardData info = pos._info;
+				info.SetDefaultData((int)monster_data.MonsterId, 1);
+				info.ID = (int)monster_data.MonsterId;
+				info.UniqueID = (int)monster_data.UniqueId;
+				info.Lv = (int)monster_data.Level;
+				info.HP = (int)monster_data.Hp;
+				info.STR = (int)monster_data.Atk;
+				info.Favorite = (int)monster_data.Favorite;
+				Charas.Add(pos);
+				ViewChara.Add(pos);
+				clQGuiCharaListPanel panel;
 				if (GameManager.Instance.IsCheapDevice())
 				{
-					panel2 = new clQGuiCharaListPanel(null, Type, LanbeTix.Gfx.PostRenderManager.emGuiLayer.DEFAULT);
+					panel = new clQGuiCharaListPanel(null, Type, LanbeTix.Gfx.PostRenderManager.emGuiLayer.DEFAULT);
 				}
 				else
 				{
-					panel2 = new clQGuiCharaListPanel(LanbeTix.Singleton<BelratorGlobal>.Instance.CharaIconList[panel_index], Type, LanbeTix.Gfx.PostRenderManager.emGuiLayer.DEFAULT);
+					panel = new clQGuiCharaListPanel(LanbeTix.Singleton<BelratorGlobal>.Instance.CharaIconList[panel_index], Type, LanbeTix.Gfx.PostRenderManager.emGuiLayer.DEFAULT);
 				}
-				panel2.Load();
-				panel2.SetDelegate(new PanelButtonDelegate(this));
-				panel2.PanelID = panel_index;
+				panel.Load();
+				panel.SetDelegate(new PanelButtonDelegate(this));
+				panel.PanelID = panel_index;
 				panel_index++;
-				m_panels.Add(panel2);
+				m_panels.Add(panel);
 				m_monster_count++;
 			}
 			if (m_panels.Count <= 0)
@@ -1189,61 +1189,61 @@ namespace LandeLor.Game
 			}
 			for (int i = 0; i < m_panels.Count; i++)
 			{
-				CardData info2 = ViewChara[i]._info;
-				clQGuiCharaListPanel panel3 = m_panels[i];
-				panel3.Icon.ClearDispStyle();
-				panel3.In();
-				if (info2.ID == -1)
+				CardData info = ViewChara[i]._info;
+				clQGuiCharaListPanel panel = m_panels[i];
+				panel.Icon.ClearDispStyle();
+				panel.In();
+				if (info.ID == -1)
 				{
-					panel3.HideIconData();
-					panel3.SetDropButton();
-					panel3.HideParamIcon();
-					panel3.SetEnableAbilityText(false);
+					panel.HideIconData();
+					panel.SetDropButton();
+					panel.HideParamIcon();
+					panel.SetEnableAbilityText(false);
 				}
 				else
 				{
-					string text = (info2.AbilityID > 0) ? GetMessage("Ab_name", "ab_id_" + info2.AbilityID) : string.Empty;
-					panel3.SetAbilityText(text);
-					panel3.SetRarity(info2.Rarity);
-					panel3.SetFavorite(info2.Favorite == 1);
-					panel3.SetCheckBox(ViewChara[i]._use);
-					panel3.SetTexture(info2.ID);
-					panel3.Icon.SetViewStatus(info2.Rarity, info2.Lv, info2.HP, info2.STR, info2.Cost);
-					SetViewParamType(panel3.Icon, (clSortMonster.SortType)m_sort_type, info2);
+					string ability_name = (info.AbilityID > 0) ? GetMessage("Ab_name", "ab_id_" + info.AbilityID) : string.Empty;
+					panel.SetAbilityText(ability_name);
+					panel.SetRarity(info.Rarity);
+					panel.SetFavorite(info.Favorite == 1);
+					panel.SetCheckBox(ViewChara[i]._use);
+					panel.SetTexture(info.ID);
+					panel.Icon.SetViewStatus(info.Rarity, info.Lv, info.HP, info.STR, info.Cost);
+					SetViewParamType(panel.Icon, (clSortMonster.SortType)m_sort_type, info);
 					if (Type == clQGuiCharaList.ListType.eParty)
 					{
-						if (EditDeck.IsInParty(info2.UniqueID))
+						if (EditDeck.IsInParty(info.UniqueID))
 						{
-							panel3.SetInParty(true);
+							panel.SetInParty(true);
 						}
-						else if (EditDeck.IsInSupport(info2.UniqueID))
+						else if (EditDeck.IsInSupport(info.UniqueID))
 						{
-							panel3.SetAbilityUse(true);
+							panel.SetAbilityUse(true);
 						}
-						else if (NowSetCost + info2.Cost - EditCost > MaxCost)
+						else if (NowSetCost + info.Cost - EditCost > MaxCost)
 						{
-							panel3.SetCostOver(true);
+							panel.SetCostOver(true);
 						}
 					}
-					else if (EditDeck.IsInParty(info2.UniqueID))
+					else if (EditDeck.IsInParty(info.UniqueID))
 					{
-						panel3.SetInParty(true);
+						panel.SetInParty(true);
 					}
-					else if (EditDeck.IsInSupport(info2.UniqueID))
+					else if (EditDeck.IsInSupport(info.UniqueID))
 					{
-						panel3.SetAbilityUse(true);
+						panel.SetAbilityUse(true);
 					}
-					else if (info2.Lv < info2.MaxLv)
+					else if (info.Lv < info.MaxLv)
 					{
-						panel3.SetSelectable(false);
+						panel.SetSelectable(false);
 					}
-					else if (NowSetCost + info2.AbilityCost - AbilityCost > MaxCost)
+					else if (NowSetCost + info.AbilityCost - AbilityCost > MaxCost)
 					{
-						panel3.SetCostOver(true);
+						panel.SetCostOver(true);
 					}
 				}
-				m_gui.AddPanel(panel3);
-				panel3.In();
+				m_gui.AddPanel(panel);
+				panel.In();
 			}
 		}
 
