@@ -205,7 +205,7 @@ namespace LandeLor.Game
 			// The hundreds digit picks the word and the remainder picks the bit. Example: 312 sets
 			// bit 11 of m_achievement_03. Remainders of 0 or above 32 are ignored, as are groups
 			// other than 1..3.
-			int flag = id / 100;
+			int group = id / 100;
 			int pos = id % 100;
 
 			if (pos < 1) return;
@@ -213,7 +213,7 @@ namespace LandeLor.Game
 
 			uint bit = (1u << (pos - 1));
 
-			switch(flag){
+			switch(group){
 				case 1:
 					m_achievement_01 |= bit;
 					break;
@@ -229,7 +229,7 @@ namespace LandeLor.Game
 		// アチーブメントのクリア処理
 		public void ClearAchievementID(int id)
 		{
-			int flag = id / 100;
+			int group = id / 100;
 			int pos = id % 100;
 
 			if (pos < 1) return;
@@ -237,7 +237,7 @@ namespace LandeLor.Game
 
 			uint bit = (1u << (pos - 1));
 
-			switch(flag){
+			switch(group){
 				case 1:
 					m_achievement_01 &= ~bit;
 					break;
