@@ -338,8 +338,7 @@ namespace LandeLor {
             // On error m_uvData is left unchanged, and later UV setup depends on it.
             if (!rq.HasError())
             {
-                UnityEngine.Object obj2 = rq.Response.Objects[0];
-                this.m_uvData = obj2.ToString();
+                this.m_uvData = rq.Response.Objects[0].ToString();
             }
         }
 
@@ -530,9 +529,9 @@ namespace LandeLor {
                 view4.enabled = false;
                 view5.enabled = false;
                 view6.enabled = false;
-                int num2 = num % 10;
+                int ones = num % 10;
                 // "D02" pads the digit to two places, so 7 selects "map_giftnum_07".
-                view.SetTexture(base.uvMan.GetTexUVList("map_com_pack"), base.uvMan.GetUVData("map_giftnum_" + num2.ToString("D02")));
+                view.SetTexture(base.uvMan.GetTexUVList("map_com_pack"), base.uvMan.GetUVData("map_giftnum_" + ones.ToString("D02")));
             }
             else if (num < 100)
             {
@@ -542,10 +541,10 @@ namespace LandeLor {
                 view4.enabled = false;
                 view5.enabled = false;
                 view6.enabled = false;
-                int num3 = num / 10;
-                int num4 = num % 10;
-                view3.SetTexture(base.uvMan.GetTexUVList("map_com_pack"), base.uvMan.GetUVData("map_giftnum_" + num3.ToString("D02")));
-                view2.SetTexture(base.uvMan.GetTexUVList("map_com_pack"), base.uvMan.GetUVData("map_giftnum_" + num4.ToString("D02")));
+                int tens = num / 10;
+                int ones = num % 10;
+                view3.SetTexture(base.uvMan.GetTexUVList("map_com_pack"), base.uvMan.GetUVData("map_giftnum_" + tens.ToString("D02")));
+                view2.SetTexture(base.uvMan.GetTexUVList("map_com_pack"), base.uvMan.GetUVData("map_giftnum_" + ones.ToString("D02")));
             }
             else
             {
