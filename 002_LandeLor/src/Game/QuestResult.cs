@@ -238,9 +238,9 @@ namespace LandeLor.Game
 			}
 			// Once Complete() has set 200 the total is frozen. The second bar argument then stays
 			// 0 instead of 2 or 3.
-			if (this.m_total_percent != 200)
+			if (this.m_total_percent != MAX_PERCENT)
 			{
-				this.m_total_percent = UnityEngine.Mathf.Clamp(this.m_asset_percent + this.m_data_mgr_percent, 0, 200);
+				this.m_total_percent = UnityEngine.Mathf.Clamp(this.m_asset_percent + this.m_data_mgr_percent, 0, MAX_PERCENT);
 				// The second bar argument is 3 while the total is below half and 2 from half on.
 				frames = 2;
 				if (this.m_total_percent < 100)
@@ -260,7 +260,7 @@ namespace LandeLor.Game
 		/// </summary>
 		public void Complete()
 		{
-			this.m_total_percent = 200;
+			this.m_total_percent = MAX_PERCENT;
 		}
 
 		/// <summary>
