@@ -1,433 +1,315 @@
-using System.Collections.Generic;
-
+using System;
+using UnityEngine;
+using LanbeTix;
+using LandeLor.Game;
 
 namespace LandeLor
 {
-
-	public class clQGuiBannerArrow_L : clQGuiButton
+	/// <summary>UI 召喚バナー </summary>
+	public class clQGuiSummonBanner : clQGuiBase
 	{
-		private bool loop_anim;
-
-		public clQGuiBannerArrow_L()
-			: base(LanbeTix.Gfx.PostRenderManager.emGuiLayer.DEFAULT)
-		{
-		}
-		
-		protected override void Awake()
-		{
-			AssetBundleFileInfo file = new AssetBundleFileInfo();
-			file.bundle = "Layout_summon";
-			file.pack_list.Add("summon_02_pack");
-			file.layout = "summon_sw_summon_yaji_banner_00_layout";
-			file.anim_list.Add("summon_sw_summon_yaji_banner_00_anim");
-			bundle_file_info_list.Add (file);
-		}
-
 		/// <summary>
-		/// The arrow's colour follows touch state. A press switches it to colour 1, and leaving or
-		/// ending the touch returns it to colour 0.
+		/// Set from the object count of the loaded bundle; texture ids run from 0 to mTextureNum -
+		/// 1.
 		/// </summary>
-		protected override void DoUpdate ()
+		int mTextureNum;            // 総テクスチャ数
+		int mNowTextureId;          // 現在表示されているテクスチャのId
+		/// <summary>
+		/// Alternates between 0 and 1 and picks which of the two banner image views gets the
+		/// incoming texture.
+		/// </summary>
+		int mNowIndex;              // 背景テクスチャのIndex
+
+		float mTimer;               // バナー表示用タイマー
+		float mWaitCount = 5f;      // バナー表示時間 5秒
+
+		int mStep;
+
+		public int TextureID
 		{
-			LanbeTix.TouchInfo info = LanbeTix.InputManager.Instance.GetTouchInfo( 0 );
-			UpdateTouchStat();
-			
-			switch(m_phase)
-			{
-				//アニメーション処理
-			case emPhase.ANIM_IN:
-				if (!layout.Root.CheckAnimation())
-				{
-					layout.Root.StartAllAnimLoop (HEAD_LOOP);
-					EnableTouchCheck (true,true);
-					m_phase = emPhase.ON_00;
-				}
-				break;
-				
-			case emPhase.ON_00:
-				if(loop_anim == true)
-				{
-					layout.Root.StartAllAnimLoop (HEAD_LOOP);
-					loop_anim = false;
-				}
-
-				if(GetOnEdge())
-				{
-					Go(1);
-				}
-				break;
-				
-			case emPhase.ON_01:
-				// Go replaces the looping animation, so loop_anim asks ON_00 to restart the head
-				// loop once the arrow is back at colour 0.
-				if(IsNone() || GetOffEdge())
-				{
-					Go(0);
-					loop_anim = true;
-				}
-				
-				if(IsRelease())
-				{
-					m_phase = emPhase.ON_03;
-					
-				}
-				break;
-				
-			case emPhase.ON_02:
-				layout.Root.StartAllAnimLoop (HEAD_LOOP);
-				m_phase = emPhase.ON_00;
-				break;
-
-			// After release the arrow waits here. Holding again returns it to the pressed state,
-			// and no touch restarts the loop.
-			case emPhase.ON_03:
-				if(IsHold())
-				{
-					m_phase = emPhase.ON_01;
-				}
-
-				if(IsNone())
-				{
-					layout.Root.StartAllAnimLoop (HEAD_LOOP);
-					m_phase = emPhase.ON_00;
-				}
-				break;
-
-				//色変更
-			case emPhase.ANIM_GO:
-				if(!layout.Root.CheckAnimation())
-				{
-					// The colour loop name is HEAD_LOOP followed by the target as two digits, for
-					// example target 1 gives HEAD_LOOP + "01".
-					layout.Root.StartAllAnimLoop (HEAD_LOOP+m_go_target.ToString("D02"));
-					// The next phase is ON_09 offset by the target, so Go(0) lands on ON_09 and
-					// Go(1) lands on the next enum value.
-					m_phase = (emPhase)((int)emPhase.ON_09+m_go_target);
-				}
-				break;
-				
-				//----------------------------------
-			case emPhase.ANIM_EN:
-				if(layout.Root.CheckAnimation() == false) 
-				{
-					EnableTouchCheck(false,true);
-					Off();
-				}
-				break;
-				
-			case emPhase.OFF_00:
-				layout.Root.enabled = false;
-				break;
-			}
+			get { return mNowTextureId; }
 		}
-	}
 
-	public class clQGuiBannerArrow_R : clQGuiButton
-	{
-		private bool loop_anim;
+		public clQGuiSummonBannerContainer Parent
+		{
+			get;
+			set;
+		}
 
-		public clQGuiBannerArrow_R()
+		string BundleIdentifier;
+		string m_uvData;
+
+		bool mLoadedEnd;
+
+		/// <summary>コンストラクタです</summary>
+		public clQGuiSummonBanner()
 			: base(LanbeTix.Gfx.PostRenderManager.emGuiLayer.DEFAULT)
 		{
 		}
-		
+
+		/// <summary>初期化処理です</summary>
 		protected override void Awake()
 		{
-			AssetBundleFileInfo file = new AssetBundleFileInfo();
-			file.bundle = "Layout_summon";
-			file.pack_list.Add("summon_02_pack");
-			file.layout = "summon_sw_summon_yaji_banner_01_layout";
-			file.anim_list.Add("summon_sw_summon_yaji_banner_01_anim");
-			bundle_file_info_list.Add (file);
-		}
-		
-		protected override void DoUpdate ()
-		{
-			
-			LanbeTix.TouchInfo info = LanbeTix.InputManager.Instance.GetTouchInfo( 0 );
-			UpdateTouchStat();
-			
-			switch(m_phase)
-			{
-				//アニメーション処理
-			case emPhase.ANIM_IN:
-				if (!layout.Root.CheckAnimation())
-				{
-					layout.Root.StartAllAnimLoop (HEAD_LOOP);
-					EnableTouchCheck (true,true);
-					m_phase = emPhase.ON_00;
-				}
-				break;
-				
-			case emPhase.ON_00:
-				if(loop_anim == true)
-				{
-					layout.Root.StartAllAnimLoop (HEAD_LOOP);
-					loop_anim = false;
-				}
-				
-				if(GetOnEdge())
-				{
-					Go(1);
-				}
-				break;
-				
-			case emPhase.ON_01:
-				if(IsNone() || GetOffEdge())
-				{
-					Go(0);
-					loop_anim = true;
-				}
-				
-				if(IsRelease())
-				{
-					m_phase = emPhase.ON_03;
-				}
-				break;
-				
-			case emPhase.ON_02:
-				layout.Root.StartAllAnimLoop (HEAD_LOOP);
-				m_phase = emPhase.ON_00;
-				break;
-				
-			case emPhase.ON_03:
-				if(IsHold())
-				{
-					m_phase = emPhase.ON_01;
-				}
-				
-				if(IsNone())
-				{
-					layout.Root.StartAllAnimLoop (HEAD_LOOP);
-					m_phase = emPhase.ON_00;
-				}
-				break;
-				
-				//色変更
-			case emPhase.ANIM_GO:
-				if(!layout.Root.CheckAnimation())
-				{
-					layout.Root.StartAllAnimLoop (HEAD_LOOP+m_go_target.ToString("D02"));
-					m_phase = (emPhase)((int)emPhase.ON_09+m_go_target);
-				}
-				break;
-				
-				//----------------------------------
-			case emPhase.ANIM_EN:
-				if(layout.Root.CheckAnimation() == false) 
-				{
-					EnableTouchCheck(false,true);
-					Off();
-				}
-				break;
-				
-			case emPhase.OFF_00:
-				layout.Root.enabled = false;
-				break;
-			}
-		}
-	}
+            AssetBundleFileInfo info = new AssetBundleFileInfo();
+            info.bundle = "Layout_summon";
+            info.pack_list.Add("summon_02_pack");
+            info.layout = "summon_sw_summonbanner_anim_layout";
+            info.anim_list.Add("summon_sw_summonbanner_anim_anim");
 
-	public class clQGuiSummonBannerContainer : clQGuiBase
-	{
-		private clQGuiSummonBanner m_bunner;
-		private List<clQGuiButton> m_Arrow;
-		private clQGuiBase m_saleTime;
-		private List<LanbeTix.Gfx.ImageView> m_page_guide;
-		private int m_page_num;
-		
-		public clQGuiSummonBannerContainer()
-			: base(LanbeTix.Gfx.PostRenderManager.emGuiLayer.DEFAULT)
-        {
+            bundle_file_info_list.Add(info);
 
+			mNowIndex = 0;
         }
 
+        private LanbeTix.Gfx.TexUVListManager m_UvMan = new LanbeTix.Gfx.TexUVListManager();
+		private AssetBundleRequests common = new AssetBundleRequests(150);
+		private AssetBundleRequests bundle = new AssetBundleRequests(150);
 
-        //--------------
-        protected override void Awake()
-        {
-			AssetBundleFileInfo file = new AssetBundleFileInfo();
-			file.bundle = "Layout_summon";
-			file.pack_list.Add("summon_02_pack");
-			file.layout = "summon_sw_summonbanner_set_layout";
-			bundle_file_info_list.Add (file);
-			
-			m_bunner = new clQGuiSummonBanner();
-			m_bunner.Parent = this;
-			m_Arrow = new List<clQGuiButton>();
-			
-			AddChild ("bn_anim", m_bunner);
-			m_Arrow.Add((clQGuiButton)new clQGuiBannerArrow_L());
-			m_Arrow.Add((clQGuiButton)new clQGuiBannerArrow_R());
-			AddChild ("yaji00", m_Arrow[0]);
-			AddChild ("yaji01", m_Arrow[1]);
-
-			m_saleTime = new clQGuiBase();
-			AssetBundleFileInfo saleTime_file = new AssetBundleFileInfo();
-			saleTime_file.bundle = "Layout_summon";
-			saleTime_file.pack_list.Add("summon_02_pack");
-			saleTime_file.layout = "summon_sw_saletime_layout";
-			m_saleTime.AddBundleFileInfo(saleTime_file);
-			AddChild("saletime",m_saleTime);
-        }
-
-		protected override void DoUpdate ()
+		/// <summary>更新処理です</summary>
+		protected override void DoUpdate()
 		{
-			LanbeTix.TouchInfo info = LanbeTix.InputManager.Instance.GetTouchInfo( 0 );
-			switch(m_phase)
+			LanbeTix.TouchInfo touchInfo = LanbeTix.InputManager.Instance.GetTouchInfo(0);
+
+			switch (m_phase)
 			{
-				//アニメーション処理
-			case emPhase.ANIM_IN:
-				if (!layout.Root.CheckAnimation())
-				{
-					layout.Root.StartAllAnimLoop (HEAD_LOOP);
-					EnableTouchCheck (true,true);
-					m_phase = emPhase.ON_00;
-				}
-				break;
-				
-			case emPhase.ON_00:
-				if(info != null)
-				{
-					string target = layout.TouchUpdate(info);
-					// A tap on the banner frame turns the page only when the touch ends and there
-					// is more than one page.
-					if(target.Equals("waku_l") && info.IsEnded && (m_page_num > 1))
+				case emPhase.ANIM_IN:
+					if (layout.Root.CheckAnimation() == false)
 					{
-						m_bunner.SetNextTexture();
+						EnableTouchCheck(true, true);
+						// ON_00 and ON_01 are taken as adjacent enum values, so index 0 gives
+						// ON_00 and index 1 gives ON_01.
+						m_phase = (emPhase)((int)emPhase.ON_00 + mNowIndex);
+						if (m_phase == emPhase.ON_00)
+						{
+							layout.Root.StartAllAnimLoop("lo_");
+						}
+						else if (m_phase == emPhase.ON_01)
+						{
+							layout.Root.StartAllAnimLoop("lo_01");
+						}
+
+						mTimer = 0;
 					}
-				}
-				// Arrows act on release. If both are released in the same frame, only the left one
-				// is handled.
-				if(m_Arrow[0].GetOffEdge())
-				{
-					m_bunner.SetPrevTexture();
-				}
-				else if(m_Arrow[1].GetOffEdge())
-				{
-					m_bunner.SetNextTexture();
-				}
-				break;
+                    break;
+
+				case emPhase.ON_00:
+					// With zero or one texture the timer never runs and the banner stays still.
+					if (mTextureNum > 1)
+					{
+						mTimer += Time.deltaTime;
+
+						if (mTimer >= mWaitCount)
+						{
+							SetNextTexture();
+						}
+					}
+					break;
+
+				case emPhase.ON_01:
+					if (mTextureNum > 1)
+					{
+						mTimer += Time.deltaTime;
+
+						if (mTimer >= mWaitCount)
+						{
+							SetNextTexture();
+						}
+					}
+					break;
+				case emPhase.ANIM_GO:
+					if (layout.Root.CheckAnimation() == false)
+					{
+						if (m_go_target == 1)
+						{
+							layout.Root.StartAllAnimLoop("lo_01");
+							m_phase = emPhase.ON_01;
+						}
+						else
+						{
+							layout.Root.StartAllAnimLoop("lo_");
+							m_phase = emPhase.ON_00;
+						}
+
+						// Resetting only after the transition animation ends means the five
+						// seconds count from when the new banner is fully shown.
+						mTimer = 0;
+					}
+					break;
 			}
 		}
-		//-----
-		//--------------
+
+		/// <summary>次のテクスチャに切り替えます</summary>
+		public void SetNextTexture()
+		{
+			// Swipes or timer ticks during a transition are ignored, so ids cannot skip while an
+			// animation is running.
+			if (m_phase != emPhase.ON_00 && m_phase != emPhase.ON_01)
+			{
+				return;
+			}
+
+			mNowIndex++;
+			// The two image views are used in turn: the new texture goes on the one not on screen,
+			// and Go then animates it into view.
+			mNowIndex %= 2;
+			
+			LanbeTix.Gfx.ImageView backImg
+				= layout.Root.FindViewByExId("summon_banner0" + mNowIndex + "_banner") as LanbeTix.Gfx.ImageView;
+
+			int nextTextureId = mNowTextureId + 1;
+			// Wraps forward; with mTextureNum 3, id 2 goes to 0. Not reached with a count of zero,
+			// because DoUpdate only calls this when the count is above 1.
+			nextTextureId %= mTextureNum;
+
+			LanbeTix.Gfx.TexUVList texList
+				= m_UvMan.GetTexUVList("" + BundleIdentifier + "_" + nextTextureId);
+			LanbeTix.Gfx.TexUVData texUvData
+				= m_UvMan.GetUVData("" + BundleIdentifier + "_" + nextTextureId);
+
+			backImg.SetTexture(texList, texUvData);
+
+			mNowTextureId = nextTextureId;
+
+			Go(mNowIndex);
+
+			if (Parent != null)
+			{
+				Parent.ChangeBunnerGuide(mTextureNum, mNowTextureId);
+			}
+		}
+
+		/// <summary>前のテクスチャに切り替えます</summary>
+		public void SetPrevTexture()
+		{
+			if (m_phase != emPhase.ON_00 && m_phase != emPhase.ON_01)
+			{
+				return;
+			}
+
+			mNowIndex++;
+			mNowIndex %= 2;
+			
+			LanbeTix.Gfx.ImageView backImg
+				= layout.Root.FindViewByExId("summon_banner0" + mNowIndex + "_banner") as LanbeTix.Gfx.ImageView;
+
+			int nextTextureId = mNowTextureId - 1;
+			
+			// Wraps backward; with mTextureNum 3, id 0 goes to 2.
+			if (nextTextureId < 0)
+			{
+				nextTextureId = mTextureNum - 1;
+			}
+
+			LanbeTix.Gfx.TexUVList texList
+				= m_UvMan.GetTexUVList("" + BundleIdentifier + "_" + nextTextureId);
+			LanbeTix.Gfx.TexUVData texUvData
+				= m_UvMan.GetUVData("" + BundleIdentifier + "_" + nextTextureId);
+
+			backImg.SetTexture(texList, texUvData);
+
+			mNowTextureId = nextTextureId;
+
+			Go(mNowIndex);
+
+			if (Parent != null)
+			{
+				Parent.ChangeBunnerGuide(mTextureNum, mNowTextureId);
+			}
+		}
+
 		public void LoadCommonUvList(int type)
 		{
-			m_bunner.LoadCommonUvList(type);
+			// Type 2 gives "2000", since D4 pads to four digits.
+			BundleIdentifier = (type*1000).ToString("D4");
+
+			common.Request(
+				"dl_summon_"+ BundleIdentifier + "_pack_uvlist_" + Singleton<BelratorGlobal>.Instance.SettingLanguage + ".xab",
+				AssetBundleRequest.CreateCallBack<int>(LoadedCommonUVData, 0), true);
 		}
 
 		public bool CommonLoadedEnd()
 		{
-			// This returns the banner's CommonLoadedEnd.
-			return m_bunner.CommonLoadedEnd();
+			return (common.IsTrying() == false);
 		}
-		
-		
+
 		public bool TextureLoadedEnd()
 		{
-			return m_bunner.TextureLoadedEnd();
+			if (bundle.IsTrying())
+			{
+				return false;
+			}
+
+			return mLoadedEnd;
 		}
-		
+
 		public void SetBunner(int textureId)
 		{
-			m_bunner.SetBunner(textureId);
+			// This prefix is also the key base for the UV entries registered in
+			// LoadedBundleTexture, so it must be set before the request finishes.
+			this.BundleIdentifier = "Dl_Tex_summon_banner_" + textureId.ToString("D4");
+
+			// Cleared here and set again only by a successful load; after a failed request
+			// TextureLoadedEnd keeps returning false.
+			mLoadedEnd = false;
+
+			string texture_name = "Dl_Tex_summon_banner_" + textureId.ToString("D4") + "_" + Singleton<BelratorGlobal>.Instance.SettingLanguage;
+
+			Debug.Log("texture_name : " + texture_name);
+
+			bundle.Request(texture_name + ".xab",
+			               AssetBundleRequest.CreateCallBack<int>(LoadedBundleTexture, 0), true);
 		}
 
-		public void CreatePageGuide(int max)
+        private void LoadedCommonUVData(AssetBundleRequest rq, int index)
 		{
-			m_page_num = max;
-			// With a single page the arrows are removed and no dots are built. ChangeBunnerGuide
-			// also returns early for one page, so m_page_guide is never read here.
-			if(max == 1)
-			{
-				RemoveChild("yaji00", m_Arrow[0]);
-				RemoveChild ("yaji01", m_Arrow[1]);
-				return;
-			}
-
-			float now;
-			float space;
-			int i = 1;
-			m_page_guide = new List<LanbeTix.Gfx.ImageView>();
-			LanbeTix.Gfx.ViewBase pos_view_0 = layout.Root.FindViewByExId("sw_summonbanner_set_page1");
-			LanbeTix.Gfx.ViewBase pos_view_1 = layout.Root.FindViewByExId("sw_summonbanner_set_page2");
-			LanbeTix.Gfx.TexUVList texList = uvMan.GetTexUVList("summon_02_pack");
-			LanbeTix.Gfx.TexUVData uvData = uvMan.GetUVData("sum_bn_page_on");
-
-			// Dot spacing is the horizontal gap between the two page markers in the layout.
-			space = pos_view_1.X - pos_view_0.X;
-			// The sign in i alternates each dot and (j + 1) / 2 is integer division, so offsets
-			// run 0, then one space, then two spaces. With max 3 that gives 0, -space and +space,
-			// each shifted by space / 2. With max 2 it gives 0 and +space.
-			if(max%2 == 0)
-			{
-				now = 0.0f;
-				i = -1;
-			}
-			else
-			{
-				now = space / 2.0f;
-				i = 1;
-			}
-
-			for(int j = 0;j < max;j++)
-			{
-				LanbeTix.Gfx.ImageView view = new LanbeTix.Gfx.ImageView();
-				float posX = (space * ((j + 1) / 2) * i);
-				view.Width = texList.width * uvData.width;
-				view.Height = texList.height * uvData.height;
-				// Each dot is centred on its position horizontally and moved up by half its
-				// height.
-				view.MoveX = now + posX - (view.Width / 2.0f);
-				view.MoveY = (view.Height / 2.0f) * -1.0f;
-
-				((LanbeTix.Gfx.AbsoluteLayout)pos_view_0).AddView(view);
-
-				view.ID = j.ToString();
-				view.enabled = true;
-				view.Show = true;
-				view.DrawLayer = (int)Layer;
-
-				m_page_guide.Add(view);
-
-				i *= -1;
-			}
-			// Sorting by X makes index 0 the leftmost dot, so page numbers follow screen order.
-			m_page_guide.Sort((x,y) => (int)(x.MoveX - y.MoveX));
-			// The first page starts highlighted.
-			ChangeBunnerGuide(max,0);
-		}
-
-		public void ChangeBunnerGuide(int max,int now)
-		{
-			if(max == 1)
+			Debug.Log("callback LoadedCommonUVData");
+			if (rq.HasError())
 			{
 				return;
 			}
-			// max must not exceed the number of dots built by CreatePageGuide. Only the dot at
-			// index now gets the "on" texture.
-			for(int i = 0;i < max;i++)
+			UnityEngine.Object obj = rq.Response.Objects[0];
+			
+			m_uvData = obj.ToString();
+		}
+
+		private void LoadedBundleTexture(AssetBundleRequest rq, int index)
+		{
+			Debug.Log("callback LoadedBundleTexture");
+			if (rq.HasError())
 			{
-				if(i == now)
-				{
-					m_page_guide[i].SetTexture(uvMan.GetTexUVList("summon_02_pack"),uvMan.GetUVData("sum_bn_page_on"));
-				}
-				else
-				{
-					m_page_guide[i].SetTexture(uvMan.GetTexUVList("summon_02_pack"),uvMan.GetUVData("sum_bn_page_off"));
-				}
+				return;
 			}
-		}
+			
+			 LandeLor.AssetObjects objects = rq.Response.Objects;
 
-		public void SetSaleTime(string text)
-		{
-			m_saleTime.SetText("sw_saletime_txtnun",text);
-		}
+			// Every object in the bundle is counted as one banner page, in bundle order.
+			mTextureNum = objects.Count;
 
-		public void RemoveSaleTime()
-		{
-			RemoveChild("saletime",m_saleTime);
-		}
-	}
+			for (int i = 0; i < objects.Count; ++i)
+			{
+				Texture2D tex = objects.Objects[i] as Texture2D;
+				// The key is the prefix plus the index, e.g. "Dl_Tex_summon_banner_0003_1";
+				// SetNextTexture and SetPrevTexture build the same key.
+				string identifier = BundleIdentifier + "_" + i;
+				m_UvMan.InitializeSimpleTexture(tex, identifier);
+			}
+
+			// The first texture always goes on view 00, which matches mNowIndex 0 set in Awake.
+			LanbeTix.Gfx.ImageView backImg =
+				layout.Root.FindViewByExId("summon_banner00_banner") as LanbeTix.Gfx.ImageView;
+
+			LanbeTix.Gfx.TexUVList texList = m_UvMan.GetTexUVList( "" + BundleIdentifier + "_" + 0 );
+			LanbeTix.Gfx.TexUVData texUvData = m_UvMan.GetUVData( "" + BundleIdentifier + "_" + 0 );
+
+			backImg.SetTexture(texList, texUvData);
+
+			mLoadedEnd = true;
+
+            if (Parent != null)
+			{
+				// Page markers are created only after the count is known.
+				Parent.CreatePageGuide(mTextureNum);
+			}
+        }
+    }
 }
