@@ -1204,7 +1204,9 @@ namespace LandeLor.Game
 			m_helperUserName = String.Empty;
 
 			// クエスト開始
-			m_req = null; m_gwc_req = null; m_arena_req = null;
+			m_req = null;
+			m_gwc_req = null;
+			m_arena_req = null;
 			if (questId == 0 && BelratorGlobal.Instance.GWC == 1){
 				m_gwc_req = new Net.GWCStart();
 				m_gwc_req.request_.PartyNo = partyNo;
