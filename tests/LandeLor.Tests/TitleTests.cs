@@ -53,8 +53,15 @@ namespace LandeLor.Tests
 		{
 			using (GameRun run = new GameRun())
 			{
+				// A cache that cannot be set up says so, and OK sets it up again.
+				string blocked = Path.Combine(Application.persistentDataPath, "DataCache");
+				Directory.CreateDirectory(Application.persistentDataPath);
+				File.WriteAllText(blocked, "");
 				run.StartBehindTheCheck();
 				TitleScene2 title = run.UntilTitle();
+				Assert.Equal(GameRun.InApp("NET_ERR_0001"), GameRun.Shows(() => GameRun.Panel(title, "m_qgui_in_popwin01"), "root_pop01_poptxt_00"));
+				File.Delete(blocked);
+				GameRun.TapPopUpOk();
 
 				// The download panel shows the share of the Lua bundles that are in, up to 100%.
 				List<string> shown = new List<string>();

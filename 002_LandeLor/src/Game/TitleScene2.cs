@@ -45,6 +45,8 @@ namespace LandeLor.Game
 			C_CONFIRM_APP_VERUP_OUT,
 			FCP_CACHE_SETUP_TOP,
 			FCP_CACHE_SETUP_WAIT,
+			FCP_CACHE_SETUP_ERROR,
+			FCP_CACHE_SETUP_ERROR_WAIT,
 			FCP_DATA_DOWN_LOAD_START,
 			FCP_DATA_DOWN_LOAD_WAIT,
 			FCP_DATA_DOWN_LOAD_WAIT_2,
@@ -827,9 +829,29 @@ errorMessage += "(" + LanbeTix.SingletonMonoBehaviour<NetGameSession>.Instance.L
 							DataError error = SingletonMonoBehaviour<DataCacheControler>.Instance.Error;
 							if( error != null )
 							{
-								
+								// The cache could not be set up: the pop-up says so, and its OK
+								// sets the cache up again.
+								GetGameManager().LoadingInfo = false;
+								InitPopWin01();
+								phase_ = emPhase.FCP_CACHE_SETUP_ERROR;
 							}
 						}
+					}
+					break;
+
+				case emPhase.FCP_CACHE_SETUP_ERROR:
+					if( !m_qgui_in_popwin01.IsReady() || m_qgui_in_popwin01.IsAnim() || GetGameManager().LoadingIsAnim() ) break;
+					m_qgui_in_popwin01.SetText(LanbeTix.Singleton<LanbeTix.MessageManager>.Instance.GetMessage("InApp", "NET_ERR_0001") );
+					m_qgui_in_popwin01.In();
+					phase_ = emPhase.FCP_CACHE_SETUP_ERROR_WAIT;
+					break;
+
+				case emPhase.FCP_CACHE_SETUP_ERROR_WAIT:
+					if( m_qgui_in_popwin01.GetTouchButton()==0 )
+					{
+						m_qgui_in_popwin01.Out();
+						GetGameManager().LoadingInfo = true;
+						phase_ = emPhase.FCP_CACHE_SETUP_TOP;
 					}
 					break;
 
